@@ -1,0 +1,17 @@
+namespace Repository.Domain.Logging
+{
+    public enum TraceLogFacility
+    {
+        /// <summary>
+        /// Only the first value is explicit; the rest follow in order, so inserting an entry
+        /// renumbers everything after it.
+        /// </summary>
+        WebSocketHandshake = 0,
+        ChangeNotification,
+        MessageQueue,
+        ChangeMonitor,
+        BackgroundWork,
+        LicenseClient,
+        LicenseMqConsumer,
+    }
+}

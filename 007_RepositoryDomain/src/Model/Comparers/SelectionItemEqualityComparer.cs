@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace Repository.Domain.Model.Comparers
+{
+    /// <summary>
+    /// Two items are equal when their ObjectID values match, and null is never equal to anything,
+    /// including another null.
+    /// </summary>
+    public class SelectionItemEqualityComparer<T> : IEqualityComparer<T> where T : Repository.Domain.Model.SelectionItem
+    {
+        public bool Equals(T x, T y)
+        {
+            return x != null && y != null && x.ObjectID == y.ObjectID;
+        }
+        public int GetHashCode(T obj)
+        {
+            // The hash uses ID while Equals uses ObjectID, so items equal by ObjectID can land in
+            // different hash buckets.
+            return obj.ID.ToString().GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Repository.Domain.Model
+{
+    /// <summary>
+    /// ContentLibrary is first, so it takes the value 0 and is the default.
+    /// </summary>
+    public enum ContentLibraryType
+    {
+        ContentLibrary,
+        AppContent,
+        SharedContent,
+        Extension
+    }
+}

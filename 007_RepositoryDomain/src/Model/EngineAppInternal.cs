@@ -1,0 +1,185 @@
+using Garvovex.Sense.Common.Serialization;
+using Repository.Domain.Attributes;
+using Repository.Domain.Model.Interfaces;
+using System;
+using System.Runtime.Serialization;
+
+namespace Repository.Domain.Model
+{
+	/// <summary>
+	/// Data contract for an internal app object. title maps to the domain Name.
+	/// </summary>
+	[DataContract]
+	[ShadowObject]
+	public class EngineAppInternal
+	{
+		[NonSerialized]
+		private SerializationContextFlags _serializationContext;
+
+		[DataMember(Name = "qID")]
+		public System.Guid qID { get; set; }
+
+		[DataMember(Name = "qEngineObjectID")]
+		public string qEngineObjectID { get; set; }
+
+		[DataMember(Name = "qContentHash")]
+		public string qContentHash { get; set; }
+
+		[DataMember(Name = "qEngineObjectType")]
+		public string qEngineObjectType { get; set; }
+
+		[DataMember(Name = "qAttributes")]
+		public string qAttributes { get; set; }
+
+		[DataMember(Name = "title")]
+		public string title { get; set; }
+
+		[DataMember(Name = "qApp")]
+		public EngineApp qApp { get; set; }
+
+		[DataMember(Name = "privileges")]
+		public string[] privileges { get; set; }
+
+		[DataMember(Name = "createdDate")]
+		public System.DateTime createdDate { get; set; }
+
+		[DataMember(Name = "modifiedDate")]
+		public System.DateTime modifiedDate { get; set; }
+
+		[DataMember(Name = "qSize")]
+		public long qSize { get; set; }
+
+		[DataMember(Name = "qAppObjectBlobId")]
+		public string qAppObjectBlobId { get; set; }
+
+		public SerializationContextFlags SerializationContext
+		{
+			get
+			{
+				return _serializationContext;
+			}
+			set
+			{
+				_serializationContext = value;
+			}
+		}
+
+		#region To Domain Model
+
+		/// <summary>
+		/// qApp is always null here. AppInternalBlobId travels as qAppObjectBlobId.
+		/// </summary>
+		public static EngineAppInternal To(AppInternal src)
+		{
+			return new EngineAppInternal()
+			{
+				qID = src.ID,
+				qEngineObjectID = src.EngineObjectId,
+				qContentHash = src.ContentHash,
+				qEngineObjectType = src.EngineObjectType,
+				qAttributes = src.Attributes,
+				title = src.Name,
+				qApp = null,
+				privileges = src.Privileges,
+				createdDate = src.CreatedDate,
+				modifiedDate = src.ModifiedDate,
+				qSize = src.Size,
+				qAppObjectBlobId = src.AppInternalBlobId,
+				SerializationContext = src.SerializationContext,
+			};
+		}
+		/// <summary>
+		/// Copies onto an existing AppInternal. modifiedDate is not copied. A null qApp clears
+		/// dst.App.
+		/// </summary>
+		public static void From(EngineAppInternal src, AppInternal dst, ICachedEntity cache)
+		{
+			dst.ID = src.qID;
+			dst.EngineObjectId = src.qEngineObjectID;
+			dst.ContentHash = src.qContentHash;
+			dst.EngineObjectType = src.qEngineObjectType;
+			dst.Attributes = src.qAttributes;
+			dst.Name = src.title;
+			if (src.qApp != null)
+			{
+				// With an initialized cache, only qApp.qID is used to look up the app. A cache
+				// miss yields an empty App. A hit is taken through ToMutable before it is stored
+				// on dst.
+				if (cache.IsInitialized<EngineAppInternal>())
+				{
+					dst.App = cache.Get<App>(src.qApp.qID);
+					if (dst.App == null)
+						dst.App = new App();
+					else
+						dst.App = dst.App.ToMutable();
+				}
+				else
+				{
+					// Without a cache, the app is rebuilt from the nested engine data.
+					dst.App = new App();
+					EngineApp.From(src.qApp, dst.App, cache);
+				}
+			}
+			else
+				dst.App = null;
+			dst.Privileges = src.privileges;
+			dst.CreatedDate = src.createdDate;
+			dst.Size = src.qSize;
+			dst.AppInternalBlobId = src.qAppObjectBlobId;
+		}
+
+		#endregion
+
+		public EngineAppInternal()
+		{
+			// Defaults
+			this.qEngineObjectID = "";
+			this.qContentHash = "";
+			this.qEngineObjectType = "";
+			this.qAttributes = "";
+			this.title = "";
+			this.qApp = null;
+			// A size of -1 is the default when no size has been set.
+			this.qSize = (-1L);
+			this.qAppObjectBlobId = "";
+		}
+		/// <summary>
+		/// qApp is left out of equality and hashing. privileges is compared by array reference.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			var that = obj as EngineAppInternal;
+			return that != null
+			    && this.qID.Equals(that.qID)
+			&& (this.qEngineObjectID == null ? that.qEngineObjectID == null : this.qEngineObjectID.Equals(that.qEngineObjectID))
+			&& (this.qContentHash == null ? that.qContentHash == null : this.qContentHash.Equals(that.qContentHash))
+			&& (this.qEngineObjectType == null ? that.qEngineObjectType == null : this.qEngineObjectType.Equals(that.qEngineObjectType))
+			&& (this.qAttributes == null ? that.qAttributes == null : this.qAttributes.Equals(that.qAttributes))
+			&& (this.title == null ? that.title == null : this.title.Equals(that.title))
+			&& (this.privileges == null ? that.privileges == null : this.privileges.Equals(that.privileges))
+			    && this.createdDate.Equals(that.createdDate)
+			    && this.modifiedDate.Equals(that.modifiedDate)
+			    && this.qSize.Equals(that.qSize)
+			&& (this.qAppObjectBlobId == null ? that.qAppObjectBlobId == null : this.qAppObjectBlobId.Equals(that.qAppObjectBlobId));
+		}
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				int hash = 0;
+				hash ^= this.qID.GetHashCode() * 397;
+				hash ^= (this.qEngineObjectID != null ? this.qEngineObjectID.GetHashCode() : 0) * 397;
+				hash ^= (this.qContentHash != null ? this.qContentHash.GetHashCode() : 0) * 397;
+				hash ^= (this.qEngineObjectType != null ? this.qEngineObjectType.GetHashCode() : 0) * 397;
+				hash ^= (this.qAttributes != null ? this.qAttributes.GetHashCode() : 0) * 397;
+				hash ^= (this.title != null ? this.title.GetHashCode() : 0) * 397;
+				hash ^= (this.privileges != null ? this.privileges.GetHashCode() : 0) * 397;
+				hash ^= this.createdDate.GetHashCode() * 397;
+				hash ^= this.modifiedDate.GetHashCode() * 397;
+				hash ^= this.qSize.GetHashCode() * 397;
+				hash ^= (this.qAppObjectBlobId != null ? this.qAppObjectBlobId.GetHashCode() : 0) * 397;
+				return hash;
+			}
+		}
+	}
+}

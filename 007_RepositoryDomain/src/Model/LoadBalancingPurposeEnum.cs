@@ -1,0 +1,9 @@
+namespace Repository.Domain.Model
+{
+    public enum LoadBalancingPurposeEnum
+    {
+        Production,
+        Development,
+        Any
+    }
+}

@@ -1,0 +1,13 @@
+using Repository.Domain.Util;
+
+namespace Repository.Domain.Model
+{
+    /// <summary>
+    /// ModifiedDate is 0, so the default updates only the modified date.
+    /// </summary>
+    public enum ModifyDateFlag
+    {
+        ModifiedDate,
+        CreatedAndModifiedDate
+    }
+}

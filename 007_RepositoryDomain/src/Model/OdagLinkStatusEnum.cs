@@ -1,0 +1,13 @@
+namespace Repository.Domain.Model
+{
+    public enum OdagLinkStatusEnum
+    {
+        /// <summary>
+        /// This enum adds incomplete to the engine-group statuses.
+        /// </summary>
+        active,
+        disabled,
+        decommissioned,
+        incomplete
+    }
+}

@@ -1,0 +1,11 @@
+namespace Repository.Domain.Model
+{
+    public enum SamlAttributeSigningAlgorithmEnum
+    {
+        /// <summary>
+        /// SHA1 is 0, so it is the default when no algorithm is set.
+        /// </summary>
+        SHA1,
+        SHA256
+    }
+}

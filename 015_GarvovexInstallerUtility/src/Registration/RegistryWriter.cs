@@ -1,0 +1,11 @@
+using Microsoft.Win32;
+
+namespace Garvovex.Installer.Utility.Registration
+{
+    /// <summary>
+    /// Has no members. Registry writes go through RegistryManager.WriteKey.
+    /// </summary>
+    public class RegistryWriter
+    {
+    }
+}

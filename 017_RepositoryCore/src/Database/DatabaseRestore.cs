@@ -1,0 +1,23 @@
+using Garvovex.Sense.Common.Ioc;
+using Repository.Core.Controller.Operation;
+
+namespace Repository.Core.Database
+{
+    /// <summary>
+    /// Runs the hostname restore inside a work scope.
+    /// </summary>
+    public class DatabaseRestore : IDatabaseRestore
+    {
+        private readonly IWorkScope _workscope;
+
+        public DatabaseRestore(IWorkScope workscope)
+        {
+            _workscope = workscope;
+        }
+
+        public void RestoreHostname()
+        {
+            _workscope.Work<IInnerDatabaseRestore>(r => r.Restore());
+        }
+    }
+}

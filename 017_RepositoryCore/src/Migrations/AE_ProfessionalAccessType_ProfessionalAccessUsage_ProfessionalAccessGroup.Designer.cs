@@ -1,0 +1,23 @@
+namespace Repository.Core.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class AE_ProfessionalAccessType_ProfessionalAccessUsage_ProfessionalAccessGroup : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AE_ProfessionalAccessType_ProfessionalAccessUsage_ProfessionalAccessGroup));
+        
+        string IMigrationMetadata.Id {
+            get { return "201604011326344_AE_ProfessionalAccessType_ProfessionalAccessUsage_ProfessionalAccessGroup"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Repository.Core.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Builders;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class AF_CustomPropertyDefinition_Description : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AF_CustomPropertyDefinition_Description));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201803281358281_AF_CustomPropertyDefinition_Description"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Repository.Core.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class AF_FileReferenceID_ScriptLogAvailable : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AF_FileReferenceID_ScriptLogAvailable));
+        
+        string IMigrationMetadata.Id {
+            get { return "201504200750368_AF_FileReferenceID_ScriptLogAvailable"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

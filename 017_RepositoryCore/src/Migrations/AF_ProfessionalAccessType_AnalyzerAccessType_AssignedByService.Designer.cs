@@ -1,0 +1,23 @@
+namespace Repository.Core.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class AF_ProfessionalAccessType_AnalyzerAccessType_AssignedByService : DbMigration, IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AF_ProfessionalAccessType_AnalyzerAccessType_AssignedByService));
+        
+        string IMigrationMetadata.Id {
+            get { return "201901301211526_AF_ProfessionalAccessType_AnalyzerAccessType_AssignedByService"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

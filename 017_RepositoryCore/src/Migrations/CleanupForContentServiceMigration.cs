@@ -1,0 +1,93 @@
+namespace Repository.Core.Migrations {
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class CleanupForContentServiceMigration : DbMigration, IMigrationMetadata {
+        public override void Up() {
+            RenameTable(name: "dbo.RepositoryServiceSettingsExternalCertificates", newName: "RepositoryServiceSettingsExternalCerts");
+            DropForeignKey("dbo.UserFollowingApps", "FollowingApp_ID", "dbo.Apps");
+            DropForeignKey("dbo.UserFollowingAppUsers", "UserFollowingApp_ID", "dbo.UserFollowingApps");
+            DropForeignKey("dbo.UserFollowingAppUsers", "User_ID", "dbo.Users");
+            DropForeignKey("dbo.UserRecentApps", "RecentApp_ID", "dbo.Apps");
+            DropForeignKey("dbo.UserRecentAppUsers", "UserRecentApp_ID", "dbo.UserRecentApps");
+            DropForeignKey("dbo.UserRecentAppUsers", "User_ID", "dbo.Users");
+            DropForeignKey("dbo.EngineServiceSettingsTemplates", "ID", "dbo.EngineServiceTemplates");
+            DropForeignKey("dbo.PrintingServiceSettingsLogVerbosityTemplates", "ID", "dbo.PrintingServiceSettingsTemplates");
+            DropForeignKey("dbo.PrintingServiceSettingsTemplates", "ID", "dbo.PrintingServiceTemplates");
+            DropForeignKey("dbo.ProxyServiceSettingsLogVerbosityTemplates", "ID", "dbo.ProxyServiceSettingsTemplates");
+            DropForeignKey("dbo.ProxyServiceSettingsTemplates", "ID", "dbo.ProxyServiceTemplates");
+            DropForeignKey("dbo.RepositoryServiceSettingsCleaningAgentTemplates", "ID", "dbo.RepositoryServiceSettingsTemplates");
+            DropForeignKey("dbo.RepositoryServiceSettingsExternalCertificateTemplates", "ID", "dbo.RepositoryServiceSettingsTemplates");
+            DropForeignKey("dbo.RepositoryServiceSettingsLogVerbosityTemplates", "ID", "dbo.RepositoryServiceSettingsTemplates");
+            DropForeignKey("dbo.RepositoryServiceSettingsTemplates", "ID", "dbo.RepositoryServiceTemplates");
+            DropForeignKey("dbo.RepositoryServiceSettingsSynchronizationTemplates", "ID", "dbo.RepositoryServiceSettingsTemplates");
+            DropForeignKey("dbo.SchedulerServiceSettingsLogVerbosityTemplates", "ID", "dbo.SchedulerServiceSettingsTemplates");
+            DropForeignKey("dbo.SchedulerServiceSettingsTemplates", "ID", "dbo.SchedulerServiceTemplates");
+            DropForeignKey("dbo.UserDirectorySettingsTemplates", "UserDirectoryTemplate_ID", "dbo.UserDirectoryTemplates");
+            DropIndex("dbo.UserFollowingApps", new[] { "Deleted" });
+            DropIndex("dbo.UserFollowingApps", new[] { "FollowingApp_ID" });
+            DropIndex("dbo.UserRecentApps", new[] { "Deleted" });
+            DropIndex("dbo.UserRecentApps", new[] { "RecentApp_ID" });
+            DropIndex("dbo.EngineServiceTemplates", new[] { "Deleted" });
+            DropIndex("dbo.EngineServiceSettingsTemplates", new[] { "ID" });
+            DropIndex("dbo.EngineServiceSettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.PrintingServiceTemplates", new[] { "Deleted" });
+            DropIndex("dbo.PrintingServiceSettingsTemplates", new[] { "ID" });
+            DropIndex("dbo.PrintingServiceSettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.PrintingServiceSettingsLogVerbosityTemplates", new[] { "ID" });
+            DropIndex("dbo.PrintingServiceSettingsLogVerbosityTemplates", new[] { "Deleted" });
+            DropIndex("dbo.ProxyServiceTemplates", new[] { "Deleted" });
+            DropIndex("dbo.ProxyServiceSettingsTemplates", new[] { "ID" });
+            DropIndex("dbo.ProxyServiceSettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.ProxyServiceSettingsLogVerbosityTemplates", new[] { "ID" });
+            DropIndex("dbo.ProxyServiceSettingsLogVerbosityTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceSettingsTemplates", new[] { "ID" });
+            DropIndex("dbo.RepositoryServiceSettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceSettingsCleaningAgentTemplates", new[] { "ID" });
+            DropIndex("dbo.RepositoryServiceSettingsCleaningAgentTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceSettingsExternalCertificateTemplates", new[] { "ID" });
+            DropIndex("dbo.RepositoryServiceSettingsExternalCertificateTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceSettingsLogVerbosityTemplates", new[] { "ID" });
+            DropIndex("dbo.RepositoryServiceSettingsLogVerbosityTemplates", new[] { "Deleted" });
+            DropIndex("dbo.RepositoryServiceSettingsSynchronizationTemplates", new[] { "ID" });
+            DropIndex("dbo.RepositoryServiceSettingsSynchronizationTemplates", new[] { "Deleted" });
+            DropIndex("dbo.SchedulerServiceTemplates", new[] { "Deleted" });
+            DropIndex("dbo.SchedulerServiceSettingsTemplates", new[] { "ID" });
+            DropIndex("dbo.SchedulerServiceSettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.SchedulerServiceSettingsLogVerbosityTemplates", new[] { "ID" });
+            DropIndex("dbo.SchedulerServiceSettingsLogVerbosityTemplates", new[] { "Deleted" });
+            DropIndex("dbo.UserDirectorySettingsTemplates", new[] { "Deleted" });
+            DropIndex("dbo.UserDirectorySettingsTemplates", new[] { "UserDirectoryTemplate_ID" });
+            DropIndex("dbo.UserDirectoryTemplates", new[] { "Deleted" });
+            DropIndex("dbo.UserFollowingAppUsers", new[] { "UserFollowingApp_ID" });
+            DropIndex("dbo.UserFollowingAppUsers", new[] { "User_ID" });
+            DropIndex("dbo.UserRecentAppUsers", new[] { "UserRecentApp_ID" });
+            DropIndex("dbo.UserRecentAppUsers", new[] { "User_ID" });
+            DropTable("dbo.UserFollowingApps");
+            DropTable("dbo.UserRecentApps");
+            DropTable("dbo.EngineServiceTemplates");
+            DropTable("dbo.EngineServiceSettingsTemplates");
+            DropTable("dbo.PrintingServiceTemplates");
+            DropTable("dbo.PrintingServiceSettingsTemplates");
+            DropTable("dbo.PrintingServiceSettingsLogVerbosityTemplates");
+            DropTable("dbo.ProxyServiceTemplates");
+            DropTable("dbo.ProxyServiceSettingsTemplates");
+            DropTable("dbo.ProxyServiceSettingsLogVerbosityTemplates");
+            DropTable("dbo.RepositoryServiceTemplates");
+            DropTable("dbo.RepositoryServiceSettingsTemplates");
+            DropTable("dbo.RepositoryServiceSettingsCleaningAgentTemplates");
+            DropTable("dbo.RepositoryServiceSettingsExternalCertificateTemplates");
+            DropTable("dbo.RepositoryServiceSettingsLogVerbosityTemplates");
+            DropTable("dbo.RepositoryServiceSettingsSynchronizationTemplates");
+            DropTable("dbo.SchedulerServiceTemplates");
+            DropTable("dbo.SchedulerServiceSettingsTemplates");
+            DropTable("dbo.SchedulerServiceSettingsLogVerbosityTemplates");
+            DropTable("dbo.UserDirectorySettingsTemplates");
+            DropTable("dbo.UserDirectoryTemplates");
+            DropTable("dbo.UserFollowingAppUsers");
+            DropTable("dbo.UserRecentAppUsers");
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Repository.Core.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class RE_LocalConfig : DbMigration, IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(RE_LocalConfig));
+        
+        string IMigrationMetadata.Id {
+            get { return "201901110908235_RE_LocalConfig"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Builders;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Data.Entity.Migrations.Model;
+using System.Data.Entity.Migrations.Utilities;
+using System.Resources;
+
+namespace Repository.Core.Migrations
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed partial class RF_SchedulerServiceSettings_EnginePath : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(RF_SchedulerServiceSettings_EnginePath));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201410300742530_RF_SchedulerServiceSettings_EnginePath"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

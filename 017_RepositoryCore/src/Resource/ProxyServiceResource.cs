@@ -1,0 +1,66 @@
+using Repository.Core.Configuration;
+using Repository.Core.Communication;
+using Repository.Core.Exceptions;
+using Repository.Core.Exceptions.Support;
+using Repository.Core.Licensing;
+using Repository.Core.Logging.Support;
+using Repository.Core.Persistence;
+using Repository.Core.Query.Common;
+using Repository.Core.Reflection;
+using Repository.Core.Repository.Common;
+using Repository.Core.Repository.Support;
+using Repository.Core.Resource.Common;
+using Repository.Core;
+using Repository.Core.Resource.Filtering;
+using Repository.Core.Resource.Services;
+using Repository.Core.Resource.Support;
+using Repository.Core.Seeding.Support;
+using Repository.Core.ServerNodes;
+using Repository.Core.SyncPolicy;
+using Repository.Core.Util;
+using Repository.Core.Validation;
+using Repository.Core.Security.UserManagement;
+using Repository.Domain;
+using Repository.Domain.Model;
+using Repository.Domain.Resources;
+using Repository.Domain.Model.Templates;
+using Repository.Domain.Repository.Common;
+using Repository.Domain.Validation;
+using Repository.Core.Query.Support;
+
+using System.Linq.Expressions;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Garvovex.Sense.Common;
+using Garvovex.Sense.Common.Communication.REST.Server;
+using Garvovex.Sense.Common.Configuration;
+using Garvovex.Sense.Common.Exceptions;
+using Garvovex.Sense.Common.Logging;
+using Garvovex.Sense.ExtendedFramework.Extensions;
+using Garvovex.Sense.Lef;
+using Garvovex.Sense.Logging;
+using Repository.Core.Session;
+using PermissionSecurityDescriptor = Repository.Domain.Model.PermissionSecurityDescriptor;
+
+namespace Repository.Core.Resource
+{
+	/// <summary>
+	/// Resolves the proxy service that runs on this node through the shared local service lookup,
+	/// in the same way the engine and scheduler resources do.
+	/// </summary>
+	internal class ProxyServiceResource : IProxyServiceResource
+	{
+		private readonly ILocalServiceLookup _localServiceLookup;
+
+		public ProxyServiceResource(ILocalServiceLookup localServiceLookup)
+		{
+			_localServiceLookup = localServiceLookup;
+		}
+
+		/// <summary>
+		/// Each call asks the lookup again and nothing is cached here, so a proxy registered later
+		/// is picked up on the next call.
+		/// </summary>
+		public ProxyService GetLocal() => _localServiceLookup.Get<ProxyService>();
+	}
+}

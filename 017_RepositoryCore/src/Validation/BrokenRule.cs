@@ -1,0 +1,85 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Garvovex.Sense.Common.Exceptions.Support;
+using Garvovex.Sense.Common.Serialization;
+using Repository.Domain.Model.Interfaces;
+
+#endregion
+
+namespace Repository.Core.Validation
+{
+    [DataContract]
+    public class BrokenRule : IBrokenRule
+    {
+        /// <summary>
+        /// Lets Json.NET rebuild a rule from the two stored fields without an ISchemaPathObject.
+        /// </summary>
+        [JsonConstructor]
+        private BrokenRule(string schemaPath, string errorText)
+        {
+            SchemaPath = schemaPath;
+            ErrorText = errorText;
+        }
+
+        public BrokenRule(ISchemaPathObject item, string errorText) : this(item.SchemaPath, errorText)
+        {
+        }
+
+        public BrokenRule(ISchemaPathObject item, Expression<Func<object>> propertyNameExpression, string errorText) : this(item.GetSchemaPath(propertyNameExpression), errorText)
+        {
+        }
+
+        public BrokenRule(ISchemaPathObject item, string propertyName, string errorText) : this(item.GetSchemaPath(propertyName), errorText)
+        {
+        }
+
+        #region Interface IBrokenRule Members
+
+        /// <summary>
+        /// These lower camel case names are the JSON keys. Renaming them breaks reading rules that
+        /// were already serialized.
+        /// </summary>
+        [DataMember(Name = "schemaPath")]
+        public string SchemaPath { get; set; }
+
+        [DataMember(Name = "errorText")]
+        public string ErrorText { get; set; }
+
+        #endregion
+
+        /// <summary>
+        /// For example, a schema path of "x.y" with error text "bad" gives "x.y: bad".
+        /// </summary>
+        public override string ToString()
+        {
+            return SchemaPath + ": " + ErrorText;
+        }
+
+        #region Static members
+
+        /// <summary>
+        /// Returns null both for null or empty input and for any deserialization failure, so
+        /// callers cannot tell the two apart.
+        /// </summary>
+        public static IEnumerable<IBrokenRule> DeserializeFrom(string serializedBrokenRules)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(serializedBrokenRules)
+                    ? null
+                    : ContentTypeSerializers.JSON.Deserialize<BrokenRule[]>(serializedBrokenRules);
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Garvovex.Sense.Common;
+using Repository.Core.Exceptions.Support;
+using Repository.Core.Validation.Common;
+using Repository.Domain.Model;
+using Repository.Domain.Validation;
+using Repository.Localization;
+
+namespace Repository.Core.Validation
+{
+	/// <summary>
+	/// Requires all four sub-settings, then runs each sub-validator on the sub-settings that exist.
+	/// </summary>
+	internal class RepositoryServiceSettingsValidator : PersistenceValidator<RepositoryServiceSettings>
+	{
+		private readonly IEntityValidator<RepositoryServiceSettingsExternalCert> _validatorExternalCertificate;
+
+		private readonly IEntityValidator<RepositoryServiceSettingsSynchronization> _validatorSynchronization;
+
+		private readonly IEntityValidator<RepositoryServiceSettingsCleaningAgent> _validatorCleaningAgent;
+
+		private readonly IEntityValidator<RepositoryServiceSettingsLogVerbosity> _validatorLogVerbosity;
+
+		/// <summary>
+		/// All null checks run before any nested validation, so rules for missing parts come before
+		/// rules from the parts that are present.
+		/// </summary>
+		protected override IEnumerable<IBrokenRule> ValidatePersistence(RepositoryServiceSettings entity, ValidatorPersistenceOperation operation)
+		{
+			if (entity.ExternalCertificate == null)
+			{
+				yield return new BrokenRule(entity, "ExternalCertificate", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "externalCertificate" }));
+			}
+			if (entity.Synchronization == null)
+			{
+				yield return new BrokenRule(entity, "Synchronization", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "synchronization" }));
+			}
+			if (entity.CleaningAgent == null)
+			{
+				yield return new BrokenRule(entity, "CleaningAgent", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "cleaningAgent" }));
+			}
+			if (entity.LogVerbosity == null)
+			{
+				yield return new BrokenRule(entity, "LogVerbosity", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "logVerbosity" }));
+			}
+			// Each nested validator runs only on a non-null part, so a missing part yields exactly
+			// one rule and never reaches its validator.
+			if (entity.ExternalCertificate != null)
+			{
+				_validatorExternalCertificate.ValidatePersistence(entity.ExternalCertificate, operation, out var brokenRules);
+				foreach (IBrokenRule item in brokenRules)
+				{
+					yield return item;
+				}
+			}
+			if (entity.Synchronization != null)
+			{
+				_validatorSynchronization.ValidatePersistence(entity.Synchronization, operation, out var brokenRules2);
+				foreach (IBrokenRule item2 in brokenRules2)
+				{
+					yield return item2;
+				}
+			}
+			if (entity.CleaningAgent != null)
+			{
+				_validatorCleaningAgent.ValidatePersistence(entity.CleaningAgent, operation, out var brokenRules3);
+				foreach (IBrokenRule item3 in brokenRules3)
+				{
+					yield return item3;
+				}
+			}
+			// This inverted guard ends the sequence when LogVerbosity is missing. It must stay the
+			// last step, or any checks added after it would be skipped.
+			if (entity.LogVerbosity == null)
+			{
+				yield break;
+			}
+			_validatorLogVerbosity.ValidatePersistence(entity.LogVerbosity, operation, out var brokenRules4);
+			foreach (IBrokenRule item4 in brokenRules4)
+			{
+				yield return item4;
+			}
+		}
+
+		public RepositoryServiceSettingsValidator(IEntityValidator<RepositoryServiceSettingsExternalCert> validatorExternalCertificate, IEntityValidator<RepositoryServiceSettingsSynchronization> validatorSynchronization, IEntityValidator<RepositoryServiceSettingsCleaningAgent> validatorCleaningAgent, IEntityValidator<RepositoryServiceSettingsLogVerbosity> validatorLogVerbosity)
+		{
+			_validatorExternalCertificate = validatorExternalCertificate;
+			_validatorSynchronization = validatorSynchronization;
+			_validatorCleaningAgent = validatorCleaningAgent;
+			_validatorLogVerbosity = validatorLogVerbosity;
+		}
+	}
+}

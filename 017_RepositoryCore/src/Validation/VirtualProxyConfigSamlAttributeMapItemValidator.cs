@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Garvovex.Sense.Common;
+using Repository.Core.Exceptions.Support;
+using Repository.Core.Validation.Common;
+using Repository.Domain.Model;
+using Repository.Domain.Validation;
+using Repository.Localization;
+
+namespace Repository.Core.Validation
+{
+	/// <summary>
+	/// Checks one SAML-to-Sense attribute mapping before it is stored; both sides must be present
+	/// and hold at most 255 characters.
+	/// </summary>
+	internal class VirtualProxyConfigSamlAttributeMapItemValidator : PersistenceValidator<VirtualProxyConfigSamlAttributeMapItem>
+	{
+		/// <summary>
+		/// Rules are yielded lazily and independently, so a mapping with both sides empty produces
+		/// two rules, one per property. A null or empty value is reported only once.
+		/// </summary>
+		protected override IEnumerable<IBrokenRule> ValidatePersistence(VirtualProxyConfigSamlAttributeMapItem entity, ValidatorPersistenceOperation operation)
+		{
+			if (!string.IsNullOrEmpty(entity.SamlAttribute) && entity.SamlAttribute.Length < 0)
+			{
+				yield return new BrokenRule(entity, "SamlAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "samlAttribute" }));
+			}
+			// A value of 255 characters passes; 256 yields a rule under the "SamlAttribute"
+			// property name.
+			if (!string.IsNullOrEmpty(entity.SamlAttribute) && entity.SamlAttribute.Length > 255)
+			{
+				yield return new BrokenRule(entity, "SamlAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "samlAttribute" }));
+			}
+			if (string.IsNullOrEmpty(entity.SamlAttribute))
+			{
+				yield return new BrokenRule(entity, "SamlAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "samlAttribute" }));
+			}
+			if (!string.IsNullOrEmpty(entity.SenseAttribute) && entity.SenseAttribute.Length < 0)
+			{
+				yield return new BrokenRule(entity, "SenseAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "senseAttribute" }));
+			}
+			if (!string.IsNullOrEmpty(entity.SenseAttribute) && entity.SenseAttribute.Length > 255)
+			{
+				yield return new BrokenRule(entity, "SenseAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "senseAttribute" }));
+			}
+			// The Sense side follows the same rules as the SAML side and reports under its own
+			// property name.
+			if (string.IsNullOrEmpty(entity.SenseAttribute))
+			{
+				yield return new BrokenRule(entity, "SenseAttribute", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "senseAttribute" }));
+			}
+		}
+	}
+}
