@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 
 namespace Garvovex.Sense.UserDirectoryConnector
 {
@@ -10,7 +11,13 @@ namespace Garvovex.Sense.UserDirectoryConnector
         Email,
         Description,
         Member,
-        Custom // Rather use this option with own set FullName (e.g. New UdcAttribute(AttributeType.Custom, myGuid, "EmployeeId"))
+        Custom, // Rather use this option with own set FullName (e.g. New UdcAttribute(AttributeType.Custom, myGuid, "EmployeeId"))
+
+        // Other names callers use for the same types
+        GroupMembership = Group,
+        ISMEMBEROF = Group,
+        Property = Email,
+        MEMBER = Member
     }
 
     public class UdcAttribute
@@ -19,18 +26,20 @@ namespace Garvovex.Sense.UserDirectoryConnector
         private static readonly Dictionary<string, AttributeType> _typeStringToEnum;
 
         /// <summary>
-        /// Builds a two-way map between enum values and their names. Enum.GetValues yields each
-        /// value once, so Add never meets a duplicate key.
+        /// Builds a two-way map between enum values and their names. Names that share a value map
+        /// to it, and the value maps back to the first name declared.
         /// </summary>
         static UdcAttribute()
         {
             _typeEnumToString = new Dictionary<AttributeType, string>();
             _typeStringToEnum = new Dictionary<string, AttributeType>();
 
-            foreach (AttributeType type in Enum.GetValues(typeof(AttributeType)))
+            foreach (FieldInfo field in typeof(AttributeType).GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-                string stringValue = type.ToString();
-                _typeEnumToString.Add(type, stringValue);
+                var type = (AttributeType)field.GetValue(null);
+                string stringValue = field.Name;
+                if (!_typeEnumToString.ContainsKey(type))
+                    _typeEnumToString.Add(type, stringValue);
                 _typeStringToEnum.Add(stringValue, type);
             }
         }

@@ -19,6 +19,9 @@ namespace Garvovex.Sense.UserDirectoryConnector
 
         public string FullName { get; set; } // Full name of the group
 
+        // User directory of the entity when it differs from the connector's own; null means the connector's
+        public string UserDirectory { get; set; }
+
 
         // UDC implementation will decide excactly what to include as User Directory Attributes
         // Will be used when filtering tasks for specific users, e.g.

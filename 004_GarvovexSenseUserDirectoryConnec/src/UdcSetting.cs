@@ -11,7 +11,22 @@ namespace Garvovex.Sense.UserDirectoryConnector
         String,
         Int,
         Bool,
-        LargeString
+        LargeString,
+
+        // Other names callers use for the same four types
+        STRING = String,
+        Text = String,
+        TEXTBOX = String,
+        INT = Int,
+        Integer = Int,
+        Number = Int,
+        NUMERIC = Int,
+        BOOL = Bool,
+        Boolean = Bool,
+        Choice = Bool,
+        LARGESTRING = LargeString,
+        Property = LargeString,
+        Code = LargeString
     }
 
     public class UdcSetting
@@ -91,6 +106,16 @@ namespace Garvovex.Sense.UserDirectoryConnector
             get { return Localize(_localizeCategory); }
         }
 
+        public string GetLocalizedName(CultureInfo culture)
+        {
+            return _localizeName(culture);
+        }
+
+        public string GetLocalizedCategory(CultureInfo culture)
+        {
+            return _localizeCategory(culture);
+        }
+
         public bool IsOptional { get; private set; } // For temporarely disabled settings
 
         /// <summary>
@@ -109,14 +134,14 @@ namespace Garvovex.Sense.UserDirectoryConnector
         }
 
         public UdcSetting(string idName, Func<CultureInfo, string> localizeCategory,
-            Func<CultureInfo, string> localizeName, bool secret, SettingType type, string defaultValue,
+            Func<CultureInfo, string> localizeName, bool valueProtected, SettingType valueFormat, string defaultValue,
             bool isOptional = true)
         {
             _localizeCategory = localizeCategory;
             _localizeName = localizeName;
             IdName = idName;
-            Type = type;
-            Secret = secret;
+            Type = valueFormat;
+            Secret = valueProtected;
             // Must come after Type and IdName: the setter validates against Type and names IdName
             // in its error. A bad default throws from the constructor.
             Value = defaultValue;
@@ -128,6 +153,14 @@ namespace Garvovex.Sense.UserDirectoryConnector
         /// </summary>
         public UdcSetting(string category, string name, bool secret, SettingType type, string defaultValue, bool isOptional = true)
             : this(name, _ => category, _ => name, secret, type, defaultValue, isOptional)
+        {}
+
+        /// <summary>
+        /// Named-argument form: only name, category and label are required.
+        /// </summary>
+        public UdcSetting(string name, Func<CultureInfo, string> category, Func<CultureInfo, string> label,
+            string Value = "", bool isPassword = false, SettingType settingType = SettingType.String)
+            : this(name, category, label, isPassword, settingType, Value)
         {}
 
     }

@@ -11,7 +11,13 @@ namespace Garvovex.Sense.UserDirectoryConnector
         Debug,
         Error,
         Warn,
-        Info
+        Info,
+
+        // Other names callers use for the same four types
+        DEBUG = Debug,
+        ERROR = Error,
+        Warning = Warn,
+        INFO = Info
     }
 
     public delegate void Logger(LogType type, string message);
