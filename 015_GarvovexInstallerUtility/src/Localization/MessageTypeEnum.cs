@@ -1,0 +1,10 @@
+namespace Garvovex.Installer.Localization
+{
+    /// <summary>
+    /// Severity of a prerequisite message.
+    /// </summary>
+    public enum MessageTypeEnum
+    {
+        Error
+    }
+}
