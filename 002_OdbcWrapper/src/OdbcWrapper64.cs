@@ -862,7 +862,7 @@ namespace OdbcWrapper
 
                 }
 
-                while ((returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLFetchScroll(stmtHandle, (short)FetchDirection.SQL_FETCH_NEXT, 0)) == SqlReturnCode.Success || returnCode == SqlReturnCode.SqlSuccessWithInfo)
+                while ((returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLFetchScroll(stmtHandle, (short)FetchDirection.SQL_FETCH_NEXT, 0)) == SqlReturnCode.SqlSuccess || returnCode == SqlReturnCode.SqlSuccessWithInfo)
                 {
                     // The number of rows the driver placed in this batch, read from the pinned
                     // rows-fetched cell.
@@ -968,7 +968,7 @@ namespace OdbcWrapper
         /// </summary>
         private static bool IsOk(SqlReturnCode ret)
         {
-            return ret == SqlReturnCode.Success || ret == SqlReturnCode.SqlSuccessWithInfo;
+            return ret == SqlReturnCode.SqlSuccess || ret == SqlReturnCode.SqlSuccessWithInfo;
         }
 
         delegate SqlReturnCode UnlockFunctionCallbackDelegate(string driverUnlockKey);
