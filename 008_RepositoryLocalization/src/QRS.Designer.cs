@@ -1049,6 +1049,42 @@ namespace Repository.Localization {
             }
         }
         
+        public static string repository_core_repository_licenserepository_invalid_lef {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_invalid_lef", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repository_licenserepository_invalid_productlevel {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_invalid_productlevel", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repository_licenserepository_lef_serial_mismatch {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_lef_serial_mismatch", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repository_licenserepository_lefserver_error {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_lefserver_error", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repository_licenserepository_license_expired {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_license_expired", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repository_licenserepository_only_one_license {
+            get {
+                return ResourceManager.GetString("repository_core_repository_licenserepository_only_one_license", resourceCulture);
+            }
+        }
+        
         public static string repository_core_repository_licenserepository_service_unavailable {
             get {
                 return ResourceManager.GetString("repository_core_repository_licenserepository_service_unavailable", resourceCulture);
@@ -1342,6 +1378,12 @@ namespace Repository.Localization {
         public static string repository_core_repository_usersyntaskrepository_add_executionresult_failed {
             get {
                 return ResourceManager.GetString("repository_core_repository_usersyntaskrepository_add_executionresult_failed", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_repositoryservice_invalid_appimport_folder {
+            get {
+                return ResourceManager.GetString("repository_core_repositoryservice_invalid_appimport_folder", resourceCulture);
             }
         }
         
@@ -2121,6 +2163,24 @@ namespace Repository.Localization {
             }
         }
         
+        public static string repository_core_validation_cloudcredentialsvalidator_multiple_credentials_not_allowed {
+            get {
+                return ResourceManager.GetString("repository_core_validation_cloudcredentialsvalidator_multiple_credentials_not_allowed", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_validation_cloudcredentialsvalidator_not_allowed_to_change_stream {
+            get {
+                return ResourceManager.GetString("repository_core_validation_cloudcredentialsvalidator_not_allowed_to_change_stream", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_validation_cloudcredentialsvalidator_not_allowed_to_update_cloudcredentials {
+            get {
+                return ResourceManager.GetString("repository_core_validation_cloudcredentialsvalidator_not_allowed_to_update_cloudcredentials", resourceCulture);
+            }
+        }
+        
         public static string repository_core_validation_common_existencevalidator_not_found {
             get {
                 return ResourceManager.GetString("repository_core_validation_common_existencevalidator_not_found", resourceCulture);
@@ -2255,6 +2315,12 @@ namespace Repository.Localization {
         public static string repository_core_validation_formauthenticationpagetemplate_invalid {
             get {
                 return ResourceManager.GetString("repository_core_validation_formauthenticationpagetemplate_invalid", resourceCulture);
+            }
+        }
+        
+        public static string repository_core_validation_licensevalidator_invalid_lef {
+            get {
+                return ResourceManager.GetString("repository_core_validation_licensevalidator_invalid_lef", resourceCulture);
             }
         }
         
