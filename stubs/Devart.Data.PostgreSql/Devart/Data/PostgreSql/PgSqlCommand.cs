@@ -10,7 +10,7 @@ using Npgsql;
 
 namespace Devart.Data.PostgreSql
 {
-    public class PgSqlCommand : DbCommand
+    public class PgSqlCommand : DbCommand, ICloneable
     {
         internal readonly NpgsqlCommand Inner;
         private PgSqlConnection _connection;
@@ -29,6 +29,16 @@ namespace Devart.Data.PostgreSql
             Inner = new NpgsqlCommand(commandText);
             Connection = connection;
         }
+
+        private PgSqlCommand(NpgsqlCommand inner, PgSqlConnection connection, PgSqlTransaction transaction)
+        {
+            Inner = inner;
+            Connection = connection;
+            Transaction = transaction;
+        }
+
+        /// <summary>A copy with the same text, parameters and values; Entity Framework makes its commands this way.</summary>
+        public object Clone() => new PgSqlCommand(Inner.Clone(), _connection, _transaction) { ParameterCheck = ParameterCheck };
 
         /// <summary>When set, Prepare builds the parameter list from the placeholders in CommandText.</summary>
         public bool ParameterCheck { get; set; }
