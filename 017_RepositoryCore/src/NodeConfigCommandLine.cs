@@ -4,7 +4,7 @@ namespace Repository.Core
 
   using Garvovex.Sense.Common.Configuration;
 
-  using Repository.Domain.Logging;
+  using global::Repository.Domain.Logging;
 
   public class NodeConfigCommandLine : INodeConfigBase
   {

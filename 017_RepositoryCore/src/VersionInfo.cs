@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Repository.Core.Upgrade.Common;
 
 namespace Repository.Core
 {

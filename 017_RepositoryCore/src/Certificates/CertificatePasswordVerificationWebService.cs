@@ -15,7 +15,6 @@ using Garvovex.Sense.Communication.Security;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Security.Certificates;
 using Garvovex.Sense.Common.Localization;
-using Garvovex.Sense.Common.PlatformTools.Services;
 using System.Globalization;
 using System.Linq.Expressions;
 using Repository.Domain.Model;

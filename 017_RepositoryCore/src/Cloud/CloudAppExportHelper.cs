@@ -1,6 +1,4 @@
 using Repository.Core.Security;
-using Repository.Core.Utilities;
-using Repository.Core.Workflow;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using System;

@@ -8,7 +8,6 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging;
-using Repository.Core.Helpers;
 using Repository.Core.Resource;
 using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;

@@ -9,7 +9,6 @@ using Repository.Core.Logging;
 using Repository.Core.Repository.Common;
 using Repository.Core.Security;
 using Repository.Domain;
-using Repository.Domain.GenericException;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 

@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using EntityFramework.Extensions;
 using EntityFramework.Mapping;
 using PgDatabase;
-using Garvovex.Sense.ExtendedFramework.Configuration;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 using Repository.Core.Database.Information;

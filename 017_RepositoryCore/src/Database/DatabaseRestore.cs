@@ -1,5 +1,4 @@
 using Garvovex.Sense.Common.Ioc;
-using Repository.Core.Controller.Operation;
 
 namespace Repository.Core.Database
 {

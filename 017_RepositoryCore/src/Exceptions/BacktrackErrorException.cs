@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Exceptions;
-using Repository.Core.Exceptions.Support;
 
 namespace Repository.Core.Exceptions
 {

@@ -8,7 +8,6 @@ using System.Diagnostics.CodeAnalysis;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Serialization;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 

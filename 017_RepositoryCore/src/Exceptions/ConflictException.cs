@@ -4,7 +4,6 @@ using System.Net;
 using System.Runtime.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using Garvovex.Sense.Common.Exceptions;
-using Repository.Core.Exceptions.Support;
 
 namespace Repository.Core.Exceptions
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Garvovex.Sense.Common.Caching;
 
 namespace Repository.Core.Expressions
 {

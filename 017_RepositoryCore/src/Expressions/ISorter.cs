@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Caching;
 
 namespace Repository.Core.Expressions
 {

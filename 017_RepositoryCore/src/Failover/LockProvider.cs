@@ -8,7 +8,6 @@ using Repository.Domain.Repository.Common;
 using System.Linq;
 using Repository.Core.Exceptions;
 using Repository.Core.Repository.Common;
-using Repository.Core.Security.Access;
 
 namespace Repository.Core.Failover {
   /// <summary>

@@ -7,7 +7,6 @@ using Repository.Core.Exceptions;
 using Repository.Core.Validation;
 using Repository.Domain.Model;
 using Garvovex.Sense.Common.Exceptions;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Garvovex.Sense.LEF;
 using Repository.Core.Settings;
 using Repository.Domain.Model.Interfaces;

@@ -1,6 +1,5 @@
 using Garvovex.Sense.Common.Ioc;
 using Garvovex.Sense.Common.Logging;
-using Garvovex.Sense.Communication.Citadel;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 using Repository.Core.BackgroundWork;

@@ -4,7 +4,7 @@ namespace Repository.Core.Logging
 
     using Garvovex.Sense.Common.Logging;
 
-    using Repository.Core.Engine.Logging;
+    using global::Repository.Core.Engine.Logging;
 
     public class EngineLogData : LogData
     {

@@ -12,10 +12,10 @@ namespace Repository.Core.Logging
     using Garvovex.Sense.IO;
     using Garvovex.Sense.Logging;
 
-    using Repository.Core.IO;
-    using Repository.Core.Repository.Common;
-    using Repository.Core.Util;
-    using Repository.Domain.Model;
+    using global::Repository.Core.IO;
+    using global::Repository.Core.Repository.Common;
+    using global::Repository.Core.Util;
+    using global::Repository.Domain.Model;
 
     internal class LogEntityManagerWorker : IRepositoryLogEntityManagerWorker
     {

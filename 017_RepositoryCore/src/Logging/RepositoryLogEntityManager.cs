@@ -12,7 +12,7 @@ namespace Repository.Core.Logging
     using Garvovex.Sense.Logging;
     using Garvovex.Sense.Logging.Wrappers;
 
-    using Repository.Core.Util;
+    using global::Repository.Core.Util;
 
     internal class RepositoryLogEntityManager : ILogEntityManager
     {

@@ -8,7 +8,6 @@ using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using System.Globalization;
-using Garvovex.Sense.Common.Communication.REST;
 
 
 namespace Repository.Core.Managers

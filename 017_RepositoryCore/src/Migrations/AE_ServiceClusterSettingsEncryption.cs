@@ -7,7 +7,7 @@ namespace Repository.Core.Migrations
 	using System.Data.Entity.Migrations.Infrastructure;
 	using System.Data.Entity.Migrations.Model;
 
-	using Repository.Core.Migrations.Data;
+	using global::Repository.Core.Migrations.Data;
 
 	public partial class AE_ServiceClusterSettingsEncryption : DbMigration
 	{

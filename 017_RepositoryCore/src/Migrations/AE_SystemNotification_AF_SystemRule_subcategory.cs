@@ -3,7 +3,7 @@ namespace Repository.Core.Migrations
     using System;
     using System.Data.Entity.Migrations;
 
-    using Repository.Core.Migrations.Data;
+    using global::Repository.Core.Migrations.Data;
 
     public sealed partial class AE_SystemNotification_AF_SystemRule_subcategory : DbMigration
     {

@@ -1,6 +1,6 @@
 namespace Repository.Core.Migrations
 {
-    using Repository.Core.Migrations.Data;
+    using global::Repository.Core.Migrations.Data;
     using System;
     using System.CodeDom.Compiler;
     using System.Data.Entity.Migrations;

@@ -9,7 +9,7 @@ namespace Repository.Core.Migrations
     using System.Diagnostics.CodeAnalysis;
     using System.Resources;
 
-    using Repository.Core.Migrations.Data;
+    using global::Repository.Core.Migrations.Data;
 
     #endregion
 

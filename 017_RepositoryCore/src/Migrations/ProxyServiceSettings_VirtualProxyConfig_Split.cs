@@ -16,52 +16,52 @@ namespace Repository.Core.Migrations
             // The migrator is created for this migration type and reads the old rows through the
             // column set tagged v20140826_InitialSchema, so the source column names listed below
             // must match that schema.
-            var dataMigrator = Repository.Core.Migrations.Data.DbDataMigratorFactory.Create<Repository.Core.Migrations.ProxyServiceSettings_VirtualProxyConfig_Split>(
-                Repository.Core.Migrations.Data.StandardColumnVersion.v20140826_InitialSchema);
+            var dataMigrator = global::Repository.Core.Migrations.Data.DbDataMigratorFactory.Create<global::Repository.Core.Migrations.ProxyServiceSettings_VirtualProxyConfig_Split>(
+                global::Repository.Core.Migrations.Data.StandardColumnVersion.v20140826_InitialSchema);
             
             // Migrate a data from ProxyServiceSettingsVirtualProxyConfigurations table
-            dataMigrator.Migrate("ProxyServiceSettingsVirtualProxyConfigurations", "VirtualProxyConfigs", new Repository.Core.Migrations.Data.IDataMigration [] {
-                        new Repository.Core.Migrations.Data.DataMigration<System.Guid>("ID", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("Prefix", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("Description", new Repository.Core.Migrations.Data.DataProvider<string, bool, string>(
-                        new Repository.Core.Migrations.Data.DataSelector<string>("Prefix"),
-                        new Repository.Core.Migrations.Data.DataSelector<bool>("DefaultVirtualProxy"),
+            dataMigrator.Migrate("ProxyServiceSettingsVirtualProxyConfigurations", "VirtualProxyConfigs", new global::Repository.Core.Migrations.Data.IDataMigration [] {
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.Guid>("ID", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("Prefix", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("Description", new global::Repository.Core.Migrations.Data.DataProvider<string, bool, string>(
+                        new global::Repository.Core.Migrations.Data.DataSelector<string>("Prefix"),
+                        new global::Repository.Core.Migrations.Data.DataSelector<bool>("DefaultVirtualProxy"),
                         (prefix, dvp) => ("<" + prefix + ">" + (dvp ? "(Default)" : string.Empty)).Trim())),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("AuthenticationModuleRedirectUri", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("SessionModuleBaseUri", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("LoadBalancingModuleBaseUri", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<int>("HeaderAuthenticationMode", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationHeaderName", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationStaticUserDirectory", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationDynamicUserDirectory", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<int>("AnonymousAccessMode", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("WindowsAuthenticationEnabledDevicePattern", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("SessionCookieHeaderName", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("SessionCookieDomain", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("AdditionalResponseHeaders", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<int>("SessionInactivityTimeout", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<bool>("ExtendedSecurityEnvironment", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("WebsocketCrossOriginWhiteListString", new Repository.Core.Migrations.Data.DataProvider<string, string>(
-                        new Repository.Core.Migrations.Data.DataSelector<string>("ProxyServiceSettings", "WebsocketCrossOriginWhiteListString",
-                        new Repository.Core.Migrations.Data.SingleReference("ProxyServiceSettings_ID", Repository.Core.Migrations.Data.ReferringTable.Source)),x => x)),
-                        new Repository.Core.Migrations.Data.DataMigration<bool>("DefaultVirtualProxy", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<bool>("Deleted", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<System.DateTime>("CreatedDate", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<System.DateTime>("ModifiedDate", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<System.DateTime>("SyncDate", x => x),
-                        new Repository.Core.Migrations.Data.DataMigration<string>("ModifiedByUserName", x => x)});
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("AuthenticationModuleRedirectUri", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("SessionModuleBaseUri", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("LoadBalancingModuleBaseUri", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<int>("HeaderAuthenticationMode", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationHeaderName", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationStaticUserDirectory", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("HeaderAuthenticationDynamicUserDirectory", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<int>("AnonymousAccessMode", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("WindowsAuthenticationEnabledDevicePattern", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("SessionCookieHeaderName", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("SessionCookieDomain", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("AdditionalResponseHeaders", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<int>("SessionInactivityTimeout", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<bool>("ExtendedSecurityEnvironment", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("WebsocketCrossOriginWhiteListString", new global::Repository.Core.Migrations.Data.DataProvider<string, string>(
+                        new global::Repository.Core.Migrations.Data.DataSelector<string>("ProxyServiceSettings", "WebsocketCrossOriginWhiteListString",
+                        new global::Repository.Core.Migrations.Data.SingleReference("ProxyServiceSettings_ID", global::Repository.Core.Migrations.Data.ReferringTable.Source)),x => x)),
+                        new global::Repository.Core.Migrations.Data.DataMigration<bool>("DefaultVirtualProxy", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<bool>("Deleted", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.DateTime>("CreatedDate", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.DateTime>("ModifiedDate", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.DateTime>("SyncDate", x => x),
+                        new global::Repository.Core.Migrations.Data.DataMigration<string>("ModifiedByUserName", x => x)});
             // The true flag is passed only for the link-table copies; the copies go into tables
             // that CreateTable makes further down, so they can only take effect once
             // RunPostMigration runs after the schema is built.
-            dataMigrator.Migrate("QPSVirtualProxy_LoadBalancingServerNodes", "VirtualProxyConfigServerNodeConfigurations", true, new Repository.Core.Migrations.Data.IDataMigration [] {
-                        new Repository.Core.Migrations.Data.DataMigration<System.Guid>("ProxyServiceSettingsVirtualProxyConfigurations_ID", "VirtualProxyConfig_ID", id => id),
-                        new Repository.Core.Migrations.Data.DataMigration<System.Guid>("ServerNodeConfiguration_ID", "ServerNodeConfiguration_ID", id => id)});
+            dataMigrator.Migrate("QPSVirtualProxy_LoadBalancingServerNodes", "VirtualProxyConfigServerNodeConfigurations", true, new global::Repository.Core.Migrations.Data.IDataMigration [] {
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.Guid>("ProxyServiceSettingsVirtualProxyConfigurations_ID", "VirtualProxyConfig_ID", id => id),
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.Guid>("ServerNodeConfiguration_ID", "ServerNodeConfiguration_ID", id => id)});
             // Reads the same source table as the first copy but writes only its ID and
             // ProxyServiceSettings_ID pair, turning each old child row into one link row between a
             // virtual proxy and its proxy service settings.
-            dataMigrator.Migrate("ProxyServiceSettingsVirtualProxyConfigurations", "VirtualProxyConfigProxyServiceSettings", true, new Repository.Core.Migrations.Data.IDataMigration [] {
-                        new Repository.Core.Migrations.Data.DataMigration<System.Guid>("ID", "VirtualProxyConfig_ID", id => id),
-                        new Repository.Core.Migrations.Data.DataMigration<System.Guid>("ProxyServiceSettings_ID", "ProxyServiceSettings_ID", id => id)});
+            dataMigrator.Migrate("ProxyServiceSettingsVirtualProxyConfigurations", "VirtualProxyConfigProxyServiceSettings", true, new global::Repository.Core.Migrations.Data.IDataMigration [] {
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.Guid>("ID", "VirtualProxyConfig_ID", id => id),
+                        new global::Repository.Core.Migrations.Data.DataMigration<System.Guid>("ProxyServiceSettings_ID", "ProxyServiceSettings_ID", id => id)});
             
             // ProxyServiceSettingsVirtualProxyConfigurations
             dataMigrator.RunPreMigration();

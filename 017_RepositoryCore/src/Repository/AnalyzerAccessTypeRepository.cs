@@ -13,7 +13,6 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.Logging;
 
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Expressions;
 using Repository.Core.Licensing;
 using Repository.Core.Licensing.LicenseServer;

@@ -3,7 +3,6 @@ using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Expressions;
 using Repository.Core.Licensing;
 using Repository.Core.Logging;

@@ -8,7 +8,6 @@ using Garvovex.Sense.Logging;
 using Repository.Core.Expressions;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Lookup;
-using Repository.Core.Resource.Lookup;
 using Repository.Core.Security;
 using Repository.Core.Security.RulesEngine;
 using Repository.Core.Security.UserManagement;

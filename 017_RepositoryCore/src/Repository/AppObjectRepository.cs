@@ -8,7 +8,6 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Expressions;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Lookup;

@@ -18,7 +18,6 @@ using Repository.Core.Seeding;
 using Repository.Core.Util;
 using Repository.Core.Validation;
 using Repository.Domain.Model;
-using Repository.Domain.Security.RulesEngine;
 using Repository.Localization;
 
 namespace Repository.Core.Repository

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Common.Exceptions;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.LEF;
 using Garvovex.Sense.Logging;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Linq.Expressions;
-using Garvovex.Sense.Common.Util;
 using Garvovex.Sense.Logging;
 using Repository.Core.Expressions;
 using Repository.Core.Repository.Common;

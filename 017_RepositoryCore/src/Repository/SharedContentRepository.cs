@@ -14,7 +14,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Repository.Core.Seeding;
-using Repository.Domain.Model.AbstractEntities;
 using Repository.Core.Licensing;
 using System.Globalization;
 using Garvovex.Sense.Common;

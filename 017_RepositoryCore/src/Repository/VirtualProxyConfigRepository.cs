@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Util;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.Common;

@@ -7,15 +7,13 @@ namespace Repository.Core.Resource
     using Garvovex.Sense.Common.Exceptions;
     using Garvovex.Sense.Common.Logging;
 
-    using Repository.Core.Exceptions;
-    using Repository.Core.Exceptions.Support;
-    using Repository.Core.Resource.Support;
-    using Repository.Core.Security.Authorization;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Core.StaticContent;
-    using Repository.Domain.Model;
-    using Repository.Domain.Repository.Common;
-    using Repository.Localization;
+    using global::Repository.Core.Exceptions;
+    using global::Repository.Core.Resource.Support;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Core.StaticContent;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Repository.Common;
+    using global::Repository.Localization;
 
     /// <summary>
     /// Uploads and deletes app content files and returns the file types an app allows.

@@ -12,7 +12,6 @@ using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
-using Repository.Core.Security.SelectionFilters;
 
 namespace Repository.Core.Resource
 {

@@ -12,15 +12,14 @@ namespace Repository.Core.Resource
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.Logging;
 
-    using Repository.Core.Exceptions;
-    using Repository.Core.Exceptions.Support;
-    using Repository.Core.Logging;
-    using Repository.Core.Repository.Common;
-    using Repository.Core.Security;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Domain.Model;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Repository.Common;
+    using global::Repository.Core.Exceptions;
+    using global::Repository.Core.Logging;
+    using global::Repository.Core.Repository.Common;
+    using global::Repository.Core.Security;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Repository.Common;
 
     /// <summary>
     /// Registers and activates rim nodes against the central configuration database; the completion

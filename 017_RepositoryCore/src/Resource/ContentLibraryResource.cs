@@ -4,7 +4,6 @@ using Repository.Core.Resource.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.StaticContent;
 using Garvovex.Sense.Common.Logging;
-using Repository.Domain.SeedModel.Security.User;
 
 namespace Repository.Core.Resource
 {

@@ -7,11 +7,11 @@ namespace Repository.Core.Resource
     using Garvovex.Sense.Common.Exceptions;
     using Garvovex.Sense.Common.Logging;
 
-    using Repository.Core.Security;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Domain.Model;
-    using Repository.Domain.Model.Extensions;
-    using Repository.Domain.Repository.Common;
+    using global::Repository.Core.Security;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Model.Extensions;
+    using global::Repository.Domain.Repository.Common;
 
     /// <summary>
     /// Returns internal app data to the engine only; unlike the stream listing, no license check is

@@ -8,13 +8,13 @@ namespace Repository.Core.Resource
     using Garvovex.Sense.Common.Exceptions;
     using Garvovex.Sense.Common.Logging;
 
-    using Repository.Core.Licensing;
-    using Repository.Core.Security;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Domain.Model;
-    using Repository.Domain.Model.Extensions;
-    using Repository.Domain.Repository.Common;
-    using Repository.Localization;
+    using global::Repository.Core.Licensing;
+    using global::Repository.Core.Security;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Model.Extensions;
+    using global::Repository.Domain.Repository.Common;
+    using global::Repository.Localization;
 
     /// <summary>
     /// Lists every stream for the engine, but only when the calling service may use the engine API

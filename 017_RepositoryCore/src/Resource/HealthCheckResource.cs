@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Repository.Core.Status;
-using Repository.Core.Support.Logging;
 using Repository.Domain;
 using Repository.Domain.Attributes;
 using System.Runtime.Caching;

@@ -2,29 +2,11 @@ namespace Repository.Core.Resource
 {
     using Garvovex.Sense.Common.Communication;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Garvovex.Sense.Common.Communication.REST.Server.Validator;
-    using Garvovex.Sense.Common.Entity;
-    using Garvovex.Sense.Common.Entity.JsonRpc;
-    using Garvovex.Sense.Common.Log;
-    using Garvovex.Sense.Common.LogicEntity;
-    using Garvovex.Sense.Common.SystemIntegration.Entity;
     using Garvovex.Sense.Communication;
-    using Garvovex.Sense.Communication.Console;
-    using Garvovex.Sense.Communication.Communicator;
-    using Garvovex.Sense.Communication.HTTP;
-    using Garvovex.Sense.Communication.Installation;
-    using Garvovex.Sense.Communication.Upgrade;
-    using Garvovex.Sense.Communication.Log;
-    using Garvovex.Sense.Communication.Network;
-    using Garvovex.Sense.Communication.Regional;
-    using Garvovex.Sense.Communication.Repository;
-    using Garvovex.Sense.Communication.Repository.Configuration;
     using System;
     using System.Collections.Generic;
-    using Repository.Domain.Model;
-    using Repository.Domain.Model.Reflection;
-    using Repository.Domain.Repository;
-    using Repository.Domain.Services;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Repository;
 
     /// <summary>
     /// Selection and table routes for internal app records under /app/internal.

@@ -1,11 +1,10 @@
 namespace Repository.Core.Resource
 {
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
-    using Repository.Domain.Attribute;
+    using global::Repository.Domain.Model;
     using System;
     using System.Collections.Generic;
-    using Repository.Domain;
+    using global::Repository.Domain;
 
     /// <summary>
     /// App operations. The templates are relative, so this interface is mounted under a base path

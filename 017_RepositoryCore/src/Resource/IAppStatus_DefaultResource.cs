@@ -1,8 +1,7 @@
 namespace Repository.Core.Resource
 {
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
-    using Repository.Domain.Attribute;
+    using global::Repository.Domain.Model;
 
     /// <summary>
     /// Template app status rather than a stored entry.

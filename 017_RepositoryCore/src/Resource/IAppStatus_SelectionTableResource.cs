@@ -38,7 +38,7 @@ namespace Repository.Core.Resource
 		/// There is no orderby key here, unlike the list routes.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/appstatus/synthetic?filter={filter}&privileges={appendPrivileges}", Public = true, ID = "9b381ed7-73a3-3090-6cc7-bcc1b3b04189")]
-		Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
+		global::Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// This is a POST because the table definition travels in the request body, named by

@@ -13,6 +13,6 @@ namespace Repository.Core.Resource
 		/// false.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/app?listentries={listEntries}", Public = true, ID = "f868fb6f-330f-60f8-0851-60eadf848788")]
-		Repository.Domain.Model.App GetDefault(bool listEntries = true);
+		global::Repository.Domain.Model.App GetDefault(bool listEntries = true);
 	}
 }

@@ -15,10 +15,10 @@ namespace Repository.Core.Resource
 		/// The {id} in the path is a selection id, not an App id.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/app?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "c20253d9-b328-06c4-e605-9786044bc117")]
-		List<Repository.Domain.Model.App> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.App> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/app/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "914a3f98-92eb-2037-2f17-f36ebeb7ff42")]
-		List<Repository.Domain.Model.App> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.App> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// The count route takes a filter only, with no orderby or privileges.
@@ -31,7 +31,7 @@ namespace Repository.Core.Resource
 		/// by HTTP method, so both templates must change together.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/app/synthetic?filter={filter}&privileges={appendPrivileges}", Public = true, ID = "e51602a0-d0c8-17a6-d36d-40a1c03dc690")]
-		Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
+		global::Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// This POST carries tableDefinition in the body. Both skip and take default to 0.
@@ -56,6 +56,6 @@ namespace Repository.Core.Resource
 		/// callers must re-read to see the result. CanPartialUpdate is not set on this route.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.PATCH, URITemplate = "/selection/{id}/app/synthetic?filter={filter}", BodyParameter = "item", Public = true, ID = "ef8a10e9-e3ca-e128-644d-bb81872b60f3")]
-		void UpdateSelectionBySynthetic(Repository.Domain.Model.SyntheticRootEntity item, Guid id, string filter = null);
+		void UpdateSelectionBySynthetic(global::Repository.Domain.Model.SyntheticRootEntity item, Guid id, string filter = null);
 	}
 }

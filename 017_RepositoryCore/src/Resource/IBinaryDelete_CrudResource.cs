@@ -16,13 +16,13 @@ namespace Repository.Core.Resource
 		/// literal segments and Guid ids must stay distinguishable.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydelete/{id}?privileges={appendPrivileges}", Public = true, ID = "314c04f3-1692-3b02-d520-31ce00f12432")]
-		Repository.Domain.Model.BinaryDelete Get(Guid id, bool appendPrivileges = false);
+		global::Repository.Domain.Model.BinaryDelete Get(Guid id, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydelete?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "fb824d33-2910-2a0c-ac17-c2f3a7f61f41")]
-		List<Repository.Domain.Model.BinaryDelete> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDelete> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydelete/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "8df9ddcd-c625-e62b-81eb-469342c39545")]
-		List<Repository.Domain.Model.BinaryDelete> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDelete> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// Count takes only a filter.
@@ -35,6 +35,6 @@ namespace Repository.Core.Resource
 		/// 4294967295 equals 2^32 − 1, which sets all 32 low bits of the long.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.POST, URITemplate = "/binarydelete/previewprivileges?privilegesFilter={privilegesFilter}", BodyParameter = "item", Public = true, ID = "d7fd2d54-520a-6c6f-bcd8-ae1b4818ff5c")]
-		List<string> PreviewPrivileges(Repository.Domain.Model.BinaryDelete item, long privilegesFilter = 4294967295L);
+		List<string> PreviewPrivileges(global::Repository.Domain.Model.BinaryDelete item, long privilegesFilter = 4294967295L);
 	}
 }

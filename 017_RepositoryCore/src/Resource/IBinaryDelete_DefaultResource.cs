@@ -13,6 +13,6 @@ namespace Repository.Core.Resource
 		/// by the listentries key.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydelete?listentries={listEntries}", Public = true, ID = "0ab1b145-45e5-ea1d-d7fb-1f0531a3a805")]
-		Repository.Domain.Model.BinaryDelete GetDefault(bool listEntries = true);
+		global::Repository.Domain.Model.BinaryDelete GetDefault(bool listEntries = true);
 	}
 }

@@ -11,13 +11,13 @@ namespace Repository.Core.Resource
 	public interface IBinaryDelete_SelectionTableResource
 	{
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydelete?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "35035fb9-a588-aa8b-7123-2d37f8bb1560")]
-		List<Repository.Domain.Model.BinaryDelete> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDelete> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// This route is the condensed list route with "/full" added.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydelete/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "524544bd-bff9-8726-44c6-15dd16493dc3")]
-		List<Repository.Domain.Model.BinaryDelete> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDelete> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydelete/count?filter={filter}", Public = true, ID = "02a109f8-d1a6-4cbb-2192-c0f8a08850a4")]
 		int GetCountBySelection(Guid id, string filter = null);
@@ -26,7 +26,7 @@ namespace Repository.Core.Resource
 		/// The synthetic view takes filter and privileges but no orderby.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydelete/synthetic?filter={filter}&privileges={appendPrivileges}", Public = true, ID = "41111b63-554c-ad7f-11e5-d6a86bdba92e")]
-		Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
+		global::Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// The table definition is read from the body. skip and take both default to 0, and

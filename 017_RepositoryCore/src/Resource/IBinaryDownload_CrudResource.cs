@@ -16,13 +16,13 @@ namespace Repository.Core.Resource
 		/// literal "full" and "count" routes.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydownload/{id}?privileges={appendPrivileges}", Public = true, ID = "7c05f11a-a107-a829-e997-8d9d52873aa5")]
-		Repository.Domain.Model.BinaryDownload Get(Guid id, bool appendPrivileges = false);
+		global::Repository.Domain.Model.BinaryDownload Get(Guid id, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydownload?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "a65ae012-213c-393a-b526-1e9bbaf4a4cf")]
-		List<Repository.Domain.Model.BinaryDownload> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDownload> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydownload/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "b4045591-1c0f-6ce4-a62a-1ad0bad86734")]
-		List<Repository.Domain.Model.BinaryDownload> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDownload> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// Count takes a filter only. Ordering and privileges are not part of this route.
@@ -35,6 +35,6 @@ namespace Repository.Core.Resource
 		/// 1) has all 32 low bits set.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.POST, URITemplate = "/binarydownload/previewprivileges?privilegesFilter={privilegesFilter}", BodyParameter = "item", Public = true, ID = "84f5cce4-3bf5-4bac-9cf3-529a26087530")]
-		List<string> PreviewPrivileges(Repository.Domain.Model.BinaryDownload item, long privilegesFilter = 4294967295L);
+		List<string> PreviewPrivileges(global::Repository.Domain.Model.BinaryDownload item, long privilegesFilter = 4294967295L);
 	}
 }

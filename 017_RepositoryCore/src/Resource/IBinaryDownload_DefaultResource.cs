@@ -13,6 +13,6 @@ namespace Repository.Core.Resource
 		/// the listentries key, which defaults to true.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarydownload?listentries={listEntries}", Public = true, ID = "0d4081aa-6890-72d2-33dd-9afd1b896533")]
-		Repository.Domain.Model.BinaryDownload GetDefault(bool listEntries = true);
+		global::Repository.Domain.Model.BinaryDownload GetDefault(bool listEntries = true);
 	}
 }

@@ -11,13 +11,13 @@ namespace Repository.Core.Resource
 	public interface IBinaryDownload_SelectionTableResource
 	{
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydownload?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "8c517010-0bef-40ff-46d1-14af3a5ca35d")]
-		List<Repository.Domain.Model.BinaryDownload> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDownload> GetAllAsCondensedBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// This route is the condensed list route with "/full" added.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydownload/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "2877f723-dfba-7cc7-cc3f-c6f45c016d5f")]
-		List<Repository.Domain.Model.BinaryDownload> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinaryDownload> GetAllBySelection(Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydownload/count?filter={filter}", Public = true, ID = "8f84c301-0a97-29af-0d3a-67f19ae3ced5")]
 		int GetCountBySelection(Guid id, string filter = null);
@@ -26,7 +26,7 @@ namespace Repository.Core.Resource
 		/// The synthetic view takes no orderby key.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/selection/{id}/binarydownload/synthetic?filter={filter}&privileges={appendPrivileges}", Public = true, ID = "e507a779-78a8-4808-623d-d7d2458ca24a")]
-		Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
+		global::Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(Guid id, string filter = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// A POST with tableDefinition in the body. skip and take default to 0.

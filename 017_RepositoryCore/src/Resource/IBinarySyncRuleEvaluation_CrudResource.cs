@@ -15,13 +15,13 @@ namespace Repository.Core.Resource
 		/// "previewprivileges" segments.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarysyncruleevaluation/{id}?privileges={appendPrivileges}", Public = true, ID = "0a80cb50-448c-c183-7f80-269863643c07")]
-		Repository.Domain.Model.BinarySyncRuleEvaluation Get(Guid id, bool appendPrivileges = false);
+		global::Repository.Domain.Model.BinarySyncRuleEvaluation Get(Guid id, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarysyncruleevaluation?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "ea826dc2-5752-7eb1-cf3f-643780848577")]
-		List<Repository.Domain.Model.BinarySyncRuleEvaluation> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinarySyncRuleEvaluation> GetAllAsCondensed(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarysyncruleevaluation/full?filter={filter}&orderby={orderBy}&privileges={appendPrivileges}", Public = true, ID = "e8a57e09-6581-211a-3845-87b73b9c677f")]
-		List<Repository.Domain.Model.BinarySyncRuleEvaluation> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
+		List<global::Repository.Domain.Model.BinarySyncRuleEvaluation> GetAll(string filter = null, string orderBy = null, bool appendPrivileges = false);
 
 		/// <summary>
 		/// Count accepts only a filter.
@@ -34,6 +34,6 @@ namespace Repository.Core.Resource
 		/// − 1, so all 32 low bits are set.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.POST, URITemplate = "/binarysyncruleevaluation/previewprivileges?privilegesFilter={privilegesFilter}", BodyParameter = "item", Public = true, ID = "84d17c02-2b24-7396-f2e2-060f4ec397d8")]
-		List<string> PreviewPrivileges(Repository.Domain.Model.BinarySyncRuleEvaluation item, long privilegesFilter = 4294967295L);
+		List<string> PreviewPrivileges(global::Repository.Domain.Model.BinarySyncRuleEvaluation item, long privilegesFilter = 4294967295L);
 	}
 }

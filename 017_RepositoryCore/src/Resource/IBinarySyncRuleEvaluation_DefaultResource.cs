@@ -13,6 +13,6 @@ namespace Repository.Core.Resource
 		/// listentries query key, which defaults to true.
 		/// </summary>
 		[RESTMethod(Method = HTTPMethod.GET, URITemplate = "/binarysyncruleevaluation?listentries={listEntries}", Public = true, ID = "326a860b-ee53-bc18-0dd9-87548c6ed86e")]
-		Repository.Domain.Model.BinarySyncRuleEvaluation GetDefault(bool listEntries = true);
+		global::Repository.Domain.Model.BinarySyncRuleEvaluation GetDefault(bool listEntries = true);
 	}
 }

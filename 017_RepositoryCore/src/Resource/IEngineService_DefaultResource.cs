@@ -1,7 +1,7 @@
 namespace Repository.Core.Resource {
     using System.Security.Principal;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
     
     
     /// <summary>
@@ -13,6 +13,6 @@ namespace Repository.Core.Resource {
         /// </summary>
         [RESTMethodAttribute(Method=Garvovex.Sense.Common.Communication.REST.Server.HTTPMethod.Get, URITemplate="/engineservice?listentries={listEntries}", Public=true, ID="301e10f8-243f" +
             "-c1cc-fa03-59b7f2e20e65")]
-        Repository.Domain.Model.EngineService GetDefault(bool listEntries = true);
+        global::Repository.Domain.Model.EngineService GetDefault(bool listEntries = true);
     }
 }

@@ -2,7 +2,7 @@ namespace Repository.Core.Resource {
     using System.Collections.Generic;
     using System.Security.Principal;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
     
     
     /// <summary>
@@ -10,6 +10,6 @@ namespace Repository.Core.Resource {
     /// </summary>
     public interface IEngineStream_LegacyResource {
         [RESTMethodAttribute(Method=HTTPMethod.Get, URITemplate="/list", Public=false, ID="efd0af74-3df3-4a0a-b23b-7389697e1a27")]
-        System.Collections.Generic.List<Repository.Domain.Model.EngineStream> List();
+        System.Collections.Generic.List<global::Repository.Domain.Model.EngineStream> List();
     }
 }

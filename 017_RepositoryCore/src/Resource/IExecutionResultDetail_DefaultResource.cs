@@ -1,7 +1,7 @@
 namespace Repository.Core.Resource {
     using System.Security.Principal;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
     
     
     /// <summary>
@@ -13,6 +13,6 @@ namespace Repository.Core.Resource {
         /// </summary>
         [RESTMethodAttribute(Method=Garvovex.Sense.Common.Communication.REST.Server.HTTPMethod.Get, URITemplate="/executionresult/detail?listentries={listEntries}", Public=true, ID="42619950-65a9" +
             "-a205-272c-5e4798b5e69f")]
-        Repository.Domain.Model.ExecutionResultDetail GetDefault(bool listEntries = true);
+        global::Repository.Domain.Model.ExecutionResultDetail GetDefault(bool listEntries = true);
     }
 }

@@ -3,8 +3,7 @@ namespace Repository.Core.Resource {
     using System.Collections.Generic;
     using System.Security.Principal;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
-    using Repository.Domain.SelectionTables;
+    using global::Repository.Domain.Model;
     
     
     /// <summary>
@@ -17,11 +16,11 @@ namespace Repository.Core.Resource {
         /// </summary>
         [RESTMethodAttribute(Method=HTTPMethod.Get, URITemplate="/selection/{id}/executionresult/detail?filter={filter}&orderby={orderBy}&privileges={appen" +
             "dPrivileges}", Public=true, ID="004243f0-3587-d911-b903-20247befac35")]
-        System.Collections.Generic.List<Repository.Domain.Model.ExecutionResultDetail> GetAllAsCondensedBySelection(System.Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+        System.Collections.Generic.List<global::Repository.Domain.Model.ExecutionResultDetail> GetAllAsCondensedBySelection(System.Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
         
         [RESTMethodAttribute(Method=HTTPMethod.Get, URITemplate="/selection/{id}/executionresult/detail/full?filter={filter}&orderby={orderBy}&privileges={ap" +
             "pendPrivileges}", Public=true, ID="352b12e5-0a46-a06b-e1b3-cb83d519a939")]
-        System.Collections.Generic.List<Repository.Domain.Model.ExecutionResultDetail> GetAllBySelection(System.Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
+        System.Collections.Generic.List<global::Repository.Domain.Model.ExecutionResultDetail> GetAllBySelection(System.Guid id, string filter = null, string orderBy = null, bool appendPrivileges = false);
         
         /// <summary>
         /// The count honours the filter within the selection.
@@ -35,28 +34,28 @@ namespace Repository.Core.Resource {
         /// </summary>
         [RESTMethodAttribute(Method=HTTPMethod.Get, URITemplate="/selection/{id}/executionresult/detail/synthetic?filter={filter}&privileges={appendPriv" +
             "ileges}", Public=true, ID="6fc37891-4af9-7e33-cae3-af1df5d5b22d")]
-        Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(System.Guid id, string filter = null, bool appendPrivileges = false);
+        global::Repository.Domain.Model.SyntheticRootEntity GetSyntheticBySelection(System.Guid id, string filter = null, bool appendPrivileges = false);
         
         [RESTMethodAttribute(Method=HTTPMethod.Post, URITemplate="/executionresult/detail/table?filter={filter}&skip={skip}&take={take}&sortColumn={sortCo" +
             "lumn}&orderAscending={orderAscending}", BodyParameter="tableDefinition", Public=true, ID="53f1242d-a441-4544-fc99-a99696ca3864")]
-        Repository.Domain.Model.Table CreateTable(Repository.Domain.Model.TableDefinition tableDefinition, string filter = null, int skip = 0, int take = 0, string sortColumn = null, bool orderAscending = true);
+        global::Repository.Domain.Model.Table CreateTable(global::Repository.Domain.Model.TableDefinition tableDefinition, string filter = null, int skip = 0, int take = 0, string sortColumn = null, bool orderAscending = true);
         
         [RESTMethodAttribute(Method=HTTPMethod.Post, URITemplate="/selection/{id}/executionresult/detail/table?filter={filter}&skip={skip}&take={take}&so" +
             "rtColumn={sortColumn}&orderAscending={orderAscending}", BodyParameter="tableDefinition", Public=true, ID="79203308-d4aa-1e34-eae6-99a76fb3541c")]
-        Repository.Domain.Model.Table CreateTableBySelection(Repository.Domain.Model.TableDefinition tableDefinition, System.Guid id, string filter = null, int skip = 0, int take = 0, string sortColumn = null, bool orderAscending = true);
+        global::Repository.Domain.Model.Table CreateTableBySelection(global::Repository.Domain.Model.TableDefinition tableDefinition, System.Guid id, string filter = null, int skip = 0, int take = 0, string sortColumn = null, bool orderAscending = true);
         
         /// <summary>
         /// Creates a selection of execution result details that match the filter.
         /// </summary>
         [RESTMethodAttribute(Method=HTTPMethod.Post, URITemplate="/selection/executionresult/detail?filter={filter}", Public=true, ID="476631fc-dd15-b78c-c6b4-d1e005dac443")]
-        Repository.Domain.Model.Selection CreateSelectionByType(string filter = null);
+        global::Repository.Domain.Model.Selection CreateSelectionByType(string filter = null);
         
         /// <summary>
         /// No return value; the body carries the synthetic entity.
         /// </summary>
         [RESTMethodAttribute(Method=HTTPMethod.Put, URITemplate="/selection/{id}/executionresult/detail/synthetic?filter={filter}", BodyParameter="item", Public=true, ID="af317085-1ef3" +
             "-8de4-5704-958970f78d14")]
-        void UpdateSelectionBySynthetic(Repository.Domain.Model.SyntheticRootEntity item, System.Guid id, string filter = null);
+        void UpdateSelectionBySynthetic(global::Repository.Domain.Model.SyntheticRootEntity item, System.Guid id, string filter = null);
         
         /// <summary>
         /// Deletes every item in the selection that the filter matches; a null filter applies no

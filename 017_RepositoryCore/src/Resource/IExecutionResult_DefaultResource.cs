@@ -1,7 +1,7 @@
 namespace Repository.Core.Resource {
     using System.Security.Principal;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
     
     
     /// <summary>
@@ -12,6 +12,6 @@ namespace Repository.Core.Resource {
         /// listEntries defaults to true.
         /// </summary>
         [RESTMethodAttribute(Method=Garvovex.Sense.Common.Communication.REST.Server.HTTPMethod.Get, URITemplate="/executionresult?listentries={listEntries}", Public=true, ID="d0f490b4-938c-cbd3-fb76-2eebab0941ad")]
-        Repository.Domain.Model.ExecutionResult GetDefault(bool listEntries = true);
+        global::Repository.Domain.Model.ExecutionResult GetDefault(bool listEntries = true);
     }
 }

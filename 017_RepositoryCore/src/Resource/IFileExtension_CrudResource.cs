@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Communication.REST;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Domain.Exceptions;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Settings;
-using Repository.Domain.Resource;
-using Repository.Domain.Serializer;
 using Repository.Localization;
 using Repository.WebSocketServer;
 

@@ -1,11 +1,5 @@
-using Garvovex.Sense.Common.Communication.REST;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Domain.Model;
-using Repository.Domain.Model.ObjectQueryLanguage;
-using Repository.Domain.Model.RuleContext;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Resource;
-using Repository.Domain.Serializer;
 using Repository.Localization;
 using System.Collections.Generic;
 

@@ -1,6 +1,4 @@
-using Garvovex.Sense.Common.Communication.REST;
 using Garvovex.Sense.Common.Communication.REST.Server;
-using Repository.Domain.Resource;
 using Repository.WebSocketServer;
 
 namespace Repository.Core.Resource

@@ -1,5 +1,4 @@
 using Repository.WebSocketServer;
-using Garvovex.Sense.Common.Communication.REST;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Domain.Model;
 using System.Collections.Generic;

@@ -17,7 +17,7 @@ namespace Repository.Core.Resource
       URITemplate = "?privileges={appendPrivileges}",
       Public = true,
       ID = "c2ad7a6d-436d-4208-ab81-27657f6f6414")]
-    Repository.Domain.Model.License Get(bool appendPrivileges = false);
+    global::Repository.Domain.Model.License Get(bool appendPrivileges = false);
 
     /// <summary>
     /// control is optional and passed as a query parameter alongside the licence in the body.
@@ -28,7 +28,7 @@ namespace Repository.Core.Resource
       BodyParameter = "item",
       Public = true,
       ID = "e4926935-e308-4e0e-b871-2bcd2a836563")]
-    Repository.Domain.Model.License Add(Repository.Domain.Model.License item, string control = null, bool appendPrivileges = false);
+    global::Repository.Domain.Model.License Add(global::Repository.Domain.Model.License item, string control = null, bool appendPrivileges = false);
 
     /// <summary>
     /// The id comes from the path and the licence from the body. control is optional.
@@ -39,7 +39,7 @@ namespace Repository.Core.Resource
       BodyParameter = "item",
       Public = true,
       ID = "cafa1655-6aa0-4eab-9a2c-a12ef50673a5")]
-    Repository.Domain.Model.License Update(Repository.Domain.Model.License item, Guid id, string control = null, bool appendPrivileges = false);
+    global::Repository.Domain.Model.License Update(global::Repository.Domain.Model.License item, Guid id, string control = null, bool appendPrivileges = false);
 
     /// <summary>
     /// Deletes by id and returns nothing.

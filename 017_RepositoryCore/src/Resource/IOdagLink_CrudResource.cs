@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Communication;
-using Garvovex.Sense.Common.Communication.JsonRpc;
-using Garvovex.Sense.Common.Communication.REST;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Domain.Model;
-using Repository.Core.Facade;
 
 namespace Repository.Core.Resource
 {

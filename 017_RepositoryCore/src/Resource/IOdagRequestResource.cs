@@ -1,9 +1,6 @@
 using Repository.Domain;
-using Repository.Domain.Enums;
 using Repository.Domain.Exceptions;
-using Repository.Domain.Extensions;
 using Repository.Domain.Model;
-using Repository.Domain.Service;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ namespace Repository.Core.Resource
     using System.Collections.Generic;
     using System;
     using Garvovex.Sense.Common.Communication.REST.Server;
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
 
     /// <summary>
     /// Operations on custom property definitions held in a selection. Everything except CreateTable

@@ -5,7 +5,6 @@ using Garvovex.Sense.Common.Ioc;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
-using Repository.Core.Config;
 using Repository.Core.Exceptions;
 using Repository.Core.Logging;
 using Repository.Core.Resource.Support;

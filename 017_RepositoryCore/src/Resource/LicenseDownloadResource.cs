@@ -7,13 +7,10 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Lef;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Licensing;
-using Repository.Core.Query;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Validation;
 using Repository.Domain.Model;
-using Repository.Domain.Resources;
 using Repository.Domain.Validation;
 using Repository.Localization;
 

@@ -4,8 +4,6 @@ using Repository.Domain.Model;
 using Garvovex.Sense.Common.Logging;
 using Repository.Core.Exceptions;
 using Repository.Core.Resource.Support;
-using Repository.Domain.Extensions;
-using Repository.Domain.Model.RuleEngine;
 using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 

@@ -6,16 +6,16 @@ namespace Repository.Core.Resource
     using System.Linq;
     using System.Linq.Expressions;
     using Garvovex.Sense.Common.Logging;
-    using Repository.Core.Expressions;
-    using Repository.Core.Security.RulesEngine;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Core.Util;
-    using Repository.Domain;
-    using Repository.Domain.Exceptions;
-    using Repository.Domain.Model;
-    using Repository.Domain.Model.Comparers;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Util;
+    using global::Repository.Core.Expressions;
+    using global::Repository.Core.Security.RulesEngine;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Core.Util;
+    using global::Repository.Domain;
+    using global::Repository.Domain.Exceptions;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Model.Comparers;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Util;
 
     /// <summary>
     /// Dry-runs licence rules: counts, per user, how many selected objects grant each requested

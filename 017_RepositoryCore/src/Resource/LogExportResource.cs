@@ -18,16 +18,11 @@ using Garvovex.Sense.Common.Ioc;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
 using Repository.Core.Logging;
-using Repository.Core.Model;
-using Repository.Core.Search;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Util;
-using Repository.Core.Util.AppConverter;
-using Repository.Core.Util.TransactionResource.Capabilities;
 using Repository.Domain.Model;
 using System.Management;
 using Garvovex.Sense.Common.Logging;
-using Garvovex.Sense.Common.Subject;
 using Repository.Core.Resource.Support;
 
 namespace Repository.Core.Resource

@@ -1,32 +1,19 @@
-using Repository.Core.Configuration;
 using Repository.Core.Communication;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Licensing;
-using Repository.Core.Logging.Support;
-using Repository.Core.Persistence;
-using Repository.Core.Query.Common;
-using Repository.Core.Reflection;
 using Repository.Core.Repository.Common;
-using Repository.Core.Repository.Support;
 using Repository.Core.Resource.Common;
 using Repository.Core;
-using Repository.Core.Resource.Filtering;
-using Repository.Core.Resource.Services;
 using Repository.Core.Resource.Support;
 using Repository.Core.Seeding.Support;
 using Repository.Core.ServerNodes;
-using Repository.Core.SyncPolicy;
 using Repository.Core.Util;
 using Repository.Core.Validation;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain;
 using Repository.Domain.Model;
-using Repository.Domain.Resources;
-using Repository.Domain.Model.Templates;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
-using Repository.Core.Query.Support;
 
 using System.Linq.Expressions;
 using System.Net.Http;
@@ -39,7 +26,6 @@ using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Lef;
 using Garvovex.Sense.Logging;
-using Repository.Core.Session;
 using PermissionSecurityDescriptor = Repository.Domain.Model.PermissionSecurityDescriptor;
 
 namespace Repository.Core.Resource

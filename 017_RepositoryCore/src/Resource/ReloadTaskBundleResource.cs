@@ -5,10 +5,10 @@ namespace Repository.Core.Resource
     using System.Globalization;
     using System.Linq;
     using Garvovex.Sense.Common.Logging;
-    using Repository.Core.Repository.Common;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Domain.Model;
-    using Repository.Domain.Repository.Common;
+    using global::Repository.Core.Repository.Common;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Repository.Common;
 
     /// <summary>
     /// Adds or updates a reload task with its composite and schema trigger events inside one

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Resource.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Repository;

@@ -6,11 +6,8 @@ using Repository.Core.Resource.Common;
 using Repository.Core.Resource.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Validation;
-using Repository.Core.Validation.Support;
 using Repository.Domain;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Templates;
-using Repository.Domain.Resources;
 using Repository.Domain.Security;
 using Repository.Domain.Validation;
 

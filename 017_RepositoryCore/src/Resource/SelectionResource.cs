@@ -7,7 +7,6 @@ using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Resource.Common;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Repository.QueryHelpers;
 using Repository.Domain.Model;
 using Garvovex.Sense.Common.Logging;
 using Repository.Localization;

@@ -6,9 +6,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Logging;
-using Repository.Core.Logging.Support;
 using Repository.Core.Seeding.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Resource.Common;
@@ -16,7 +14,6 @@ using Repository.Core.Resource.Support;
 using Repository.Core.Validation;
 using Repository.Core.Repository.Common;
 using Repository.Domain.Model;
-using Repository.Domain.Resources;
 using Repository.Domain.Repository.Common;
 using Repository.Core.Util;
 

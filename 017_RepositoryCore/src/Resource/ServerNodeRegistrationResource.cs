@@ -8,13 +8,10 @@ using Garvovex.Sense.Logging;
 using Repository.Core.Logging;
 using Repository.Core.ServerNodes;
 using Repository.Core.Resource.Support;
-using Repository.Core.Validation.Support;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Exceptions;
 using Garvovex.Sense.Common.Exceptions;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
-using Repository.Domain.Resources;
 using Garvovex.Sense.Common;
 
 namespace Repository.Core.Resource

@@ -8,9 +8,9 @@ namespace Repository.Core.Resource
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
     using Garvovex.Sense.Common.Logging;
-    using Repository.Core.StaticContent.Common;
-    using Repository.Domain.Model;
-    using Repository.Domain.Repository.Common;
+    using global::Repository.Core.StaticContent.Common;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Repository.Common;
 
     /// <summary>
     /// Lists the non-data static content and temporary content whose logical path overlaps a

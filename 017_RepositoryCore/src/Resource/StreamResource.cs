@@ -1,7 +1,6 @@
 using Garvovex.Sense.Common.Logging;
 using Repository.Core.Seeding;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Repository.QueryHelpers;
 using Repository.Domain.Model;
 
 namespace Repository.Core.Resource

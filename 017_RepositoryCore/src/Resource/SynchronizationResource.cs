@@ -1,4 +1,3 @@
-using Garvovex.Sense.Common.Communication.REST.API.Resource;
 using Garvovex.Sense.Common.Logging;
 using Repository.Core.Exceptions;
 using System.Diagnostics.CodeAnalysis;

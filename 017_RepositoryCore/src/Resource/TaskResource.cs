@@ -4,7 +4,6 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Core.Resource.Support;
 using Repository.Core.Validation;
 using Repository.Domain.Model;
-using Repository.Domain.Resources;
 using Repository.Core.Security.UserManagement;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Common.Logging;

@@ -5,7 +5,6 @@ using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.StaticContent;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Repository.QueryHelpers;
 using Repository.Domain.Model;
 using Repository.Localization;
 using Garvovex.Sense.Common;

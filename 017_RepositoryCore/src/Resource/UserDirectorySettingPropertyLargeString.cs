@@ -1,6 +1,5 @@
 using Garvovex.Sense.Common.Serialization;
 using Newtonsoft.Json;
-using Garvovex.Sense.Common.Serialization.JsonConverters;
 using Repository.Core.Exceptions;
 using Garvovex.Sense.Common.Exceptions;
 

@@ -21,7 +21,6 @@ using Repository.Domain.Repository.Common;
 using Repository.Core.Resource.Common;
 
 using Repository.Localization;
-using Repository.Core.Security.UserManagement.DataTransfer;
 
 namespace Repository.Core.Resource
 {

@@ -18,6 +18,7 @@ using Repository.Domain.Model;
 
 namespace Repository.Core.Resource {
 	#region Resource: Stream
+#if false // IStreamResource, IStream_CrudResource and IStream_DefaultResource are built from their own, fuller files
     [RESTResource(Public=true, ID="326eea5d-ceb9-9d0b-16d6-db5fbddc799c")]
 	public interface IStreamResource {
     }
@@ -55,6 +56,7 @@ namespace Repository.Core.Resource {
 		global::Repository.Domain.Model.Stream GetDefault(bool listEntries = true);
     }
     #endregion
+#endif
 
     #region SELECTION_TABLE: Stream
     [RESTResource(Public=true, ID="b9ff48ec-08b5-410d-fc31-1948c72f0da3", QVLEntity=true)]

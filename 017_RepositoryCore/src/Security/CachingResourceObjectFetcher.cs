@@ -3,11 +3,9 @@ using System.Collections.Generic;
 
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.Common.Configuration;
-using Garvovex.Sense.Common.LocalizedResources;
 
 using Repository.Core.Exceptions;
 using Repository.Core.Repository.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model.Interfaces;
 using Repository.Localization;
 

@@ -7,7 +7,6 @@ using System.Net;
 using System.Runtime.Serialization;
 using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
-using Garvovex.Sense.Common.Communication.REST.Server.CallContext;
 using Garvovex.Sense.Communication.Communication;
 
 namespace Repository.Core.Security

@@ -1,4 +1,3 @@
-using Repository.Core.Security.AuthorizationManagement;
 using Repository.Domain.Repository;
 using System;
 using System.Collections.Concurrent;

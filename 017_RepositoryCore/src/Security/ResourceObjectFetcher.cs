@@ -1,6 +1,5 @@
 using System;
 
-using Garvovex.Sense.Communication.Messaging.Contract;
 using Garvovex.RulesEngine.Interfaces;
 using Repository.Core.Repository.Common;
 using Repository.Domain.Model.Interfaces;

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Garvovex.RulesEngine.Elements;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Exceptions;
-using Garvovex.Sense.Common.LocalizedResources;
 
 using Repository.Core.Security.RulesEngine;
 using Repository.Core.Security.UserManagement;

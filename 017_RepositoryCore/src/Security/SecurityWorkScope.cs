@@ -1,6 +1,5 @@
 using System;
 using Garvovex.Sense.Common.Ioc;
-using Repository.Core.Ioc;
 
 namespace Repository.Core.Security
 {

@@ -1,7 +1,6 @@
 using System;
 using Repository.Core.Security;
 using Repository.Core.StaticContent;
-using Repository.Core.Upgrade.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 

@@ -14,7 +14,6 @@ namespace Repository.Core.Seeding
 	using global::Repository.Core.Security;
 	using global::Repository.Core.Security.RulesEngine;
 	using global::Repository.Core.Util;
-	using global::Repository.Core.Util.FileConnectionValidation;
 	using global::Repository.Domain.Model;
 
 	/// <summary>

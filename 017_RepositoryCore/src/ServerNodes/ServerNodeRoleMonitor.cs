@@ -5,10 +5,8 @@ using Repository.Core.Repository.Notification;
 using Repository.Core.Seeding;
 using Repository.Core.Security;
 using Repository.Core.Users;
-using Repository.Domain.Mapping;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Utility;
 
 namespace Repository.Core.ServerNodes
 {

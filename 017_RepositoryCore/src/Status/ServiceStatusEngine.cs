@@ -5,7 +5,6 @@ using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Communication;
 using Garvovex.Sense.Communication.Communication;
 using Garvovex.Sense.Communication.Communication.Engine;
-using Garvovex.Sense.Communication.Communication.GarvovexSense.ServiceControl;
 using Repository.Core.Repository.Notification;
 using Repository.Domain.Model;
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 #region Repository
 
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Common;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
 using Repository.Localization;

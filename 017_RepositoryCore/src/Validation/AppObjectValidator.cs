@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;

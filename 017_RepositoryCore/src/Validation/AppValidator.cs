@@ -3,7 +3,6 @@ using Repository.Domain.Validation;
 using System;
 using System.Collections.Generic;
 using Repository.Domain.Model;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Repository.Common;
 using Garvovex.Sense.Common;
 using Repository.Localization;

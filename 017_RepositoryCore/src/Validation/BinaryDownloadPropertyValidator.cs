@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
@@ -18,11 +17,11 @@ namespace Repository.Core.Validation
             // Null and empty are both rejected, and no length limit is applied.
             if (string.IsNullOrEmpty(entity.Name))
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             if (string.IsNullOrEmpty(entity.Value))
                 yield return new BrokenRule(entity, "Value",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "value"));
         }
     }

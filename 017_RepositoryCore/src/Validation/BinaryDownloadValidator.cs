@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
@@ -25,18 +24,18 @@ namespace Repository.Core.Validation
         {
             if (string.IsNullOrEmpty(entity.ChunkAvailability))
                 yield return new BrokenRule(entity, "ChunkAvailability",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "chunkAvailability"));
             // ProgressPercent is held as a string and is only checked for presence; its content is
             // not parsed.
             if (string.IsNullOrEmpty(entity.ProgressPercent))
                 yield return new BrokenRule(entity, "ProgressPercent",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "progressPercent"));
             // Hash is only required to be non-empty; its format is not checked.
             if (string.IsNullOrEmpty(entity.Hash))
                 yield return new BrokenRule(entity, "Hash",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "hash"));
             // Property rules follow the record's own rules, and an empty collection adds none.
             foreach (var item in entity.Properties)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Garvovex.Sense.Common.Serialization;
 using Repository.Domain.Model.Interfaces;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 
 
-using Garvovex.Sense.Common.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

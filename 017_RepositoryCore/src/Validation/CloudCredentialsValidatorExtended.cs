@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

@@ -3,7 +3,6 @@ using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
 

@@ -3,7 +3,6 @@ using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
-using Repository.Core.Exceptions.Support;
 using Repository.Localization;
 using Garvovex.Sense.Common;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;

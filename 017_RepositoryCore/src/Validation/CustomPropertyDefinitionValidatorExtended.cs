@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

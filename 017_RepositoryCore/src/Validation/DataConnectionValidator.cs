@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Localization;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Common;
-using Repository.Domain.Model.Security;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
 using Repository.Localization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

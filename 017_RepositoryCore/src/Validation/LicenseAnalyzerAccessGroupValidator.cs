@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Helper;
 using Repository.Localization;
 
 namespace Repository.Core.Validation

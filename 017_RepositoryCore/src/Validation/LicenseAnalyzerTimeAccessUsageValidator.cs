@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Helper;
 using Repository.Localization;
 
 namespace Repository.Core.Validation

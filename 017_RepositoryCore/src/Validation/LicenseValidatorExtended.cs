@@ -1,7 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Garvovex.Sense.LEF;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;

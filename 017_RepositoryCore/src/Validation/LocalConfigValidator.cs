@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;

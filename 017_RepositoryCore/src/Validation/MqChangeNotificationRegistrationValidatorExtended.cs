@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Repository.Notification;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;

@@ -1,4 +1,3 @@
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
 using System.Collections.Generic;

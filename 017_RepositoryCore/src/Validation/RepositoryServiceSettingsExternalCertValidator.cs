@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;

@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.IO;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

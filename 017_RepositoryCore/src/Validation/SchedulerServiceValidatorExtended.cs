@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Common;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
 

@@ -5,7 +5,6 @@ using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.SchedulerEvent;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.Logging;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Communication;
-using Garvovex.Sense.Common.ServiceControllers;
-using Repository.Core.ClusterImpl;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Repository;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Repository;
 using Repository.Core.Security;
 using Repository.Core.Validation.Common;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
@@ -44,69 +43,69 @@ namespace Repository.Core.Validation
             // empty and null names are reported by the check below.
             if (!string.IsNullOrEmpty(entity.Name) && entity.Name.Length < 1)
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             // Names up to 200 characters pass; a 201-character name yields one rule.
             if (!string.IsNullOrEmpty(entity.Name) && entity.Name.Length > 200)
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             if (string.IsNullOrEmpty(entity.Name))
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             // Like the name check, this can never yield; Type is limited to 100 characters and
             // must be non-empty.
             if (!string.IsNullOrEmpty(entity.Type) && entity.Type.Length < 1)
                 yield return new BrokenRule(entity, "Type",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "type"));
             if (!string.IsNullOrEmpty(entity.Type) && entity.Type.Length > 100)
                 yield return new BrokenRule(entity, "Type",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "type"));
             if (string.IsNullOrEmpty(entity.Type))
                 yield return new BrokenRule(entity, "Type",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "type"));
             // Description may be null or empty; only text longer than 512 characters is rejected.
             if (!string.IsNullOrEmpty(entity.Description) && entity.Description.Length > 512)
                 yield return new BrokenRule(entity, "Description",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "description"));
             if (!string.IsNullOrEmpty(entity.Uri) && entity.Uri.Length > 1024)
                 yield return new BrokenRule(entity, "Uri",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "uri"));
             // URLIsValid runs even when Uri is over 1024 characters, so an over-long invalid link
             // can yield two Uri rules.
             if (!URLIsValid(entity.Uri, true))
                 yield return new BrokenRule(entity, "Uri",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "uri"));
             // A missing owner and an owner with an empty ID are treated alike, and the repository
             // lookup below is skipped for both.
             if (entity.Owner == null || entity.Owner.ID == default)
                 yield return new BrokenRule(entity, "Owner",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "owner"));
             // Only an owner with a set ID reaches the repository, so at most one Owner rule is
             // yielded.
             if (entity.Owner != null && entity.Owner.ID != default &&
                 !_repositoryUser.ExistsByID(entity.Owner.ID))
                 yield return new BrokenRule(entity, "Owner",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "owner with NonExisting GuID: " + entity.Owner.ID));
             // The file-extension list follows the same two-step rule as the owner: present with an
             // ID, then known to its repository.
             if (entity.WhiteList == null || entity.WhiteList.ID == default)
                 yield return new BrokenRule(entity, "WhiteList",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "whiteList"));
             if (entity.WhiteList != null && entity.WhiteList.ID != default &&
                 !_repositoryFileExtensionWhiteList.ExistsByID(entity.WhiteList.ID))
                 yield return new BrokenRule(entity, "WhiteList",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "whiteList with NonExisting GuID: " + entity.WhiteList.ID));
             // Each custom property value is validated on its own with the same operation, and its
             // rules are passed through in order.

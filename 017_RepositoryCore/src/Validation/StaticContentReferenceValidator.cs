@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
@@ -18,7 +17,7 @@ namespace Repository.Core.Validation
             // Null and empty paths are both rejected; no length or format limit is applied here.
             if (string.IsNullOrEmpty(entity.LogicalPath))
                 yield return new BrokenRule(entity, "LogicalPath",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "logicalPath"));
         }
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
@@ -33,17 +32,17 @@ namespace Repository.Core.Validation
             // Never yields, because a non-empty name always has length of at least one.
             if (!string.IsNullOrEmpty(entity.Name) && entity.Name.Length < 1)
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             if (!string.IsNullOrEmpty(entity.Name) && entity.Name.Length > 200)
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             // An empty or null name yields only this rule, since the length and pattern checks
             // skip it.
             if (string.IsNullOrEmpty(entity.Name))
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             // Rejects names containing backslash, slash, colon, asterisk, question mark, double
             // quote, angle brackets, pipe or control characters 0x00 to 0x1f. A 250-character name
@@ -51,19 +50,19 @@ namespace Repository.Core.Validation
             if (!string.IsNullOrEmpty(entity.Name) &&
                 !Regex.IsMatch(entity.Name, @"^[^\\/:*?""<>|\x00-\x1f]+$", RegexOptions.IgnoreCase))
                 yield return new BrokenRule(entity, "Name",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "name"));
             // A missing owner or an empty owner ID is reported without a repository lookup.
             if (entity.Owner == null || entity.Owner.ID == default)
                 yield return new BrokenRule(entity, "Owner",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "owner"));
             // A set ID that the user repository does not know is reported with that ID in the
             // message.
             if (entity.Owner != null && entity.Owner.ID != default &&
                 !_repositoryUser.ExistsByID(entity.Owner.ID))
                 yield return new BrokenRule(entity, "Owner",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value
                         , "owner with NonExisting GuID: " + entity.Owner.ID));
             // Rules from each custom property value are yielded in collection order.
             foreach (var customProperty in entity.CustomProperties)

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Localization;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Common;
 
 namespace Repository.Core.Validation
 {

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Localization;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Common;
 
 namespace Repository.Core.Validation
 {

@@ -3,7 +3,6 @@ using Piglet.Lexer;
 using Piglet.Parser;
 using Garvovex.RulesEngine.RuleParsing;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
@@ -42,7 +41,7 @@ namespace Repository.Core.Validation
             if (entity.Category != "Generic" && !string.IsNullOrEmpty(entity.Subcategory))
             {
                 yield return new BrokenRule(entity, "Subcategory",
-                    new LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_subcategory_not_empty));
+                    new LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_subcategory_not_empty));
             }
 
             // At most one syntax error is reported, for the first lexer or parser failure the
@@ -68,7 +67,7 @@ namespace Repository.Core.Validation
             catch (LexerException e)
             {
                 brokenRule = new BrokenRule(entity, "Rule", new LocalizedResource(
-                    () => Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_illegal_character,
+                    () => global::Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_illegal_character,
                     e.LineNumber, e.LineContents.Length));
                 return false;
             }
@@ -77,7 +76,7 @@ namespace Repository.Core.Validation
                 // Expected tokens are joined with commas, e.g. two tokens A and B give "A,B".
                 var expectedValues = string.Join(",", e.ExpectedTokens);
                 brokenRule = new BrokenRule(entity, "Rule", new LocalizedResource(
-                    () => Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_validation_error,
+                    () => global::Repository.Localization.QRS.repository_core_validation_systemrulevalidatorextended_validation_error,
                     expectedValues, e.FoundToken));
                 return false;
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Common;
 
 namespace Repository.Core.Validation
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Localization;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.Common;
 
 namespace Repository.Core.Validation
 {
@@ -17,10 +15,10 @@ namespace Repository.Core.Validation
     {
       // A 256-character name fails here; an empty one fails only at the next check.
       if (!string.IsNullOrEmpty(entity.Name) && entity.Name.Length > 255)
-        yield return new BrokenRule(entity, "Name", new Garvovex.Sense.Common.LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value, "name"));
+        yield return new BrokenRule(entity, "Name", new Garvovex.Sense.Common.LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value, "name"));
 
       if (string.IsNullOrEmpty(entity.Name))
-        yield return new BrokenRule(entity, "Name", new Garvovex.Sense.Common.LocalizedResource(() => Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value, "name"));
+        yield return new BrokenRule(entity, "Name", new Garvovex.Sense.Common.LocalizedResource(() => global::Repository.Localization.QRS.repository_core_validation_templates_validator_invalid_value, "name"));
     }
   }
 }

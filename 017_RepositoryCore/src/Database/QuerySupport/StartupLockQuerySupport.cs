@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Devart.Data.PostgreSql;
-using Garvovex.Sense.ExtendedFramework.Interfaces.EntityFramework;
 using Garvovex.Sense.Logging;
 using Repository.Core.Database.Information;
 

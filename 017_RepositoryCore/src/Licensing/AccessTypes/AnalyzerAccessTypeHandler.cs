@@ -4,13 +4,13 @@ namespace Repository.Core.Licensing.AccessTypes
     using System.Globalization;
     using System.Linq;
 
-    using Repository.Core.Exceptions;
-    using Repository.Core.Logging;
-    using Repository.Core.Repository.Common;
-    using Repository.Core.Resource.Support;
-    using Repository.Core.Security.UserManagement;
-    using Repository.Domain.Model;
-    using Repository.Domain.Repository.Common;
+    using global::Repository.Core.Exceptions;
+    using global::Repository.Core.Logging;
+    using global::Repository.Core.Repository.Common;
+    using global::Repository.Core.Resource.Support;
+    using global::Repository.Core.Security.UserManagement;
+    using global::Repository.Domain.Model;
+    using global::Repository.Domain.Repository.Common;
 
     using Garvovex.Sense.Common.Logging;
     using Garvovex.Sense.ExtendedFramework.Extensions;

@@ -8,7 +8,6 @@ using Garvovex.Sense.Common;
 using Garvovex.Sense.Lef;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
 using Repository.Localization;

@@ -5,7 +5,6 @@ using System.Linq;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Lef;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Licensing.Extensions;
 using Repository.Domain.Model;
 using Repository.Localization;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Garvovex.RulesEngine.DataContracts;
-using Garvovex.RulesEngine.Interfaces.Logging;
 using Garvovex.Sense.Logging;
 
 namespace Repository.Core.Logging.RulesEngine

@@ -1,4 +1,3 @@
-using Garvovex.RulesEngine.Interfaces.Logging;
 using Garvovex.Sense.Logging;
 
 namespace Repository.Core.Logging.RulesEngine

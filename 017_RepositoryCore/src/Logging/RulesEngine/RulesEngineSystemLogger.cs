@@ -1,5 +1,4 @@
 using System;
-using Garvovex.RulesEngine.Interfaces.Logging;
 using Garvovex.Sense.Logging;
 
 namespace Repository.Core.Logging.RulesEngine

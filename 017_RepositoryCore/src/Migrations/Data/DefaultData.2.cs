@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Repository.Core.Entity;
 
 namespace Repository.Core.Migrations.Data
 {

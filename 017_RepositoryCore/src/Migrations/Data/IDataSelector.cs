@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using Repository.Core.Entity;
 
 namespace Repository.Core.Migrations.Data
 {

@@ -6,7 +6,6 @@ using System.Reflection;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

@@ -18,14 +18,9 @@ using Garvovex.Sense.Logging;
 
 using Repository.Core.Repository.Database;
 using Repository.Core.Repository.Database.Common;
-using Repository.Core.Repository.Database.Extension;
-using Repository.Core.Repository.Model;
 using Repository.Core.Repository.Notification;
 
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
-using Repository.Core.RepositoryProxy.Notification;
-using Repository.Core.Partitioning;
 
 using Repository.Domain;
 using Repository.Domain.Attributes;
@@ -39,8 +34,6 @@ using Repository.Localization;
 using Autofac;
 
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Extensions.Support;
-using Garvovex.Sense.ExtendedFramework.Logging;
 using Garvovex.Sense.ExtendedFramework.Reflection;
 
 namespace Repository.Core.Repository.Common;

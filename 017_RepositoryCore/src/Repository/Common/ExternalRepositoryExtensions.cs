@@ -1,8 +1,8 @@
 namespace Repository.Core.Repository.Common
 {
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Repository.Common;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Repository.Common;
+    using global::Repository.Domain.Validation;
 
     /// <summary>
     /// Helpers for repository calls that are used together during node registration.

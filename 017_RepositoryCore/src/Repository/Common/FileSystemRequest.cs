@@ -3,7 +3,6 @@ using Garvovex.Sense.IO;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Service.Common;
 
 namespace Repository.Core.Repository.Common
 {

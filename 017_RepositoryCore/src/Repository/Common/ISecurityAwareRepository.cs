@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Repository.Core.Repository.Security.Authorization.Authorizers;
-using Repository.Core.Repository.Security.Authorization.Authorizers.Common;
-using Repository.Core.Repository.Security.Factory;
-using Repository.Core.Repository.Security.Management;
 using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

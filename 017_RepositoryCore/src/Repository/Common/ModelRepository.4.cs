@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-using Repository.Core.ObjectSerializer;
-using Repository.Core.Repository.Interfaces;
 using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

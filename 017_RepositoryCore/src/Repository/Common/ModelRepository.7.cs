@@ -15,7 +15,6 @@ using Repository.Domain;
 using Repository.Domain.Repository.Common;
 using Repository.Core.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Expressions;
 using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;

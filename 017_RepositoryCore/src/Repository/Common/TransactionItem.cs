@@ -7,7 +7,6 @@ using EntityFramework.Extensions;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.ExtendedFramework;
-using Repository.Core.Database.Context;
 using Repository.Core.Repository.Database.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;

@@ -6,9 +6,9 @@ namespace Repository.Core.Repository.Lookup
  
     using Common.Ioc;
 
-    using Repository.Core.Expressions;
-    using Repository.Core.Security;
-    using Repository.Core.Util;
+    using global::Repository.Core.Expressions;
+    using global::Repository.Core.Security;
+    using global::Repository.Core.Util;
 
     using Domain.Model.Interfaces;
     using Domain.Repository.Common;

@@ -7,8 +7,8 @@ namespace Repository.Core.Repository.Notification
    using Newtonsoft.Json;
    using Newtonsoft.Json.Linq;
 
-   using Repository.Domain;
-   using Repository.Domain.Model;
+   using global::Repository.Domain;
+   using global::Repository.Domain.Model;
 
    [JsonConverter(typeof(ChangeInfo))]
    public class ChangeInfoJsonConverter : JsonConverter

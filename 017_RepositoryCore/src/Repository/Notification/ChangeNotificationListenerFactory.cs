@@ -6,8 +6,8 @@ namespace Repository.Core.Repository.Notification
    using Garvovex.Sense.Common.Communication.REST.Client;
    using Garvovex.Sense.Logging;
 
-   using Repository.Core.Database;
-   using Repository.Domain.Model;
+   using global::Repository.Core.Database;
+   using global::Repository.Domain.Model;
 
    public class ChangeNotificationListenerFactory : IChangeNotificationListenerFactory
    {

@@ -2,7 +2,7 @@ namespace Repository.Core.Repository.Notification
 {
    using System;
    using Newtonsoft.Json;
-   using Repository.Domain.Model;
+   using global::Repository.Domain.Model;
 
    /// <summary>
    /// Wire form of a subscription, with properties written in the fixed order actionType,

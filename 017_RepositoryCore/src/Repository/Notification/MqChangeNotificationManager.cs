@@ -7,7 +7,6 @@ using Garvovex.Sense.Common;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
-using Repository.Core.Repository.Notification.MessageBus;
 using Repository.Core.Security;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

@@ -4,8 +4,8 @@ namespace Repository.Core.Repository.Notification
    using System.Linq;
    using System.Linq.Expressions;
 
-   using Repository.Core.Exceptions;
-   using Repository.Domain;
+   using global::Repository.Core.Exceptions;
+   using global::Repository.Domain;
 
    public class NotificationExpressionValidator : INotificationExpressionValidator
    {

@@ -8,7 +8,7 @@ namespace Repository.Core.Repository.Notification
 
    using Garvovex.Sense.Logging;
 
-   using Repository.Domain;
+   using global::Repository.Domain;
 
    /// <summary>
    /// Listeners grouped by entity type. Each list is changed and copied only under _listLock, and a

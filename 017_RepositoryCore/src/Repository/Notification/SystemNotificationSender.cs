@@ -11,8 +11,8 @@ namespace Repository.Core.Repository.Notification
    using Garvovex.Sense.Communication.Communication;
    using Garvovex.Sense.Logging;
 
-   using Repository.Domain;
-   using Repository.Domain.Model;
+   using global::Repository.Domain;
+   using global::Repository.Domain.Model;
 
    /// <summary>
    /// Sends start and reconnect notices to local scheduler, engine, proxy and printing services,

@@ -1,6 +1,5 @@
 using System;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Expressions;
 using Repository.Domain.Model.Interfaces;
 using Repository.Localization;

@@ -12,7 +12,6 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.IO;
 
 using Repository.Core.Repository.Common;
-using Repository.Core.Repository.Specification;
 using Repository.Core.Synchronization;
 using Repository.Core.Util;
 using Repository.Domain.Model;

@@ -10,7 +10,6 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.Logging;
 
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Licensing;
 using Repository.Core.Repository.Common;
 using Repository.Core.Security;

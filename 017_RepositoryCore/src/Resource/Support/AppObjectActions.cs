@@ -11,7 +11,6 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.Logging;
 
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain;

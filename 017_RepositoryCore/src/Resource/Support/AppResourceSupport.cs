@@ -4,7 +4,7 @@ namespace Repository.Core.Resource.Support
     using Domain.Model;
     using Domain.Repository.Common;
     using Licensing;
-    using Repository.Localization;
+    using global::Repository.Localization;
     using Licensing.Exceptions;
     using Security;
     using Security.RulesEngine;

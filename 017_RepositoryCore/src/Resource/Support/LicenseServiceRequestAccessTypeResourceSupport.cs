@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.Core.Clustering;
 using Repository.Core.Extensions;
 using Repository.Core.Licensing;
 using Repository.Core.Licensing.AccessTypes;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Repository.Domain.Model;
-using Repository.Domain.Resource.Support;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

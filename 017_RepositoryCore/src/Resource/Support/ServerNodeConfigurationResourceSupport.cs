@@ -1,7 +1,6 @@
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Net.Dns;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;

@@ -1,16 +1,12 @@
 using System;
 using System.Globalization;
 using Garvovex.Sense.Common;
-using Repository.Core.Resource.Lookup;
 using Repository.Core.Security;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Lookup;
-using Repository.Core.Repository.Specification;
 using Repository.Core.Resource.Common;
-using Repository.Core.Resource.Task;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Synchronization;
-using Repository.Core.Synchronization.Specification;
 using Repository.Core.Util;
 using Repository.Core.Validation;
 using Repository.Domain.Model;

@@ -6,7 +6,6 @@ using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Cache;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.RulesEngine.RuleParsing;
-using Repository.Core.RuleEngineModel;
 
 namespace Repository.Core.Security.RulesEngine
 {

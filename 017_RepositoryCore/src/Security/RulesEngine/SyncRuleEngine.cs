@@ -13,10 +13,7 @@ using Garvovex.RulesEngine.Interfaces;
 using Garvovex.RulesEngine.RuleParsing;
 using Repository.Domain.Attributes;
 using Repository.Domain.Security.UserManagement;
-using Repository.Core.Log;
 using static Repository.Domain.ModelRegistry;
-using Repository.Core.CustomProperties;
-using Repository.Domain.Services;
 using LogLevel = Repository.Domain.Log.LogLevel;
 
 namespace Repository.Core.Security.RulesEngine

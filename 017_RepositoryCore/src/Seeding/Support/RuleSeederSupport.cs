@@ -1,6 +1,5 @@
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Repository.Query;
 using System;
 using System.Collections.Generic;
 using System.Linq;

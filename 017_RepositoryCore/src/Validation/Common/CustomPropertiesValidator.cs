@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.Common;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Security;
 using Repository.Domain;
 using Repository.Domain.Model;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Repository.Core.Exceptions.Support;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;

@@ -1,0 +1,7 @@
+
+namespace Repository.Core.DataCollection
+{
+    public interface IDataCollectionSender
+    {
+    }
+}

@@ -1,0 +1,9 @@
+
+namespace Repository.Core.Database.Information
+{
+    public interface IAdminDatabaseInformation
+    {
+        string ConnectionStringName { get; }
+        string DefaultDatabaseName { get; }
+    }
+}

@@ -1,0 +1,9 @@
+
+namespace Repository.Core.Database.Information
+{
+    public interface IRepositoryDatabaseInformation
+    {
+        string ConnectionStringName { get; }
+        string DefaultDatabaseName { get; }
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Repository.Core.Migrations.Data
+{
+    public interface IReferenceMigration
+    {
+    }
+}

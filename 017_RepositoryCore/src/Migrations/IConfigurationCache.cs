@@ -1,0 +1,7 @@
+
+namespace Repository.Core.Migrations
+{
+    public interface IConfigurationCache
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using Garvovex.Sense.Common;
+using Garvovex.Sense.Common.Configuration;
+using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Logging;
+using Repository.Core.Exceptions;
+using Repository.Core.Expressions;
+using Repository.Core.Repository.Common;
+using Repository.Core.Repository.Lookup;
+using Repository.Core.Security;
+using Repository.Core.Security.RulesEngine;
+using Repository.Core.Security.UserManagement;
+using Repository.Core.Util;
+using Repository.Core.Validation;
+using Repository.Domain.Model;
+using Repository.Domain.Repository;
+using Repository.Domain.Repository.Common;
+using Repository.Domain.Validation;
+
+namespace Repository.Core.Repository
+{
+    public interface IServerNodeConfigurationRepository
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+using Garvovex.Sense.Common.Communication.REST.Server;
+using Repository.Core.Exceptions;
+using Repository.Core.Util;
+using Garvovex.Sense.Logging;
+using Garvovex.Sense.Common;
+using Garvovex.Sense.JsonRpc;
+using Repository.Core.Repository.Common;
+using Repository.Core.Repository.Lookup;
+using Repository.Core.Security;
+using Repository.Core.Security.RulesEngine;
+using Repository.Core.Security.UserManagement;
+using Repository.Core.Expressions;
+using Repository.Core.Validation;
+using Repository.Domain.Model;
+using Repository.Domain.Repository;
+using Repository.Domain.Validation;
+using Repository.Localization;
+
+namespace Repository.Core.Repository
+{
+    public interface IVirtualProxyConfigRepository
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Repository.Core.StaticContent.Common;
+
+namespace Repository.Core.Security
+{
+    public interface IClientStaticContentAccessControlChecker
+    {
+        bool AllowRequest(string fileName);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using Garvovex.RulesEngine.Interfaces;
+using Repository.Core.Repository.Common;
+using Repository.Domain.Model.Interfaces;
+using Garvovex.Sense.Common;
+
+namespace Repository.Core.Security
+{
+    public interface IResourceObjectFetcher
+    {
+        IResourceObject FetchResourceObject(Type type, Guid id);
+    }
+}

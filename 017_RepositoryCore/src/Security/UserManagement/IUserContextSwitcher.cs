@@ -1,0 +1,10 @@
+using System;
+using Repository.Domain.Model.Interfaces;
+
+namespace Repository.Core.Security.UserManagement
+{
+    public interface IUserContextSwitcher
+    {
+        void Dispose();
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.IO;
+using Garvovex.Sense.IO;
+using Garvovex.Sense.Common.Security;
+using Repository.Core.Util;
+
+namespace Repository.Core.Seeding
+{
+    public interface IAppInstallerUtil
+    {
+        List<AppToInstall> CheckWhatFilesExistsOnDisk(IEnumerable<SeededDefaultApp> defaultAppsToSeed);
+        T SynchronouslySleepAndRetryIfFailing<T>( Func<T> func, int numberOfAttempts, TimeSpan delayBetweenAttempts, Action<int> failAfterRetry);
+    }
+}

@@ -1,0 +1,10 @@
+
+namespace Repository.Core.Seeding
+{
+    public interface ISeedHandler
+    {
+        void AddDefaultApplications();
+        void AddDefaultExtensionTemplates();
+        void Initialize( ISystemRuleHandler systemRuleHandler, IRootAdminSetup rootAdminSetup, bool rootAdmin);
+    }
+}

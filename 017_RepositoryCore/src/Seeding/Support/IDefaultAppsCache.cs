@@ -1,0 +1,11 @@
+
+namespace Repository.Core.Seeding.Support
+{
+    public interface IDefaultAppsCache
+    {
+        void Initialize();
+        IList<App> GetDefaultApps();
+        bool IsDefaultApp(Guid id);
+        void Dispose();
+    }
+}

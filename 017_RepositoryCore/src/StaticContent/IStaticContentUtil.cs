@@ -1,0 +1,9 @@
+using System;
+
+namespace Repository.Core.StaticContent
+{
+    public interface IStaticContentUtil
+    {
+        bool IsExpectedFolder(string path, string expectedPath);
+    }
+}

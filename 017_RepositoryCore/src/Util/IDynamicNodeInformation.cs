@@ -1,0 +1,10 @@
+using Garvovex.Sense.Logging;
+using Repository.Core.Database;
+
+namespace Repository.Core.Util
+{
+    public interface IDynamicNodeInformation
+    {
+        bool IsCentral();
+    }
+}
