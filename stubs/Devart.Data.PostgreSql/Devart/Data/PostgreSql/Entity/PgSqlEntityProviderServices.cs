@@ -16,14 +16,19 @@ namespace Devart.Data.PostgreSql.Entity
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
         {
-            var parameters = new List<NpgsqlParameter>();
+            // Values of insert, update and delete commands travel as parameters; constants of queries are written into the
+            // text, so a query's text and its parameter values describe it whole (batch statements embed query text).
+            var parameters = commandTree is DbModificationCommandTree ? new List<NpgsqlParameter>() : null;
             var command = new PgSqlCommand(new PgSqlGenerator(providerManifest, parameters).Generate(commandTree));
             foreach (var parameter in commandTree.Parameters)
             {
                 command.Parameters.Add(new NpgsqlParameter(parameter.Key,
                     PgSqlGenerator.DbTypeOf(((PrimitiveType)parameter.Value.EdmType).PrimitiveTypeKind)));
             }
-            command.Parameters.AddRange(parameters.ToArray());
+            if (parameters != null)
+            {
+                command.Parameters.AddRange(parameters.ToArray());
+            }
             return CreateCommandDefinition(command);
         }
 

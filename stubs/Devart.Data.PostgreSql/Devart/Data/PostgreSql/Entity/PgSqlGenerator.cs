@@ -585,12 +585,22 @@ namespace Devart.Data.PostgreSql.Entity
                 _parameters.Add(parameter);
                 return "@" + parameter.ParameterName;
             }
-            return Literal(value);
+            return Literal(value, kind);
         }
 
         /// <summary>A value written into the SQL text, for statements that travel without parameters.</summary>
-        internal static string Literal(object value)
+        internal static string Literal(object value, PrimitiveTypeKind? kind = null)
         {
+            switch (kind)
+            {
+                case PrimitiveTypeKind.Byte:
+                case PrimitiveTypeKind.Int16: return "CAST(" + Literal(value) + " AS int2)";
+                case PrimitiveTypeKind.Int64: return "CAST(" + Literal(value) + " AS int8)";
+                case PrimitiveTypeKind.Single: return "CAST(" + Literal(value) + " AS float4)";
+                case PrimitiveTypeKind.Double: return "CAST(" + Literal(value) + " AS float8)";
+                case PrimitiveTypeKind.Decimal: return "CAST(" + Literal(value) + " AS numeric)";
+                case PrimitiveTypeKind.String: return "CAST(" + Literal(value) + " AS text)";
+            }
             switch (value)
             {
                 case null: return "NULL";
@@ -601,6 +611,8 @@ namespace Devart.Data.PostgreSql.Entity
                 case DateTimeOffset o: return "'" + o.ToString("yyyy-MM-dd HH:mm:ss.ffffffzzz", CultureInfo.InvariantCulture) + "'::timestamptz";
                 case byte[] bytes: return "'\\x" + string.Concat(bytes.Select(x => x.ToString("x2", CultureInfo.InvariantCulture))) + "'::bytea";
                 case Enum en: return Convert.ToInt64(en, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                case double d: return d.ToString("R", CultureInfo.InvariantCulture);
+                case float f4: return f4.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return "'" + value.ToString().Replace("'", "''") + "'";
             }
