@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.DirectoryServices;
+using System.Linq;
+
+namespace Repository.UserDirectoryConnectors.LDAP.Wrappers
+{
+    public class LDAPSearcher : IDisposable
+    {
+        private readonly DirectorySearcher _searcher;
+
+        public LDAPSearcher(DirectorySearcher searcher)
+        {
+            _searcher = searcher;
+        }
+
+        public virtual int PageSize
+        {
+            get { return _searcher.PageSize; }
+            set { _searcher.PageSize = value; }
+        }
+
+        public virtual TimeSpan ClientTimeout
+        {
+            get { return _searcher.ClientTimeout; }
+            set { _searcher.ClientTimeout = value; }
+        }
+
+        /// <summary>
+        /// Reads every result before returning, so the list stays usable after Dispose.
+        /// </summary>
+        public virtual IList<LDAPResult> FindAll()
+        {
+            using (var results = _searcher.FindAll())
+            {
+                return results.Cast<SearchResult>().Select(result => new LDAPResult(result)).ToList();
+            }
+        }
+
+        public void Dispose()
+        {
+            _searcher.Dispose();
+        }
+    }
+}
