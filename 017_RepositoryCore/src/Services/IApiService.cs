@@ -14,6 +14,8 @@ namespace Repository.Core.Services
 {
     public interface IApiService
     {
+        void Initialize();
+        void Terminate();
         event System.EventHandler Started;
         bool IsStarted { get; }
     }

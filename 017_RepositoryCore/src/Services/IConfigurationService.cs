@@ -9,5 +9,7 @@ namespace Repository.Core.Services
 {
     public interface IConfigurationService
     {
+        void Initialize();
+        void Terminate();
     }
 }

@@ -1,9 +1,7 @@
 
 namespace Repository.Core.Database.Information
 {
-    public interface IAdminDatabaseInformation
+    public interface IAdminDatabaseInformation : ISenseDatabaseInformation
     {
-        string ConnectionStringName { get; }
-        string DefaultDatabaseName { get; }
     }
 }

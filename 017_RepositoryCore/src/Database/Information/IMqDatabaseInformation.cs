@@ -2,10 +2,7 @@ using System;
 
 namespace Repository.Core.Database.Information
 {
-    public interface IMqDatabaseInformation
+    public interface IMqDatabaseInformation : ISenseDatabaseInformation
     {
-        string ConnectionStringName { get; }
-        string DefaultDatabaseName { get; }
-        IDatabaseSchemaHandler SchemaHandler { get; }
     }
 }

@@ -1,9 +1,7 @@
 
 namespace Repository.Core.Database.Information
 {
-    public interface IRepositoryDatabaseInformation
+    public interface IRepositoryDatabaseInformation : ISenseDatabaseInformation
     {
-        string ConnectionStringName { get; }
-        string DefaultDatabaseName { get; }
     }
 }

@@ -1,0 +1,19 @@
+namespace Repository.Core
+{
+    /// <summary>
+    /// The repository service's own state, as ICoreServiceState holds it and the service state
+    /// resource reports it; a central node reads a rim node's value through that resource. The
+    /// first three keep the values of the matching ServiceStateEnum members.
+    /// </summary>
+    public enum RepositoryServiceState
+    {
+        Initializing = 0,
+        CertificatesNotInstalled = 1,
+        Running = 2,
+        Unknown = 5,
+        Init,
+        Uninitialized,
+        MissingCertificates,
+        Active
+    }
+}

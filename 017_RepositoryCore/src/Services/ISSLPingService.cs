@@ -1,0 +1,8 @@
+namespace Repository.Core.Services
+{
+    public interface ISSLPingService
+    {
+        void Initialize();
+        void Terminate();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Repository.Core.Services
+{
+    public interface IStatusService
+    {
+        void Initialize();
+        void Terminate();
+    }
+}
