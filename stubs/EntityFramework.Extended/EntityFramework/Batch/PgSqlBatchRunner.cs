@@ -1,0 +1,141 @@
+// Stand-in for EntityFramework.Batch.PgSqlBatchRunner of the customised EntityFramework.Extended: the batch
+// statements in PostgreSQL's dialect, with :name parameters. A list property's value is bound as its objects' keys
+// joined by commas (the caller joins them), which the statements split with string_to_array.
+using System;
+using System.Collections.Generic;
+using System.Data.Entity.Core.Objects;
+using System.Linq;
+using EntityFramework.Extensions;
+using EntityFramework.Mapping;
+
+namespace EntityFramework.Batch
+{
+    public class PgSqlBatchRunner : IBatchRunner
+    {
+        private static string Q(string name) => PropertyMap.Quote(name);
+
+        private static IEnumerable<PropertyMap> Columns(EntityMap map) => map.PropertyMaps.Values.Where(p => p.Kind == PropertyMapKind.Column);
+
+        private static IEnumerable<PropertyMap> Lists(EntityMap map) =>
+            map.PropertyMaps.Values.Where(p => p.Kind == PropertyMapKind.LinkTable || p.Kind == PropertyMapKind.ChildTable);
+
+        private static QueryParameter Parameter(PropertyMap map) => new QueryParameter(map.Property.Name, map.Property);
+
+        private static string Keys(EntityMap map, string alias = null) =>
+            string.Join(" AND ", map.KeyMaps.Select(k => (alias == null ? string.Empty : alias + ".") + Q(k.ColumnName) + " = :" + k.Property.Name));
+
+        public QuerySet GetInsertQuerySet(EntityMap entityMap)
+        {
+            var columns = Columns(entityMap).ToList();
+            var set = new QuerySet
+            {
+                BaseTableQuery = new Query(
+                    "INSERT INTO " + entityMap.PgTableName + " (" + string.Join(", ", columns.Select(c => Q(c.ColumnName))) +
+                    ") VALUES (" + string.Join(", ", columns.Select(c => ":" + c.Property.Name)) + ")",
+                    columns.Select(Parameter).ToList())
+            };
+            foreach (var list in Lists(entityMap))
+            {
+                var relation = new RelationQuerySet(list.Property);
+                relation.RelationQueries.Add(QueryHandleRelationShipType.Insert, Link(entityMap, list));
+                set.RelationQuerySets.Add(relation);
+            }
+            return set;
+        }
+
+        public QuerySet GetUpdateQuerySet(EntityMap entityMap)
+        {
+            var columns = Columns(entityMap).Where(c => !entityMap.KeyMaps.Contains(c)).ToList();
+            var set = new QuerySet
+            {
+                BaseTableQuery = new Query(
+                    "UPDATE " + entityMap.PgTableName + " SET " + string.Join(", ", columns.Select(c => Q(c.ColumnName) + " = :" + c.Property.Name)) +
+                    " WHERE " + Keys(entityMap),
+                    columns.Concat(entityMap.KeyMaps).Select(Parameter).ToList())
+            };
+            foreach (var list in Lists(entityMap))
+            {
+                var relation = new RelationQuerySet(list.Property);
+                relation.RelationQueries.Add(QueryHandleRelationShipType.Update, Unlink(entityMap, list, true));
+                relation.RelationQueries.Add(QueryHandleRelationShipType.Insert, Link(entityMap, list));
+                relation.RelationQueries.Add(QueryHandleRelationShipType.Delete, Unlink(entityMap, list, false));
+                set.RelationQuerySets.Add(relation);
+            }
+            return set;
+        }
+
+        private static string Listed(PropertyMap list) =>
+            "string_to_array(:" + list.Property.Name + ", ',')::" + list.KeyStoreType + "[]";
+
+        /// <summary>Links the listed objects to the item, leaving existing links.</summary>
+        private static Query Link(EntityMap entityMap, PropertyMap list)
+        {
+            var key = entityMap.KeyMaps.Single();
+            var parameters = new List<QueryParameter> { Parameter(key), Parameter(list) };
+            if (list.Kind == PropertyMapKind.ChildTable)
+            {
+                return new Query("UPDATE " + list.PgTableName + " SET " + Q(list.OwnerColumnName) + " = :" + key.Property.Name +
+                                 " WHERE " + Q(list.ColumnName) + " = ANY (" + Listed(list) + ")", parameters);
+            }
+            return new Query("INSERT INTO " + list.PgTableName + " (" + Q(list.OwnerColumnName) + ", " + Q(list.ColumnName) + ") " +
+                             "SELECT :" + key.Property.Name + ", listed FROM unnest(" + Listed(list) + ") AS listed " +
+                             "WHERE NOT EXISTS (SELECT 1 FROM " + list.PgTableName + " AS link WHERE link." + Q(list.OwnerColumnName) +
+                             " = :" + key.Property.Name + " AND link." + Q(list.ColumnName) + " = listed)", parameters);
+        }
+
+        /// <summary>Unlinks the objects no longer listed, or all of them.</summary>
+        private static Query Unlink(EntityMap entityMap, PropertyMap list, bool keepListed)
+        {
+            var key = entityMap.KeyMaps.Single();
+            var parameters = new List<QueryParameter> { Parameter(key) };
+            string condition = Q(list.OwnerColumnName) + " = :" + key.Property.Name;
+            if (keepListed)
+            {
+                parameters.Add(Parameter(list));
+                condition += " AND NOT (" + Q(list.ColumnName) + " = ANY (" + Listed(list) + "))";
+            }
+            return new Query(list.Kind == PropertyMapKind.ChildTable
+                ? "UPDATE " + list.PgTableName + " SET " + Q(list.OwnerColumnName) + " = NULL WHERE " + condition
+                : "DELETE FROM " + list.PgTableName + " WHERE " + condition, parameters);
+        }
+
+        /// <summary>The rows of the entity's table that the query selects, matched by key.</summary>
+        private static string Selected<TEntity>(EntityMap entityMap, ObjectQuery<TEntity> query, List<QueryParameter> parameters) where TEntity : class
+        {
+            string sql = query.ToTraceString();
+            parameters.AddRange(query.Parameters.Select(p => new QueryParameter(p.Name, null, p.Value)));
+            var key = entityMap.KeyMaps.Single();
+            return Q(key.ColumnName) + " IN (SELECT selected." + Q(key.Property.Name) + " FROM (" + sql + ") AS selected)";
+        }
+
+        public QuerySet GetUpdateQuerySet<TEntity>(EntityMap entityMap, ObjectQuery<TEntity> query, List<PropertyChange> propertyChanges) where TEntity : class
+        {
+            var parameters = new List<QueryParameter>();
+            var sets = new List<string>();
+            foreach (var change in propertyChanges)
+            {
+                var map = entityMap.PropertyMaps.Values.FirstOrDefault(p => p.Property.Name == change.Property.Name && p.Kind == PropertyMapKind.Column)
+                          ?? throw new NotSupportedException("Property " + change.Property.Name + " has no column in " + entityMap.TableName + ".");
+                sets.Add(Q(map.ColumnName) + " = :" + change.Property.Name);
+                parameters.Add(new QueryParameter(change.Property.Name, change.Property, change.ChangeToValue));
+            }
+            string where = Selected(entityMap, query, parameters);
+            return new QuerySet
+            {
+                ParameterValuesBinded = true,
+                BaseTableQuery = new Query("UPDATE " + entityMap.PgTableName + " SET " + string.Join(", ", sets) + " WHERE " + where, parameters)
+            };
+        }
+
+        public QuerySet GetDeleteQuerySet<TEntity>(EntityMap entityMap, ObjectQuery<TEntity> query) where TEntity : class
+        {
+            var parameters = new List<QueryParameter>();
+            string where = Selected(entityMap, query, parameters);
+            return new QuerySet
+            {
+                ParameterValuesBinded = true,
+                BaseTableQuery = new Query("DELETE FROM " + entityMap.PgTableName + " WHERE " + where, parameters)
+            };
+        }
+    }
+}
