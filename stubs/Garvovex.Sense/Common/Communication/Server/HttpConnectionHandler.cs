@@ -160,12 +160,14 @@ namespace Garvovex.Sense.Common.Communication.Server
                     handler.HandleRequest(request, response, recording);
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-                // A handler that fails before answering leaves a 500; one that already answered keeps its reply.
+                // A handler that fails before answering leaves its BackendException's status, else 500; one that
+                // already answered keeps its reply.
                 if (!response.IsClosed)
                 {
-                    try { response.StatusCode = (int)HttpStatusCode.InternalServerError; } catch (InvalidOperationException) { }
+                    var status = exception is Garvovex.Sense.Common.Exceptions.BackendException backendException ? backendException.StatusCode : HttpStatusCode.InternalServerError;
+                    try { response.StatusCode = (int)status; } catch (InvalidOperationException) { }
                 }
             }
             finally
