@@ -91,6 +91,7 @@ namespace UserDirectoryConnectors.Tests
             Assert.True(entities[Bob].IsUser);
             Assert.Equal(new[] { "bob@example.com" }, Values(entities[Bob], AttributeType.Email));
             Assert.Equal(new[] { Staff }, Values(entities[Bob], AttributeType.Group));
+            Assert.Equal(new[] { "Email", "Group" }, entities[Bob].Attributes.Select(a => a.Type).OrderBy(t => t));
             Assert.False(entities[Staff].IsUser);
             Assert.Equal(new[] { Alice, Bob }, Values(entities[Staff], AttributeType.Member));
         }
