@@ -39,6 +39,9 @@ namespace OdbcWrapper
         [DllImport(Odbc, CharSet = CharSet.Unicode, EntryPoint = "SQLForeignKeysW")]
         internal static extern short SQLForeignKeys(IntPtr stmtHandle, string pkCatalogName, int pkCatalogNameLength, string pkSchemaName, int pkSchemaNameLength, string pkTableName, int pkTableNameLength, string fkCatalogName, int fkCatalogNameLength, string fkSchemaName, int fkSchemaNameLength, string fkTableName, int fkTableNameLength);
 
+        [DllImport(Odbc, CharSet = CharSet.Unicode, EntryPoint = "SQLColumnsW")]
+        internal static extern short SQLColumns(IntPtr stmtHandle, string catalogName, short catalogNameLength, string schemaName, short schemaNameLength, string tableName, short tableNameLength, string columnName, short columnNameLength);
+
         [DllImport(Odbc)]
         internal static extern short SQLFetch(IntPtr stmtHandle);
 

@@ -1,5 +1,6 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using GarvovexView.Qvx.QvxLibrary.Logging;
 using Garvovex.Connectors.Common;
 using Garvovex.Connectors.Common.Factories;
