@@ -473,7 +473,7 @@ namespace Repository.Domain.Model
             _userDirectoryName = "Queries user directory via the corresponding User Directory Connector";
             _configured = false;
             _operational = false;
-            _type = "Repository.UserDirectoryConnectors.ActiveDirectory.ActiveDirectory";
+            _type = "Repository.UserDirectoryConnectors.LDAP.ActiveDirectory";
             _syncOnlyLoggedInUsers = true;
             _syncStatus = SyncStatusEnum.Idle;
             _syncLastStarted = DateTimeUtilities.SQLMinValue;

@@ -168,7 +168,7 @@ namespace Repository.Domain.Model
         }
 
         [Required]
-        [DefaultValue("Repository.UserDirectoryConnectors.ActiveDirectory.ActiveDirectory")]
+        [DefaultValue("Repository.UserDirectoryConnectors.LDAP.ActiveDirectory")]
         [InCondensed]
         [MaxLength(511)]
         [DataMember(Name = "type")]
@@ -412,7 +412,7 @@ namespace Repository.Domain.Model
             UserDirectoryName = "Queries user directory via the corresponding User Directory Connector";
             Configured = false;
             Operational = false;
-            Type = "Repository.UserDirectoryConnectors.ActiveDirectory.ActiveDirectory";
+            Type = "Repository.UserDirectoryConnectors.LDAP.ActiveDirectory";
             SyncOnlyLoggedInUsers = true;
             SyncStatus = SyncStatusEnum.Idle;
             SyncLastStarted = DateTimeUtilities.SQLMinValue;
