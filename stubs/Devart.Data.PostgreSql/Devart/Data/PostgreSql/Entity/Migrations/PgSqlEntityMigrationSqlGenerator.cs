@@ -72,6 +72,12 @@ namespace Devart.Data.PostgreSql.Entity.Migrations
                     Statement("ALTER TABLE " + Table(rename.Name) + " RENAME TO " + Q(BareTable(rename.NewName)));
                     // The primary key keeps its default name, which follows the table's name.
                     Statement("ALTER INDEX IF EXISTS " + Q(Name("PK_" + BareTable(rename.Name))) + " RENAME TO " + Q(Name("PK_" + BareTable(rename.NewName))));
+                    // So do the index names, which carry the table's name here.
+                    string oldPrefix = "IX_" + BareTable(rename.Name) + "_", newPrefix = "IX_" + BareTable(rename.NewName) + "_";
+                    Statement("DO $$ DECLARE r record; BEGIN FOR r IN SELECT indexname FROM pg_indexes WHERE tablename = " +
+                              PgSqlGenerator.Literal(BareTable(rename.NewName)) + " AND left(indexname, " + oldPrefix.Length + ") = " + PgSqlGenerator.Literal(oldPrefix) +
+                              " LOOP EXECUTE format('ALTER INDEX %I RENAME TO %I', r.indexname, " + PgSqlGenerator.Literal(newPrefix) +
+                              " || substr(r.indexname, " + (oldPrefix.Length + 1) + ")); END LOOP; END $$");
                     break;
                 case AddColumnOperation add:
                     Statement("ALTER TABLE " + Table(add.Table) + " ADD " + Column(add.Column, true));
