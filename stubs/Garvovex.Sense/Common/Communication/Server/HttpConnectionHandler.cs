@@ -174,6 +174,7 @@ namespace Garvovex.Sense.Common.Communication.Server
             {
                 response.Close();
                 _recorder?.End(recording, response);
+                request.Context.Dispose();
             }
         }
 

@@ -23,7 +23,36 @@ namespace Garvovex.Sense.Common.Communication.Server
         IPEndPoint RemoteEndPoint { get; }
         bool IsWebSocketRequest { get; }
         Guid RequestID { get; }
+        /// <summary>Actions that run once the reply has been sent.</summary>
+        IHttpRequestContext Context { get; }
         Task<X509Certificate2> GetClientCertificateAsync();
+    }
+
+    public interface IHttpRequestContext
+    {
+        void AddDisposeAction(Action action);
+    }
+
+    /// <summary>Runs the actions added for a request when the request's handling is over.</summary>
+    public class HttpRequestContext : IHttpRequestContext, IDisposable
+    {
+        private readonly System.Collections.Generic.List<Action> _disposeActions = new System.Collections.Generic.List<Action>();
+
+        public void AddDisposeAction(Action action)
+        {
+            lock (_disposeActions) _disposeActions.Add(action);
+        }
+
+        public void Dispose()
+        {
+            Action[] actions;
+            lock (_disposeActions)
+            {
+                actions = _disposeActions.ToArray();
+                _disposeActions.Clear();
+            }
+            foreach (var action in actions) action();
+        }
     }
 
     public interface IHttpListenerResponseWrapper
@@ -59,6 +88,8 @@ namespace Garvovex.Sense.Common.Communication.Server
         public string[] UserLanguages => _request.UserLanguages;
         public IPEndPoint RemoteEndPoint => _request.RemoteEndPoint;
         public bool IsWebSocketRequest => _request.IsWebSocketRequest;
+        public HttpRequestContext Context { get; } = new HttpRequestContext();
+        IHttpRequestContext IHttpListenerRequestWrapper.Context => Context;
         public Guid RequestID => _request.RequestTraceIdentifier == Guid.Empty ? (_requestId == Guid.Empty ? (_requestId = Guid.NewGuid()) : _requestId) : _request.RequestTraceIdentifier;
         private Guid _requestId;
 

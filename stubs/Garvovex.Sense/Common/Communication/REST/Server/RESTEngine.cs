@@ -112,6 +112,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             {
                 response.Close();
                 _recorder?.End(recording, response);
+                request.Context.Dispose();
             }
         }
 
