@@ -95,6 +95,16 @@ namespace Repository.Synchronization
 
         #region PublicMethods
 
+        public void RaiseMinimumRequirementsMarkReceivedEvent()
+        {
+            MinimumRequirementsMarkReceived?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void RaiseNodeDisabledEvent()
+        {
+            NodeDisabled?.Invoke(this, EventArgs.Empty);
+        }
+
         public void Enable()
         {
             if (IsEnabled)

@@ -11,7 +11,6 @@ namespace Repository.Synchronization.IoC
     using Core.Engine;
     using Core.IO;
     using Core.Synchronization;
-    using Core.Tasks;
 
     using Garvovex.Sense.Common.Ioc;
     using Garvovex.Sense.IO;

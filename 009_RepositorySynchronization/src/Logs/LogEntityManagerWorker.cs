@@ -187,8 +187,7 @@ namespace Repository.Synchronization.Logs
 
         private string RemoveLeadingSlash(string substring)
         {
-            // Only backslashes are trimmed.
-            return substring.TrimStart('\\');
+            return substring.TrimStart('\\', '/');
         }
 
         private KeyValuePair<string, FileReference> ConvertToFileReference(string filePath)
