@@ -120,6 +120,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         public void Handle(IHttpListenerRequestWrapper request, IHttpListenerResponseWrapper response, IHttpRecording recording)
         {
             var culture = request.GetCultureInfo();
+            Monitoring.RestPerformanceCounterPool.Increment(Monitoring.RestPerformanceCounterPool.Requests);
             try
             {
                 if (!TryRoute(request, out var parsedRequest, out var routeStatus))
@@ -430,6 +431,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
 
         private static void WriteError(IHttpListenerRequestWrapper request, IHttpListenerResponseWrapper response, IHttpRecording recording, Exception exception, CultureInfo culture)
         {
+            Monitoring.RestPerformanceCounterPool.Increment(Monitoring.RestPerformanceCounterPool.FailedRequests);
             if (response is HttpListenerResponseWrapper wrapper && wrapper.IsClosed) return;
             int statusCode;
             string body;
