@@ -20,8 +20,6 @@ namespace Garvovex.Connectors.Odbc.QvConnect
             this.driverService = driverService;
         }
 
-        public string ConnectString { get; private set; }
-
         public string OdbcConnectionString { get; private set; }
 
         public string ConnectionType { get; private set; }
@@ -35,7 +33,6 @@ namespace Garvovex.Connectors.Odbc.QvConnect
                 builder[property.Key] = property.Value;
             }
 
-            ConnectString = connectString;
             OdbcConnectionString = builder.ConnectionString;
             ConnectionType = driverService.GetConnectionType(properties);
         }

@@ -59,7 +59,7 @@ namespace Garvovex.Connectors.Common
                     var metadata = connectorMetadataService.GetConnectorMetadata();
                     return new JObject { ["name"] = metadata.Name, ["version"] = metadata.Version };
                 case "connect":
-                    eventAggregator.Publish(new ConnectEvent { ConnectString = connectString });
+                    eventAggregator.Publish(new ConnectEvent());
                     connection = connectionFactory.Create(connectString);
                     return true;
                 case "disconnect":

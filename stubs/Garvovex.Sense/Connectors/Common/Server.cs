@@ -64,6 +64,5 @@ namespace Garvovex.Connectors.Common
     /// </summary>
     public class ConnectEvent
     {
-        public string ConnectString { get; set; }
     }
 }

@@ -6,8 +6,6 @@ namespace Garvovex.Connectors.Common.Source
     /// </summary>
     public interface ISourceConnection
     {
-        string ConnectString { get; }
-
         void Connect(string connectString);
     }
 }

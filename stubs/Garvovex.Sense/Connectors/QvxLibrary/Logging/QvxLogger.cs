@@ -8,17 +8,14 @@ namespace GarvovexView.Qvx.QvxLibrary.Logging
     {
         public static ILog Log { get; private set; }
 
-        public static string EnvironmentFlag { get; private set; }
-
         /// <summary>
-        /// logCommandData: log each command's full request and response, not only its name.
+        /// logCommandData: log each command in full (request line), not only its name.
         /// </summary>
         public static bool LogCommandData { get; private set; }
 
         public static void Configure(ILog log, string environmentFlag, bool logCommandData)
         {
             Log = log;
-            EnvironmentFlag = environmentFlag;
             LogCommandData = logCommandData;
         }
     }
