@@ -244,7 +244,15 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 {
                     foreach (var info in callContext.AdditionalInfo.Where(i => i.Value != null))
                     {
-                        response.Headers[info.Key] = info.Value;
+                        try
+                        {
+                            response.Headers[info.Key] = info.Value;
+                        }
+                        catch (ArgumentException)
+                        {
+                            // Header values must be plain printable ASCII; other text goes percent-encoded.
+                            response.Headers[info.Key] = Uri.EscapeDataString(info.Value);
+                        }
                     }
                 }
 
