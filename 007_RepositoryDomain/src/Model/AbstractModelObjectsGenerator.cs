@@ -3,8 +3,7 @@ namespace Repository.Domain.Model
     using System.Collections.Generic;
     using System.Linq;
     
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Resource;
+    using global::Repository.Domain.Attributes;
 
 
     /// <summary>

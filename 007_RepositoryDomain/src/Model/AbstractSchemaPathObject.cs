@@ -11,8 +11,8 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.ExtendedFramework.Attributes;
     using Garvovex.Sense.ExtendedFramework.Reflection;
     
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
 
 
     /// <summary>

@@ -6,10 +6,9 @@ namespace Repository.Domain.Model {
     using Garvovex.RulesEngine.Interfaces;
     using Garvovex.Sense.ExtendedFramework.Attributes;
     using Garvovex.Sense.ExtendedFramework.Extensions;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Core.Rebuilder;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
 
     using System;
     using System.Collections.Generic;
@@ -26,7 +25,7 @@ namespace Repository.Domain.Model {
     /// AnalyticConnection
     /// </summary>
     [DataContract, Resource(Name = "AnalyticConnection", FullName = "AnalyticConnection", Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityRules.Read | SecurityRules.Create | SecurityRules.Update | SecurityRules.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
     public class AnalyticConnection : AbstractRepositoryRootObject,
                     global::Repository.Domain.Model.Interfaces.ICopyable<AnalyticConnection>,
                     global::Repository.Domain.Validation.IValidatable<AnalyticConnection>,

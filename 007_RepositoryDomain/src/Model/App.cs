@@ -37,7 +37,7 @@ namespace Repository.Domain.Model
     ///This entity represents an App
     ///</summary>
     
-    [Resource(Name = @"App", FullName = @"App", Operations = Operations.Query | Operations.Get | Operations.JsonGet | Operations.JsonQuery | Operations.Create | Operations.Delete | Operations.Update | Operations.Export | Operations.Import | Operations.Publish | Operations.ReplaceApp | Operations.Copy | Operations.FullReload | Operations.FullReloadAbort | Operations.HierarchyQuery | Operations.JsonHierarchyQuery | Operations.Populate)]
+    [Resource(Name = @"App", FullName = @"App", Operations = Operations.GetAll | Operations.Get | Operations.Add | Operations.Delete | Operations.Update)]
     [AllowedSecurityActions(2943L)]
     [AllowedSyncActions(1L)]
     [DataContract]

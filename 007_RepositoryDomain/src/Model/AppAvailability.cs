@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 
-using Repository.Domain.Model.Converters;
 using Repository.Domain.Validation;
 using Repository.Domain.Model.Interfaces;
 
@@ -15,7 +14,6 @@ using System.ComponentModel.DataAnnotations;
 using Garvovex.Sense.ExtendedFramework; //For the DateTimeUtilities, specifically DateTimeUtilities.SQLMinValue
 using Garvovex.Sense.ExtendedFramework.Attributes;
 
-using Repository.Domain.DTO;
 
 using System.Linq; 
 
@@ -28,8 +26,8 @@ namespace Repository.Domain.Model
     [DataContract]
     [Resource(Name = "AppAvailability", 
         FullName = "AppAvailability", 
-        Operations = (Operations.Create | Operations.Read | Operations.Update | Operations.Delete | Operations.List
-                         | Operations.Download | Operations.Upload | Operations.Execute))]
+        Operations = (Operations.Add | Operations.Get | Operations.Update | Operations.Delete | Operations.GetAll
+                         ))]
     [AllowedSecurityActions(15L)]
     public class AppAvailability: AbstractRepositoryRootObject, ICopyable<AppAvailability>, IValidatable<AppAvailability>, IRebuildableEntity
     {
@@ -443,10 +441,8 @@ public virtual string Hash
         }
 
         /// <summary>
-        /// Only frozen, cached objects take part. Insert and Delete update the lists of
-        /// AppAvailability IDs held by the cached App and AppDataSegment. Other action types, and
-        /// related entities missing from the cache, are skipped. ServerNodeConfiguration is not
-        /// updated.
+        /// Only frozen, cached objects take part. App and AppDataSegment keep no list of
+        /// AppAvailability IDs, so there is nothing to update.
         /// </summary>
         public void SyncRelatedCache(SyncActionType syncActionType)
         {
@@ -456,27 +452,6 @@ public virtual string Hash
 
 			if ( this._cache == null )
 				throw new Exception( "Object not in cache." );
-
-			
-            // Reads the stored ID because a frozen object keeps IDs rather than referenced
-            // instances.
-            App _App = this._cache.Get<App>( this.innerObj.AppId );
-            if ( _App != null )
-            {
-				if ( syncActionType == SyncActionType.Insert ) 
-					_App.AppAvailabilitysIdsAddId( this.ID );
-				else if ( syncActionType == SyncActionType.Delete ) 
-					_App.AppAvailabilitysIdsDeleteId( this.ID );
-            }
-			
-            AppDataSegment _AppDataSegment = this._cache.Get<AppDataSegment>( this.innerObj.AppDataSegmentId );
-            if ( _AppDataSegment != null )
-            {
-				if ( syncActionType == SyncActionType.Insert ) 
-					_AppDataSegment.AppAvailabilitysIdsAddId( this.ID );
-				else if ( syncActionType == SyncActionType.Delete ) 
-					_AppDataSegment.AppAvailabilitysIdsDeleteId( this.ID );
-            }
         }
 
         public void CacheChildRelation(object entityObject, ICachedEntity cache, SyncActionType syncActionType, object dbObject)
@@ -624,7 +599,7 @@ retValue.Add("AppDataSegment.ID", this.AppDataSegment == null ? string.Empty : t
 
 
 #region Framework validation
-        public bool Validate(IValidator<AppAvailability> validator, ValidatorPersistenceOperation operation, out IEnumerable<Garvovex.Sense.Common.Exceptions.Support.IBrokenRule> brokenRules)
+        public bool Validate(IValidator<AppAvailability> validator, ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)
         {
             // A validator is required; brokenRules comes only from it.
             if (validator == null)

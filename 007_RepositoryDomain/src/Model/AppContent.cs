@@ -19,7 +19,7 @@ namespace Repository.Domain.Model
 {
     [Resource(Name = "Content", FullName = "App.Content", Operations = Operations.All)]
     [DataContract]
-    [AllowedSecurityActions(SecurityAccess.Update | SecurityAccess.Export | SecurityAccess.Read | SecurityAccess.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Update | SecurityActions.Export | SecurityActions.Read | SecurityActions.Delete))]
     public class AppContent : AbstractRepositoryRootObject, ICopyable<AppContent>, IValidatable<AppContent>, IRebuildableEntity
     {
         private InnerAppContent innerObj;

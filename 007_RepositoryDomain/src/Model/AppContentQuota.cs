@@ -4,7 +4,6 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.RulesEngine.Interfaces;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Security;
 using Repository.Domain.Validation;
 using System;
 using System.Collections.Generic;
@@ -21,8 +20,8 @@ namespace Repository.Domain.Model
     /// (Immutable) for the cache and thawed on write.
     /// </summary>
     [DataContract]
-    [Resource(Name = "AppContentQuota", FullName = "AppContentQuota", Operations = Operations.ALL)]
-    [AllowedSecurityActions((long) (SecurityAction.CREATE | SecurityAction.PUT | SecurityAction.GET | SecurityAction.DELETE))]
+    [Resource(Name = "AppContentQuota", FullName = "AppContentQuota", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Update | SecurityActions.Read | SecurityActions.Delete))]
     public class AppContentQuota : AbstractRepositoryRootObject, ICopyable<AppContentQuota>, IValidatable<AppContentQuota>, ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
     {
         private InnerAppContentQuota innerObj;
@@ -353,7 +352,7 @@ namespace Repository.Domain.Model
 
             if (cache == null && this._cache == null)
             {
-                throw AbstractRepositoryRootObject.InMemoryMissingCacheObjectException("AppContentQuota");
+                throw InMemoryMissingCacheObjectException("AppContentQuota");
             }
 
             var target = new AppContentQuota();

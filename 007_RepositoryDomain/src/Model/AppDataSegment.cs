@@ -3,9 +3,7 @@ using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Repository.Domain.Attributes;
-using Repository.Domain.Database.Interface;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Collections;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using System;
@@ -19,7 +17,7 @@ using System.Runtime.Serialization;
 namespace Repository.Domain.Model
 {
     [BaseObjectType(typeof(IAppComponent))]
-    [Resource(Name = "DataSegment", FullName = "App.DataSegment", Operations = (Operations)(65512 | Operations.Create | Operations.Read))]
+    [Resource(Name = "DataSegment", FullName = "App.DataSegment", Operations = (Operations)65512 | Operations.Add | Operations.Get)]
     [AllowedSecurityActions(79)]
     [DataContract]
     public class AppDataSegment : AbstractRepositoryRootObject, ICopyable<AppDataSegment>, IValidatable<AppDataSegment>, IOwnedObject, IAppComponent, IModelObject, IRebuildableEntity
@@ -551,7 +549,7 @@ namespace Repository.Domain.Model
 					App appCachedAppIdObject = _cache.Get<App>(innerObj.AppId);
 			if (appCachedAppIdObject != null)
 			{
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                 {
                     appCachedAppIdObject.AppDataSegmentsIdsAddId(this.ID);
                 }
@@ -563,7 +561,7 @@ namespace Repository.Domain.Model
 			FileReference fileReferenceCachedFileIdObject = _cache.Get<FileReference>(innerObj.FileId);
 			if (fileReferenceCachedFileIdObject != null)
 			{
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                 {
                     fileReferenceCachedFileIdObject.AppDataSegmentsIdsAddId(this.ID);
                 }

@@ -1,14 +1,5 @@
 using Garvovex.Sense.ExtendedFramework;
-using Repository.Domain.Model.Analytics;
-using Repository.Domain.Model.Apps;
-using Repository.Domain.Model.Content;
-using Repository.Domain.Model.CSharpExtensions;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.QVS;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Settings;
-using Repository.Domain.Model.Settings.UserActivity;
-using Repository.Domain.Model.Settings.UserMonitor;
 using Garvovex.RulesEngine;
 using System;
 using System.Collections;

@@ -19,7 +19,7 @@ namespace Repository.Domain.Model
 	[BaseObjectType(typeof(IAppComponent))]
 	[ResourceAttribute(Name = "Internal", 
 						FullName = "App.Internal",
-						Operations = Operations.ALL_ACTIONS)]
+						Operations = Operations.All)]
 	[AllowedSecurityActions(15L)]
 	
 	public class AppInternal: AbstractRepositoryRootObject, ICopyable<AppInternal>, IValidatable<AppInternal>, IAppComponent, IRebuildableEntity

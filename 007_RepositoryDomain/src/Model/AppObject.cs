@@ -1,5 +1,4 @@
 using Repository.Domain.Attributes;
-using Repository.Domain.DataAccess.Common;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using System;
@@ -10,7 +9,6 @@ using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;
 using System.Collections;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Utils;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain;
 using Repository.Domain.Model;
@@ -27,9 +25,9 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
     [BaseObjectType(typeof(IAppComponent))]
-    [Resource(Name = "Object", FullName = "App.Object", Operations = (Operations.Read | Operations.Create | Operations.Update | Operations.Delete | Operations.Analyze | Operations.CreateApp | Operations.Lock | Operations.Publish | Operations.Sheet))]
+    [Resource(Name = "Object", FullName = "App.Object", Operations = (Operations.Get | Operations.Add | Operations.Update | Operations.Delete))]
     [AllowedSecurityActions(4207L)]
-    public class AppObject :AbstractRepositoryRootObject, ICopyable<AppObject>, Repository.Domain.Validation.IValidatable<AppObject>, IOwnedObject, IOwnedResourceObject, IAppComponent, IRebuildableEntity
+    public class AppObject :AbstractRepositoryRootObject, ICopyable<AppObject>, global::Repository.Domain.Validation.IValidatable<AppObject>, IOwnedObject, IOwnedResourceObject, IAppComponent, IRebuildableEntity
     {
         private InnerAppObject innerObj;
         /// <summary>
@@ -1168,7 +1166,7 @@ namespace Repository.Domain.Model
         /// A null validator throws ArgumentNullException. The broken rules come from the validator
         /// alone.
         /// </summary>
-        public bool Validate(IValidator<AppObject> validator, Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)
+        public bool Validate(IValidator<AppObject> validator, global::Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)
         {
             if (validator == null)
                 throw new ArgumentNullException("validator");

@@ -14,7 +14,6 @@ using Repository.Domain.Validation;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using static Garvovex.Sense.ExtendedFramework.SecuredQueries;
 
 #endregion
 
@@ -26,7 +25,7 @@ namespace Repository.Domain.Model
     [Resource(
         Name = "AppSeedInfo",
         FullName = "AppSeedInfo",
-        Operations = Operations.SafeOperations
+        Operations = Operations.All
     )]
     [AllowedSecurityActions(15L)]
     public class AppSeedInfo : AbstractRepositoryRootObject, ICopyable<AppSeedInfo>, IValidatable<AppSeedInfo>, IRebuildableEntity
@@ -418,7 +417,7 @@ namespace Repository.Domain.Model
             var App = _cache.Get<App>(innerObj.AppId);
             if (App != null)
             {
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                     App.AppSeedInfosIdsAddId(ID);
                 else if (syncActionType == SyncActionType.Delete)
                     App.AppSeedInfosIdsDeleteId(ID);

@@ -14,7 +14,6 @@ using Repository.Domain.Validation;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using static Garvovex.Sense.ExtendedFramework.SecuredQueries;
 
 #endregion
 
@@ -25,7 +24,7 @@ namespace Repository.Domain.Model
     [Resource(
         Name = "AppStatus",
         FullName = "AppStatus",
-        Operations = Operations.SafeOperations
+        Operations = Operations.All
     )]
     [AllowedSecurityActions(15L)]
     public class AppStatus : AbstractRepositoryRootObject, ICopyable<AppStatus>, IValidatable<AppStatus>, IRebuildableEntity
@@ -404,7 +403,7 @@ namespace Repository.Domain.Model
             var App = _cache.Get<App>(innerObj.AppId);
             if (App != null)
             {
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                     App.AppStatussIdsAddId(ID);
                 else if (syncActionType == SyncActionType.Delete)
                     App.AppStatussIdsDeleteId(ID);

@@ -7,20 +7,12 @@ using Repository.Domain.Attributes;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.UserDirectory.Model;
-using User = Repository.UserDirectory.Model.User;
-using Repository.IO.Value;
 using System.Data.Entity;
-using Repository.UserDirectory;
-using Repository.Domain.Model.Paging;
 using Repository.Domain.Logging;
 using System.Data.Entity.Infrastructure;
 using Repository.Domain.Exceptions;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.RulesEngine;
-using Repository.Domain.Structured;
-using Repository.Domain.Structured.Stubs;
-using Repository.Domain.Logging.Context;
 
 namespace Repository.Domain.Model
 {

@@ -7,20 +7,12 @@ using Repository.Domain.Attributes;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.UserDirectory.Model;
-using User = Repository.UserDirectory.Model.User;
-using Repository.IO.Value;
 using System.Data.Entity;
-using Repository.UserDirectory;
-using Repository.Domain.Model.Paging;
 using Repository.Domain.Logging;
 using System.Data.Entity.Infrastructure;
 using Repository.Domain.Exceptions;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.RulesEngine;
-using Repository.Domain.Structured;
-using Repository.Domain.Structured.Stubs;
-using Repository.Domain.Logging.Context;
 
 namespace Repository.Domain.Model
 {
@@ -41,13 +33,13 @@ namespace Repository.Domain.Model
 		/// A matrix of resource conditions of a rule.
 		/// </summary>
 		[DataMember(Name ="resourceConditions")]
-		public virtual Matrix<UserDirectory.Model.RuleCondition> ResourceConditions { get; set; }
+		public virtual Matrix<RuleCondition> ResourceConditions { get; set; }
         
 		/// <summary>
 		/// A matrix of user conditions of a rule.
 		/// </summary>
 		[DataMember(Name ="userConditions")]
-		public virtual Matrix<UserDirectory.Model.RuleCondition> UserConditions { get; set; }
+		public virtual Matrix<RuleCondition> UserConditions { get; set; }
         
 		/// <summary>
 		/// Message about problem around the ambiguous or invalid rule.
@@ -72,8 +64,8 @@ namespace Repository.Domain.Model
             ResourceType = "";
             // Each instance gets its own matrix, so changing one object's conditions never touches
             // another's.
-            ResourceConditions = new Matrix<UserDirectory.Model.RuleCondition>();
-            UserConditions = new Matrix<UserDirectory.Model.RuleCondition>();
+            ResourceConditions = new Matrix<RuleCondition>();
+            UserConditions = new Matrix<RuleCondition>();
             Message = "";
 
 		}
@@ -97,8 +89,8 @@ namespace Repository.Domain.Model
 		    {
 
 		        // The value added is a single-element array, so the new row holds one condition.
-		        ResourceConditions.Add(new UserDirectory.Model.RuleCondition[] { new UserDirectory.Model.RuleCondition() });
-		        UserConditions.Add(new UserDirectory.Model.RuleCondition[] { new UserDirectory.Model.RuleCondition() });
+		        ResourceConditions.Add(new RuleCondition[] { new RuleCondition() });
+		        UserConditions.Add(new RuleCondition[] { new RuleCondition() });
 		    }
         }
 

@@ -9,11 +9,9 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Data.Entity.ModelConfiguration;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.StringParser;
 using Repository.Domain.Util;
 using Repository.Domain.Validation;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Repository.Domain.Model.Metadata;
 using Repository.Domain.Attributes;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.CompilerServices;
@@ -22,8 +20,8 @@ using System.Runtime.CompilerServices;
 namespace Repository.Domain.Model
 {
     [DataContract()]
-    [Resource(Name="BinaryDownload", FullName="BinaryDownload", Operations=Operations.Create|Operations.Read|Operations.Update|Operations.Delete|Operations.CreateChild|Operations.ReadChild|Operations.UpdateChild|Operations.DeleteChild)]
-    [AllowedSecurityActions(AllowedSecurityActions.CreateAsChild|AllowedSecurityActions.ReadAsChild|AllowedSecurityActions.UpdateAsChild|AllowedSecurityActions.DeleteAsChild)]
+    [Resource(Name="BinaryDownload", FullName="BinaryDownload", Operations=Operations.Add|Operations.Get|Operations.Update|Operations.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public class BinaryDownload : AbstractRepositoryRootObject, ICopyable<BinaryDownload>, IValidatable<BinaryDownload>, IRebuildableEntity
     {
         #region members

@@ -16,8 +16,8 @@ namespace Repository.Domain.Model
 	/// </summary>
 	[System.Runtime.Serialization.DataContract]
 	[RootObjectType(typeof(BinaryDownload))]
-	[Resource(Name = "Property", FullName = "BinaryDownload.Property", Operations = Operations.AllNoCondense)]
-	[AllowedSecurityActions(SecurityAllowedActions.All)]
+	[Resource(Name = "Property", FullName = "BinaryDownload.Property", Operations = Operations.All)]
+	[AllowedSecurityActions((long)SecurityActions.All)]
 	public class BinaryDownloadProperty : AbstractRepositoryObject, ICopyable<BinaryDownloadProperty>, IValidatable<BinaryDownloadProperty>, Interfaces.IRebuildableEntity
 	{
 		//Inner object
@@ -432,7 +432,7 @@ namespace Repository.Domain.Model
 		/// Valid only for an immutable object that holds a cache reference. Either condition
 		/// failing throws.
 		/// </summary>
-		public void SyncRelatedCache(Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
+		public void SyncRelatedCache(global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
 		{
 			if(!innerObj.Immutable)
 				throw new Exception("Invalid operation. SyncRelatedCache for BinaryDownloadProperty is only for cached objects.");
@@ -440,7 +440,7 @@ namespace Repository.Domain.Model
 				throw new Exception("Object not in cache.");
 		}
 
-		public void CacheChildRelation(object entityObject, Repository.Domain.Model.Interfaces.ICachedEntity cache, Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
+		public void CacheChildRelation(object entityObject, global::Repository.Domain.Model.Interfaces.ICachedEntity cache, global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
 		{
 		}
 		#endregion
@@ -533,7 +533,7 @@ namespace Repository.Domain.Model
 
 		#region IRebuildableEntity Members
 
-		void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+		void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
 		{
 		}
 

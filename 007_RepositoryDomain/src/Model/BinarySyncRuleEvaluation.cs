@@ -15,8 +15,8 @@ namespace Repository.Domain.Model
 	/// navigational references.
 	/// </summary>
 	[System.Runtime.Serialization.DataContract]
-	[Resource(Name = "BinarySyncRuleEvaluation", FullName = "BinarySyncRuleEvaluation", Operations = Operations.AllNoCondense)]
-	[AllowedSecurityActions(SecurityAllowedActions.All)]
+	[Resource(Name = "BinarySyncRuleEvaluation", FullName = "BinarySyncRuleEvaluation", Operations = Operations.All)]
+	[AllowedSecurityActions((long)SecurityActions.All)]
 	public class BinarySyncRuleEvaluation : AbstractRepositoryRootObject, ICopyable<BinarySyncRuleEvaluation>, IValidatable<BinarySyncRuleEvaluation>, Interfaces.IRebuildableEntity
 	{
 		//Inner object
@@ -352,7 +352,7 @@ namespace Repository.Domain.Model
 		/// <summary>
 		/// Allowed only on an immutable object that holds a cache reference. Otherwise it throws.
 		/// </summary>
-		public void SyncRelatedCache(Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
+		public void SyncRelatedCache(global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
 		{
 			if(!innerObj.Immutable)
 				throw new Exception("Invalid operation. SyncRelatedCache for BinarySyncRuleEvaluation is only for cached objects.");
@@ -360,7 +360,7 @@ namespace Repository.Domain.Model
 				throw new Exception("Object not in cache.");
 		}
 
-		public void CacheChildRelation(object entityObject, Repository.Domain.Model.Interfaces.ICachedEntity cache, Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
+		public void CacheChildRelation(object entityObject, global::Repository.Domain.Model.Interfaces.ICachedEntity cache, global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
 		{
 		}
 		#endregion
@@ -446,7 +446,7 @@ namespace Repository.Domain.Model
 
 		#region IRebuildableEntity Members
 
-		void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+		void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
 		{
 		}
 

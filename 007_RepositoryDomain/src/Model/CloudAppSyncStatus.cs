@@ -5,8 +5,6 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using System.Runtime.Serialization;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.Common.Exceptions.Support;
-using Repository.Domain.Security;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 namespace Repository.Domain.Model
@@ -422,8 +420,8 @@ namespace Repository.Domain.Model
         }
 
         /// <summary>
-        /// Only for cached immutable records. Keeps the reverse id lists on cached CloudCredentials
-        /// and App in step: Insert adds this ID and Delete removes it. Other action types and
+        /// Only for cached immutable records. Keeps the reverse id list on cached CloudCredentials
+        /// in step (App keeps none): Insert adds this ID and Delete removes it. Other action types and
         /// parents missing from the cache change nothing.
         /// </summary>
         public void SyncRelatedCache(SyncActionType syncActionType)
@@ -439,24 +437,11 @@ namespace Repository.Domain.Model
                 {
                     switch (syncActionType)
                     {
-                        case SyncActionType.Insert:
+                        case SyncActionType.Add:
                             cloudCredentails.CloudAppSyncStatussIdsAddId(this.ID);
                             break;
                         case SyncActionType.Delete:
                             cloudCredentails.CloudAppSyncStatussIdsDeleteId(this.ID);
-                            break;
-                    }
-                }
-                App app = this._cache.Get<App>(this.innerObj.AppId);
-                if (app != null)
-                {
-                    switch (syncActionType)
-                    {
-                        case SyncActionType.Insert:
-                            app.CloudAppSyncStatussIdsAddId(this.ID);
-                            break;
-                        case SyncActionType.Delete:
-                            app.CloudAppSyncStatussIdsDeleteId(this.ID);
                             break;
                     }
                 }

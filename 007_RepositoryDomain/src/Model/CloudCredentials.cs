@@ -11,7 +11,6 @@ using Attributes;
 using Interfaces;
 using Validation;
 using Garvovex.RulesEngine;
-using Garvovex.Sense.Common.Exceptions.Support;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
@@ -748,23 +747,6 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 			if (!innerObj.Immutable) throw new Exception("Invalid operation. SyncRelatedCache for CloudCredentials is only for cached objects.");
 
 			if (_cache == null) throw new Exception("Object not in cache.");
-
-			// The stream is looked up by its stored ID, because cached objects hold IDs, not
-			// references. If the stream is not in the cache, nothing happens.
-			Stream cachedStream = _cache.Get<Stream>(innerObj.StreamId);
-			if (cachedStream != null)
-			{
-				// The zero value of SyncActionType adds this ID to the stream's list, and Delete
-				// removes it. Any other value changes nothing.
-				if (syncActionType == 0)
-				{
-					cachedStream.CloudCredentialssIdsAddId(ID);
-				}
-				else if (syncActionType == SyncActionType.Delete)
-				{
-					cachedStream.CloudCredentialssIdsDeleteId(ID);
-				}
-			}
 		}
 
 		public void CacheChildRelation(object entityObject, ICachedEntity cache, SyncActionType syncActionType, object dbObject)

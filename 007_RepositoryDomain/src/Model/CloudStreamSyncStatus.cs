@@ -3,8 +3,6 @@ using Garvovex.Sense.Common.Serialization;
 using System;
 using QRuleEngine = Garvovex.RulesEngine;
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Validation;
-using Garvovex.Sense.Common.Exceptions.Support;
 using System.ComponentModel.DataAnnotations;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
@@ -20,10 +18,7 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
     [Resource(Name = "CloudStreamSyncStatus", FullName = "CloudStreamSyncStatus", Operations = (Operations)65528)]
-    [AllowedSecurityActions(QRuleEngine.SecurityRuleAction.Read
-        | QRuleEngine.SecurityRuleAction.Create
-        | QRuleEngine.SecurityRuleAction.Update
-        | QRuleEngine.SecurityRuleAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
     public class CloudStreamSyncStatus : AbstractRepositoryRootObject, ICopyable<CloudStreamSyncStatus>, IValidatable<CloudStreamSyncStatus>, IRebuildableEntity
 	{
         private InnerCloudStreamSyncStatus innerObj;
@@ -368,31 +363,19 @@ namespace Repository.Domain.Model
             {
                 throw new Exception("Object not in cache.");
             }
-            // Updates the reverse ID lists kept on the cached CloudCredentials and Stream. Related
+            // Updates the reverse ID list kept on the cached CloudCredentials (Stream keeps none). Related
             // objects absent from the cache are skipped, and action types other than Create and
             // Delete change nothing.
             var target_CloudCredentials = _cache.Get<CloudCredentials>(innerObj.CloudCredentialsId);
             if (target_CloudCredentials != null)
             {
-                if (syncActionType == SyncActionType.Create)
+                if (syncActionType == SyncActionType.Add)
                 {
                     target_CloudCredentials.CloudStreamSyncStatussIdsAddId(this.ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
                     target_CloudCredentials.CloudStreamSyncStatussIdsDeleteId(this.ID);
-                }
-            }
-            var target_Stream = _cache.Get<Stream>(innerObj.StreamId);
-            if (target_Stream != null)
-            {
-                if (syncActionType == SyncActionType.Create)
-                {
-                    target_Stream.CloudStreamSyncStatussIdsAddId(this.ID);
-                }
-                else if (syncActionType == SyncActionType.Delete)
-                {
-                    target_Stream.CloudStreamSyncStatussIdsDeleteId(this.ID);
                 }
             }
         }

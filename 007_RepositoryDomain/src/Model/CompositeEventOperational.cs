@@ -9,10 +9,10 @@ namespace Repository.Domain.Model
 	using System.ComponentModel;
 	using System.ComponentModel.DataAnnotations;
 
-	using Repository.Domain;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Validation;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Validation;
+	using global::Repository.Domain.Model.Interfaces;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	using Garvovex.Sense.ExtendedFramework.Extensions;
 	using Garvovex.RulesEngine.Interfaces;
@@ -24,10 +24,10 @@ namespace Repository.Domain.Model
 	/// cached one.
 	/// </summary>
 	[Resource(Name="CompositeEventOperational", FullName="CompositeEventOperational", Operations=Operations.All)]
-	[AllowedSecurityActions(AuthorizedAction.Read | AuthorizedAction.ChangeSecurity | AuthorizedAction.Update | AuthorizedAction.Create)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create))]
 	[DataContract]
 	[BaseObjectType(typeof(IEventOperational))]
-	public class CompositeEventOperational : AbstractRepositoryRootObject, Repository.Domain.Model.Interfaces.ICopyable<Repository.Domain.Model.CompositeEventOperational>, Repository.Domain.Validation.IValidatable<Repository.Domain.Model.CompositeEventOperational>, IEventOperational, Repository.Domain.Model.Interfaces.IRebuildableEntity
+	public class CompositeEventOperational : AbstractRepositoryRootObject, global::Repository.Domain.Model.Interfaces.ICopyable<global::Repository.Domain.Model.CompositeEventOperational>, global::Repository.Domain.Validation.IValidatable<global::Repository.Domain.Model.CompositeEventOperational>, IEventOperational, global::Repository.Domain.Model.Interfaces.IRebuildableEntity
 	{
 		/// <summary>
 		/// All state lives here; the setters replace an immutable inner object with a mutable copy
@@ -226,7 +226,7 @@ namespace Repository.Domain.Model
 		{
 			// Copies into this instance; the scalar copy replaces CompositeEvents with an empty
 			// list, whatever the flag says.
-			source.GetScalarCopy(new Repository.Domain.Model.ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
+			source.GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
 		}
 
 		/// <summary>
@@ -242,13 +242,13 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public CompositeEventOperational GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)
 		{
-			return GetScalarCopy(new Repository.Domain.Model.ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
+			return GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
 		}
 
 		/// <summary>
 		/// internal
 		/// </summary>
-		internal CompositeEventOperational GetScalarCopy(Repository.Domain.Model.ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, CompositeEventOperational target = null)
+		internal CompositeEventOperational GetScalarCopy(ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, CompositeEventOperational target = null)
 		{
 			var scalarObject = (target == null ? new CompositeEventOperational() : target);
 			
@@ -557,7 +557,7 @@ namespace Repository.Domain.Model
 		/// <summary>
 		/// This type keeps no single child or reference, so a call has no effect.
 		/// </summary>
-		void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+		void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
 		{
 		}
 	}

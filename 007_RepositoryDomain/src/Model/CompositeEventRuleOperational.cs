@@ -10,7 +10,6 @@ using Repository.Domain.Validation;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.ExtendedFramework;
-using Garvovex.Sense.ExtendedFramework.Utils;
 using Repository.Domain.Model.Interfaces;
 
 
@@ -18,8 +17,8 @@ namespace Repository.Domain.Model
 {
     //DataContract is required for serializing an object with the NetDataContractSerializer
     [DataContract]
-    [Resource(Operations.All, "CompositeEventRuleOperational", FullName = "CompositeEventRuleOperational")]
-    [AllowedSecurityActions(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete)]	
+    [Resource(Name = "CompositeEventRuleOperational", FullName = "CompositeEventRuleOperational", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]	
 	public class CompositeEventRuleOperational : AbstractRepositoryRootObject, ICopyable<CompositeEventRuleOperational>, IValidatable<CompositeEventRuleOperational>, IRebuildableEntity
 	{
         /// <summary>

@@ -9,10 +9,10 @@ namespace Repository.Domain.Model
 	using System.ComponentModel;
 	using System.ComponentModel.DataAnnotations;
 
-	using Repository.Domain;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Validation;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Validation;
+	using global::Repository.Domain.Model.Interfaces;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	using Garvovex.RulesEngine.Interfaces;
 	using Garvovex.Sense.ExtendedFramework;
@@ -23,10 +23,10 @@ namespace Repository.Domain.Model
 	/// (0 days, 6 hours, 0 minutes, 0 seconds).
 	/// </summary>
 	[Resource(Name="TimeConstraint", FullName="CompositeEvent.TimeConstraint", Operations=Operations.All)]
-	[AllowedSecurityActions(AuthorizedAction.Read | AuthorizedAction.ChangeSecurity | AuthorizedAction.Update | AuthorizedAction.Create)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create))]
 	[DataContract]
-	[RootObjectType(typeof(Repository.Domain.Model.CompositeEvent))]
-	public class CompositeEventTimeConstraint : AbstractRepositoryObject, Repository.Domain.Model.Interfaces.ICopyable<CompositeEventTimeConstraint>, Repository.Domain.Validation.IValidatable<CompositeEventTimeConstraint>, Repository.Domain.Model.Interfaces.IRebuildableEntity
+	[RootObjectType(typeof(global::Repository.Domain.Model.CompositeEvent))]
+	public class CompositeEventTimeConstraint : AbstractRepositoryObject, global::Repository.Domain.Model.Interfaces.ICopyable<CompositeEventTimeConstraint>, global::Repository.Domain.Validation.IValidatable<CompositeEventTimeConstraint>, global::Repository.Domain.Model.Interfaces.IRebuildableEntity
 	{
 		/// <summary>
 		/// Every property reads from and writes to this inner object; the setters swap it for a
@@ -213,7 +213,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		[Required]
 		[Navigational]
-		public virtual Repository.Domain.Model.CompositeEvent CompositeEvent
+		public virtual global::Repository.Domain.Model.CompositeEvent CompositeEvent
 		{ 
 			get { return innerObj.CompositeEvent; }
 			set 
@@ -279,7 +279,7 @@ namespace Repository.Domain.Model
 			// This copies into this instance as the target. A true flag maps to depth -1 and false
 			// to 0. The scalar copy still clears CompositeEvent, so the reference is not carried
 			// over either way.
-			source.GetScalarCopy(new Repository.Domain.Model.ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
+			source.GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
 		}
 
 		/// <summary>
@@ -295,13 +295,13 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public CompositeEventTimeConstraint GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)
 		{
-			return GetScalarCopy(new Repository.Domain.Model.ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
+			return GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
 		}
 
 		/// <summary>
 		/// internal
 		/// </summary>
-		internal CompositeEventTimeConstraint GetScalarCopy(Repository.Domain.Model.ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, CompositeEventTimeConstraint target = null)
+		internal CompositeEventTimeConstraint GetScalarCopy(ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, CompositeEventTimeConstraint target = null)
 		{
 			// When a target is given its fields are overwritten in place and the same instance is
 			// returned; otherwise a fresh instance with the constructor defaults is filled.
@@ -623,7 +623,7 @@ namespace Repository.Domain.Model
 		/// This type keeps nothing that can be rebuilt through this method, so a call has no
 		/// effect.
 		/// </summary>
-		void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+		void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
 		{
 		}
 	}

@@ -9,9 +9,9 @@ namespace Repository.Domain.Model
     using System.Linq;
     using System.Linq.Expressions;
     using System.Runtime.Serialization;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
     using Garvovex.RulesEngine;
     using Garvovex.RulesEngine.Interfaces;
     using Garvovex.Sense.ExtendedFramework;
@@ -19,8 +19,8 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.ExtendedFramework.Extensions;
 
     [DataContract(Name = nameof(ContentLibrary))]
-    [Repository.Domain.Attributes.Resource(Name = nameof(ContentLibrary), FullName = nameof(ContentLibrary), Operations = Repository.Domain.Attributes.Operations.All)]
-    [AllowedSecurityActions(SecurityActions.GetAction | SecurityActions.DeleteAction | SecurityActions.UpdateAction)]
+    [global::Repository.Domain.Attributes.Resource(Name = nameof(ContentLibrary), FullName = nameof(ContentLibrary), Operations = global::Repository.Domain.Attributes.Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Delete | SecurityActions.Update))]
     public class ContentLibrary : AbstractRepositoryRootObject, ICopyable<ContentLibrary>, IValidatable<ContentLibrary>, ICustomPropertiesObject, ICustomPropertyResourceObject, IOwnedObject, IOwnedResourceObject, IKeyedObject<ContentLibrary>, IRebuildableEntity
     {
         private InnerContentLibrary innerObj;
@@ -142,7 +142,7 @@ namespace Repository.Domain.Model
             innerObj.CustomPropertiesIdsDeleteId(id);
         }
 
-        [Repository.Domain.Attributes.Child]
+        [global::Repository.Domain.Attributes.Child]
         [DataMember(Name = "customProperties")]
         public virtual List<CustomPropertyValue> CustomProperties
         {
@@ -165,7 +165,7 @@ namespace Repository.Domain.Model
             innerObj.OwnerIdSetId(id);
         }
 
-        [Repository.Domain.Attributes.Reference]
+        [global::Repository.Domain.Attributes.Reference]
         [SecurityAccessible]
         [DataMember(Name = "owner")]
         public virtual User Owner
@@ -244,7 +244,7 @@ namespace Repository.Domain.Model
             innerObj.TagsIdsDeleteId(id);
         }
 
-        [Repository.Domain.Attributes.Reference]
+        [global::Repository.Domain.Attributes.Reference]
         [IsOptional]
         [DataMember(Name = "tags")]
         public virtual List<Tag> Tags
@@ -268,7 +268,7 @@ namespace Repository.Domain.Model
             innerObj.WhiteListIdSetId(id);
         }
 
-        [Repository.Domain.Attributes.Reference]
+        [global::Repository.Domain.Attributes.Reference]
         [DataMember(Name = "whiteList")]
         public virtual FileExtensionWhiteList WhiteList
         {
@@ -297,7 +297,7 @@ namespace Repository.Domain.Model
             innerObj.ReferencesIdsDeleteId(id);
         }
 
-        [Repository.Domain.Attributes.Reference]
+        [global::Repository.Domain.Attributes.Reference]
         [IsOptional]
         [DataMember(Name = "references")]
         public virtual List<StaticContentReference> References

@@ -14,7 +14,7 @@ namespace Repository.Domain.Model
 	[DataContract]
 	[RootObjectType(typeof(AnalyticConnection))]
 	[Resource(Name = "CustomPropertyValue", FullName = "CustomPropertyValue", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityAccessRights.ReadAccess | SecurityAccessRights.UpdateAccess | SecurityAccessRights.DeleteAccess | SecurityAccessRights.ExportAccess)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete | SecurityActions.Export))]
 	public class CustomPropertyValue : AbstractRepositoryObject, ICopyable<CustomPropertyValue>, IValidatable<CustomPropertyValue>, IRebuildableEntity
 	{
 		private InnerCustomPropertyValue innerObj;
@@ -1368,7 +1368,7 @@ namespace Repository.Domain.Model
 			{
 				// Create adds this value's ID to the definition's list and Delete removes it. Any
 				// other action type leaves the list as it is.
-				if (syncActionType == SyncActionType.Create)
+				if (syncActionType == SyncActionType.Add)
 				{
 					CustomPropertyDefinition.CustomPropertyValuesIdsAddId(this.ID);
 				}

@@ -13,10 +13,8 @@ using Garvovex.Sense.Common;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Localization;
 using Garvovex.Sense.UserDirectoryConnector;
 using Repository.Domain.Attributes;
-using Repository.Domain.Extensions;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 
@@ -395,7 +393,7 @@ namespace Repository.Domain.Model
         /// </summary>
         public bool ShouldSerializePassword()
         {
-            return ((this.SerializationContext & SerializationContext.Private) != 0);
+            return ((this.SerializationContext & Garvovex.Sense.Common.Serialization.SerializationContextFlags.IncludeMasked) != 0);
         }
         #endregion
 

@@ -1,12 +1,5 @@
 using Repository.Domain.Attributes;
-using Repository.Domain.Model.Authorization;
-using Repository.Domain.Model.Authorization.Interface;
-using Repository.Domain.Model.Entitlements;
-using Repository.Domain.Model.Entitlements.Interface;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.Stream;
-using Repository.Domain.Model.Stream.Attributes;
-using Repository.Domain.Model.Stream.Interface;
 using System.Linq;
 using System.Runtime.Serialization;
 

@@ -56,7 +56,7 @@ namespace Repository.Domain.Model
 		public string qThumbnail { get; set; }
 
 		[DataMember(Name = "qOwner")]
-		public virtual Repository.Domain.Model.User qOwner { get; set; }
+		public virtual global::Repository.Domain.Model.User qOwner { get; set; }
 
 		[DataMember(Name = "qSavedInProductVersion")]
 		public string qSavedInProductVersion { get; set; }

@@ -3,7 +3,7 @@ namespace Repository.Domain.Model
     using System;
     using System.Runtime.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
@@ -61,7 +61,7 @@ namespace Repository.Domain.Model
         /// Writes the two wire values back into an existing entity. The cache parameter is not used
         /// here, but it keeps the same signature as the other From methods.
         /// </summary>
-        public static void From(EngineAppInternalAdded src, AppInternal dst, Repository.Domain.Model.Interfaces.ICachedEntity cache)
+        public static void From(EngineAppInternalAdded src, AppInternal dst, global::Repository.Domain.Model.Interfaces.ICachedEntity cache)
         {
             dst.EngineObjectId = src.qEngineObjectID;
             dst.ID = src.qItemID;

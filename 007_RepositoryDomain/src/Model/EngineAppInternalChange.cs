@@ -9,10 +9,9 @@ namespace Repository.Domain.Model
     using System.Runtime.Serialization;
 
 
-    using Garvovex.Sense.Common.Logging;
     using Garvovex.Sense.Common.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     /// <summary>
     /// Change notification for an internal app. It carries the operation, the affected item's id,

@@ -4,7 +4,7 @@ namespace Repository.Domain.Model
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
@@ -150,7 +150,7 @@ namespace Repository.Domain.Model
         /// Copies wire values onto an existing AppObject. ModifiedDate is not assigned, so it keeps
         /// whatever value dst already had.
         /// </summary>
-        public static void From(EngineAppObject src, AppObject dst, Repository.Domain.Model.Interfaces.ICachedEntity cache)
+        public static void From(EngineAppObject src, AppObject dst, global::Repository.Domain.Model.Interfaces.ICachedEntity cache)
         {
             dst.ID = src.qID;
             dst.EngineObjectId = src.qEngineObjectID;
@@ -163,8 +163,8 @@ namespace Repository.Domain.Model
             // App is used. If not, a new App is built from the payload.
             if (src.qApp != null) {
                 // The initialization check is keyed on the EngineAppObject model type, not on App.
-                if (cache.IsInitialized<Repository.Domain.Model.EngineAppObject>()) {
-                    dst.App = cache.Get<Repository.Domain.Model.App>(src.qApp.qID);
+                if (cache.IsInitialized<global::Repository.Domain.Model.EngineAppObject>()) {
+                    dst.App = cache.Get<global::Repository.Domain.Model.App>(src.qApp.qID);
                     if (dst.App == null) {
                         // The app is not in the cache, so a blank App is used. It gets only
                         // default values because the payload is not copied into it on this path.

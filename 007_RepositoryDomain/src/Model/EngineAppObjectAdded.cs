@@ -3,7 +3,7 @@ namespace Repository.Domain.Model
     using System;
     using System.Runtime.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
@@ -57,7 +57,7 @@ namespace Repository.Domain.Model
         /// Sets only the id and the engine object id on dst. All other fields of the entity are
         /// left as they were. The cache parameter is not used.
         /// </summary>
-        public static void From(EngineAppObjectAdded src, AppObject dst, Repository.Domain.Model.Interfaces.ICachedEntity cache)
+        public static void From(EngineAppObjectAdded src, AppObject dst, global::Repository.Domain.Model.Interfaces.ICachedEntity cache)
         {
             dst.EngineObjectId = src.qEngineObjectID;
             dst.ID = src.qItemID;

@@ -3,7 +3,7 @@ namespace Repository.Domain.Model
     using System;
     using System.Runtime.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
@@ -57,7 +57,7 @@ namespace Repository.Domain.Model
         /// <summary>
         /// Writes the id, name and privileges back. The cache parameter is not used.
         /// </summary>
-        public static void From(EngineContentLibrary src, ContentLibrary dst, Repository.Domain.Model.Interfaces.ICachedEntity cache)
+        public static void From(EngineContentLibrary src, ContentLibrary dst, global::Repository.Domain.Model.Interfaces.ICachedEntity cache)
         {
             dst.ID = src.qID;
             dst.Name = src.qName;

@@ -12,7 +12,7 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.Common.Serialization;
     
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     /// <summary>
     /// A custom property as it appears on the wire: a name, a type and a list of values.

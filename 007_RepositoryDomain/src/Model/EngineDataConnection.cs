@@ -4,7 +4,7 @@ namespace Repository.Domain.Model
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
@@ -120,7 +120,7 @@ namespace Repository.Domain.Model
         /// Copies wire values back onto an existing DataConnection. ModifiedDate and custom
         /// properties are not assigned. The cache parameter is not used.
         /// </summary>
-        public static void From(EngineDataConnection src, DataConnection dst, Repository.Domain.Model.Interfaces.ICachedEntity cache)
+        public static void From(EngineDataConnection src, DataConnection dst, global::Repository.Domain.Model.Interfaces.ICachedEntity cache)
         {
             dst.ID = src.qID;
             dst.Name = src.qName;

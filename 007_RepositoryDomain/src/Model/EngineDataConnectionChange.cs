@@ -8,10 +8,9 @@ namespace Repository.Domain.Model
     using System.Linq.Expressions;
     using System.Runtime.Serialization;
 
-    using Garvovex.Sense.Common.Logging;
     using Garvovex.Sense.Common.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
     
 
     /// <summary>

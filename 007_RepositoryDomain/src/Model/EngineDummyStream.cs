@@ -12,7 +12,7 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.Common.Serialization;
     
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     /// <summary>
     /// Wire form with an id and a name only, serialized as "id" and "name".

@@ -12,7 +12,7 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.Common;
     using Garvovex.Sense.Common.Serialization;
 
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Attributes;
 
     /// <summary>
     /// Wire form of one resource with a single create flag.

@@ -13,7 +13,6 @@ using System.Runtime.Serialization;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.RulesEngine.Interfaces;
-using Repository.Domain.Enumerations;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 
 namespace Repository.Domain.Model
@@ -23,7 +22,7 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
     [Resource(Name = "EngineService", FullName = nameof(EngineService), Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityAction.Update | SecurityAction.Read | SecurityAction.Create | SecurityAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Update | SecurityActions.Read | SecurityActions.Create | SecurityActions.Delete))]
     public class EngineService : AbstractRepositoryRootObject, ICopyable<EngineService>, IValidatable<EngineService>, ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
     {
         /// <summary>
@@ -63,7 +62,7 @@ namespace Repository.Domain.Model
         /// </summary>
         [Key]
         [InCondensed]
-        [Repository.Domain.Attributes.StandardProperty]
+        [global::Repository.Domain.Attributes.StandardProperty]
         
         [DataMember(Name = "id")]
         public override Guid ID
@@ -86,7 +85,7 @@ namespace Repository.Domain.Model
         /// Gets or sets the creation timestamp of the object. Defaults to 01/01/1753 00:00:00 of UTC timezone which translates into DateTime.MinValue for SQL-Server
         /// </summary>
         [Required]
-        [Repository.Domain.Attributes.StandardProperty]
+        [global::Repository.Domain.Attributes.StandardProperty]
         
         [DataMember(Name = "createdDate")]
         [DefaultValue(typeof(DateTime), "01/01/1753 00:00:00")]
@@ -105,7 +104,7 @@ namespace Repository.Domain.Model
         /// Gets or sets the last modified timestamp of the object. Defaults to 01/01/1753 00:00:00 of UTC timezone which translates into DateTime.MinValue for SQL-Server
         /// </summary>
         [Required]
-        [Repository.Domain.Attributes.StandardProperty]
+        [global::Repository.Domain.Attributes.StandardProperty]
         
         [DataMember(Name = "modifiedDate")]
         [DefaultValue(typeof(DateTime), "01/01/1753 00:00:00")]
@@ -124,7 +123,7 @@ namespace Repository.Domain.Model
         /// Gets or sets the user name of the identity that modified the object last.
         /// </summary>
         [Required]
-        [Repository.Domain.Attributes.StandardProperty]
+        [global::Repository.Domain.Attributes.StandardProperty]
         [MaxLength]
         
         [DataMember(Name = "modifiedByUserName")]

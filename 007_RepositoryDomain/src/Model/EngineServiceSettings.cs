@@ -9,18 +9,17 @@ namespace Repository.Domain.Model
 	using System.Runtime.Serialization;
 	using Garvovex.Sense.ExtendedFramework;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
-	using Repository.Domain.Validation;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Validation;
 
     [DataContract]
-	[AllowedSecurityActions(AllowedSecurityActionsType.fullControl | AllowedSecurityActionsType.modifySecurity |
-							AllowedSecurityActionsType.delete | AllowedSecurityActionsType.modifyStandard | AllowedSecurityActionsType.read)]
+	[AllowedSecurityActions((long)SecurityActions.All)]
 	[RootObjectType(typeof(EngineService))]
 	[Resource(Name = "Settings", FullName = "EngineService.Settings", Operations = Operations.All)]
 	public class EngineServiceSettings : AbstractRepositoryObject, ICopyable<EngineServiceSettings>, IValidatable<EngineServiceSettings>, IRebuildableEntity
 	{
-		private Repository.Domain.Model.InnerEngineServiceSettings innerObj;
+		private global::Repository.Domain.Model.InnerEngineServiceSettings innerObj;
 		/// <summary>
 		/// The cache reference lives on the inner object, so wrappers that share an inner object
 		/// also share its cache.
@@ -50,7 +49,7 @@ namespace Repository.Domain.Model
 				// The null check covers setters that run before the inner object exists. The same
 				// guard repeats in each setter.
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ID = value; }
@@ -65,7 +64,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.CreatedDate; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.CreatedDate = value; }
@@ -80,7 +79,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ModifiedDate; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ModifiedDate = value; }
@@ -96,7 +95,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ModifiedByUserName; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ModifiedByUserName = value; }
@@ -113,7 +112,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ListenerPortsString; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ListenerPortsString = value; }
@@ -132,7 +131,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ListenerPorts; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ListenerPorts = value; }
@@ -147,7 +146,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.OverlayDocuments; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.OverlayDocuments = value; }
@@ -162,7 +161,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.AutosaveInterval; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.AutosaveInterval = value; }
@@ -177,7 +176,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.DocumentTimeout; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.DocumentTimeout = value; }
@@ -193,7 +192,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.TableFilesDirectory; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.TableFilesDirectory = value; }
@@ -209,7 +208,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.DocumentDirectory; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.DocumentDirectory = value; }
@@ -224,7 +223,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.GenericUndoBufferMaxSize; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.GenericUndoBufferMaxSize = value; }
@@ -239,7 +238,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.QvLogEnabled; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.QvLogEnabled = value; }
@@ -254,7 +253,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.GlobalLogMinuteInterval; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.GlobalLogMinuteInterval = value; }
@@ -269,7 +268,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.AuditActivityLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.AuditActivityLogVerbosity = value; }
@@ -284,7 +283,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.AuditSecurityLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.AuditSecurityLogVerbosity = value; }
@@ -299,7 +298,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ServiceLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ServiceLogVerbosity = value; }
@@ -314,7 +313,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.SystemLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.SystemLogVerbosity = value; }
@@ -329,7 +328,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.PerformanceLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.PerformanceLogVerbosity = value; }
@@ -344,7 +343,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.HttpTrafficLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.HttpTrafficLogVerbosity = value; }
@@ -359,7 +358,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ExternalServicesLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ExternalServicesLogVerbosity = value; }
@@ -374,7 +373,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.QixPerformanceLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.QixPerformanceLogVerbosity = value; }
@@ -389,7 +388,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.AuditLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.AuditLogVerbosity = value; }
@@ -404,7 +403,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.SessionLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.SessionLogVerbosity = value; }
@@ -419,7 +418,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.TrafficLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.TrafficLogVerbosity = value; }
@@ -434,7 +433,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.SseLogVerbosity; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.SseLogVerbosity = value; }
@@ -449,7 +448,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.AllowDataLineage; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.AllowDataLineage = value; }
@@ -464,7 +463,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.WorkingSetSizeLoPct; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.WorkingSetSizeLoPct = value; }
@@ -479,7 +478,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.WorkingSetSizeHiPct; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.WorkingSetSizeHiPct = value; }
@@ -494,7 +493,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.WorkingSetSizeMode; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.WorkingSetSizeMode = value; }
@@ -509,7 +508,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.CpuThrottlePercentage; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.CpuThrottlePercentage = value; }
@@ -524,7 +523,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.StandardReload; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.StandardReload = value; }
@@ -539,7 +538,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskPersisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskPersisted = value; }
@@ -572,7 +571,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskHiPersisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskHiPersisted = value; }
@@ -598,7 +597,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp1Persisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp1Persisted = value; }
@@ -624,7 +623,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp1HiPersisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp1HiPersisted = value; }
@@ -650,7 +649,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp2Persisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp2Persisted = value; }
@@ -676,7 +675,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp2HiPersisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp2HiPersisted = value; }
@@ -702,7 +701,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp3Persisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp3Persisted = value; }
@@ -728,7 +727,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.MaxCoreMaskGrp3HiPersisted; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.MaxCoreMaskGrp3HiPersisted = value; }
@@ -754,7 +753,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ObjectTimeLimitSec; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ObjectTimeLimitSec = value; }
@@ -769,7 +768,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ExportTimeLimitSec; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ExportTimeLimitSec = value; }
@@ -784,7 +783,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ReloadTimeLimitSec; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ReloadTimeLimitSec = value; }
@@ -799,7 +798,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.CreateSearchIndexOnReloadEnabled; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.CreateSearchIndexOnReloadEnabled = value; }
@@ -815,7 +814,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.CustomSettings; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.CustomSettings = value; }
@@ -830,7 +829,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.HyperCubeMemoryLimit; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.HyperCubeMemoryLimit = value; }
@@ -845,7 +844,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ExportMemoryLimit; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ExportMemoryLimit = value; }
@@ -860,7 +859,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.ReloadMemoryLimit; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.ReloadMemoryLimit = value; }
@@ -875,7 +874,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.QrsHttpNotificationPort; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.QrsHttpNotificationPort = value; }
@@ -892,7 +891,7 @@ namespace Repository.Domain.Model
 			get { return innerObj.EngineService; }
 			set {
 				if (innerObj == null) {
-					innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+					innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 				}
 				if (innerObj.Immutable) { innerObj = innerObj.ToMutable(); }
 				innerObj.EngineService = value; }
@@ -913,7 +912,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public EngineServiceSettings()
 		{
-			innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+			innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 			this.ID = default(Guid);
 			// Uses the SQL minimum date rather than DateTime.MinValue, matching the 1753
 			// DefaultValue attribute on the date properties.
@@ -1191,7 +1190,7 @@ namespace Repository.Domain.Model
 			// then overwrite them. The separate inner object created next replaces the one the
 			// constructor made.
 			var newObj = new EngineServiceSettings();
-			newObj.innerObj = new Repository.Domain.Model.InnerEngineServiceSettings();
+			newObj.innerObj = new global::Repository.Domain.Model.InnerEngineServiceSettings();
 			// The cache is stored before any value is copied, so the new copy is tied to a cache
 			// from the start.
 			newObj.innerObj._cache = cache != null ? cache : _cache;

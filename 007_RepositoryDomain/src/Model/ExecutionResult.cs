@@ -16,7 +16,7 @@ namespace Repository.Domain.Model
 {
 	[DataContract(Name = "ExecutionResult")]
 	[Resource(Name = "ExecutionResult", FullName = "ExecutionResult", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityRule.SecurityActionType.Read, SecurityRule.SecurityActionType.Create, SecurityRule.SecurityActionType.Update, SecurityRule.SecurityActionType.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
 	
     public class ExecutionResult : AbstractRepositoryRootObject, ICopyable<ExecutionResult>, IValidatable<ExecutionResult>, IRebuildableEntity
 	{
@@ -642,7 +642,7 @@ namespace Repository.Domain.Model
 				// does nothing.
 				foreach (var detailsIdsCacheObj in innerObj.DetailsIds.Select(id => _cache.Get<ExecutionResultDetail>(id)).Where(detailsIdsCacheObj => detailsIdsCacheObj != null))
 				{
-					if (syncActionType == SyncActionType.Insert)
+					if (syncActionType == SyncActionType.Add)
 					{
 						detailsIdsCacheObj.ExecutionResultsIdsAddId(ID);
 					}

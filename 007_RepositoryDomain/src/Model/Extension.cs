@@ -15,16 +15,16 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 
 using Garvovex.RulesEngine;
-using Repository.Domain.Attributes;
-using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Validation;
+using global::Repository.Domain.Attributes;
+using global::Repository.Domain.Model.Interfaces;
+using global::Repository.Domain.Validation;
 
 /// <summary>
 /// Metadata to define Extensions
 /// </summary>
 [DataContract]
 [Resource(Name = "Extension", FullName = "Extension", Operations = Operations.All)]
-[AllowedSecurityActions(SecurityActionFilterType.Update | SecurityActionFilterType.Delete)]
+[AllowedSecurityActions((long)(SecurityActions.Update | SecurityActions.Delete))]
 public class Extension : AbstractRepositoryRootObject, ICopyable<Extension>, IValidatable<Extension>, ICustomPropertiesObject, Garvovex.RulesEngine.Interfaces.ICustomPropertyResourceObject, IOwnedObject, Garvovex.RulesEngine.Interfaces.IOwnedResourceObject, IKeyedObject<Extension>, IRebuildableEntity
 {
     /// <summary>

@@ -12,8 +12,6 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Attributes;
-using Repository.Domain.Service;
-using Repository.Domain.Utils;
 using Repository.Domain.Validation;
 
 namespace Repository.Domain.Model
@@ -22,7 +20,7 @@ namespace Repository.Domain.Model
         [BaseObjectType(typeof(ITask))]
         [Resource(Name = "ExternalProgramTask", FullName = "ExternalProgramTask", Operations = Operations.All)]
         [AllowedSecurityActions(15L)]
-	public class ExternalProgramTask : AbstractRepositoryRootObject, ICopyable<ExternalProgramTask>, IValidatable<ExternalProgramTask>, ICustomPropertiesObject, ITask
+	public class ExternalProgramTask : AbstractRepositoryRootObject, ICopyable<ExternalProgramTask>, IValidatable<ExternalProgramTask>, ICustomPropertiesObject, ITask, IRebuildableEntity
 	{
 		// Internal Object
 		private InnerExternalProgramTask innerObj;

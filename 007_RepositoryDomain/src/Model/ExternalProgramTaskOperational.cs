@@ -1,23 +1,21 @@
 namespace Repository.Domain.Model
 {
   using System;
-  using Repository.Domain.Attributes;
-  using Garvovex.Sense.ExtendedFramework.Security;
+  using global::Repository.Domain.Attributes;
   using System.ComponentModel.DataAnnotations;
   using Garvovex.Sense.ExtendedFramework;
   using Garvovex.Sense.ExtendedFramework.Attributes;
-  using Repository.Domain.Validation;
+  using global::Repository.Domain.Validation;
   using System.ComponentModel;
   using System.Collections.Generic;
   using System.Runtime.Serialization;
   using System.Linq.Expressions;
   using System.Globalization;
   using System.ComponentModel.DataAnnotations.Schema;
-  using Repository.Domain.Common;
   using Garvovex.Sense.ExtendedFramework.Extensions;
   using Repository;
   using System.Data.Entity;
-  using Repository.Domain.Model.Interfaces;
+  using global::Repository.Domain.Model.Interfaces;
   using Garvovex.RulesEngine.Interfaces;
   using System.Linq;
   [DataContract]
@@ -139,7 +137,7 @@ namespace Repository.Domain.Model
     [IsOptional]
     [InCondensed]
     [DataMember(Name="lastExecutionResult")]
-    public virtual Repository.Domain.Model.ExecutionResult LastExecutionResult
+    public virtual global::Repository.Domain.Model.ExecutionResult LastExecutionResult
     {
       get { return innerObj.LastExecutionResult; }
       set 
@@ -178,7 +176,7 @@ namespace Repository.Domain.Model
       }
     }
     [Navigational]
-    public virtual System.Collections.Generic.List<Repository.Domain.Model.ExternalProgramTask> ExternalProgramTasks
+    public virtual System.Collections.Generic.List<global::Repository.Domain.Model.ExternalProgramTask> ExternalProgramTasks
     {
       get { return innerObj.ExternalProgramTasks; }
       set 
@@ -214,7 +212,7 @@ namespace Repository.Domain.Model
       this.ModifiedDate = Garvovex.Sense.ExtendedFramework.DateTimeUtilities.SQLMinValue;
       this.ModifiedByUserName = "";
       this.NextExecution = Garvovex.Sense.ExtendedFramework.DateTimeUtilities.SQLMinValue;
-      this.ExternalProgramTasks = new List<Repository.Domain.Model.ExternalProgramTask>();
+      this.ExternalProgramTasks = new List<global::Repository.Domain.Model.ExternalProgramTask>();
     }
     /// <summary>
     /// Starts from the default state with no populated references, then lets the base class copy
@@ -231,7 +229,7 @@ namespace Repository.Domain.Model
       {
         // Only the extensive form creates an empty ExecutionResult. Otherwise the reference stays
         // null.
-        this.LastExecutionResult = new Repository.Domain.Model.ExecutionResult();
+        this.LastExecutionResult = new global::Repository.Domain.Model.ExecutionResult();
       }
     }
     public void CopyFrom(ExternalProgramTaskOperational source, bool includeStandardProperties = false, bool includeRefsAndChildren = false)
@@ -271,7 +269,7 @@ namespace Repository.Domain.Model
         });
       // Related tasks are never carried into a scalar copy; the target always gets a fresh empty
       // list, whatever childDepth is.
-      o.ExternalProgramTasks = new List<Repository.Domain.Model.ExternalProgramTask>();
+      o.ExternalProgramTasks = new List<global::Repository.Domain.Model.ExternalProgramTask>();
       return o;
     }
     public ExternalProgramTaskOperational GetFullCopy()
@@ -304,7 +302,7 @@ namespace Repository.Domain.Model
       }
       if (cache == null && this._cache == null)
       {
-        throw ExternalProgramTaskOperational.InMemoryMissingCacheObjectException("ExternalProgramTaskOperational");
+        throw InMemoryMissingCacheObjectException("ExternalProgramTaskOperational");
       }
       var copy = new ExternalProgramTaskOperational();
       copy.innerObj = new InnerExternalProgramTaskOperational();
@@ -401,7 +399,7 @@ namespace Repository.Domain.Model
       var ExecutionResult = this._cache.Get<ExecutionResult>(this.innerObj.LastExecutionResultId);
       if (ExecutionResult != null)
       {
-        if (syncActionType == SyncActionType.Insert)
+        if (syncActionType == SyncActionType.Add)
         {
           ExecutionResult.ExternalProgramTaskOperationalsIdsAddId(this.ID);
         }
@@ -411,7 +409,7 @@ namespace Repository.Domain.Model
         }
       }
     }
-    public void CacheChildRelation(object entityObject, Repository.Domain.Model.Interfaces.ICachedEntity cache, Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
+    public void CacheChildRelation(object entityObject, global::Repository.Domain.Model.Interfaces.ICachedEntity cache, global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
     {
     }
     public override System.Guid GetRelatedObjectID(string propertyName)
@@ -501,7 +499,7 @@ namespace Repository.Domain.Model
 
       if (propertyName == "lastexecutionresult")
         {
-          LastExecutionResult = (Repository.Domain.Model.ExecutionResult)singleChildOrRef;
+          LastExecutionResult = (global::Repository.Domain.Model.ExecutionResult)singleChildOrRef;
         }
 
     }

@@ -14,25 +14,21 @@ namespace Repository.Domain.Model
     using global::System.Linq.Expressions;
     using global::System.Runtime.Serialization;
     using global::System.Threading.Tasks;
-    using global::EntityFramework.Future;
     using global::Garvovex.RulesEngine;
     using global::Garvovex.Sense.Common;
     using global::Garvovex.Sense.ExtendedFramework;
     using global::Garvovex.Sense.ExtendedFramework.Attributes;
-    using global::Garvovex.Sense.ExtendedFramework.Enums;
     using global::Garvovex.Sense.ExtendedFramework.Extensions;
     using global::Garvovex.Sense.Logging;
     using global::Repository.Domain.Attributes;
     using global::Repository.Domain.Model;
     using global::Repository.Domain.Model.Interfaces;
     using global::Repository.Domain.Validation;
-    using global::Repository.Domain.Validation.Validators;
-    using global::Repository.Domain.Validation.Validators.Interface;
     #endregion
 
     [DataContract]
-    [Resource(Name = "FileExtension", FullName = "FileExtension", Operations = Operations.ManageClientSettings | Operations.ManageCustomParameters | Operations.ManageExtensions | Operations.ManageLicense | Operations.ManageNodes | Operations.ManageRepoApiKeys | Operations.ManageStaticContent | Operations.ManageTaskCategories | Operations.ManageTasks | Operations.ManageUserDirectories | Operations.ManageUserDirectoryConnectors | Operations.ManageUsers | Operations.OverrideServerNodeSettings | Operations.ParticipateInRepositorySync | Operations.ReadClientSettings | Operations.ReadCustomParameters | Operations.ReadExtensions | Operations.ReadLicense | Operations.ReadNodes | Operations.ReadRepoApiKeys | Operations.ReadServerNodeSettings | Operations.ReadStaticContent | Operations.ReadTaskCategories | Operations.ReadTasks | Operations.ReadTasksExecutionResult | Operations.ReadUserDirectories | Operations.ReadUserDirectoryConnectors | Operations.ReadUsers | Operations.StartTask | Operations.StopTask | Operations.Synchronize | Operations.UniversalContentConnect | Operations.UniversalContentDisconnect | Operations.UploadStaticContent | Operations.OverrideLockStatus)]
-    [AllowedSecurityActions(SecurityAccessActions.Create | SecurityAccessActions.Read | SecurityAccessActions.Update | SecurityAccessActions.Delete)]
+    [Resource(Name = "FileExtension", FullName = "FileExtension", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public class FileExtension : AbstractRepositoryRootObject, ICopyable<FileExtension>, IValidatable<FileExtension>, IRebuildableEntity
 	{
 		#region Fields

@@ -14,7 +14,7 @@ using Repository.Domain.Validation;
 namespace Repository.Domain.Model
 {
 	[DataContract]
-	[Resource(Name = "FileExtensionWhiteList", FullName = "FileExtensionWhiteList", Operations = (Repository.Domain.Attributes.Operations)65530)]
+	[Resource(Name = "FileExtensionWhiteList", FullName = "FileExtensionWhiteList", Operations = (global::Repository.Domain.Attributes.Operations)65530)]
 	[AllowedSecurityActions(15L)]
 	public class FileExtensionWhiteList : AbstractRepositoryRootObject, ICopyable<FileExtensionWhiteList>, IValidatable<FileExtensionWhiteList>, IRebuildableEntity
 	{
@@ -215,7 +215,7 @@ namespace Repository.Domain.Model
 		[Reference]
 		[Required]
 		[DataMember(Name="fileExtensions")]
-		public virtual System.Collections.Generic.List<Repository.Domain.Model.FileExtension> FileExtensions
+		public virtual System.Collections.Generic.List<global::Repository.Domain.Model.FileExtension> FileExtensions
 		{
 			get { return innerObj.FileExtensions; }
 			set
@@ -232,7 +232,7 @@ namespace Repository.Domain.Model
         /// Table: FileExtensionWhiteList, Property: AppContents
         /**/
         [Navigational]
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.AppContent> AppContents
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.AppContent> AppContents
         {
             get { return innerObj.AppContents; }
             set
@@ -262,7 +262,7 @@ namespace Repository.Domain.Model
         /// Table: FileExtensionWhiteList, Property: ContentLibrarys
         /**/
         [Navigational]
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.ContentLibrary> ContentLibrarys
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.ContentLibrary> ContentLibrarys
         {
             get { return innerObj.ContentLibrarys; }
             set
@@ -292,7 +292,7 @@ namespace Repository.Domain.Model
         /// Table: FileExtensionWhiteList, Property: Extensions
         /**/
         [Navigational]
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.Extension> Extensions
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.Extension> Extensions
         {
             get { return innerObj.Extensions; }
             set
@@ -322,7 +322,7 @@ namespace Repository.Domain.Model
         /// Table: FileExtensionWhiteList, Property: SharedContents
         /**/
         [Navigational]
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.SharedContent> SharedContents
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.SharedContent> SharedContents
         {
             get { return innerObj.SharedContents; }
             set

@@ -334,7 +334,7 @@ namespace Repository.Domain.Model
             // instance's fields are overwritten rather than a new object being returned.
             source.GetScalarCopy(
 
-                    new Model.ModelInstanceCache(), 
+                    new ModelInstanceCache(), 
                     includeStandardProperties, 
                     includeRefsAndChildren ? -1 : 0, // refDepth
                     includeRefsAndChildren ? -1 : 0, // childDepth
@@ -367,7 +367,7 @@ namespace Repository.Domain.Model
         /// <returns>Copy of current class data without any children elements.</returns>
         public FileReference GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)
         {
-            return GetScalarCopy(new Model.ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
+            return GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace Repository.Domain.Model
         /// If value is -1 then all objects will be populated until a cycle is reached.</param>        
         /// <param name="target">Target object to copy to. If target is null a new object will be created.</param>
         /// <returns>Copy of current class data without any children elements.</returns>
-        internal FileReference GetScalarCopy(Model.ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, FileReference target = null)
+        internal FileReference GetScalarCopy(ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, FileReference target = null)
         {
             // When a target is given, it is filled in place and returned; otherwise a new object
             // is made. The instance cache and the depth arguments are not read here.

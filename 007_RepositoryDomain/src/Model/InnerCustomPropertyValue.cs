@@ -6,16 +6,12 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Garvovex.Sense.ExtendedFramework;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.Visitor;
-using Repository.Domain.Model.Contracts;
 
 namespace Repository.Domain.Model
 {    
     // Value of one custom property for one object. It carries an id and a navigation field for
     // each object kind that can own a value, and a snapshot resolves each link from _cache by the
     // stored id.
-    [KnownType(typeof(AppEngagementObject))]
-    [KnownType(typeof(AnalyticsActivityObject))]
     [KnownType(typeof(AppContentQuota))]
     [KnownType(typeof(Extension))]
     [KnownType(typeof(User))]
@@ -29,51 +25,21 @@ namespace Repository.Domain.Model
     [KnownType(typeof(UserSyncTask))]
     [KnownType(typeof(ReloadTask))]
     [KnownType(typeof(ExternalProgramTask))]
-    [KnownType(typeof(CreateContentTask))]
     [KnownType(typeof(DataConnection))]
     [KnownType(typeof(Widget))]
-    [KnownType(typeof(TaskStep))]
-    [KnownType(typeof(CustomTrigger))]
-    [KnownType(typeof(AutomationTrigger))]
-    [KnownType(typeof(CompositeTaskStep))]
-    [KnownType(typeof(CompositeTrigger))]
-    [KnownType(typeof(DelayTaskStep))]
     [KnownType(typeof(Tag))]
-    [KnownType(typeof(TaskConditionStep))]
-    [KnownType(typeof(TaskCondition))]
-    [KnownType(typeof(IntegrationScript))]
-    [KnownType(typeof(IdpConfiguration))]
-    [KnownType(typeof(AttributeFilter))]
-    [KnownType(typeof(CertificateDistribution))]
     [KnownType(typeof(SystemRule))]
     [KnownType(typeof(ContentLibrary))]
     [KnownType(typeof(CustomPropertyDefinition))]
     [KnownType(typeof(CustomPropertyValue))]
-    [KnownType(typeof(EntityAccess))]
     [KnownType(typeof(EngineService))]
     [KnownType(typeof(License))]
-    [KnownType(typeof(LicenseUserAllocation))]
-    [KnownType(typeof(IdempotentRequest))]
-    [KnownType(typeof(ODAGBindingEnabledObject))]
-    [KnownType(typeof(ODAGBindingObject))]
-    [KnownType(typeof(ODAGChangeObject))]
-    [KnownType(typeof(ODAGGeneratedItem))]
-    [KnownType(typeof(ODAGPoolObject))]
-    [KnownType(typeof(ODAGRequestObject))]
-    [KnownType(typeof(ODAGTemplateObject))]
     [KnownType(typeof(PrintingService))]
     [KnownType(typeof(ProxyService))]
     [KnownType(typeof(RepositoryService))]
-    [KnownType(typeof(Resource))]
-    [KnownType(typeof(SchedulerServiceCluster))]
     [KnownType(typeof(SharedContent))]
     [KnownType(typeof(StaticContentReference))]
-    [KnownType(typeof(StreamNavigationLink))]
     [KnownType(typeof(SystemNotification))]
-    [KnownType(typeof(SystemPropertyDefinition))]
-    [KnownType(typeof(SystemPropertyValue))]
-    [KnownType(typeof(UserActivityObject))]
-    [KnownType(typeof(UserObject))]
     [KnownType(typeof(VirtualProxyConfig))]
     public class InnerCustomPropertyValue : AbstractRepositoryObject    
     {

@@ -3,7 +3,7 @@ namespace Repository.Domain.Model
     using System;
     using System.Collections.Generic;
     using Garvovex.Sense.ExtendedFramework;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Model.Interfaces;
 
     /// <summary>
     /// Repository object for one detail message of a run. Same locking rules as its parent: guarded

@@ -1,10 +1,8 @@
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Repository.Domain.Model.Visitor;
     using Garvovex.Sense.ExtendedFramework;
     using Newtonsoft.Json;
-    using Repository.Domain.Model.Anonymizer;
     using Repository.Domain.Model.Interfaces;
     
 namespace Repository.Domain.Model

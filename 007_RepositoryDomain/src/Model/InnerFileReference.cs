@@ -5,9 +5,7 @@ using Newtonsoft.Json;
 using System.Xml.Serialization;
 
 using Garvovex.RulesEngine;
-using Garvovex.Sense.ExtendedFramework.Utilities;
 using Repository.Domain;
-using Repository.Domain.Factories;
 
 
 
@@ -18,7 +16,7 @@ namespace Repository.Domain.Model {
 	/// </summary>
 	public class InnerFileReference : AbstractRepositoryRootObject {
 		public bool Immutable;
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public Guid _id;
 		public DateTime _createdDate;
 		public DateTime _modifiedDate;

@@ -4,9 +4,7 @@ using Newtonsoft.Json;
 using System.Xml.Serialization;
 
 using Garvovex.RulesEngine;
-using Garvovex.Sense.ExtendedFramework.Utilities;
 using Repository.Domain;
-using Repository.Domain.Factories;
 
 
 
@@ -17,7 +15,7 @@ namespace Repository.Domain.Model {
 	/// </summary>
 	public class InnerLicenseAnalyzerAccessGroup : AbstractRepositoryRootObject {
 		public bool Immutable;
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public Guid _id;
 		public DateTime _createdDate;
 		public DateTime _modifiedDate;

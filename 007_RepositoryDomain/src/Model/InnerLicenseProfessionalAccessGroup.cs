@@ -5,21 +5,10 @@ using Newtonsoft.Json;
 
 using Garvovex.Sense.Common;
 using Garvovex.Sense.ExtendedFramework;
-using Garvovex.Sense.ExtendedFramework.EntityFramework;
-using Garvovex.Sense.ExtendedFramework.Logging;
 using Garvovex.Sense.Logging;
-using Garvovex.Sense.Client.Notifications;
-using Garvovex.Sense.RepositoryService;
-using Garvovex.Sense.RepositoryService.ExtendedSecurityEnforcement;
-using Garvovex.Sense.RepositoryService.Model;
 
-using Repository.Service;
-using Repository.Service.GarvovexSenseAdaptation;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.GarvovexSenseAdaptation;
-using Repository.Logger;
-using Repository.Restriction;
 
 namespace Repository.Domain.Model
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Core = global::Garvovex.Entity.Application.Service.V5;
 using System.ComponentModel.DataAnnotations.Schema;
 using Garvovex.Sense.ExtendedFramework;
 

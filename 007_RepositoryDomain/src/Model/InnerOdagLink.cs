@@ -1,6 +1,5 @@
 namespace Repository.Domain.Model
 {
-	using Core;
 	using Logging;
 	using Extensions;
 	using System;

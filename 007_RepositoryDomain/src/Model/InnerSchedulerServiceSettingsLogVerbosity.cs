@@ -17,7 +17,7 @@ namespace Repository.Domain.Model {
         /// Lookup used by immutable instances to resolve related records by id rather than holding
         /// object references.
         /// </summary>
-        public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+        public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
         public System.Guid _id;
         public System.DateTime _createdDate;
         public System.DateTime _modifiedDate;

@@ -9,7 +9,7 @@ namespace Repository.Domain.Model {
     /// </summary>
     public class InnerSelectionItem : AbstractRepositoryObject {
         public bool Immutable;
-        public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+        public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
         public System.Guid _id;
         public System.DateTime _createdDate;
         public System.DateTime _modifiedDate;

@@ -126,7 +126,7 @@ namespace Repository.Domain.Model
 					// changing while the cache enumerates it.
 					lock (CustomPropertiesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.CustomPropertyValue>(this.CustomPropertiesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.CustomPropertyValue>(this.CustomPropertiesIds);
 					}
 				}
 				else
@@ -281,7 +281,7 @@ namespace Repository.Domain.Model
 				{
 					lock (TagsIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.Tag>(this.TagsIds);
+						result = this._cache.Get<global::Repository.Domain.Model.Tag>(this.TagsIds);
 					}
 				}
 				else
@@ -345,7 +345,7 @@ namespace Repository.Domain.Model
 				{
 					lock (RolesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.ServerNodeRole>(this.RolesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.ServerNodeRole>(this.RolesIds);
 					}
 				}
 				else
@@ -389,7 +389,7 @@ namespace Repository.Domain.Model
 		   get { 
 				if (Immutable)
 				{
-					return this._cache.Get<Repository.Domain.Model.ServiceCluster>(this.ServiceClusterId);
+					return this._cache.Get<global::Repository.Domain.Model.ServiceCluster>(this.ServiceClusterId);
 				}
 				else
 				{
@@ -451,7 +451,7 @@ namespace Repository.Domain.Model
 				{
 					lock (ServerNodeHeartbeatsIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.ServerNodeHeartbeat>(this.ServerNodeHeartbeatsIds);
+						result = this._cache.Get<global::Repository.Domain.Model.ServerNodeHeartbeat>(this.ServerNodeHeartbeatsIds);
 					}
 				}
 				else
@@ -502,7 +502,7 @@ namespace Repository.Domain.Model
 				{
 					lock (ServiceStatussIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.ServiceStatus>(this.ServiceStatussIds);
+						result = this._cache.Get<global::Repository.Domain.Model.ServiceStatus>(this.ServiceStatussIds);
 					}
 				}
 				else
@@ -553,7 +553,7 @@ namespace Repository.Domain.Model
 				{
 					lock (EngineServicesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.EngineService>(this.EngineServicesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.EngineService>(this.EngineServicesIds);
 					}
 				}
 				else
@@ -604,7 +604,7 @@ namespace Repository.Domain.Model
 				{
 					lock (PrintingServicesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.PrintingService>(this.PrintingServicesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.PrintingService>(this.PrintingServicesIds);
 					}
 				}
 				else
@@ -655,7 +655,7 @@ namespace Repository.Domain.Model
 				{
 					lock (ProxyServicesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.ProxyService>(this.ProxyServicesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.ProxyService>(this.ProxyServicesIds);
 					}
 				}
 				else
@@ -706,7 +706,7 @@ namespace Repository.Domain.Model
 				{
 					lock (VirtualProxyConfigsIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.VirtualProxyConfig>(this.VirtualProxyConfigsIds);
+						result = this._cache.Get<global::Repository.Domain.Model.VirtualProxyConfig>(this.VirtualProxyConfigsIds);
 					}
 				}
 				else
@@ -757,7 +757,7 @@ namespace Repository.Domain.Model
 				{
 					lock (RepositoryServicesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.RepositoryService>(this.RepositoryServicesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.RepositoryService>(this.RepositoryServicesIds);
 					}
 				}
 				else
@@ -808,7 +808,7 @@ namespace Repository.Domain.Model
 				{
 					lock (SchedulerServicesIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.SchedulerService>(this.SchedulerServicesIds);
+						result = this._cache.Get<global::Repository.Domain.Model.SchedulerService>(this.SchedulerServicesIds);
 					}
 				}
 				else
@@ -859,7 +859,7 @@ namespace Repository.Domain.Model
 				{
 					lock (SyncSessionsIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.SyncSession>(this.SyncSessionsIds);
+						result = this._cache.Get<global::Repository.Domain.Model.SyncSession>(this.SyncSessionsIds);
 					}
 				}
 				else

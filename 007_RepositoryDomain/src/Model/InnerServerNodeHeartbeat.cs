@@ -89,7 +89,7 @@ namespace Repository.Domain.Model
 		   get { 
 				if (Immutable)
 				{
-					return this._cache.Get<Repository.Domain.Model.ServerNodeConfiguration>(this.ServerNodeConfigurationId);
+					return this._cache.Get<global::Repository.Domain.Model.ServerNodeConfiguration>(this.ServerNodeConfigurationId);
 				}
 				else
 				{

@@ -122,7 +122,7 @@ namespace Repository.Domain.Model
 				{
 					lock (ServerNodeConfigurationsIds)
 					{
-						result = this._cache.Get<Repository.Domain.Model.ServerNodeConfiguration>(this.ServerNodeConfigurationsIds);
+						result = this._cache.Get<global::Repository.Domain.Model.ServerNodeConfiguration>(this.ServerNodeConfigurationsIds);
 					}
 				}
 				else

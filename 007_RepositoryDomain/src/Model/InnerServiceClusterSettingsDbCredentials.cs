@@ -109,8 +109,8 @@ public class InnerServiceClusterSettingsDbCredentials : AbstractRepositoryObject
  /// </summary>
  public virtual string Password
  {
-   get => Repository.Domain.Util.EncryptionHelper.Decrypt(PasswordString);
-   set => PasswordString = Repository.Domain.Util.EncryptionHelper.Encrypt(value);
+   get => global::Repository.Domain.Util.EncryptionHelper.Decrypt(PasswordString);
+   set => PasswordString = global::Repository.Domain.Util.EncryptionHelper.Encrypt(value);
  }
  #endregion
  #region SerializationMethods

@@ -9,14 +9,11 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Common.CommandTrees;
-using Garvovex.Sense.ExtendedFramework.Configuration;
-using Garvovex.Sense.ExtendedFramework.EntityFramework;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using Garvovex.Sense.RulesEngine;
 using Repository.Domain;
 using System.ComponentModel.DataAnnotations.Schema;
 using Repository.Domain;
@@ -31,7 +28,7 @@ namespace Repository.Domain.Model
 public class InnerServiceStatus : AbstractRepositoryRootObject
 {
     //ivars
-    public  bool Immutable; public Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.Guid ServerNodeConfigurationId; public Repository.Domain.Model.ServerNodeConfiguration _serverNodeConfiguration; public Repository.Domain.Model.ServiceTypeEnum _serviceType; public Repository.Domain.Model.ServiceStateEnum _serviceState; public System.DateTime _timestamp;
+    public  bool Immutable; public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.Guid ServerNodeConfigurationId; public global::Repository.Domain.Model.ServerNodeConfiguration _serverNodeConfiguration; public global::Repository.Domain.Model.ServiceTypeEnum _serviceType; public global::Repository.Domain.Model.ServiceStateEnum _serviceState; public System.DateTime _timestamp;
 	/// <summary>
 /// Gets or sets the  Id of the ServiceStatus. 
 /// </summary>
@@ -101,7 +98,7 @@ public class InnerServiceStatus : AbstractRepositoryRootObject
 [System.ComponentModel.DataAnnotations.Schema.ForeignKey("ServerNodeConfigurationId")]		
 [System.ComponentModel.DataAnnotations.Required]
 		
-        public virtual  Repository.Domain.Model.ServerNodeConfiguration ServerNodeConfiguration
+        public virtual  global::Repository.Domain.Model.ServerNodeConfiguration ServerNodeConfiguration
         {
             // An immutable instance keeps no object reference and resolves the related record from
             // the cache by ServerNodeConfigurationId on every read. A mutable instance returns
@@ -118,7 +115,7 @@ public class InnerServiceStatus : AbstractRepositoryRootObject
 /// Gets or sets the  ServiceType of the ServiceStatus. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.ServiceTypeEnum ServiceType
+        public virtual  global::Repository.Domain.Model.ServiceTypeEnum ServiceType
         {
             get { return _serviceType; }
             set {
@@ -131,7 +128,7 @@ public class InnerServiceStatus : AbstractRepositoryRootObject
 /// Gets or sets the  ServiceState of the ServiceStatus. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.ServiceStateEnum ServiceState
+        public virtual  global::Repository.Domain.Model.ServiceStateEnum ServiceState
         {
             get { return _serviceState; }
             set {

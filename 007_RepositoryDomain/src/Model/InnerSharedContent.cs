@@ -11,14 +11,11 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Common.CommandTrees;
-using Garvovex.Sense.ExtendedFramework.Configuration;
-using Garvovex.Sense.ExtendedFramework.EntityFramework;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using Garvovex.Sense.RulesEngine;
 using Repository.Domain;
 using System.ComponentModel.DataAnnotations.Schema;
 using Repository.Domain;
@@ -33,7 +30,7 @@ namespace Repository.Domain.Model
 public class InnerSharedContent : AbstractRepositoryRootObject
 {
     //ivars
-    public  bool Immutable; public Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.Collections.Generic.IList<System.Guid> CustomPropertiesIds; public System.Collections.Generic.List<Repository.Domain.Model.CustomPropertyValue> _customProperties; public System.Guid OwnerId; public Repository.Domain.Model.User _owner; public string _name; public string _type; public string _description; public string _uri; public System.Collections.Generic.IList<System.Guid> TagsIds; public System.Collections.Generic.List<Repository.Domain.Model.Tag> _tags; public System.Guid WhiteListId; public Repository.Domain.Model.FileExtensionWhiteList _whiteList; public System.Collections.Generic.IList<System.Guid> ReferencesIds; public System.Collections.Generic.List<Repository.Domain.Model.StaticContentReference> _references; public System.Collections.Generic.IList<System.Guid> MetaDataIds; public System.Collections.Generic.List<Repository.Domain.Model.SharedContentMetaData> _metaData;
+    public  bool Immutable; public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.Collections.Generic.IList<System.Guid> CustomPropertiesIds; public System.Collections.Generic.List<global::Repository.Domain.Model.CustomPropertyValue> _customProperties; public System.Guid OwnerId; public global::Repository.Domain.Model.User _owner; public string _name; public string _type; public string _description; public string _uri; public System.Collections.Generic.IList<System.Guid> TagsIds; public System.Collections.Generic.List<global::Repository.Domain.Model.Tag> _tags; public System.Guid WhiteListId; public global::Repository.Domain.Model.FileExtensionWhiteList _whiteList; public System.Collections.Generic.IList<System.Guid> ReferencesIds; public System.Collections.Generic.List<global::Repository.Domain.Model.StaticContentReference> _references; public System.Collections.Generic.IList<System.Guid> MetaDataIds; public System.Collections.Generic.List<global::Repository.Domain.Model.SharedContentMetaData> _metaData;
 	/// <summary>
 /// Gets or sets the  Id of the SharedContent. 
 /// </summary>
@@ -114,10 +111,10 @@ public class InnerSharedContent : AbstractRepositoryRootObject
 /// </summary>
 		[Newtonsoft.Json.JsonIgnoreAttribute]
         
-        public virtual  List<Repository.Domain.Model.CustomPropertyValue> CustomProperties
+        public virtual  List<global::Repository.Domain.Model.CustomPropertyValue> CustomProperties
         {
             get { 
-List<Repository.Domain.Model.CustomPropertyValue> L;
+List<global::Repository.Domain.Model.CustomPropertyValue> L;
 
 // An immutable instance resolves the related records from the cache using the ID list. It holds
 // the lock during the read so that a concurrent add or delete cannot change the list halfway
@@ -126,7 +123,7 @@ if (Immutable)
 {
   lock (CustomPropertiesIds)
 	{
-	L = _cache.Get<Repository.Domain.Model.CustomPropertyValue>(CustomPropertiesIds);
+	L = _cache.Get<global::Repository.Domain.Model.CustomPropertyValue>(CustomPropertiesIds);
 	}
   return(L); }
 else
@@ -154,7 +151,7 @@ else
 		
 [System.ComponentModel.DataAnnotations.Schema.ForeignKey("OwnerId")]		
 		
-        public virtual  Repository.Domain.Model.User Owner
+        public virtual  global::Repository.Domain.Model.User Owner
         {
             // Immutable reads go to the cache by OwnerId on every access; mutable reads return the
             // field.
@@ -244,17 +241,17 @@ else
 /// </summary>
 		[Newtonsoft.Json.JsonIgnoreAttribute]
         
-        public virtual  List<Repository.Domain.Model.Tag> Tags
+        public virtual  List<global::Repository.Domain.Model.Tag> Tags
         {
             get { 
-List<Repository.Domain.Model.Tag> L;
+List<global::Repository.Domain.Model.Tag> L;
 
 // The cache lookup is made under the same lock that the add and delete methods use.
 if (Immutable)
 {
   lock (TagsIds)
 	{
-	L = _cache.Get<Repository.Domain.Model.Tag>(TagsIds);
+	L = _cache.Get<global::Repository.Domain.Model.Tag>(TagsIds);
 	}
   return(L); }
 else
@@ -282,7 +279,7 @@ else
 		
 [System.ComponentModel.DataAnnotations.Schema.ForeignKey("WhiteListId")]		
 		
-        public virtual  Repository.Domain.Model.FileExtensionWhiteList WhiteList
+        public virtual  global::Repository.Domain.Model.FileExtensionWhiteList WhiteList
         {
             get { if (Immutable) return _cache.Get<FileExtensionWhiteList>(WhiteListId); else return _whiteList; }
             set {
@@ -317,16 +314,16 @@ else
 /// </summary>
 		[Newtonsoft.Json.JsonIgnoreAttribute]
         
-        public virtual  List<Repository.Domain.Model.StaticContentReference> References
+        public virtual  List<global::Repository.Domain.Model.StaticContentReference> References
         {
             get { 
-List<Repository.Domain.Model.StaticContentReference> L;
+List<global::Repository.Domain.Model.StaticContentReference> L;
 
 if (Immutable)
 {
   lock (ReferencesIds)
 	{
-	L = _cache.Get<Repository.Domain.Model.StaticContentReference>(ReferencesIds);
+	L = _cache.Get<global::Repository.Domain.Model.StaticContentReference>(ReferencesIds);
 	}
   return(L); }
 else
@@ -362,16 +359,16 @@ else
 /// </summary>
 		[Newtonsoft.Json.JsonIgnoreAttribute]
         
-        public virtual  List<Repository.Domain.Model.SharedContentMetaData> MetaData
+        public virtual  List<global::Repository.Domain.Model.SharedContentMetaData> MetaData
         {
             get { 
-List<Repository.Domain.Model.SharedContentMetaData> L;
+List<global::Repository.Domain.Model.SharedContentMetaData> L;
 
 if (Immutable)
 {
   lock (MetaDataIds)
 	{
-	L = _cache.Get<Repository.Domain.Model.SharedContentMetaData>(MetaDataIds);
+	L = _cache.Get<global::Repository.Domain.Model.SharedContentMetaData>(MetaDataIds);
 	}
   return(L); }
 else
@@ -392,14 +389,14 @@ else
 		_createdDate = DateTimeUtilities.SQLMinValue;
 		_modifiedDate = DateTimeUtilities.SQLMinValue;
 		_modifiedByUserName = "";
-		_customProperties = new List<Repository.Domain.Model.CustomPropertyValue>();
+		_customProperties = new List<global::Repository.Domain.Model.CustomPropertyValue>();
 		_name = "";
 		_type = "";
 		_description = "";
 		_uri = "";
 		_tags = new List<Tag>();
-		_references = new List<Repository.Domain.Model.StaticContentReference>();
-		_metaData = new List<Repository.Domain.Model.SharedContentMetaData>();
+		_references = new List<global::Repository.Domain.Model.StaticContentReference>();
+		_metaData = new List<global::Repository.Domain.Model.SharedContentMetaData>();
 		}
 
         /// <summary>

@@ -9,14 +9,11 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Common.CommandTrees;
-using Garvovex.Sense.ExtendedFramework.Configuration;
-using Garvovex.Sense.ExtendedFramework.EntityFramework;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using Garvovex.Sense.RulesEngine;
 using Repository.Domain;
 using System.ComponentModel.DataAnnotations.Schema;
 using Repository.Domain;
@@ -31,7 +28,7 @@ namespace Repository.Domain.Model
 public class InnerSharedContentMetaData : AbstractRepositoryObject
 {
     //ivars
-    public  bool Immutable; public Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.String _key; public System.String _value; public Repository.Domain.Model.SharedContent _SharedContent; public System.Guid SharedContentId;
+    public  bool Immutable; public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public System.String _key; public System.String _value; public global::Repository.Domain.Model.SharedContent _SharedContent; public System.Guid SharedContentId;
 	/// <summary>
 /// Gets or sets the  Id of the SharedContentMetaData. 
 /// </summary>
@@ -115,7 +112,7 @@ public class InnerSharedContentMetaData : AbstractRepositoryObject
 [System.ComponentModel.DataAnnotations.Schema.ForeignKey("SharedContentId")]		
 [System.ComponentModel.DataAnnotations.Required]
 		
-        public virtual  Repository.Domain.Model.SharedContent SharedContent
+        public virtual  global::Repository.Domain.Model.SharedContent SharedContent
         {
             // An immutable instance resolves the parent from the cache by SharedContentId on every
             // read. A mutable instance returns the field and ignores the ID.

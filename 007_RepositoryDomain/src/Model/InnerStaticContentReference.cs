@@ -11,14 +11,11 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Common.CommandTrees;
-using Garvovex.Sense.ExtendedFramework.Configuration;
-using Garvovex.Sense.ExtendedFramework.EntityFramework;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using Garvovex.Sense.RulesEngine;
 using Repository.Domain;
 using System.ComponentModel.DataAnnotations.Schema;
 using Repository.Domain;
@@ -33,7 +30,7 @@ namespace Repository.Domain.Model
 public class InnerStaticContentReference : AbstractRepositoryRootObject
 {
     //ivars
-    public  bool Immutable; public Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public Repository.Domain.Model.CreationTypeEnum _creationType; public Repository.Domain.Model.StaticContentSecurityTypeEnum _staticContentSecurityType; public System.Collections.Generic.IList<System.Guid> FilesIds; public System.Collections.Generic.List<Repository.Domain.Model.FileReference> _files; public System.String _dataLocation; public System.Guid _blobId; public System.Int64 _size; public System.String _fileName; public Repository.Domain.Model.StaticContentDataTypeEnum _staticContentDataType; public System.String _logicalPath; public System.String _externalPath; public Repository.Domain.Model.CachePolicyEnum _cachePolicy; public System.Int64 _serveOptions; public System.Collections.Generic.List<Repository.Domain.Model.AppContent> _AppContents; public System.Collections.Generic.IList<System.Guid> AppContentsIds; public System.Collections.Generic.List<Repository.Domain.Model.ContentLibrary> _ContentLibrarys; public System.Collections.Generic.IList<System.Guid> ContentLibrarysIds; public System.Collections.Generic.List<Repository.Domain.Model.Extension> _Extensions; public System.Collections.Generic.IList<System.Guid> ExtensionsIds; public System.Collections.Generic.List<Repository.Domain.Model.SharedContent> _SharedContents; public System.Collections.Generic.IList<System.Guid> SharedContentsIds;
+    public  bool Immutable; public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache; public System.Guid _id; public System.DateTime _createdDate; public System.DateTime _modifiedDate; public string _modifiedByUserName; public global::Repository.Domain.Model.CreationTypeEnum _creationType; public global::Repository.Domain.Model.StaticContentSecurityTypeEnum _staticContentSecurityType; public System.Collections.Generic.IList<System.Guid> FilesIds; public System.Collections.Generic.List<global::Repository.Domain.Model.FileReference> _files; public System.String _dataLocation; public System.Guid _blobId; public System.Int64 _size; public System.String _fileName; public global::Repository.Domain.Model.StaticContentDataTypeEnum _staticContentDataType; public System.String _logicalPath; public System.String _externalPath; public global::Repository.Domain.Model.CachePolicyEnum _cachePolicy; public System.Int64 _serveOptions; public System.Collections.Generic.List<global::Repository.Domain.Model.AppContent> _AppContents; public System.Collections.Generic.IList<System.Guid> AppContentsIds; public System.Collections.Generic.List<global::Repository.Domain.Model.ContentLibrary> _ContentLibrarys; public System.Collections.Generic.IList<System.Guid> ContentLibrarysIds; public System.Collections.Generic.List<global::Repository.Domain.Model.Extension> _Extensions; public System.Collections.Generic.IList<System.Guid> ExtensionsIds; public System.Collections.Generic.List<global::Repository.Domain.Model.SharedContent> _SharedContents; public System.Collections.Generic.IList<System.Guid> SharedContentsIds;
 	/// <summary>
 /// Gets or sets the  Id of the StaticContentReference. 
 /// </summary>
@@ -87,7 +84,7 @@ public class InnerStaticContentReference : AbstractRepositoryRootObject
 /// Gets or sets the  CreationType of the StaticContentReference. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.CreationTypeEnum CreationType
+        public virtual  global::Repository.Domain.Model.CreationTypeEnum CreationType
         {
             get { return _creationType; }
             set {
@@ -100,7 +97,7 @@ public class InnerStaticContentReference : AbstractRepositoryRootObject
 /// Gets or sets the  StaticContentSecurityType of the StaticContentReference. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.StaticContentSecurityTypeEnum StaticContentSecurityType
+        public virtual  global::Repository.Domain.Model.StaticContentSecurityTypeEnum StaticContentSecurityType
         {
             get { return _staticContentSecurityType; }
             set {
@@ -138,10 +135,10 @@ public class InnerStaticContentReference : AbstractRepositoryRootObject
 /// </summary>
 		[Newtonsoft.Json.JsonIgnoreAttribute]
         
-        public virtual  List<Repository.Domain.Model.FileReference> Files
+        public virtual  List<global::Repository.Domain.Model.FileReference> Files
         {
             get { 
-List<Repository.Domain.Model.FileReference> L;
+List<global::Repository.Domain.Model.FileReference> L;
 
 // An immutable instance resolves the related files from the cache under the same lock used by the
 // add and delete methods. A mutable instance returns the backing list.
@@ -149,7 +146,7 @@ if (Immutable)
 {
   lock (FilesIds)
 	{
-	L = _cache.Get<Repository.Domain.Model.FileReference>(FilesIds);
+	L = _cache.Get<global::Repository.Domain.Model.FileReference>(FilesIds);
 	}
   return(L); }
 else
@@ -215,7 +212,7 @@ else
 /// Gets or sets the  StaticContentDataType of the StaticContentReference. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.StaticContentDataTypeEnum StaticContentDataType
+        public virtual  global::Repository.Domain.Model.StaticContentDataTypeEnum StaticContentDataType
         {
             get { return _staticContentDataType; }
             set {
@@ -254,7 +251,7 @@ else
 /// Gets or sets the  CachePolicy of the StaticContentReference. 
 /// </summary>
         
-        public virtual  Repository.Domain.Model.CachePolicyEnum CachePolicy
+        public virtual  global::Repository.Domain.Model.CachePolicyEnum CachePolicy
         {
             get { return _cachePolicy; }
             set {
@@ -281,16 +278,16 @@ else
         /// instance the getter returns _AppContents, which the constructor does not initialise, so
         /// it is null until it is assigned.
         /// </summary>
-        public virtual List<Repository.Domain.Model.AppContent> AppContents
+        public virtual List<global::Repository.Domain.Model.AppContent> AppContents
         {
-			get {List<Repository.Domain.Model.AppContent> L;
+			get {List<global::Repository.Domain.Model.AppContent> L;
 			if (Immutable)
 			{
 			  // The lock keeps AppContentsIdsAddId and AppContentsIdsDeleteId from changing the ID
 			  // list while the cache reads it.
 			  lock (AppContentsIds)
 				{
-				L = _cache.Get<Repository.Domain.Model.AppContent>(AppContentsIds);
+				L = _cache.Get<global::Repository.Domain.Model.AppContent>(AppContentsIds);
 				}
 			  return(L); 
 		}
@@ -327,14 +324,14 @@ else
         /// This follows the same rules as AppContents. The mutable backing list starts null because
         /// the constructor does not create it.
         /// </summary>
-        public virtual List<Repository.Domain.Model.ContentLibrary> ContentLibrarys
+        public virtual List<global::Repository.Domain.Model.ContentLibrary> ContentLibrarys
         {
-			get {List<Repository.Domain.Model.ContentLibrary> L;
+			get {List<global::Repository.Domain.Model.ContentLibrary> L;
 			if (Immutable)
 			{
 			  lock (ContentLibrarysIds)
 				{
-				L = _cache.Get<Repository.Domain.Model.ContentLibrary>(ContentLibrarysIds);
+				L = _cache.Get<global::Repository.Domain.Model.ContentLibrary>(ContentLibrarysIds);
 				}
 			  return(L); 
 		}
@@ -371,14 +368,14 @@ else
         /// <summary>
         /// This follows the same rules as AppContents. The mutable backing list starts null.
         /// </summary>
-        public virtual List<Repository.Domain.Model.Extension> Extensions
+        public virtual List<global::Repository.Domain.Model.Extension> Extensions
         {
-			get {List<Repository.Domain.Model.Extension> L;
+			get {List<global::Repository.Domain.Model.Extension> L;
 			if (Immutable)
 			{
 			  lock (ExtensionsIds)
 				{
-				L = _cache.Get<Repository.Domain.Model.Extension>(ExtensionsIds);
+				L = _cache.Get<global::Repository.Domain.Model.Extension>(ExtensionsIds);
 				}
 			  return(L); 
 		}
@@ -414,14 +411,14 @@ else
         /// <summary>
         /// This follows the same rules as AppContents. The mutable backing list starts null.
         /// </summary>
-        public virtual List<Repository.Domain.Model.SharedContent> SharedContents
+        public virtual List<global::Repository.Domain.Model.SharedContent> SharedContents
         {
-			get {List<Repository.Domain.Model.SharedContent> L;
+			get {List<global::Repository.Domain.Model.SharedContent> L;
 			if (Immutable)
 			{
 			  lock (SharedContentsIds)
 				{
-				L = _cache.Get<Repository.Domain.Model.SharedContent>(SharedContentsIds);
+				L = _cache.Get<global::Repository.Domain.Model.SharedContent>(SharedContentsIds);
 				}
 			  return(L); 
 		}
@@ -467,7 +464,7 @@ else
 		_modifiedDate = DateTimeUtilities.SQLMinValue;
 		_modifiedByUserName = "";
 		_creationType = CreationTypeEnum.Added;
-		_files = new List<Repository.Domain.Model.FileReference>();
+		_files = new List<global::Repository.Domain.Model.FileReference>();
 		_dataLocation = "";
 		_size = -1;
 		_fileName = "";

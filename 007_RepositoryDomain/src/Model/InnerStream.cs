@@ -9,8 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Collections;
 
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Qix;
 
 using Garvovex.Sense.ExtendedFramework;
 
@@ -34,7 +32,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public bool Immutable = false;
 
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public System.Guid _id;
 		public System.DateTime _createdDate;
 		public System.DateTime _modifiedDate;
@@ -197,7 +195,7 @@ namespace Repository.Domain.Model
 			get {
 				if(Immutable)
 				{
-				   return _cache.Get<Repository.Domain.Model.User>(OwnerId);
+				   return _cache.Get<global::Repository.Domain.Model.User>(OwnerId);
 				}
 				else
 				{
@@ -268,7 +266,7 @@ namespace Repository.Domain.Model
 				{
 				lock(TagsIds)
 				{
-					return _cache.Get<Repository.Domain.Model.Tag>(TagsIds);
+					return _cache.Get<global::Repository.Domain.Model.Tag>(TagsIds);
 				}
 				}
 				else

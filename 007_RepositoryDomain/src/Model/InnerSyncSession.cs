@@ -8,8 +8,6 @@ using System.Security;
 using System.Security.Cryptography.X509Certificates;
 
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Qix;
 
 using Garvovex.Sense.ExtendedFramework;
 
@@ -33,7 +31,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public bool Immutable = false;
 
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public System.Guid _id;
 		public System.DateTime _createdDate;
 		public System.DateTime _modifiedDate;
@@ -140,7 +138,7 @@ namespace Repository.Domain.Model
 			get {
 				if(Immutable)
 				{
-				   return _cache.Get<Repository.Domain.Model.ServerNodeConfiguration>(ServerNodeConfigurationId);
+				   return _cache.Get<global::Repository.Domain.Model.ServerNodeConfiguration>(ServerNodeConfigurationId);
 				}
 				else
 				{

@@ -7,8 +7,6 @@ using System.Security;
 using System.Security.Cryptography.X509Certificates;
 
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Qix;
 
 using Garvovex.Sense.ExtendedFramework;
 
@@ -27,7 +25,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public bool Immutable = false;
 
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public System.Guid _id;
 		public System.DateTime _createdDate;
 		public System.DateTime _modifiedDate;

@@ -9,8 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Collections;
 
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Qix;
 
 using Garvovex.Sense.ExtendedFramework;
 
@@ -33,7 +31,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public bool Immutable = false;
 
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public System.Guid _id;
 		public System.DateTime _createdDate;
 		public System.DateTime _modifiedDate;
@@ -270,7 +268,7 @@ namespace Repository.Domain.Model
 				{
 				lock(ReloadTasksIds)
 				{
-					return _cache.Get<Repository.Domain.Model.ReloadTask>(ReloadTasksIds);
+					return _cache.Get<global::Repository.Domain.Model.ReloadTask>(ReloadTasksIds);
 				}
 				}
 				else
@@ -389,7 +387,7 @@ namespace Repository.Domain.Model
 				{
 				lock(TargetUsersIds)
 				{
-					return _cache.Get<Repository.Domain.Model.User>(TargetUsersIds);
+					return _cache.Get<global::Repository.Domain.Model.User>(TargetUsersIds);
 				}
 				}
 				else

@@ -10,8 +10,6 @@ using System.Collections;
 using System.ComponentModel;
 
 using Repository.Domain.Model;
-using Repository.Domain.Model.Security;
-using Repository.Domain.Model.Qix;
 
 using Garvovex.Sense.ExtendedFramework;
 
@@ -34,7 +32,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public bool Immutable = false;
 
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 		public System.Guid _id;
 		public System.DateTime _createdDate;
 		public System.DateTime _modifiedDate;
@@ -369,7 +367,7 @@ namespace Repository.Domain.Model
 				{
 				lock(TagsIds)
 				{
-					return _cache.Get<Repository.Domain.Model.Tag>(TagsIds);
+					return _cache.Get<global::Repository.Domain.Model.Tag>(TagsIds);
 				}
 				}
 				else

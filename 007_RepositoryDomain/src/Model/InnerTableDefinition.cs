@@ -17,7 +17,7 @@ namespace Repository.Domain.Model
         /// member variables for property values of Repository.Domain.Model.TableDefinition
         /// 
         public bool Immutable;
-        public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+        public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
         public System.Guid _id;
         public System.DateTime _createdDate;
         public System.DateTime _modifiedDate;
@@ -29,7 +29,7 @@ namespace Repository.Domain.Model
         /// fails if it is null, since the constructor never assigns it.
         /// </summary>
         public System.Collections.Generic.IList<System.Guid> ColumnsIds;
-        public System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionColumn> _columns;
+        public System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionColumn> _columns;
         
         /// 
         /// Property ID
@@ -165,11 +165,11 @@ namespace Repository.Domain.Model
         /// 
         /// Property Columns
         /// 
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionColumn> Columns
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionColumn> Columns
         {
             get
             {
-                System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionColumn> actualItem = null;
+                System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionColumn> actualItem = null;
                 // While Immutable is set, each read builds the list from the cache. Adding items
                 // to the result does not change ColumnsIds, so the change never reaches this
                 // object.
@@ -179,7 +179,7 @@ namespace Repository.Domain.Model
                       // never sees the id list halfway through a change.
                       lock (ColumnsIds)
                       {
-                        actualItem = _cache.Get<Repository.Domain.Model.TableDefinitionColumn>(this.ColumnsIds);
+                        actualItem = _cache.Get<global::Repository.Domain.Model.TableDefinitionColumn>(this.ColumnsIds);
                       }
                 }
                 else
@@ -213,7 +213,7 @@ namespace Repository.Domain.Model
             _modifiedDate = DateTimeUtilities.SQLMinValue;
             _modifiedByUserName = "";
             _type = "";
-            _columns = new System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionColumn>();
+            _columns = new System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionColumn>();
         }
         
         /// <summary>

@@ -17,7 +17,7 @@ namespace Repository.Domain.Model
         /// member variables for property values of Repository.Domain.Model.TableDefinitionColumn
         /// 
         public bool Immutable;
-        public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+        public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
         public System.Guid _id;
         public System.DateTime _createdDate;
         public System.DateTime _modifiedDate;
@@ -28,16 +28,16 @@ namespace Repository.Domain.Model
         /// never sets it.
         /// </summary>
         public System.Collections.Generic.IList<System.Guid> ListIds;
-        public System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionListColumn> _list;
+        public System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionListColumn> _list;
         public string _name;
-        public Repository.Domain.Model.ColumnTypeEnum _columnType;
+        public global::Repository.Domain.Model.ColumnTypeEnum _columnType;
         public string _definition;
         public System.Type _type;
         /// <summary>
         /// Parent reference used only on the mutable path. While locked, the parent is looked up by
         /// TableDefinitionId instead, so the two can disagree.
         /// </summary>
-        public Repository.Domain.Model.TableDefinition _TableDefinition;
+        public global::Repository.Domain.Model.TableDefinition _TableDefinition;
         /// <summary>
         /// A public field with no Immutable check, so it can change even on a locked column.
         /// Changing it changes what TableDefinition returns while the column is locked.
@@ -158,18 +158,18 @@ namespace Repository.Domain.Model
         /// 
         /// Property List
         /// 
-        public virtual System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionListColumn> List
+        public virtual System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionListColumn> List
         {
             get
             {
-                System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionListColumn> actualItem = null;
+                System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionListColumn> actualItem = null;
                 // While locked, each read rebuilds the list from the cache. Any change made to
                 // that list is lost on the next read.
                 if (this.Immutable)
                 {
                       lock (ListIds)
                       {
-                        actualItem = _cache.Get<Repository.Domain.Model.TableDefinitionListColumn>(this.ListIds);
+                        actualItem = _cache.Get<global::Repository.Domain.Model.TableDefinitionListColumn>(this.ListIds);
                       }
                 }
                 else
@@ -213,7 +213,7 @@ namespace Repository.Domain.Model
         /// 
         /// Property ColumnType
         /// 
-        public virtual Repository.Domain.Model.ColumnTypeEnum ColumnType
+        public virtual global::Repository.Domain.Model.ColumnTypeEnum ColumnType
         {
             get
             {
@@ -273,7 +273,7 @@ namespace Repository.Domain.Model
         /// 
         /// Property TableDefinition
         /// 
-        public virtual Repository.Domain.Model.TableDefinition TableDefinition
+        public virtual global::Repository.Domain.Model.TableDefinition TableDefinition
         {
             get
             {
@@ -281,7 +281,7 @@ namespace Repository.Domain.Model
                 {
                     // While locked, the parent is found by id each time it is read. A changed
                     // parent id changes the result.
-                    return _cache.Get<Repository.Domain.Model.TableDefinition>(this.TableDefinitionId);
+                    return _cache.Get<global::Repository.Domain.Model.TableDefinition>(this.TableDefinitionId);
                 }
                 else
                 {
@@ -321,7 +321,7 @@ namespace Repository.Domain.Model
             _modifiedByUserName = "";
             // _list starts empty but not null, so the mutable List getter and ToMutable can add to
             // it right away. _columnType and _type keep their default values.
-            _list = new System.Collections.Generic.List<Repository.Domain.Model.TableDefinitionListColumn>();
+            _list = new System.Collections.Generic.List<global::Repository.Domain.Model.TableDefinitionListColumn>();
             _name = "";
             _definition = "";
         }

@@ -16,16 +16,16 @@ namespace Repository.Domain.Model
         /// member variables for property values of Repository.Domain.Model.TableDefinitionListColumn
         /// 
         public bool Immutable;
-        public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+        public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
         public System.Guid _id;
         public System.DateTime _createdDate;
         public System.DateTime _modifiedDate;
         public string _modifiedByUserName;
         public string _name;
-        public Repository.Domain.Model.ColumnTypeEnum _columnType;
+        public global::Repository.Domain.Model.ColumnTypeEnum _columnType;
         public string _definition;
         public System.Type _type;
-        public Repository.Domain.Model.TableDefinitionColumn _TableDefinitionColumn;
+        public global::Repository.Domain.Model.TableDefinitionColumn _TableDefinitionColumn;
         /// <summary>
         /// A public field with no Immutable check, so it can be set even after locking. It decides
         /// which parent the locked getter finds.
@@ -135,7 +135,7 @@ namespace Repository.Domain.Model
         /// 
         /// Property ColumnType
         /// 
-        public virtual Repository.Domain.Model.ColumnTypeEnum ColumnType
+        public virtual global::Repository.Domain.Model.ColumnTypeEnum ColumnType
         {
             get
             {
@@ -195,7 +195,7 @@ namespace Repository.Domain.Model
         /// 
         /// Property TableDefinitionColumn
         /// 
-        public virtual Repository.Domain.Model.TableDefinitionColumn TableDefinitionColumn
+        public virtual global::Repository.Domain.Model.TableDefinitionColumn TableDefinitionColumn
         {
             get
             {
@@ -203,7 +203,7 @@ namespace Repository.Domain.Model
                 // in a field.
                 if (Immutable)
                 {
-                    return _cache.Get<Repository.Domain.Model.TableDefinitionColumn>(this.TableDefinitionColumnId);
+                    return _cache.Get<global::Repository.Domain.Model.TableDefinitionColumn>(this.TableDefinitionColumnId);
                 }
                 else
                 {

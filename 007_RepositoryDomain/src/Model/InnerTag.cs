@@ -4,11 +4,7 @@ using System.Linq;
 using Garvovex.Sense.ExtendedFramework;
 
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Api;
-using Repository.Domain.Common;
-using Repository.Domain.Rules;
 using Repository.Domain.Model;
-using Repository.Domain.CustomCode;
 
 namespace Repository.Domain.Model
 {

@@ -13,10 +13,10 @@ namespace Repository.Domain.Model
 	using Garvovex.Sense.ExtendedFramework;
 	
 	
-	public class InnerUserSyncTaskOperational : Repository.Domain.Model.AbstractRepositoryRootObject
+	public class InnerUserSyncTaskOperational : global::Repository.Domain.Model.AbstractRepositoryRootObject
 	{
 		public Boolean Immutable = false;
-		public Repository.Domain.Model.Interfaces.ICachedEntity _cache;
+		public global::Repository.Domain.Model.Interfaces.ICachedEntity _cache;
 
 		
 		public override System.Guid ID

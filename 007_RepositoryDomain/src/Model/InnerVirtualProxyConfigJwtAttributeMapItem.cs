@@ -1,6 +1,6 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.Data.Entity.Spatial;
 	using System.Collections.Generic;

@@ -6,7 +6,7 @@ namespace Repository.Domain.Model
 
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.RulesEngine.Interfaces;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Model.Interfaces;
 
     /// <summary>
     /// Holds a visualization extension record that is either mutable, reading and writing its own

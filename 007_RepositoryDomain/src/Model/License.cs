@@ -12,11 +12,11 @@ namespace Repository.Domain.Model
     using Interfaces;
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Validation;
 
     [DataContractAttribute]
-    [Resource(Name = "License", FullName = "License", Operations = Operations.GET | Operations.POST | Operations.PUT | Operations.DELETE)]
-    [AllowedSecurityActions(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete | SecurityActions.Create)]
+    [Resource(Name = "License", FullName = "License", Operations = Operations.Get | Operations.Add | Operations.Update | Operations.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete | SecurityActions.Create))]
     public class License : AbstractRepositoryRootObject, ICopyable<License>, IValidatable<License>, IRebuildableEntity
     {
         /// <summary>

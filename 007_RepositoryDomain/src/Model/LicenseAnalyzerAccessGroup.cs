@@ -15,19 +15,14 @@ using System.Security.Principal;
 using Newtonsoft.Json;
 using Garvovex.RulesEngine;
 using Garvovex.Sense.Common;
-using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Collections;
-using Garvovex.Sense.ExtendedFramework.Exceptions;
-using Garvovex.Sense.ExtendedFramework.Exceptions.Warnings;
-using Garvovex.Sense.ExtendedFramework.Schema;
 
 namespace Repository.Domain.Model
 {
      		[DataContract]
 		[Resource(Name = "AnalyzerAccessGroup", FullName = "License.AnalyzerAccessGroup", Operations = Operations.All)]
-        [AllowedSecurityActions((AllowedSecurityActions.CreateOwned | AllowedSecurityActions.Read | AllowedSecurityActions.Update | AllowedSecurityActions.Delete))]
+        [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	public class LicenseAnalyzerAccessGroup : AbstractRepositoryRootObject, ICopyable<LicenseAnalyzerAccessGroup>, IValidatable<LicenseAnalyzerAccessGroup>, IRebuildableEntity
 	{
         private InnerLicenseAnalyzerAccessGroup innerObj;

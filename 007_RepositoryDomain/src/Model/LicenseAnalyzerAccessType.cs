@@ -21,7 +21,7 @@ namespace Repository.Domain.Model
     [Resource(Name = "AnalyzerAccessType", FullName = "License.AnalyzerAccessType",
         Operations = Operations.All)]
     [DataContract]
-    [AllowedSecurityActions(SecurityAction.Read | SecurityAction.Create | SecurityAction.Update | SecurityAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
     public class LicenseAnalyzerAccessType
         : AbstractRepositoryRootObject, ICopyable<LicenseAnalyzerAccessType>, IValidatable<LicenseAnalyzerAccessType>, IRebuildableEntity
     {
@@ -486,9 +486,9 @@ namespace Repository.Domain.Model
             immutable.ModifiedByUserName = ModifiedByUserName;
             // innerObj was checked as mutable at the top of this method, so this branch always
             // takes the User path. The immutable copy holds only the referenced user's ID, never
-            // the User object. A null User gives a null UserId.
+            // the User object. A null User gives an empty UserId.
             var immutableUser = innerObj.Immutable ? innerObj.UserId : (User != null ? (Guid?) User.ID : null);
-            immutable.innerObj.UserId = immutableUser;
+            immutable.innerObj.UserId = immutableUser ?? Guid.Empty;
             // Past this point values are written straight to innerObj rather than through the
             // setters, so the setters' mutable-copy step does not run. QuarantineEnd is not copied
             // here, so the immutable view keeps the value the constructor set.

@@ -18,7 +18,6 @@ using Repository.Domain.Validation;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Helpers;
 using Garvovex.RulesEngine;
 
 
@@ -35,7 +34,7 @@ namespace Repository.Domain.Model
 	#endregion
 	[DataContract]
 	[Resource(Name = "AnalyzerTimeAccessType", FullName = "License.AnalyzerTimeAccessType", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityActionFlags.Create|SecurityActionFlags.Export|SecurityActionFlags.Import|SecurityActionFlags.Read)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Export | SecurityActions.Read))]
 	public class LicenseAnalyzerTimeAccessType : AbstractRepositoryRootObject, ICopyable<LicenseAnalyzerTimeAccessType>, IValidatable<LicenseAnalyzerTimeAccessType>, IRebuildableEntity
 	{
 		/// <summary>

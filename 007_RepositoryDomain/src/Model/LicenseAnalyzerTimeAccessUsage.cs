@@ -20,7 +20,7 @@ namespace Repository.Domain.Model
 	/// mutable or an immutable cached version; every property forwards to it.
 	/// </summary>
 	[BaseObjectType(typeof(ILicenseAccessUsage))]
-	[Resource(Name = "AnalyzerTimeAccessUsage", FullName = "License.AnalyzerTimeAccessUsage", Operations = Operations.All - Operations.GetCondensed)]
+	[Resource(Name = "AnalyzerTimeAccessUsage", FullName = "License.AnalyzerTimeAccessUsage", Operations = Operations.All)]
 	[AllowedSecurityActions(15L)]
 	[DataContract]
 	public class LicenseAnalyzerTimeAccessUsage: AbstractRepositoryRootObject, ICopyable<LicenseAnalyzerTimeAccessUsage>, IValidatable<LicenseAnalyzerTimeAccessUsage>, ILicenseAccessUsage, IRebuildableEntity

@@ -5,10 +5,9 @@ namespace Repository.Domain.Model
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	using Garvovex.Sense.ExtendedFramework.Extensions;
 	using Garvovex.Sense.ExtendedFramework;
-	using Garvovex.Sense.ExtendedFramework.Json;
     using Garvovex.Sense.ExtendedFramework;
 	using Garvovex.RulesEngine;
-	using Repository.Domain.Validation;
+	using global::Repository.Domain.Validation;
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;

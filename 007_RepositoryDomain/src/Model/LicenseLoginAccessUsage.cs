@@ -4,7 +4,6 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
-using Repository.Domain.Model.ValueTypes;
 
 using System;
 using System.Collections.Generic;
@@ -19,7 +18,7 @@ namespace Repository.Domain.Model
 {
 	[DataContract]
 	[BaseObjectType((typeof(ILicenseAccessUsage)))]
-	[Resource(Name = "LoginAccessUsage", FullName = "License.LoginAccessUsage", Operations = global::Repository.Domain.Attributes.Operations.Delete | global::Repository.Domain.Attributes.Operations.Custom0 | global::Repository.Domain.Attributes.Operations.Custom1 | global::Repository.Domain.Attributes.Operations.Custom2 | global::Repository.Domain.Attributes.Operations.Custom3 | global::Repository.Domain.Attributes.Operations.Custom4 | global::Repository.Domain.Attributes.Operations.Custom5 | global::Repository.Domain.Attributes.Operations.Custom6 | global::Repository.Domain.Attributes.Operations.Custom7 | global::Repository.Domain.Attributes.Operations.Custom8 | global::Repository.Domain.Attributes.Operations.Custom9 | global::Repository.Domain.Attributes.Operations.Custom10 | global::Repository.Domain.Attributes.Operations.Custom11)]
+	[Resource(Name = "LoginAccessUsage", FullName = "License.LoginAccessUsage", Operations = global::Repository.Domain.Attributes.Operations.Delete)]
 	[AllowedSecurityActions(15L)]
 	public class LicenseLoginAccessUsage : AbstractRepositoryRootObject, ICopyable<LicenseLoginAccessUsage>, IValidatable<LicenseLoginAccessUsage>, ILicenseAccessUsage, IRebuildableEntity
 	{

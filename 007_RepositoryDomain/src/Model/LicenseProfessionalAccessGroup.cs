@@ -17,7 +17,6 @@ using Repository.Domain.Attributes;
 using Repository.Domain.Exceptions;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.RepositoryQueryResultModel;
 using Repository.Domain.Validation;
 using Garvovex.RulesEngine;
 

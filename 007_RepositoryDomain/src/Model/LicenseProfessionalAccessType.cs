@@ -13,7 +13,6 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using Garvovex.RulesEngine;
-using AllowedSecurityActions = Repository.Domain.Attributes.AllowedSecurityActions;
 
 namespace Repository.Domain.Model
 {
@@ -23,7 +22,7 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
 	[Resource(Name = "ProfessionalAccessType", FullName = "License.ProfessionalAccessType", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityAction.Create | SecurityAction.Read | SecurityAction.Update | SecurityAction.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	public class LicenseProfessionalAccessType : AbstractRepositoryRootObject, ICopyable<LicenseProfessionalAccessType>, IValidatable<LicenseProfessionalAccessType>,  IRebuildableEntity
 	{
         /// <summary>

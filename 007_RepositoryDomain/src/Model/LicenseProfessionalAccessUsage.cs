@@ -11,8 +11,6 @@ using System.Runtime.Serialization;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Index = System.ComponentModel.DataAnnotations.Schema.IndexAttribute;
-using Resource = Repository.Domain.Attributes.ResourceAttribute;
 
 namespace Repository.Domain.Model
 {
@@ -24,7 +22,7 @@ namespace Repository.Domain.Model
   /// </summary>
   [DataContract]
   [BaseObjectType(typeof(ILicenseAccessUsage))]
-  [Resource(Name = "ProfessionalAccessUsage", FullName = "License.ProfessionalAccessUsage", Operations = Operations.All ^ Operations.Create)]
+  [Resource(Name = "ProfessionalAccessUsage", FullName = "License.ProfessionalAccessUsage", Operations = Operations.All ^ Operations.Add)]
   [AllowedSecurityActions(15L)]
   public class LicenseProfessionalAccessUsage : AbstractRepositoryRootObject, ICopyable<LicenseProfessionalAccessUsage>, IValidatable<LicenseProfessionalAccessUsage>, ILicenseAccessUsage, IRebuildableEntity
   {
@@ -386,7 +384,7 @@ namespace Repository.Domain.Model
       if (this.innerObj.Immutable)
         return this;
       if (cache == null && this._cache == null)
-        throw AbstractRepositoryObject.InMemoryMissingCacheObjectException("LicenseProfessionalAccessUsage");
+        throw InMemoryMissingCacheObjectException("LicenseProfessionalAccessUsage");
       return new LicenseProfessionalAccessUsage()
       {
         innerObj = new InnerLicenseProfessionalAccessUsage()
@@ -451,7 +449,7 @@ namespace Repository.Domain.Model
       LicenseProfessionalAccessType professionalAccessType = this._cache.Get<LicenseProfessionalAccessType>(this.innerObj.ProfessionalAccessTypeId);
       if (professionalAccessType == null)
         return;
-      if (syncActionType == SyncActionType.Save)
+      if (syncActionType == SyncActionType.Add)
         professionalAccessType.LicenseProfessionalAccessUsagesIdsAddId(this.ID);
       else if (syncActionType == SyncActionType.Delete)
         professionalAccessType.LicenseProfessionalAccessUsagesIdsDeleteId(this.ID);

@@ -12,8 +12,6 @@ using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Index = System.ComponentModel.DataAnnotations.Schema.IndexAttribute;
-using Resource = Repository.Domain.Attributes.ResourceAttribute;
 
 namespace Repository.Domain.Model
 {
@@ -238,7 +236,7 @@ namespace Repository.Domain.Model
       if (this.innerObj.Immutable)
         return this;
       if (cache == null && this._cache == null)
-        throw AbstractRepositoryObject.InMemoryMissingCacheObjectException("LicenseUserAccessGroup");
+        throw InMemoryMissingCacheObjectException("LicenseUserAccessGroup");
       return new LicenseUserAccessGroup()
       {
         innerObj = new InnerLicenseUserAccessGroup()

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using System.ComponentModel.DataAnnotations.Schema.Annotations;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -12,10 +11,8 @@ using Garvovex.RulesEngine;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Helpers;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.LightMode;
 using Repository.Domain.Validation;
 
 namespace Repository.Domain.Model

@@ -14,15 +14,15 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
 
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
 
     /// <summary>
     /// The table for this POCO is LicenseUserAccessUsage
     /// </summary>
     [DataContract]
-    [Resource(Name = "UserAccessUsage", FullName = "License.UserAccessUsage", Operations = Operations.Default)]
+    [Resource(Name = "UserAccessUsage", FullName = "License.UserAccessUsage", Operations = Operations.All)]
     [AllowedSecurityActions(15L)]
     [Attributes.BaseObjectType(typeof(ILicenseAccessUsage))]
     public class LicenseUserAccessUsage : AbstractRepositoryRootObject, ICopyable<LicenseUserAccessUsage>, IValidatable<LicenseUserAccessUsage>, ILicenseAccessUsage, IRebuildableEntity

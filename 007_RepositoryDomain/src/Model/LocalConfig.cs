@@ -3,8 +3,6 @@ using Garvovex.Sense.Common.Serialization;
 using System;
 using QRuleEngine = Garvovex.RulesEngine;
 using System.Collections.Generic;
-using Garvovex.Sense.Common.Validation;
-using Garvovex.Sense.Common.Exceptions.Support;
 using System.ComponentModel.DataAnnotations;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
@@ -17,10 +15,7 @@ namespace Repository.Domain.Model
     [DataContract]
     [Resource(Name = "LocalConfig", FullName = "LocalConfig", Operations = (Operations)65472)]
     [SyncIgnore(SyncIgnoreDirection.BiDirectional)]
-    [AllowedSecurityActions(QRuleEngine.SecurityRuleAction.Read
-        | QRuleEngine.SecurityRuleAction.Create
-        | QRuleEngine.SecurityRuleAction.Update
-        | QRuleEngine.SecurityRuleAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
     public class LocalConfig : AbstractRepositoryRootObject, ICopyable<LocalConfig>, IValidatable<LocalConfig>, IRebuildableEntity
 	{
         private InnerLocalConfig innerObj;

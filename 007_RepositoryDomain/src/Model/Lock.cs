@@ -14,15 +14,15 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
 
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
 
     /// <summary>
     /// The table for this POCO is Lock
     /// </summary>
     [DataContract]
-    [Resource(Name="Lock", FullName="Lock", Operations = Operations.Default)]
+    [Resource(Name="Lock", FullName="Lock", Operations = Operations.All)]
     [AllowedSecurityActions(15L)]
     public class Lock : AbstractRepositoryRootObject, ICopyable<Lock>, IValidatable<Lock>, IKeyedObject<Lock>, IRebuildableEntity
     {

@@ -1,17 +1,11 @@
 using Repository.Domain.Attributes;
 using Repository.Domain.Exceptions;
-using Repository.Domain.Extensions;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Rights;
 using Repository.Domain.Util;
 using Repository.Domain.Validation;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Security;
-using Garvovex.Sense.ExtendedFramework.Util;
-using Garvovex.Sense.ExtendedFramework.ValueMapping;
-using Garvovex.Sense.ExtendedFramework.ValueMapping.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

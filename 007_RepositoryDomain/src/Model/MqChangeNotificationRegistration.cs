@@ -11,14 +11,14 @@ namespace Repository.Domain.Model
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
 
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
 
     /// <summary>Data contract for the MqChangeNotificationRegistration</summary>
     [DataContract]
-    [Resource(Name = "MqChangeNotificationRegistration", FullName = "MqChangeNotificationRegistration", Operations = Operations.FullCrudMyAndOthers)]
-    [AllowedSecurityActions(ShareRights.ReadAndUpdate)]
+    [Resource(Name = "MqChangeNotificationRegistration", FullName = "MqChangeNotificationRegistration", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update))]
     public class MqChangeNotificationRegistration : AbstractRepositoryRootObject,
                                                     ICopyable<MqChangeNotificationRegistration>,
                                                     IValidatable<MqChangeNotificationRegistration>,

@@ -535,7 +535,7 @@ OdagEngineGroupStatus = OdagEngineGroupStatusEnum.active;
 
         public override void ModifyDate(DateTime modifyDate, ModifyDateFlag modifyDateFlag = ModifyDateFlag.ModifiedDate)
         {
-             base.ModifyDate(modifyDate: modifyDate, modifyDateFlag: modifyDateFlag);
+             base.ModifyDate(modifyDate, modifyDateFlag);
         }
 
         public override void ModifyUserName(string modifiedByUserName)
@@ -545,7 +545,7 @@ OdagEngineGroupStatus = OdagEngineGroupStatusEnum.active;
 
         #region IRebuildableEntity
 
-        void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+        void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
         {
             // Property names are matched without regard to case and use the invariant culture, so
             // locale cannot change how they match. Unknown names are ignored, and a value that is

@@ -13,8 +13,6 @@ using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using System.ComponentModel;
 using System.Globalization;
-using Garvovex.Sense.ExtendedFramework.Util;
-using Repository.Domain.ResourceFilter;
 
 namespace Repository.Domain.Model
 {
@@ -801,7 +799,7 @@ namespace Repository.Domain.Model
                 var obj = _cache.Get<OdagModelGroup>(id);
                 if (obj != null)
                 {
-                    if (syncActionType == SyncActionType.Insert)
+                    if (syncActionType == SyncActionType.Add)
                     {
                         obj.OdagLinksIdsAddId(ID);
                     }

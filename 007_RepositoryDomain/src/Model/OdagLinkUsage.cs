@@ -23,7 +23,7 @@ namespace Repository.Domain.Model {
 	[Resource(Name = "OdagLinkUsage",
 		FullName = "OdagLinkUsage",
 		Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityActionType.Read|SecurityActionType.Update|SecurityActionType.Delete|SecurityActionType.ChangeSecurity)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	[DataContract]
 	public class OdagLinkUsage : AbstractRepositoryRootObject, ICopyable<OdagLinkUsage>, IValidatable<OdagLinkUsage>, IKeyedObject<OdagLinkUsage>, IRebuildableEntity
 	{
@@ -204,7 +204,7 @@ namespace Repository.Domain.Model {
 		{
 			// Copies into this instance; the bool flags map to depth -1 (unlimited) or 0 (no
 			// references).
-			source.GetScalarCopy(new Model.ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
+			source.GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0, this);
 		}
 
 		public OdagLinkUsage GetScalarCopy(bool includeStandardProperties = false, bool includeRefsAndChildren = false)
@@ -214,7 +214,7 @@ namespace Repository.Domain.Model {
 
 		public OdagLinkUsage GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)
 		{
-			return GetScalarCopy(new Model.ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
+			return GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, refDepth, childDepth, null);
 		}
 
 		/// <summary>
@@ -222,7 +222,7 @@ namespace Repository.Domain.Model {
 		/// depth; 0 leaves both references null. The instance cache hands back one copy per source
 		/// object, so an object reached twice is copied once and cycles end.
 		/// </summary>
-		internal OdagLinkUsage GetScalarCopy(Model.ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, OdagLinkUsage target = null)
+		internal OdagLinkUsage GetScalarCopy(ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, OdagLinkUsage target = null)
 		{
 			// When a target is given, its fields are overwritten in place; the standard properties
 			// keep their old values unless includeStandardProperties is true.
@@ -262,7 +262,7 @@ namespace Repository.Domain.Model {
 			};
 		}
 
-		public OdagLinkUsage ToImmutable(Repository.Domain.Model.Interfaces.ICachedEntity cache, bool includeNavigational = true)
+		public OdagLinkUsage ToImmutable(global::Repository.Domain.Model.Interfaces.ICachedEntity cache, bool includeNavigational = true)
 		{
 		    if (innerObj.Immutable)
 				return this;
@@ -331,13 +331,13 @@ namespace Repository.Domain.Model {
 			}
 		}
 		
-		public void SyncRelatedCache(Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
+		public void SyncRelatedCache(global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
 		{
 			// Only cached, immutable instances may be synced, and they must still hold a cache.
 			if (innerObj.Immutable == false) throw new Exception("Invalid operation. SyncRelatedCache for OdagLinkUsage is only for cached objects.");
 			if (this._cache == null) throw new Exception("Object not in cache.");
 		}
-		public void CacheChildRelation(object entityObject, Repository.Domain.Model.Interfaces.ICachedEntity cache, Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
+		public void CacheChildRelation(object entityObject, global::Repository.Domain.Model.Interfaces.ICachedEntity cache, global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType, object dbObject)
 		{
 		}
 		/// <summary>
@@ -483,7 +483,7 @@ namespace Repository.Domain.Model {
 			// two IDs a and b give "a\n\t\nb\n\t\n".
 			return this.Link.ID.ToString() + "\n\t\n" + this.SelectionApp.ID.ToString() + "\n\t\n";
 		}
-		void Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
+		void global::Repository.Domain.Model.Interfaces.IRebuildableEntity.SetSingleChildOrRef(string propertyName, object singleChildOrRef)
 		{
 		    // Names are matched case-insensitively with the invariant culture; unknown names are
 		    // ignored and a value of the wrong type throws InvalidCastException.

@@ -17,7 +17,7 @@ using Garvovex.Sense.ExtendedFramework;
 namespace Repository.Domain.Model
 {
 	[DataContract]
-	[Resource(Name="OdagModelGroup", FullName="OdagModelGroup", Operations=Repository.Domain.Attributes.Operations.All)]
+	[Resource(Name="OdagModelGroup", FullName="OdagModelGroup", Operations=global::Repository.Domain.Attributes.Operations.All)]
 	[AllowedSecurityActions(79)]
 	public class OdagModelGroup : AbstractRepositoryRootObject, ICopyable<OdagModelGroup>, IValidatable<OdagModelGroup>, IOwnedObject, IOwnedResourceObject, IRebuildableEntity
 	{

@@ -15,8 +15,6 @@ using Repository.Domain;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Serialization;
-using Repository.Domain.Utilities;
 using Repository.Domain.Validation;
 
 
@@ -26,8 +24,8 @@ namespace Repository.Domain.Model
     /// A client class mirroring the server-side Repository.Domain.Model.OdagService type
     /// </summary>
     [DataContract]
-    [Resource(Name = "OdagService", FullName = "OdagService", Operations = Operations.ResourceBasicOperationMask)]
-    [AllowedSecurityActions(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create | SecurityActions.Delete)]
+    [Resource(Name = "OdagService", FullName = "OdagService", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create | SecurityActions.Delete))]
     public class OdagService : AbstractRepositoryRootObject, ICopyable<OdagService>, IValidatable<OdagService>, IRebuildableEntity
     {
         /// <summary>
@@ -410,7 +408,7 @@ namespace Repository.Domain.Model
             var p1 = _cache.Get<OdagServiceSettings>(innerObj.SettingsId);
             if(p1 != null)
             {
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                 {
                     p1.OdagServiceIdSetId(ID);
                 }
@@ -427,7 +425,7 @@ namespace Repository.Domain.Model
             var localObj = (OdagService)entityObject;
                 // Insert adds the settings only when absent, so a repeated insert does not add a
                 // duplicate entry.
-                if (syncActionType == SyncActionType.Insert && localObj.Settings != null)
+                if (syncActionType == SyncActionType.Add && localObj.Settings != null)
                 {
                     if (cache.Get<OdagServiceSettings>(localObj.Settings.ID) == null)
                         cache.Add(localObj.Settings);

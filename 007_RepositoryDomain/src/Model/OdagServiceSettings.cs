@@ -537,7 +537,7 @@ namespace Repository.Domain.Model
 
 			// This keeps the user's reverse list of settings IDs in step; when no cached user has
 			// that ID, nothing happens.
-			var User1 = _cache.Get<Repository.Domain.Model.User>(innerObj.AnonymousProxyUserId);
+			var User1 = _cache.Get<global::Repository.Domain.Model.User>(innerObj.AnonymousProxyUserId);
 			if (User1 != null)
 			{
 				// Action types other than Add and Delete leave the user unchanged.

@@ -15,8 +15,8 @@ using System.Runtime.Serialization;
 namespace Repository.Domain.Model
 {
     [DataContract]
-    [Resource(Name = "PrintingService", FullName = "PrintingService", Operations = Operations.AllOperations)]
-    [AllowedSecurityActions(SecurityActions.Read | SecurityActions.List | SecurityActions.Update | SecurityActions.Create)]
+    [Resource(Name = "PrintingService", FullName = "PrintingService", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create))]
     public class PrintingService : AbstractRepositoryRootObject, ICopyable<PrintingService>, IValidatable<PrintingService>, ICustomPropertiesObject, IRulesCustomPropertyObject, IRebuildableEntity
     {
         private InnerPrintingService innerObj;

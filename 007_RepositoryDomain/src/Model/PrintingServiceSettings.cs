@@ -21,17 +21,10 @@ namespace Repository.Domain.Model
   /// </summary>
   [DataContract]
   [RootObjectType(typeof(PrintingService))]
-  [Resource(Name = "Settings", FullName="PrintingService.Settings", Operations = Repository.Domain.Attributes.Operations.All)]
+  [Resource(Name = "Settings", FullName="PrintingService.Settings", Operations = global::Repository.Domain.Attributes.Operations.All)]
   
   
-  [AllowedSecurityActions(
-      SecurityRights.Create |
-      SecurityRights.Read |
-      SecurityRights.Update |
-      
-      
-      SecurityRights.Delete
-  )
+  [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))
 ]
   
   public class PrintingServiceSettings : AbstractRepositoryObject, ICopyable<PrintingServiceSettings>, IValidatable<PrintingServiceSettings>, IRebuildableEntity
@@ -693,7 +686,7 @@ namespace Repository.Domain.Model
 
         if (propertyName == "logverbosity")
         {
-            this.LogVerbosity = (Repository.Domain.Model.PrintingServiceSettingsLogVerbosity)singleChildOrRef;
+            this.LogVerbosity = (global::Repository.Domain.Model.PrintingServiceSettingsLogVerbosity)singleChildOrRef;
             return;
         }
     }

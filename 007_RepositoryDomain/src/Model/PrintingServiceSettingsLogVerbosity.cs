@@ -20,17 +20,10 @@ namespace Repository.Domain.Model
   /// </summary>
   [DataContract]
   [RootObjectType(typeof(PrintingService))]
-  [Resource(Name = "LogVerbosity", FullName="PrintingService.Settings.LogVerbosity", Operations = Repository.Domain.Attributes.Operations.All)]
+  [Resource(Name = "LogVerbosity", FullName="PrintingService.Settings.LogVerbosity", Operations = global::Repository.Domain.Attributes.Operations.All)]
   
   
-  [AllowedSecurityActions(
-      SecurityRights.Create |
-      SecurityRights.Read |
-      SecurityRights.Update |
-      
-      
-      SecurityRights.Delete
-  )
+  [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))
 ]
   
   public class PrintingServiceSettingsLogVerbosity : AbstractRepositoryObject, ICopyable<PrintingServiceSettingsLogVerbosity>, IValidatable<PrintingServiceSettingsLogVerbosity>, IRebuildableEntity

@@ -10,10 +10,10 @@ namespace Repository.Domain.Model
 	using System.Linq;
 
 	using System.Runtime.Serialization;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
-	using Repository.Domain.Util;
-	using Repository.Domain.Validation;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Util;
+	using global::Repository.Domain.Validation;
 	using Garvovex.Sense.ExtendedFramework;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 

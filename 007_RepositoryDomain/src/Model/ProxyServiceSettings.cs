@@ -2,7 +2,6 @@ using Garvovex.Sense.Common.Serialization;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Serialization;
 using Garvovex.Sense.Logging;
 using Repository.Domain.Attributes;
 using Repository.Domain.Exceptions;
@@ -23,7 +22,7 @@ namespace Repository.Domain.Model
     [DataContract]
     [RootObjectType(typeof(ProxyService))]
     [Resource(Name = "Settings", FullName = "ProxyService.Settings", Operations = Operations.All)]
-    [AllowedSecurityActions(Garvovex.Sense.ExtendedFramework.Security.RepositoryActions.Create | Garvovex.Sense.ExtendedFramework.Security.RepositoryActions.Read | Garvovex.Sense.ExtendedFramework.Security.RepositoryActions.Update | Garvovex.Sense.ExtendedFramework.Security.RepositoryActions.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public class ProxyServiceSettings : AbstractRepositoryObject, ICopyable<ProxyServiceSettings>, IValidatable<ProxyServiceSettings>, IRebuildableEntity
     {
         #region scalar properties
@@ -1050,7 +1049,7 @@ namespace Repository.Domain.Model
             var obj0 = _cache.Get<ProxyServiceSettingsLogVerbosity>(innerObj.LogVerbosityId);
             if (obj0 != null)
             {
-                if (syncActionType == SyncActionType.Insert)
+                if (syncActionType == SyncActionType.Add)
                 {
                     obj0.ProxyServiceSettingsIdSetId(ID);
                 }
@@ -1066,7 +1065,7 @@ namespace Repository.Domain.Model
                 var obj1 = _cache.Get<VirtualProxyConfig>(obj1Id);
                 if (obj1 != null)
                 {
-                    if (syncActionType == SyncActionType.Insert)
+                    if (syncActionType == SyncActionType.Add)
                     {
                         obj1.ProxyServiceSettingssIdsAddId(ID);
                     }
@@ -1088,7 +1087,7 @@ namespace Repository.Domain.Model
 
 
             #region child 1 to 1
-            if (syncActionType == SyncActionType.Insert)
+            if (syncActionType == SyncActionType.Add)
             {
                 if (entity.LogVerbosity != null && cache.Get<ProxyServiceSettingsLogVerbosity>(entity.LogVerbosity.ID) == null)
                 {

@@ -18,8 +18,8 @@ namespace Repository.Domain.Model
 {
     [DataContract]
     [RootObjectType(typeof(ProxyService))]
-	[Repository.Domain.Attributes.Resource(Name = "LogVerbosity", FullName = "ProxyService.Settings.LogVerbosity", Operations = Operations.All)]
-    [Repository.Domain.Attributes.AllowedSecurityActions(Constants.AccessControlRightsTypes.Create | Constants.AccessControlRightsTypes.Read | Constants.AccessControlRightsTypes.Update | Constants.AccessControlRightsTypes.Delete)]
+	[global::Repository.Domain.Attributes.Resource(Name = "LogVerbosity", FullName = "ProxyService.Settings.LogVerbosity", Operations = Operations.All)]
+    [global::Repository.Domain.Attributes.AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 
     public class ProxyServiceSettingsLogVerbosity : AbstractRepositoryObject, ICopyable<ProxyServiceSettingsLogVerbosity>, IValidatable<ProxyServiceSettingsLogVerbosity>, IRebuildableEntity
     {

@@ -5,8 +5,8 @@ namespace Repository.Domain.Model
 
     using Garvovex.Sense.ExtendedFramework.Reflection;
 
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
     using Garvovex.Sense.Common.Serialization;
 
 

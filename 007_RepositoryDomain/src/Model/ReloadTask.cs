@@ -10,7 +10,6 @@ using System.Globalization;
 using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
 using Repository.Domain.Attributes;
-using Repository.Domain.Enums;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using Garvovex.Sense.ExtendedFramework;
@@ -27,7 +26,7 @@ namespace Repository.Domain.Model
 	[BaseObjectType(typeof(ITask))]
 	[Resource(Name = "ReloadTask", FullName = "ReloadTask", Operations = Operations.All)]
 	[AllowedSecurityActions(15L)]
-	public class ReloadTask : AbstractRepositoryRootObject, ICopyable<ReloadTask>, IValidatable<ReloadTask>, ICustomPropertiesObject, ITask
+	public class ReloadTask : AbstractRepositoryRootObject, ICopyable<ReloadTask>, IValidatable<ReloadTask>, ICustomPropertiesObject, ITask, IRebuildableEntity
     {
 
         InnerReloadTask innerObj;

@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
 	using System.ComponentModel.DataAnnotations;
@@ -60,7 +60,7 @@ namespace Repository.Domain.Model
 		{
 			// The chained constructor has already set empty lists; Copy then overwrites members
 			// from the source object.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

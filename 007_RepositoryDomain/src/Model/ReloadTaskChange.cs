@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
@@ -75,7 +75,7 @@ namespace Repository.Domain.Model
 		public ReloadTaskChange(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Runs after the chained constructors, so values from Copy replace the empty defaults.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

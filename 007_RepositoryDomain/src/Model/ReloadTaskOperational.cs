@@ -520,7 +520,7 @@ namespace Repository.Domain.Model
             ExecutionResult lastExecutionResultFromCache = _cache.Get<ExecutionResult>(this.innerObj.LastExecutionResultId);
             if (lastExecutionResultFromCache != null)
             {
-                if (syncActionType == SyncActionType.UpdateReference)
+                if (syncActionType == SyncActionType.Add)
                     lastExecutionResultFromCache.ReloadTaskOperationalsIdsAddId(this.ID);
                 else if (syncActionType == SyncActionType.Delete)
                     lastExecutionResultFromCache.ReloadTaskOperationalsIdsDeleteId(this.ID);

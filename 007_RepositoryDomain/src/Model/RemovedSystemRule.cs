@@ -14,7 +14,7 @@ namespace Repository.Domain.Model
     /// A RemovedSystemRule represents a system rule that no longer exists on the Garvovex Sense Server.
     /// </summary>
     [DataContract()]
-    [Resource(Name = "RemovedSystemRule", FullName = "RemovedSystemRule", Operations = Attributes.Operations.Read | Attributes.Operations.Query | Attributes.Operations.Create | Attributes.Operations.Update | Attributes.Operations.Delete | Attributes.Operations.Navigate)]
+    [Resource(Name = "RemovedSystemRule", FullName = "RemovedSystemRule", Operations = Attributes.Operations.Get | Attributes.Operations.GetAll | Attributes.Operations.Add | Attributes.Operations.Update | Attributes.Operations.Delete)]
     [AllowedSecurityActions(15L)]
     public class RemovedSystemRule : AbstractRepositoryRootObject, ICopyable<RemovedSystemRule>, IValidatable<RemovedSystemRule>, IRebuildableEntity
     {

@@ -2,7 +2,6 @@ using Repository.Domain.Attributes;
 
 using System.Runtime.Serialization;
 
-using Repository.Domain.Model.Converters;
 using Repository.Domain.Validation;
 using Repository.Domain.Model.Interfaces;
 
@@ -11,7 +10,6 @@ using System.ComponentModel.DataAnnotations;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 
-using Repository.Domain.DTO;
 
 using System.Linq; 
 

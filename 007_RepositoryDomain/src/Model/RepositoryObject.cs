@@ -10,8 +10,8 @@ namespace Repository.Domain.Model
     using Garvovex.RulesEngine.Interfaces;
     using Garvovex.Sense.ExtendedFramework.Attributes;
 
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
 
 
     /// <summary>
@@ -154,11 +154,11 @@ namespace Repository.Domain.Model
             throw new NotSupportedException();
         }
         
-        public abstract IDictionary<string, string> GetPropertyValues();
+        public virtual IDictionary<string, string> GetPropertyValues() { throw new NotSupportedException(); }
         
         public abstract Guid GetRelatedObjectID(string PropertyName);
         
-        public abstract Guid GetSingleReferenceID(string referenceName);
+        public virtual Guid GetSingleReferenceID(string referenceName) { throw new NotSupportedException(); }
         
         /// <summary>
         /// Builds the message by text replacement, for example ("Widget","name") gives "Updating

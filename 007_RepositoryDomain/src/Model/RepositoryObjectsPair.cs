@@ -1,7 +1,6 @@
 namespace Repository.Domain.Model
 {
-    using Repository.Domain.Resource;
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Model.Interfaces;
 
 
     /// <summary>

@@ -4,7 +4,6 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Security;
 using Repository.Domain.Validation;
 using System;
 using System.Collections.Generic;
@@ -17,8 +16,8 @@ using System.Runtime.Serialization;
 namespace Repository.Domain.Model
 {
   [DataContract]
-  [Resource(Name = nameof(RepositoryService), FullName = nameof(RepositoryService), Operations = Operations.AllOperationsExceptCustomUition)]
-  [AllowedSecurityActions(EntityActions.ChangeOwner + EntityActions.Create + EntityActions.Delete + EntityActions.Update)]
+  [Resource(Name = nameof(RepositoryService), FullName = nameof(RepositoryService), Operations = Operations.All)]
+  [AllowedSecurityActions((long)(SecurityActions.ChangeOwner | SecurityActions.Create | SecurityActions.Delete | SecurityActions.Update))]
   public class RepositoryService : AbstractRepositoryRootObject, ICopyable<RepositoryService>, IValidatable<RepositoryService>, ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
   {
     #region DataObject

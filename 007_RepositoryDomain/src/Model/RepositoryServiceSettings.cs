@@ -12,14 +12,9 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
 using Repository.Domain;
 using Repository.Domain.Attributes;
-using Repository.Domain.Model.Properties;
 using Repository.Domain.Model;
-using Repository.Domain.Model.Entities;
-using Repository.Domain.Extensions;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Exceptions;
-using Garvovex.Sense.ExtendedFramework.Utilities;
 
 
 namespace Repository.Domain.Model
@@ -32,7 +27,7 @@ namespace Repository.Domain.Model
 		[DataContract]
 		[RootObjectType(typeof(RepositoryService))]
 		[Resource(Name = "Settings", FullName = "RepositoryService.Settings", Operations = Operations.All)]
-		[AllowedSecurityActions(SecurityAction.Create | SecurityAction.Read | SecurityAction.Update | SecurityAction.Delete)]
+		[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 		public class RepositoryServiceSettings : AbstractRepositoryObject, ICopyable<RepositoryServiceSettings>, IValidatable<RepositoryServiceSettings>, IRebuildableEntity
 		{
 			#region Standard Properties

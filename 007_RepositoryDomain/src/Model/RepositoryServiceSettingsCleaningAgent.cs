@@ -9,13 +9,13 @@ namespace Repository.Domain.Model
     using System.Runtime.Serialization;
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
 
     [DataContract][RootObjectType(typeof(RepositoryService))] 
     [Resource(Name = "CleaningAgent", FullName = "RepositoryService.Settings.CleaningAgent", Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityAction.Create | SecurityAction.Update | SecurityAction.Read | SecurityAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Update | SecurityActions.Read | SecurityActions.Delete))]
     public class RepositoryServiceSettingsCleaningAgent : AbstractRepositoryObject, ICopyable<RepositoryServiceSettingsCleaningAgent>, IValidatable<RepositoryServiceSettingsCleaningAgent>, IRebuildableEntity
     {
         #region Inner Object Handling

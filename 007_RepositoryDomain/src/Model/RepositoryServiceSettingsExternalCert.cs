@@ -8,14 +8,14 @@ namespace Repository.Domain.Model
     using System.Runtime.Serialization;
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
     using System.ComponentModel;
 
     [DataContract][RootObjectType(typeof(RepositoryService))] 
     [Resource(Name = "ExternalCert", FullName = "RepositoryService.Settings.ExternalCert", Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityAction.Create | SecurityAction.Update | SecurityAction.Read | SecurityAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Update | SecurityActions.Read | SecurityActions.Delete))]
     public class RepositoryServiceSettingsExternalCert : AbstractRepositoryObject, ICopyable<RepositoryServiceSettingsExternalCert>, IValidatable<RepositoryServiceSettingsExternalCert>, IRebuildableEntity
     {
         #region Inner Object Handling

@@ -8,13 +8,9 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Repository.Domain;
 using Repository.Domain.Attributes;
-using Repository.Domain.Extensions;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Security;
-using Repository.Domain.Services;
 using Repository.Domain.Validation;
-using Repository.Domain.Validation.RuleTypes;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
@@ -29,7 +25,7 @@ namespace Repository.Domain.Model
     [DataContract]
     [Resource(Name = "LogVerbosity", FullName = "RepositoryService.Settings.LogVerbosity", Operations = Operations.All)]
     [RootObjectType(typeof(RepositoryService))]
-    [AllowedSecurityActions(AllowedSecurityActionsTypes.View | AllowedSecurityActionsTypes.Update | AllowedSecurityActionsTypes.Create | AllowedSecurityActionsTypes.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create | SecurityActions.Delete))]
     public class RepositoryServiceSettingsLogVerbosity : AbstractRepositoryObject, ICopyable<RepositoryServiceSettingsLogVerbosity>, IValidatable<RepositoryServiceSettingsLogVerbosity>, IRebuildableEntity
     {
         private InnerRepositoryServiceSettingsLogVerbosity innerObj = null;

@@ -1,6 +1,5 @@
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Extension;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
@@ -19,7 +18,7 @@ namespace Repository.Domain.Model
     [DataContract]
     [RootObjectType(typeof(RepositoryService))]
     [global::Repository.Domain.Attributes.Resource(Name = "Synchronization", FullName = "RepositoryService.Settings.Synchronization", Operations = global::Repository.Domain.Attributes.Operations.All)]
-    [AllowedSecurityActions((long)(AllowedActionType.Create | AllowedActionType.Read | AllowedActionType.Update | AllowedActionType.Delete))]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public class RepositoryServiceSettingsSynchronization : AbstractRepositoryObject, ICopyable<RepositoryServiceSettingsSynchronization>, IValidatable<RepositoryServiceSettingsSynchronization>, IRebuildableEntity
     {
         /// <summary>

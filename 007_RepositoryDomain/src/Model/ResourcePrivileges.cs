@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
 	using System.Diagnostics.CodeAnalysis;
@@ -53,7 +53,7 @@ namespace Repository.Domain.Model
 		public ResourcePrivileges(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy runs after the defaults, so source values win over the empty string.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

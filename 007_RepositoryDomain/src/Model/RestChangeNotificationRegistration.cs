@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
 	using System.Diagnostics.CodeAnalysis;
@@ -46,7 +46,7 @@ namespace Repository.Domain.Model
 		public RestChangeNotificationRegistration(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy runs after both this class's and the base class's defaults are applied.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

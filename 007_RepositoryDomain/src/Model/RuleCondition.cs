@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
 	using System.Diagnostics.CodeAnalysis;
@@ -58,7 +58,7 @@ namespace Repository.Domain.Model
 		public RuleCondition(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Source values copied over the empty defaults.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

@@ -17,9 +17,9 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Repository.Domain.Model
 {
     [DataContract]
-    [Resource(Name = "SchedulerService", FullName = "SchedulerService", Operations = Operations.All & ~Operations.VirusCheck)]
-    [AllowedSecurityActions(SecurityActionIds.Read | SecurityActionIds.Rebuild | SecurityActionIds.Update | SecurityActionIds.Delete)]
-    public class SchedulerService : AbstractRepositoryRootObject, ICopyable<SchedulerService>, IValidatable<SchedulerService>, Repository.Domain.Model.Interfaces.ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
+    [Resource(Name = "SchedulerService", FullName = "SchedulerService", Operations = Operations.All)]
+    [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
+    public class SchedulerService : AbstractRepositoryRootObject, ICopyable<SchedulerService>, IValidatable<SchedulerService>, global::Repository.Domain.Model.Interfaces.ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
     {
         #region scalar properties
 

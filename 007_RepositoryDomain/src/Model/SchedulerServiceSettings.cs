@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using Garvovex.Sense.ExtendedFramework;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Persistence;
 using Repository.Domain.Validation;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
@@ -17,7 +16,7 @@ namespace Repository.Domain.Model
 	/// Settings entity of a scheduler service. Every value lives in innerObj, and this wrapper
 	/// switches to a mutable copy of it whenever a setter runs on an immutable instance.
 	/// </summary>
-	[Resource("Settings", "SchedulerService", Operations.All)]
+	[Resource(Name = "Settings", FullName = "SchedulerService.Settings", Operations = Operations.All)]
 	[DataContract]
 	[RootObjectType(typeof(SchedulerService))]
     [AllowedSecurityActions(1|2|4|8)]

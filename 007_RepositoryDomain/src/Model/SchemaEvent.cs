@@ -2,9 +2,9 @@ namespace Repository.Domain.Model
 {
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -21,7 +21,7 @@ namespace Repository.Domain.Model
     [DataContract]
     [BaseObjectType(typeof(IEvent))]
     [Resource(Name = nameof(SchemaEvent), FullName = nameof(SchemaEvent), Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityRuleAction.Create | SecurityRuleAction.Read | SecurityRuleAction.Update | SecurityRuleAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     [PolyRefGroups("ReloadTask:UserSyncTask:ExternalProgramTask,ReloadTask:UserSyncTask:ExternalProgramTask")]
     public class SchemaEvent : AbstractRepositoryRootObject, ICopyable<SchemaEvent>, IValidatable<SchemaEvent>, IEvent, IRebuildableEntity
     {
@@ -794,8 +794,8 @@ namespace Repository.Domain.Model
             var entity0 = _cache.Get<SchemaEventOperational>(innerObj.OperationalId);
             if (entity0 != null)
             {
-                // Sync action types other than New and Delete leave the reverse lists unchanged.
-                if (syncActionType == SyncActionType.New)
+                // Sync action types other than Add and Delete leave the reverse lists unchanged.
+                if (syncActionType == SyncActionType.Add)
                 {
                     entity0.SchemaEventsIdsAddId(this.ID);
                 }
@@ -807,7 +807,7 @@ namespace Repository.Domain.Model
             var entity1 = _cache.Get<ReloadTask>(innerObj.ReloadTaskId);
             if (entity1 != null)
             {
-                if (syncActionType == SyncActionType.New)
+                if (syncActionType == SyncActionType.Add)
                 {
                     entity1.SchemaEventsIdsAddId(this.ID);
                 }
@@ -819,7 +819,7 @@ namespace Repository.Domain.Model
             var entity2 = _cache.Get<UserSyncTask>(innerObj.UserSyncTaskId);
             if (entity2 != null)
             {
-                if (syncActionType == SyncActionType.New)
+                if (syncActionType == SyncActionType.Add)
                 {
                     entity2.SchemaEventsIdsAddId(this.ID);
                 }
@@ -831,7 +831,7 @@ namespace Repository.Domain.Model
             var entity3 = _cache.Get<ExternalProgramTask>(innerObj.ExternalProgramTaskId);
             if (entity3 != null)
             {
-                if (syncActionType == SyncActionType.New)
+                if (syncActionType == SyncActionType.Add)
                 {
                     entity3.SchemaEventsIdsAddId(this.ID);
                 }

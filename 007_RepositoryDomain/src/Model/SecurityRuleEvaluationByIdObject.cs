@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
@@ -53,7 +53,7 @@ namespace Repository.Domain.Model
 		public SecurityRuleEvaluationByIdObject(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy overwrites the defaults with the source object's values.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

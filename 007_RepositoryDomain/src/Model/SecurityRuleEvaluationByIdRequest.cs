@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
 	using System.ComponentModel.DataAnnotations;
@@ -55,7 +55,7 @@ namespace Repository.Domain.Model
 		public SecurityRuleEvaluationByIdRequest(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy replaces the default privilege list with the source's values.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
@@ -62,7 +62,7 @@ namespace Repository.Domain.Model
 		public SecurityRuleEvaluationByIdResponseItem(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copied values replace the empty defaults.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

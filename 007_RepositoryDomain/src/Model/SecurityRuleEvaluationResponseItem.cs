@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
@@ -63,7 +63,7 @@ namespace Repository.Domain.Model
 		public SecurityRuleEvaluationResponseItem(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copied values replace these defaults.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

@@ -12,12 +12,11 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
-using ScalarPropertyInfo = Repository.Domain.Attributes.ScalarPropertyInfo;
 
 namespace Repository.Domain.Model
 {
 	[DataContract]
-	[Resource(Name = nameof(Selection), FullName = "Selection", Operations = Operations.All_Scim)]
+	[Resource(Name = nameof(Selection), FullName = "Selection", Operations = Operations.All)]
 	[AllowedSecurityActions(15L)]
 	public partial class Selection : AbstractRepositoryRootObject, ICopyable<Selection>, IValidatable<Selection>, IRebuildableEntity
 	{

@@ -12,7 +12,6 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
-using ScalarPropertyInfo = Repository.Domain.Attributes.ScalarPropertyInfo;
 
 namespace Repository.Domain.Model
 {

@@ -13,17 +13,15 @@ using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.Domain.Core;
-using Repository.Domain.Model.Exceptions;
 using Repository.Domain.Validation;
 
 
 namespace Repository.Domain.Model
 {
 	[DataContract]
-	[Resource(Name = "ServerNodeConfiguration", FullName = "ServerNodeConfiguration", Operations = Operations.Create|Operations.Read|Operations.Update|Operations.Authorize|Operations.UpdateOwner|Operations.UpdateRole|Operations.UpdateUsers|Operations.OfflineAccessType|Operations.Synchronize|Operations.Export)]
-	[AllowedSecurityActions(SecurityActionEnum.Update|SecurityActionEnum.Read|SecurityActionEnum.Delete|SecurityActionEnum.Export)]
-	[AllowedSyncActions(SyncActionsEnum.Update)]
+	[Resource(Name = "ServerNodeConfiguration", FullName = "ServerNodeConfiguration", Operations = Operations.Add|Operations.Get|Operations.Update)]
+	[AllowedSecurityActions((long)(SecurityActions.Update | SecurityActions.Read | SecurityActions.Delete | SecurityActions.Export))]
+	[AllowedSyncActions((long)SyncActions.Sync)]
 	 public class ServerNodeConfiguration : AbstractRepositoryRootObject, ICopyable<ServerNodeConfiguration>, IValidatable<ServerNodeConfiguration>, ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
 	{
 		/// <summary>

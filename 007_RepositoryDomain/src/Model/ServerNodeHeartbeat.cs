@@ -13,8 +13,8 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 
 namespace Repository.Domain.Model
 {
-	[global::Repository.Domain.Attributes.Resource(Name = "ServerNodeHeartbeat", FullName = "ServerNodeHeartbeat", Operations = global::Repository.Domain.Attributes.Operations.C | global::Repository.Domain.Attributes.Operations.R | global::Repository.Domain.Attributes.Operations.U | global::Repository.Domain.Attributes.Operations.D)]
-	[global::Repository.Domain.Attributes.AllowedSecurityActions(global::Repository.Domain.Attributes.SecurityActions.C | global::Repository.Domain.Attributes.SecurityActions.R | global::Repository.Domain.Attributes.SecurityActions.U | global::Repository.Domain.Attributes.SecurityActions.D)]
+	[global::Repository.Domain.Attributes.Resource(Name = "ServerNodeHeartbeat", FullName = "ServerNodeHeartbeat", Operations = global::Repository.Domain.Attributes.Operations.Add | global::Repository.Domain.Attributes.Operations.Get | global::Repository.Domain.Attributes.Operations.Update | global::Repository.Domain.Attributes.Operations.Delete)]
+	[global::Repository.Domain.Attributes.AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	[DataContract]
 	public class ServerNodeHeartbeat : AbstractRepositoryRootObject,
 		ICopyable<ServerNodeHeartbeat>,
@@ -369,7 +369,7 @@ namespace Repository.Domain.Model
             {
                 switch (syncActionType)
                 {
-					case (SyncActionType.Create):
+					case (SyncActionType.Add):
 						serverNodeConfiguration.ServerNodeHeartbeatsIdsAddId(this.ID);						
 						break;					
 					case (SyncActionType.Delete):

@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
 	using System.ComponentModel.DataAnnotations;
@@ -124,7 +124,7 @@ namespace Repository.Domain.Model
 		public ServerNodeRegistrationContainer(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy runs after the empty lists exist and replaces them with the source values.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

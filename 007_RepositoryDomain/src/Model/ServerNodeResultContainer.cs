@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
@@ -73,7 +73,7 @@ namespace Repository.Domain.Model
 		public ServerNodeResultContainer(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// All service IDs stay the zero Guid and Configuration stays null until copied or set.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
-using Garvovex.RulesEngine.Attributes;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
@@ -15,7 +14,7 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 namespace Repository.Domain.Model
 {
 	[Resource(Name = "ServiceCluster", FullName = "ServiceCluster", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	[DataContract]
 	public class ServiceCluster : AbstractRepositoryRootObject, ICopyable<ServiceCluster>, IValidatable<ServiceCluster>, IRebuildableEntity
 	{

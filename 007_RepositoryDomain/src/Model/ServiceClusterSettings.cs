@@ -1,8 +1,6 @@
 using Garvovex.Sense.Common.Serialization;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Security.Attributes;
-using Garvovex.Sense.ExtendedFramework.Security.SecurityModel.Interfaces;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
@@ -18,7 +16,7 @@ namespace Repository.Domain.Model
   [DataContract]
   [RootObjectType(typeof(ServiceCluster))]
   [Resource(Name = "Settings", FullName = "ServiceCluster.Settings", Operations = Operations.All)]
-  [AllowedSecurityActions(SecurityAction.Read | SecurityAction.Create | SecurityAction.Update | SecurityAction.Delete)]
+  [AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
   public class ServiceClusterSettings : AbstractRepositoryObject, ICopyable<ServiceClusterSettings>, IValidatable<ServiceClusterSettings>, IRebuildableEntity
   {
     #region Internal Properties
@@ -478,7 +476,7 @@ namespace Repository.Domain.Model
       var relatedInstanceDatabaseCredentials = _cache.Get<ServiceClusterSettingsDbCredentials>(innerObj.DatabaseCredentialsId);
       if (relatedInstanceDatabaseCredentials != null)
       {
-        if (syncActionType == SyncActionType.Create)
+        if (syncActionType == SyncActionType.Add)
         {
           relatedInstanceDatabaseCredentials.ServiceClusterSettingsIdSetId(ID);
         }
@@ -490,7 +488,7 @@ namespace Repository.Domain.Model
       var relatedInstanceSharedPersistenceProperties = _cache.Get<ServiceClusterSettingsSharedPersistenceProperties>(innerObj.SharedPersistencePropertiesId);
       if (relatedInstanceSharedPersistenceProperties != null)
       {
-        if (syncActionType == SyncActionType.Create)
+        if (syncActionType == SyncActionType.Add)
         {
           relatedInstanceSharedPersistenceProperties.ServiceClusterSettingsIdSetId(ID);
         }
@@ -502,7 +500,7 @@ namespace Repository.Domain.Model
       var relatedInstanceEncryption = _cache.Get<ServiceClusterSettingsEncryption>(innerObj.EncryptionId);
       if (relatedInstanceEncryption != null)
       {
-        if (syncActionType == SyncActionType.Create)
+        if (syncActionType == SyncActionType.Add)
         {
           relatedInstanceEncryption.ServiceClusterSettingsIdSetId(ID);
         }
@@ -521,7 +519,7 @@ namespace Repository.Domain.Model
     public void CacheChildRelation(Object entityObject, ICachedEntity cache, SyncActionType syncActionType, Object dbObject)
     {
       var parentObject = (ServiceClusterSettings)entityObject;
-      if (syncActionType == SyncActionType.Create && parentObject.DatabaseCredentials != null && cache.Get<ServiceClusterSettingsDbCredentials>(parentObject.DatabaseCredentials.ID) == null)
+      if (syncActionType == SyncActionType.Add && parentObject.DatabaseCredentials != null && cache.Get<ServiceClusterSettingsDbCredentials>(parentObject.DatabaseCredentials.ID) == null)
       {
         cache.Add(parentObject.DatabaseCredentials);
       }
@@ -533,7 +531,7 @@ namespace Repository.Domain.Model
       {
         cache.Delete<ServiceClusterSettingsDbCredentials>(parentObject.DatabaseCredentials.ID);
       }
-      if (syncActionType == SyncActionType.Create && parentObject.SharedPersistenceProperties != null && cache.Get<ServiceClusterSettingsSharedPersistenceProperties>(parentObject.SharedPersistenceProperties.ID) == null)
+      if (syncActionType == SyncActionType.Add && parentObject.SharedPersistenceProperties != null && cache.Get<ServiceClusterSettingsSharedPersistenceProperties>(parentObject.SharedPersistenceProperties.ID) == null)
       {
         cache.Add(parentObject.SharedPersistenceProperties);
       }
@@ -545,7 +543,7 @@ namespace Repository.Domain.Model
       {
         cache.Delete<ServiceClusterSettingsSharedPersistenceProperties>(parentObject.SharedPersistenceProperties.ID);
       }
-      if (syncActionType == SyncActionType.Create && parentObject.Encryption != null && cache.Get<ServiceClusterSettingsEncryption>(parentObject.Encryption.ID) == null)
+      if (syncActionType == SyncActionType.Add && parentObject.Encryption != null && cache.Get<ServiceClusterSettingsEncryption>(parentObject.Encryption.ID) == null)
       {
         cache.Add(parentObject.Encryption);
       }

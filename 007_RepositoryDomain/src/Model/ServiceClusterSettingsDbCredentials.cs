@@ -21,7 +21,7 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
     [RootObjectType(typeof(ServiceCluster))]
-    [Resource(Name = "DbCredentials", FullName = "ServiceCluster.Settings.DbCredentials", Operations = Repository.Domain.Attributes.Operations.All)]
+    [Resource(Name = "DbCredentials", FullName = "ServiceCluster.Settings.DbCredentials", Operations = global::Repository.Domain.Attributes.Operations.All)]
     [AllowedSecurityActions(15L)]
     public class ServiceClusterSettingsDbCredentials : AbstractRepositoryObject, ICopyable<ServiceClusterSettingsDbCredentials>, IValidatable<ServiceClusterSettingsDbCredentials>, IRebuildableEntity
     {

@@ -21,7 +21,7 @@ namespace Repository.Domain.Model
     /// </summary>
     [DataContract]
     [RootObjectType(typeof(ServiceCluster))]
-    [Resource(Name = "Encryption", FullName = "ServiceCluster.Settings.Encryption", Operations = Repository.Domain.Attributes.Operations.All)]
+    [Resource(Name = "Encryption", FullName = "ServiceCluster.Settings.Encryption", Operations = global::Repository.Domain.Attributes.Operations.All)]
     [AllowedSecurityActions(15L)]
     public class ServiceClusterSettingsEncryption : AbstractRepositoryObject, ICopyable<ServiceClusterSettingsEncryption>, IValidatable<ServiceClusterSettingsEncryption>, IRebuildableEntity
     {

@@ -9,12 +9,9 @@ namespace Repository.Domain.Model
     using System.ComponentModel.DataAnnotations;
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
-    using Garvovex.Sense.ExtendedFramework.Utilities;
-    using Repository.Domain.Model.Interfaces;
-    using Repository.Domain.ExtendedFramework;
-    using Repository.Domain.Security;
-    using Repository.Domain.Validation;
-    using Repository.Domain.Attributes;
+    using global::Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
     using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
     
     [DataContract]
@@ -22,18 +19,10 @@ namespace Repository.Domain.Model
     [Resource( 
         Name = "SharedPersistenceProperties", 
         FullName = "ServiceCluster.Settings.SharedPersistenceProperties", 
-        Operations = Repository.Domain.Attributes.Operations.All
+        Operations = global::Repository.Domain.Attributes.Operations.All
     )]
-    [AllowedSecurityActions(
-        (ulong)(
-            SecurityActionType.None | 
-            SecurityActionType.Create | 
-            SecurityActionType.Read | 
-            SecurityActionType.Update | 
-            SecurityActionType.Delete
-        )
-    )]
-    public class ServiceClusterSettingsSharedPersistenceProperties : AbstractRepositoryObject, ICopyable<ServiceClusterSettingsSharedPersistenceProperties>, IValidatable<ServiceClusterSettingsSharedPersistenceProperties>, Repository.Domain.Model.Interfaces.IRebuildableEntity
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
+    public class ServiceClusterSettingsSharedPersistenceProperties : AbstractRepositoryObject, ICopyable<ServiceClusterSettingsSharedPersistenceProperties>, IValidatable<ServiceClusterSettingsSharedPersistenceProperties>, global::Repository.Domain.Model.Interfaces.IRebuildableEntity
     {
         private InnerServiceClusterSettingsSharedPersistenceProperties innerObj;
 
@@ -420,15 +409,15 @@ namespace Repository.Domain.Model
             source.GetScalarCopy(
                 new ModelInstanceCache(), 
                 includeStandardProperties, 
-                includeRefsAndChildren ? -1 : (int)Depth.Self, 
-                includeRefsAndChildren ? -1 : (int)Depth.Self, 
+                includeRefsAndChildren ? -1 : 0, 
+                includeRefsAndChildren ? -1 : 0, 
                 this
                 );
         }
 
         public ServiceClusterSettingsSharedPersistenceProperties GetScalarCopy(bool includeStandardProperties = false, bool includeRefsAndChildren = false)
         {
-            return GetScalarCopy(includeStandardProperties, includeRefsAndChildren ? -1 : (int)Depth.Self, includeRefsAndChildren ? -1 : (int)Depth.Self);
+            return GetScalarCopy(includeStandardProperties, includeRefsAndChildren ? -1 : 0, includeRefsAndChildren ? -1 : 0);
         }
 
         public ServiceClusterSettingsSharedPersistenceProperties GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)

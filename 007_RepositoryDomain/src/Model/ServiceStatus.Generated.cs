@@ -16,8 +16,8 @@ using Garvovex.Sense.ExtendedFramework.Attributes;
 namespace Repository.Domain.Model
 {
 	[DataContract]
-	[Resource(Name = "ServiceStatus", FullName = "ServiceStatus", Operations = Operations.GetById | Operations.GetBy | Operations.GetAll | Operations.Create | Operations.Update | Operations.Delete | Operations.Move)]
-	[AllowedSecurityActions(Security.ActionTypeEnum.Create | Security.ActionTypeEnum.Update | Security.ActionTypeEnum.Read | Security.ActionTypeEnum.Remove)]
+	[Resource(Name = "ServiceStatus", FullName = "ServiceStatus", Operations = Operations.Get | Operations.GetAll | Operations.Add | Operations.Update | Operations.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Update | SecurityActions.Read | SecurityActions.Delete))]
 	public class ServiceStatus : AbstractRepositoryRootObject, ICopyable<ServiceStatus>, Validation.IValidatable<ServiceStatus>, global::Repository.Domain.Model.Interfaces.IRebuildableEntity
 	{
 		#region Fields
@@ -454,7 +454,7 @@ namespace Repository.Domain.Model
 			// does nothing. Action types other than Insert and Delete are ignored.
 			if ((sResultServerNodeConfiguration != null))
 			{
-				if ((syncActionType == SyncActionType.Insert))
+				if ((syncActionType == SyncActionType.Add))
 				{
 					sResultServerNodeConfiguration.ServiceStatussIdsAddId(this.ID);
 				}

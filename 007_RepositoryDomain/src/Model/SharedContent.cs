@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Garvovex.RulesEngine;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Exceptions;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
 using Repository.Domain.Exceptions;

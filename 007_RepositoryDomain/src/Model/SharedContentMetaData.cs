@@ -1,13 +1,11 @@
 namespace Repository.Domain.Model
 {
     using Attributes;
-    using Common;
     using Garvovex.Sense.ExtendedFramework;
     using Garvovex.Sense.ExtendedFramework.Attributes;
     using Extensions;
     using Interfaces;
     using Newtonsoft.Json;
-    using Security;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -22,7 +20,7 @@ namespace Repository.Domain.Model
     [DataContract]
 	[RootObjectType(typeof(SharedContent))]
 	[Resource(Name = "MetaData", FullName = "SharedContent.MetaData", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityAction.Create | SecurityAction.Read | SecurityAction.Update | SecurityAction.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	public class SharedContentMetaData: AbstractRepositoryObject, ICopyable<SharedContentMetaData>, IValidatable<SharedContentMetaData>, IRebuildableEntity
 	{
 		private InnerSharedContentMetaData innerObj;

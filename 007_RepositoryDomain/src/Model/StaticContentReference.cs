@@ -9,13 +9,14 @@ using System;
 	using System.Linq;
 	using System.Runtime.Serialization;
 
-	using Attributes = Repository.Domain.Attributes;
+	using Attributes = global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Attributes;
 	
-	using Repository.Domain;
-	using Repository.Domain.Model;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain;
+	using global::Repository.Domain.Model;
+	using global::Repository.Domain.Model.Interfaces;
 	using Garvovex.RulesEngine;
-	using Repository.Domain.Validation;
+	using global::Repository.Domain.Validation;
 	
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	using Garvovex.Sense.ExtendedFramework.Extensions;
@@ -25,8 +26,8 @@ using System;
 	/// </summary>
 	[DataContract]
 	[Attributes.BaseObjectType(typeof(IStaticContentReferenceBase))]
-[Repository.Domain.Attributes.Resource(Name = "StaticContentReference", FullName = "StaticContentReference", Operations = Repository.Domain.Attributes.Operations.Create | Repository.Domain.Attributes.Operations.Read | Repository.Domain.Attributes.Operations.Update | Repository.Domain.Attributes.Operations.NavigationalManipulations )]
-[Repository.Domain.Attributes.AllowedSecurityActions(SecurityConstants.Actions.Read | SecurityConstants.Actions.Update | SecurityConstants.Actions.Create | SecurityConstants.Actions.Delete)]
+[global::Repository.Domain.Attributes.Resource(Name = "StaticContentReference", FullName = "StaticContentReference", Operations = global::Repository.Domain.Attributes.Operations.Add | global::Repository.Domain.Attributes.Operations.Get | global::Repository.Domain.Attributes.Operations.Update )]
+[global::Repository.Domain.Attributes.AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Create | SecurityActions.Delete))]
 	public class StaticContentReference : AbstractRepositoryRootObject, Model.Interfaces.ICopyable<StaticContentReference>, Validation.IValidatable<StaticContentReference>, IStaticContentReferenceBase, Model.Interfaces.IRebuildableEntity
 	{
 		/// <summary>
@@ -979,7 +980,7 @@ public void SharedContentsIdsAddId(Guid id)
 		/// Throws ArgumentNullException on a null validator; otherwise the validator's result and
 		/// broken rules are returned unchanged.
 		/// </summary>
-		public bool Validate(IValidator<StaticContentReference> validator, Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)
+		public bool Validate(IValidator<StaticContentReference> validator, global::Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)
 		{
 			if (validator == null)
 			{

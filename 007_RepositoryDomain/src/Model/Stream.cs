@@ -10,20 +10,19 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using System.ComponentModel;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Utilities;
 using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
 
 namespace Repository.Domain.Model {
 
 	[global::Repository.Domain.Attributes.Resource(Name = "Stream", FullName = "Stream", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityActionType.Create | SecurityActionType.Read | SecurityActionType.Update | SecurityActionType.Delete | SecurityActionType.ReadWrite)]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	[DataContract]
 	public class Stream : AbstractRepositoryRootObject, ICopyable<Stream>, IValidatable<Stream>, ICustomPropertiesObject, ICustomPropertyResourceObject, IOwnedObject, IOwnedResourceObject, IRebuildableEntity
 	{
 		private InnerStream innerObj;
 
-		private Repository.Domain.Model.Interfaces.ICachedEntity _cache
+		private global::Repository.Domain.Model.Interfaces.ICachedEntity _cache
 		{
 			get => innerObj._cache;
 			set => innerObj._cache = value;
@@ -222,11 +221,11 @@ namespace Repository.Domain.Model {
 
 		public Stream GetScalarCopy(bool includeStandardProperties, int refDepth, int childDepth)
 		{
-			return this.GetScalarCopy(new Garvovex.RulesEngine.ModelInstanceCache(), includeStandardProperties, refDepth, childDepth);
+			return this.GetScalarCopy(new ModelInstanceCache(), includeStandardProperties, refDepth, childDepth);
 		}
 
 		// This overload with [ModelInstanceCache, target] is internal since it contains cache management internals
-		internal Stream GetScalarCopy(Garvovex.RulesEngine.ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, Stream target = null)
+		internal Stream GetScalarCopy(ModelInstanceCache instanceCache, bool includeStandardProperties, int refDepth, int childDepth, Stream target = null)
 		{
 			// Only give target to the first level, else an updated object will be returned if there is a circular dependency
 			var newInstance = target ?? new Stream();
@@ -255,8 +254,8 @@ namespace Repository.Domain.Model {
 		/// Copies all properties
 		/// </summary>
 		/// <returns>Copied object</returns>
-		public Repository.Domain.Model.Stream GetFullCopy() {
-			var newObj = new Repository.Domain.Model.Stream{
+		public global::Repository.Domain.Model.Stream GetFullCopy() {
+			var newObj = new global::Repository.Domain.Model.Stream{
 				ID = this.ID,
 				CreatedDate = this.CreatedDate,
 				ModifiedDate = this.ModifiedDate,
@@ -499,7 +498,7 @@ namespace Repository.Domain.Model {
 		public override bool Equals(object obj) {
 			// Equality adds only Name to the base comparison; other fields and collections are
 			// ignored.
-			if (obj is Repository.Domain.Model.Stream compareObj && base.Equals(compareObj))
+			if (obj is global::Repository.Domain.Model.Stream compareObj && base.Equals(compareObj))
 				return Name != null ? Name.Equals(compareObj.Name) : compareObj.Name == null;
 			return false;
 		}
@@ -565,7 +564,7 @@ namespace Repository.Domain.Model {
 			// current culture; other names are ignored.
 			propertyName = propertyName.ToLower(System.Globalization.CultureInfo.InvariantCulture);
 			if (propertyName == "owner")
-				this.Owner = (Repository.Domain.Model.User)singleChildOrRef;
+				this.Owner = (global::Repository.Domain.Model.User)singleChildOrRef;
 		}
 
 	}

@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace Repository.Domain.Model
 		public SyncAuditPreview(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copy replaces the empty collections.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

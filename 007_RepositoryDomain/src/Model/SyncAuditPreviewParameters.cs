@@ -1,7 +1,7 @@
 namespace Repository.Domain.Model
 {
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel.DataAnnotations;
 	using System.Diagnostics.CodeAnalysis;
@@ -66,7 +66,7 @@ namespace Repository.Domain.Model
 		public SyncAuditPreviewParameters(IRepositoryObject repositoryObject) : this(populateExtensively:false)
 		{
 			// Copied values override the defaults.
-			this.Copy(from: repositoryObject, to: this);
+			this.Copy(repositoryObject, this);
 		
 		}
 

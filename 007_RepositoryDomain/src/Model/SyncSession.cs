@@ -20,13 +20,10 @@ namespace Repository.Domain.Model
 	[DataContract]
 	[Resource(Name = "SyncSession",
 				FullName = "SyncSession",
-											Operations = Operations.Create |
+											Operations = Operations.Add |
 																					Operations.Update |
-											Operations.Locks |
-																					Operations.Delete |
-																					Operations.ChildAdd |
-																					Operations.ChildRemove)]
-	[AllowedSecurityActions((long)(AllowedSecurityActions.CanRead | AllowedSecurityActions.CanUpdate | AllowedSecurityActions.CanDelete | AllowedSecurityActions.CanCreate))]
+																					Operations.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete | SecurityActions.Create))]
 	public class SyncSession : AbstractRepositoryRootObject, ICopyable<SyncSession>, IValidatable<SyncSession>
 					, IRebuildableEntity
 	{
@@ -372,7 +369,7 @@ namespace Repository.Domain.Model
 			var serverNodeConfiguration = _cache.Get<ServerNodeConfiguration>(innerObj.ServerNodeConfigurationId);
 			if (serverNodeConfiguration != null)
 			{
-				if (syncActionType == SyncActionType.Create)
+				if (syncActionType == SyncActionType.Add)
 				{
 					serverNodeConfiguration.SyncSessionsIdsAddId(this.ID);
 				}

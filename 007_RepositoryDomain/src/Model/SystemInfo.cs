@@ -11,25 +11,18 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.RulesEngine.Mapper;
 #endif
 using Garvovex.Sense.Common;
-using Garvovex.Sense.Common.Serializers;
-using Garvovex.Sense.Common.Util;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Logging;
-using Garvovex.Sense.ExtendedFramework.Rules;
-using Garvovex.Sense.ExtendedFramework.Extenders;
 
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Model.Condensed;
 using Repository.Domain.Attributes;
 using Repository.Domain.Validation;
 
-using Name = Garvovex.Sense.Common.UserIdentity;
 
 namespace Repository.Domain.Model
 {
     [DataContract]
-    [Resource(Name = "SystemInfo", FullName = "SystemInfo", Operations = (Operations.Save | Operations.Update | Operations.Delete | Operations.Query | Operations.Replicate | Operations.NoProxy))]
-    [AllowedSecurityActions(SecurityAction.Create | SecurityAction.Read | SecurityAction.Update | SecurityAction.Delete)]
+    [Resource(Name = "SystemInfo", FullName = "SystemInfo", Operations = (Operations.Update | Operations.Delete | Operations.GetAll))]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public partial class SystemInfo : AbstractRepositoryRootObject, ICopyable<SystemInfo>, IValidatable<SystemInfo>, IRebuildableEntity
     {
         private InnerSystemInfo innerObj;

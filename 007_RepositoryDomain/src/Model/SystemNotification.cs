@@ -19,7 +19,7 @@ namespace Repository.Domain.Model
 {
     [DataContract]
     [Resource(Name = "SystemNotification", FullName = "SystemNotification", Operations = Operations.All)]
-    [AllowedSecurityActions(SecurityAction.Create | SecurityAction.Read | SecurityAction.Update | SecurityAction.Delete)]
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
     public class SystemNotification : AbstractRepositoryRootObject, ICopyable<SystemNotification>, IValidatable<SystemNotification>, ICustomPropertiesObject, ICustomPropertyResourceObject, IRebuildableEntity
     {
         /// <summary>

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 
 using Repository.Domain.Attributes;
-using Repository.Domain.Config;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 

@@ -8,7 +8,6 @@ namespace Repository.Domain.Model
     using System.Linq;
     using System.Runtime.Serialization;
 	using Attributes;
-	using Construction;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	using Garvovex.Sense.ExtendedFramework.Extensions;
     using Interfaces;
@@ -19,7 +18,7 @@ namespace Repository.Domain.Model
 	[Resource(Name = "TableDefinition",
             FullName = "TableDefinition",
             Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityConstants.UPDATE | SecurityConstants.READ | SecurityConstants.READONLY | SecurityConstants.EXPORT)]
+	[AllowedSecurityActions((long)(SecurityActions.Update | SecurityActions.Read | SecurityActions.Export))]
     public class TableDefinition : AbstractRepositoryRootObject, ICopyable<TableDefinition>, IValidatable<TableDefinition>, IRebuildableEntity
     {
 	    private InnerTableDefinition innerObj;

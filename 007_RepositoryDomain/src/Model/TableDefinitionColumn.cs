@@ -42,7 +42,7 @@ namespace Repository.Domain.Model
 		/// This is the cache of the inner object, so wrappers sharing one inner object also share
 		/// one cache.
 		/// </summary>
-		private Repository.Domain.Model.Interfaces.ICachedEntity _cache
+		private global::Repository.Domain.Model.Interfaces.ICachedEntity _cache
 		{
 			get { return this.innerObj._cache; }
 			set { this.innerObj._cache = value; }
@@ -172,7 +172,7 @@ namespace Repository.Domain.Model
 		/// <summary>
         /// This constructor will copy the values of the passed object into the newly constructed object. 
         /// </summary>
-		public TableDefinitionColumn(Repository.Domain.Model.Interfaces.IRepositoryObject repositoryObject) : this(false)
+		public TableDefinitionColumn(global::Repository.Domain.Model.Interfaces.IRepositoryObject repositoryObject) : this(false)
 		{ 
 			// The chain runs the default constructor first and then Init(false). The copy runs
 			// last, so the copied values overwrite those defaults.
@@ -305,7 +305,7 @@ namespace Repository.Domain.Model
 		/// <summary>
         /// Returns an immutable copy bound to the given cache, or to this object's cache when none is given.
         /// </summary>
-        public TableDefinitionColumn ToImmutable(Repository.Domain.Model.Interfaces.ICachedEntity cache, bool includeNavigational = true)
+        public TableDefinitionColumn ToImmutable(global::Repository.Domain.Model.Interfaces.ICachedEntity cache, bool includeNavigational = true)
 		{
             // An object that is already immutable is returned as is, even when another cache is
             // passed.
@@ -420,7 +420,7 @@ namespace Repository.Domain.Model
 		/// child's parent ID at this object, and Delete sets it to Guid.Empty. Children missing
 		/// from the cache are skipped, and other action types change nothing.
 		/// </summary>
-		public void SyncRelatedCache(Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
+		public void SyncRelatedCache(global::Repository.Domain.Model.Interfaces.SyncActionType syncActionType)
 		{
 			if(!this.innerObj.Immutable)
 			{
@@ -435,14 +435,14 @@ namespace Repository.Domain.Model
 																{
 				foreach(var id in innerObj.ListIds)
 				{
-					var child = cache.Get<Repository.Domain.Model.TableDefinitionListColumn>(id);
+					var child = cache.Get<global::Repository.Domain.Model.TableDefinitionListColumn>(id);
 					if (child != null)
 					{
-					if(syncActionType == Repository.Domain.Model.Interfaces.SyncActionType.Add)
+					if(syncActionType == global::Repository.Domain.Model.Interfaces.SyncActionType.Add)
 					{
 						child.TableDefinitionColumnIdSetId(this.ID);
 					}
-					else if(syncActionType == Repository.Domain.Model.Interfaces.SyncActionType.Delete)
+					else if(syncActionType == global::Repository.Domain.Model.Interfaces.SyncActionType.Delete)
 					{
 						child.TableDefinitionColumnIdSetId(Guid.Empty);
 					}
@@ -453,7 +453,7 @@ namespace Repository.Domain.Model
 			
 		}
 		
-		public void CacheChildRelation(object entityObject, Repository.Domain.Model.Interfaces.ICachedEntity cache, Interfaces.SyncActionType syncActionType, object dbObject)
+		public void CacheChildRelation(object entityObject, global::Repository.Domain.Model.Interfaces.ICachedEntity cache, Interfaces.SyncActionType syncActionType, object dbObject)
 		{
 			// The object is cast without a check, so any other type throws. On every path below,
 			// List must not be null.
@@ -606,7 +606,7 @@ namespace Repository.Domain.Model
 			return base.GetHashCode() ^ (Name != null ? Name.GetHashCode() : 0) * 397 ^ ColumnType.GetHashCode() * 397 ^ (Definition != null ? Definition.GetHashCode() : 0) * 397 ^ (Type != null ? Type.GetHashCode() : 0) * 397;
 		}
 
-		public bool Validate(Repository.Domain.Validation.IValidator<TableDefinitionColumn> validator, Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<Repository.Domain.Validation.IBrokenRule> brokenRules)
+		public bool Validate(global::Repository.Domain.Validation.IValidator<TableDefinitionColumn> validator, global::Repository.Domain.Validation.ValidatorPersistenceOperation operation, out IEnumerable<global::Repository.Domain.Validation.IBrokenRule> brokenRules)
 		{
 			// A null validator throws instead of being treated as valid.
 			if (validator == null) throw new ArgumentNullException("validator");

@@ -11,17 +11,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Garvovex.Sense.ExtendedFramework;
-using Repository.Domain.Model.Impl;
-using Garvovex.Sense.ExtendedFramework.Dependency;
-using Garvovex.Sense.ExtendedFramework.Authorization;
-using Garvovex.Sense.ExtendedFramework.Entities;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 namespace Repository.Domain.Model
 {
   [RootObjectType(typeof (TableDefinition))]
   [BaseObjectType(typeof (ITableDefinitionColumnBase))]
   [Resource(Name="ListColumn", FullName="TableDefinition.ListColumn", Operations=Operations.All)]
-  [AllowedSecurityActions(SecurityAction.Create|SecurityAction.Read|SecurityAction.Update|SecurityAction.Delete)]
+  [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
   [DataContract]
   public class TableDefinitionListColumn: AbstractRepositoryObject, ICopyable<TableDefinitionListColumn>, IValidatable<TableDefinitionListColumn>, ITableDefinitionColumnBase, IBaseObject, IRepositoryObject, ISchemaPathObject, IModelObject, IRebuildableEntity
   {

@@ -13,11 +13,7 @@ using Newtonsoft.Json;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.Domain.Model.ConcreteEntities;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Repositories.Resources;
-using Repository.Domain.Security;
-using Repository.Domain.Serialization;
 using Repository.Domain.Validation;
 using Repository.Domain.Attributes;
 namespace Repository.Domain.Model

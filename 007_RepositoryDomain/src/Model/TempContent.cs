@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Dynamic;
 using System.Runtime.Serialization;
+using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
@@ -30,13 +31,11 @@ namespace Repository.Domain.Model
 	[BaseObjectType(typeof (IStaticContentReferenceBase))]
 	[Resource(
 		Name = @"TempContent",
-		Operations = Operations.U | Operations.R | Operations.S | Operations.T | Operations.L | Operations.E | Operations.D |
-		             Operations.C, FullName = @"TempContent")]
-	[AllowedSecurityActions(
-		AllowedSecurityActionsEnum.Create | AllowedSecurityActionsEnum.Owner | AllowedSecurityActionsEnum.Read |
-		AllowedSecurityActionsEnum.Update | AllowedSecurityActionsEnum.Delete)]
+		Operations = Operations.Update | Operations.Get | Operations.GetAll | Operations.Delete |
+		             Operations.Add, FullName = @"TempContent")]
+	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.ChangeOwner | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	public class TempContent : AbstractRepositoryRootObject, ICopyable<TempContent>, IValidatable<TempContent>,
-	                           IStaticContentReferenceBase
+	                           IStaticContentReferenceBase, IRebuildableEntity
 	{
 		#region CacheConcurrency
 

@@ -4,7 +4,6 @@ using Repository.Domain.Attributes;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 
-using Repository.Domain.Model.Converters;
 using Repository.Domain.Validation;
 using Repository.Domain.Model.Interfaces;
 
@@ -13,13 +12,11 @@ using System.ComponentModel.DataAnnotations;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 
-using Repository.Domain.DTO;
 
 using System.Linq; 
 
 
 // additional usings
-using Repository.Domain.Validation.AttributeBasedValidation.Attributes;
 
 
 

@@ -13,7 +13,6 @@ using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Attributes;
-using Repository.Domain.Misc;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 

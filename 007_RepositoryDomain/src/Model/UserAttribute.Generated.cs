@@ -218,7 +218,7 @@ namespace Repository.Domain.Model
         /// Referenced reference data.
         /// </summary>
 		[Navigational]
-        public virtual Repository.Domain.Model.User User
+        public virtual global::Repository.Domain.Model.User User
         {
 			get
 			{

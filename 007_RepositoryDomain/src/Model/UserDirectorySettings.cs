@@ -16,11 +16,7 @@ namespace Repository.Domain.Model
 	[DataContract]
 	[RootObjectType(typeof(UserDirectory))]
 	[Resource(Name = "Settings", FullName = "UserDirectory.Settings", Operations    = Operations.All)]
-	[AllowedSecurityActions(SecurityRoleAction.Read
-		| SecurityRoleAction.Create
-		| SecurityRoleAction.Update
-		| SecurityRoleAction.Delete
-	)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
 	public class UserDirectorySettings : AbstractRepositoryObject, ICopyable<UserDirectorySettings>,  IValidatable<UserDirectorySettings>, IRebuildableEntity
     {
 		private InnerUserDirectorySettings innerObj;

@@ -1,12 +1,10 @@
 using Repository.Domain.Attributes;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Utility;
 using Repository.Domain.Validation;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Repository.Domain.Model.Common.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,8 +18,8 @@ namespace Repository.Domain.Model
     [DataContract]
     [Resource(Name = "UserSyncTaskOperational", FullName = "UserSyncTaskOperational", Operations = Operations.All)]
     [BaseObjectTypeAttribute(typeof(ITaskOperational))]
-    [AllowedSecurityActions(SecurityAction.CreateAction | SecurityAction.ReadAction | SecurityAction.UpdateAction | SecurityAction.DeleteAction)]
-    public class UserSyncTaskOperational : AbstractRepositoryRootObject, ICopyable<UserSyncTaskOperational>, IValidatable<UserSyncTaskOperational>, ITaskOperational
+    [AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
+    public class UserSyncTaskOperational : AbstractRepositoryRootObject, ICopyable<UserSyncTaskOperational>, IValidatable<UserSyncTaskOperational>, ITaskOperational, IRebuildableEntity
     {
         /// <summary>
         /// State lives in an inner object so a cached immutable inner object can be shared by
@@ -345,7 +343,7 @@ namespace Repository.Domain.Model
 
             if (ownerExecutionResult != null)
             {
-                if (syncActionType == SyncActionType.Install)
+                if (syncActionType == SyncActionType.Add)
                 {
                     ownerExecutionResult.UserSyncTaskOperationalsIdsAddId(ID);
                 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using Repository.Domain.Model.Security;
 using Newtonsoft.Json;
 using Garvovex.Sense.ExtendedFramework;
 using System.Xml.Serialization;
@@ -923,11 +922,11 @@ namespace Repository.Domain.Model
 		{
 			get
 			{
-                return Repository.Domain.Util.EncryptionHelper.Decrypt(OidcClientSecretString);
+                return global::Repository.Domain.Util.EncryptionHelper.Decrypt(OidcClientSecretString);
 			}
 			set
 			{
-                OidcClientSecretString = Repository.Domain.Util.EncryptionHelper.Encrypt(value);
+                OidcClientSecretString = global::Repository.Domain.Util.EncryptionHelper.Encrypt(value);
 			}
 		}
 
@@ -938,7 +937,7 @@ namespace Repository.Domain.Model
         /// </summary>
         public bool ShouldSerializeOidcClientSecret()
         {
-            return (this.SerializationContext & SerializationContextEnum.ApiV1ExportConfiguration) != 0;
+            return (this.SerializationContext & Garvovex.Sense.Common.Serialization.SerializationContextFlags.IncludeMasked) != 0;
         }
         
         public virtual String OidcRealm { get

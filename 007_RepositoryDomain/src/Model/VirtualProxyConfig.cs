@@ -2503,7 +2503,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public Boolean ShouldSerializeOidcClientSecret()
 		{
-			return (SerializationContext & SerializationContextEnum.GenericConnectorStringFlag) == SerializationContextEnum.GenericConnectorStringFlag;
+			return (SerializationContext & Garvovex.Sense.Common.Serialization.SerializationContextFlags.IncludeMasked) == Garvovex.Sense.Common.Serialization.SerializationContextFlags.IncludeMasked;
 		}
 		
 		[DataMember(Name = "oidcRealm")]

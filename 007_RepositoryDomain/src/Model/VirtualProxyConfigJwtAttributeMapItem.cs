@@ -6,9 +6,9 @@ namespace Repository.Domain.Model
 	using System.ComponentModel.DataAnnotations;
 	using System.Linq;
 	using System.Runtime.Serialization;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Model.Interfaces;
-	using Repository.Domain.Validation;
+	using global::Repository.Domain.Attributes;
+	using global::Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Validation;
 	using Garvovex.Sense.ExtendedFramework;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 	
@@ -18,7 +18,7 @@ namespace Repository.Domain.Model
 	[DataContract]
 	[RootObjectType(typeof(VirtualProxyConfig))]
 	[Resource(Name="Item", FullName="VirtualProxyConfig.JwtAttributeMap.Item", Operations=Operations.All)]
-	[AllowedSecurityActions(SecurityActionEnum.Read | SecurityActionEnum.Create | SecurityActionEnum.Update | SecurityActionEnum.Delete)]
+	[AllowedSecurityActions((long)(SecurityActions.Read | SecurityActions.Create | SecurityActions.Update | SecurityActions.Delete))]
 	public class VirtualProxyConfigJwtAttributeMapItem : AbstractRepositoryObject, ICopyable<VirtualProxyConfigJwtAttributeMapItem>, IValidatable<VirtualProxyConfigJwtAttributeMapItem>, IRebuildableEntity
 	{
 		/// <summary>

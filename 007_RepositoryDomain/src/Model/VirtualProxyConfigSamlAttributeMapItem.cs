@@ -8,13 +8,11 @@ namespace Repository.Domain.Model
     using System.Runtime.Serialization;
     using Garvovex.Sense.ExtendedFramework.Attributes;
     using Garvovex.Sense.ExtendedFramework;
-    using Repository.Domain.RepositoryObjectAttributeTypes;
-    using Repository.Domain.SecurityAttributeTypes;
-    using Repository.Domain.Attributes;
-    using Repository.Domain.Validation;
+    using global::Repository.Domain.Attributes;
+    using global::Repository.Domain.Validation;
 
 
-    using Repository.Domain.Model.Interfaces;
+    using global::Repository.Domain.Model.Interfaces;
 
 
 

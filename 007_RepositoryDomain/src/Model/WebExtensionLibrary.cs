@@ -6,8 +6,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Runtime.Serialization;
 using Repository.Domain.Attributes;
-using Repository.Domain.Analytics;
-using Repository.Domain.Diagnostics;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using Garvovex.Sense.Common;
@@ -15,9 +13,7 @@ using Garvovex.Sense.Logging;
 using Repository.Domain.Exceptions;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
-using Garvovex.Sense.ExtendedFramework.Interfaces;
 using Garvovex.Sense.ExtendedFramework.Extensions;
-using Garvovex.Sense.ExtendedFramework.Permissions;
 using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
 
@@ -28,7 +24,7 @@ namespace Repository.Domain.Model
     /// WebExtensionLibrary entity.
     /// </para>
     /// </summary>
-    [DataContract, Resource(Name = "WebExtensionLibrary", FullName = "WebExtensionLibrary", Operations = Operations.All ^ Operations.Undefined)]
+    [DataContract, Resource(Name = "WebExtensionLibrary", FullName = "WebExtensionLibrary", Operations = Operations.All)]
     [AllowedSecurityActions(79L)]
     public class WebExtensionLibrary : AbstractRepositoryRootObject, ICopyable<WebExtensionLibrary>, IValidatable<WebExtensionLibrary>, ICustomPropertiesObject, ICustomPropertyResourceObject, IOwnedObject, IOwnedResourceObject, IRebuildableEntity
     {

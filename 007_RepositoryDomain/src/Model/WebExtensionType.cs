@@ -8,17 +8,16 @@ namespace Repository.Domain.Model
 	using System.Data.Entity;
 	using System.Linq;
 	using System.Runtime.Serialization;
-	using Repository.Domain.Model.Interfaces;
-	using Repository.Domain.Validation;
-	using Repository.Domain.Attributes;
-	using Repository.Domain.Extensions;
+	using global::Repository.Domain.Model.Interfaces;
+	using global::Repository.Domain.Validation;
+	using global::Repository.Domain.Attributes;
 	using Garvovex.Sense.ExtendedFramework;
 	using Garvovex.Sense.ExtendedFramework.Extensions;
 	using Garvovex.Sense.ExtendedFramework.Attributes;
 
 	[DataContract]
 	[Resource(Name = "WebExtensionType", FullName = "WebExtensionType", Operations = Operations.All)]
-	[AllowedSecurityActions(SecurityAction.Use | SecurityAction.Publish | SecurityAction.Modify)]
+	[AllowedSecurityActions((long)(SecurityActions.Publish | SecurityActions.Update))]
 	public class WebExtensionType : AbstractRepositoryRootObject, ICopyable<WebExtensionType>, IValidatable<WebExtensionType>, IKeyedObject<WebExtensionType>, IRebuildableEntity
 	{
 		private InnerWebExtensionType innerObj;

@@ -1,8 +1,8 @@
-using Garvovex.Sense.Common.Security.Certificates.CertPackage;
+using static Garvovex.Sense.Common.Security.Certificates.CertPackage;
 
 namespace Repository.Domain.Util
 {
-    using Repository.Domain.Model;
+    using global::Repository.Domain.Model;
 
     public static class CertificatePackageDataHelper
     {

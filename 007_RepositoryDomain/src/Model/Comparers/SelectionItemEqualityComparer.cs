@@ -6,7 +6,7 @@ namespace Repository.Domain.Model.Comparers
     /// Two items are equal when their ObjectID values match, and null is never equal to anything,
     /// including another null.
     /// </summary>
-    public class SelectionItemEqualityComparer<T> : IEqualityComparer<T> where T : Repository.Domain.Model.SelectionItem
+    public class SelectionItemEqualityComparer<T> : IEqualityComparer<T> where T : global::Repository.Domain.Model.SelectionItem
     {
         public bool Equals(T x, T y)
         {

@@ -1,4 +1,3 @@
-using Garvovex.Sense.Common.Exceptions;
 using System;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garvovex.Sense.ExtendedFramework.Comparers;
 
 namespace Repository.Domain.Model.Extensions
 {
