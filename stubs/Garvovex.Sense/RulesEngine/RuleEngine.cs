@@ -1,15 +1,16 @@
-// Stand-in for the maker's rules engine (Garvovex.RulesEngine.Cache.RuleEngine): evaluates parsed rules with
+// Stand-in for the maker's rules engine (Garvovex.RulesEngine.RuleEngine): evaluates parsed rules with
 // RuleEvaluator and combines their actions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Garvovex.RulesEngine.Cache;
 using Garvovex.RulesEngine.DataContracts;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.RulesEngine.RuleParsing;
 using Piglet.Lexer;
 using Piglet.Parser;
 
-namespace Garvovex.RulesEngine.Cache
+namespace Garvovex.RulesEngine
 {
     public class RuleEngine : IRuleEngine
     {
