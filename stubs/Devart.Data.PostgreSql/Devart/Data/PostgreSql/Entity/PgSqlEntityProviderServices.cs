@@ -1,11 +1,15 @@
 // Stand-in for Devart's Entity Framework 6 provider services for PostgreSQL (registered under
 // PgSqlConnectionInfo.InvariantName): builds commands from command trees, gives the provider manifest, and checks for
 // and creates the database through the server's maintenance database.
+using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Infrastructure.DependencyResolution;
+using System.Data.Entity.Migrations.Sql;
+using Devart.Data.PostgreSql.Entity.Migrations;
 using Npgsql;
 
 namespace Devart.Data.PostgreSql.Entity
@@ -13,6 +17,16 @@ namespace Devart.Data.PostgreSql.Entity
     public sealed class PgSqlEntityProviderServices : DbProviderServices
     {
         public static readonly PgSqlEntityProviderServices Instance = new PgSqlEntityProviderServices();
+
+        /// <summary>
+        /// Registers the migration SQL generator under the invariant name, so Entity Framework builds a new database's
+        /// schema through migrations.
+        /// </summary>
+        private PgSqlEntityProviderServices()
+        {
+            AddDependencyResolver(new SingletonDependencyResolver<Func<MigrationSqlGenerator>>(
+                () => new PgSqlEntityMigrationSqlGenerator(), PgSqlConnectionInfo.InvariantName));
+        }
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
         {
