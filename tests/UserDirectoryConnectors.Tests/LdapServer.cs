@@ -40,9 +40,7 @@ namespace UserDirectoryConnectors.Tests
                 "directory " + _dir + "/db", "overlay memberof", ""));
             _slapd = Process.Start(new ProcessStartInfo("slapd",
                 $"-d 0 -f {_dir}/slapd.conf -h \"ldap://127.0.0.1:{Port}/ ldaps://127.0.0.1:{SslPort}/\"")
-                { UseShellExecute = false, RedirectStandardError = true, WorkingDirectory = _dir });
-            _slapd.ErrorDataReceived += (s, e) => { };
-            _slapd.BeginErrorReadLine();
+                { UseShellExecute = false, WorkingDirectory = _dir });
             for (var i = 0; i < 100 && !Accepts(Port); i++)
                 Thread.Sleep(100);
 
