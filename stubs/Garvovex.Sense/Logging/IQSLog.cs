@@ -6,5 +6,7 @@ namespace Garvovex.Sense.Logging
     public interface IQSLog
     {
         void Error(object message, Exception exception);
+
+        void Info(object message);
     }
 }

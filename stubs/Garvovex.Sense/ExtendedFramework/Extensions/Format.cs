@@ -1,0 +1,20 @@
+// Stand-in for the maker's Garvovex.Sense.ExtendedFramework.Extensions.Format: text formatted with the invariant
+// culture.
+using System;
+using System.Globalization;
+
+namespace Garvovex.Sense.ExtendedFramework.Extensions
+{
+    public static class Format
+    {
+        public static string AsInvariant(FormattableString formattable)
+        {
+            return formattable?.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string AsInvariant(this IFormattable value)
+        {
+            return value?.ToString(null, CultureInfo.InvariantCulture);
+        }
+    }
+}
