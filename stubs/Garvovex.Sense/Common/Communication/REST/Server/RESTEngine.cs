@@ -228,17 +228,12 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
 
                 var arguments = BindArguments(parsedRequest, request, recording, serializerSettings);
                 var target = parsedMethod.Method.IsStatic ? null : scope.Resolve(parsedMethod.ResourceType);
+                if (parsedMethod.Attribute.CanPartialUpdate)
+                {
+                    ApplyPartialUpdate(parsedRequest, target, arguments, serializerSettings);
+                }
 
-                object result;
-                try
-                {
-                    result = parsedMethod.Method.Invoke(target, arguments);
-                }
-                catch (TargetInvocationException exception) when (exception.InnerException != null)
-                {
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
-                    throw;
-                }
+                var result = InvokeMethod(parsedMethod.Method, target, arguments);
 
                 if (callContext?.AdditionalInfo != null)
                 {
@@ -287,7 +282,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 {
                     arguments[i] = attribute.BodyIsFile
                         ? SaveFileBody(request, attribute)
-                        : ReadJsonBody(request, recording, parameter, serializerSettings);
+                        : ReadJsonBody(parsedRequest, request, recording, parameter, serializerSettings);
                     continue;
                 }
 
@@ -319,13 +314,58 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             return arguments;
         }
 
-        private static object ReadJsonBody(IHttpListenerRequestWrapper request, IHttpRecording recording, ParameterInfo parameter, JsonSerializerSettings serializerSettings)
+        /// <summary>
+        /// A CanPartialUpdate body may carry only the changed fields: they are laid over the stored item, read through
+        /// the resource's GET method on the same route, so the method gets the whole item.
+        /// </summary>
+        private void ApplyPartialUpdate(ParsedRequest parsedRequest, object target, object[] arguments, JsonSerializerSettings serializerSettings)
+        {
+            var parsedMethod = parsedRequest.ParsedMethod;
+            var bodyIndex = Array.FindIndex(parsedMethod.Method.GetParameters(), p => string.Equals(p.Name, parsedMethod.Attribute.BodyParameter, StringComparison.OrdinalIgnoreCase));
+            var body = bodyIndex >= 0 ? parsedRequest.Body : null;
+            if (body == null) return;
+
+            ParsedMethod getMethod;
+            lock (Configuration.ParsedMethods.Methods)
+            {
+                getMethod = Configuration.ParsedMethods.Methods.FirstOrDefault(m =>
+                    m.ResourceType == parsedMethod.ResourceType && m.HTTPMethod == HTTPMethod.GET
+                    && m.Method.ReturnType == parsedMethod.Method.GetParameters()[bodyIndex].ParameterType
+                    && m.PathParts.Select(p => p.IsParameter ? "{" + p.Value.ToLowerInvariant() + "}" : p.Value.ToLowerInvariant())
+                        .SequenceEqual(parsedMethod.PathParts.Select(p => p.IsParameter ? "{" + p.Value.ToLowerInvariant() + "}" : p.Value.ToLowerInvariant())));
+            }
+            if (getMethod == null) return;
+
+            var getArguments = BindArguments(new ParsedRequest(getMethod, parsedRequest.PathValues, parsedRequest.Request), parsedRequest.Request, null, serializerSettings);
+            var current = InvokeMethod(getMethod.Method, getMethod.Method.IsStatic ? null : target, getArguments);
+            if (current != null)
+            {
+                JsonConvert.PopulateObject(body, current, serializerSettings);
+                arguments[bodyIndex] = current;
+            }
+        }
+
+        private static object InvokeMethod(MethodInfo method, object target, object[] arguments)
+        {
+            try
+            {
+                return method.Invoke(target, arguments);
+            }
+            catch (TargetInvocationException exception) when (exception.InnerException != null)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
+                throw;
+            }
+        }
+
+        private static object ReadJsonBody(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording, ParameterInfo parameter, JsonSerializerSettings serializerSettings)
         {
             string body;
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
             {
                 body = reader.ReadToEnd();
             }
+            parsedRequest.Body = body;
             if (recording != null) recording.Request.Body = body;
             if (string.IsNullOrWhiteSpace(body))
             {

@@ -191,5 +191,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         public string URITemplate => ParsedMethod.URITemplate;
         public IDictionary<string, string> PathValues { get; }
         public Garvovex.Sense.Common.Communication.Server.IHttpListenerRequestWrapper Request { get; }
+        /// <summary>The JSON request body once read.</summary>
+        public string Body { get; internal set; }
     }
 }
