@@ -15,16 +15,14 @@ namespace Devart.Data.PostgreSql
 
     public class PgSqlAlerterAlertEventArgs : EventArgs
     {
-        public PgSqlAlerterAlertEventArgs(string alertName, string payload, int pid)
+        public PgSqlAlerterAlertEventArgs(string alertName, string payload)
         {
             AlertName = alertName;
             Payload = payload;
-            Pid = pid;
         }
 
         public string AlertName { get; }
         public string Payload { get; }
-        public int Pid { get; }
     }
 
     public class PgSqlAlerterErrorEventArgs : EventArgs
@@ -37,7 +35,7 @@ namespace Devart.Data.PostgreSql
         public bool Terminated { get; set; }
     }
 
-    public class PgSqlAlerter : IDisposable
+    public class PgSqlAlerter
     {
         private readonly object _lock = new object();
         private Thread _listener;
@@ -126,9 +124,7 @@ namespace Devart.Data.PostgreSql
 
         private void OnNotification(object sender, NpgsqlNotificationEventArgs e)
         {
-            Alert?.Invoke(this, new PgSqlAlerterAlertEventArgs(e.Channel, e.Payload, e.PID));
+            Alert?.Invoke(this, new PgSqlAlerterAlertEventArgs(e.Channel, e.Payload));
         }
-
-        public void Dispose() => Stop();
     }
 }

@@ -94,8 +94,6 @@ namespace Devart.Data.PostgreSql
 
         public new PgSqlTransaction BeginTransaction() => (PgSqlTransaction)BeginDbTransaction(IsolationLevel.Unspecified);
 
-        public new PgSqlTransaction BeginTransaction(IsolationLevel isolationLevel) => (PgSqlTransaction)BeginDbTransaction(isolationLevel);
-
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             EnsureOpen();
@@ -137,9 +135,7 @@ namespace Devart.Data.PostgreSql
             }
         }
 
-        public new PgSqlCommand CreateCommand() => new PgSqlCommand(null, this);
-
-        protected override DbCommand CreateDbCommand() => CreateCommand();
+        protected override DbCommand CreateDbCommand() => new PgSqlCommand(null, this);
 
         protected override void Dispose(bool disposing)
         {

@@ -8,10 +8,6 @@ namespace Devart.Data.PostgreSql
 {
     public class PgSqlConnectionStringBuilder : DbConnectionStringBuilder
     {
-        public PgSqlConnectionStringBuilder()
-        {
-        }
-
         public PgSqlConnectionStringBuilder(string connectionString) => ConnectionString = connectionString;
 
         public bool Pooling

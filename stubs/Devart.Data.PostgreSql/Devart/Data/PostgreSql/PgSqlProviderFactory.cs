@@ -14,7 +14,5 @@ namespace Devart.Data.PostgreSql
         public override DbCommand CreateCommand() => new PgSqlCommand();
 
         public override DbParameter CreateParameter() => new NpgsqlParameter();
-
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder() => new PgSqlConnectionStringBuilder();
     }
 }
