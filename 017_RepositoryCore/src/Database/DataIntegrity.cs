@@ -17,6 +17,7 @@ using Repository.Core.Repository.Database;
 using Repository.Core.Repository.Database.Common;
 using Repository.Domain;
 using Repository.Domain.Model.Interfaces;
+using Repository.Core.Database;
 
 namespace Repository.Core.Database
 {

@@ -9,7 +9,6 @@ using Devart.Data.PostgreSql;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.Common.Logging;
-using Repository.Domain.Configuration;
 using Repository.Domain.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 

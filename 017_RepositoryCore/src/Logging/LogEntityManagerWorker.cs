@@ -1,3 +1,4 @@
+using Repository.Domain.Repository.Common;
 namespace Repository.Core.Logging
 {
     using System;

@@ -21,6 +21,7 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository;
 using Repository.Domain.Validation;
 using Repository.Localization;
+using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {

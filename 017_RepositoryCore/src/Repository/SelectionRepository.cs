@@ -17,6 +17,9 @@ using Repository.Domain.Model;
 using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
+using Repository.Core.Repository.Lookup;
+using Repository.Domain.Model.Interfaces;
+using Repository.Domain.Validation;
 
 namespace Repository.Core.Repository
 {

@@ -22,6 +22,7 @@ using ModelRepository = Repository.Core.Repository.Common.ModelRepository<Reposi
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Domain.Util;
+using Repository.Domain.Model.Interfaces;
 
 namespace Repository.Core.Repository
 {

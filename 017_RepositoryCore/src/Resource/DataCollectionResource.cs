@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using Repository.Core.Exceptions;
 using Repository.Core.DataCollection;
 using Repository.Core.Repository.Common;
-using Repository.Core.Repository.Common.Mongo;
 using Repository.Core.Security;
 using Garvovex.Sense.Logging;
 using Repository.Core.Security.UserManagement;

@@ -10,6 +10,7 @@ using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Repository;
 using Repository.Localization;
+using Repository.Core.Repository;
 
 namespace Repository.Core.Resource
 {

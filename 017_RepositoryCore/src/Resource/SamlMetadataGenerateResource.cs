@@ -6,6 +6,7 @@ using Repository.Core.Resource.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Repository;
 using Repository.Localization;
+using Repository.Core.Repository;
 
 namespace Repository.Core.Resource
 {

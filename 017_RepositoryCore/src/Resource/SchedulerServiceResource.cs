@@ -8,7 +8,6 @@ using Repository.Core.Security.UserManagement;
 using Repository.Core.Validation;
 using Repository.Domain;
 using Repository.Domain.Model;
-using Repository.Domain.Security;
 using Repository.Domain.Validation;
 
 namespace Repository.Core.Resource

@@ -15,7 +15,6 @@ using Repository.Core.Resource;
 using Repository.Core.Resource.Support;
 using Repository.Core.Security;
 using Repository.Core.Security.RulesEngine;
-using Repository.Core.Security.SecurityRuleSets;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Util;
 using Repository.Domain;

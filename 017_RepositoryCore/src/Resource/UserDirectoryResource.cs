@@ -18,6 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Repository.Core.Repository;
 
 namespace Repository.Core.Resource
 {

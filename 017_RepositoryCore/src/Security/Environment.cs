@@ -7,6 +7,7 @@ using System.Net;
 using System.Runtime.Serialization;
 using Garvovex.RulesEngine;
 using Garvovex.RulesEngine.Interfaces;
+using Garvovex.Sense.Common.Communication.REST.Server.CallContext;
 using Garvovex.Sense.Communication.Communication;
 
 namespace Repository.Core.Security

@@ -1,3 +1,4 @@
+using Repository.Core.Seeding.Support;
 namespace Repository.Core.Seeding
 {
     using global::Repository.Domain.Model;

@@ -3,6 +3,7 @@ using System.IO;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Common.Security;
 using Repository.Core.Util;
+using Repository.Core.Seeding.Support;
 
 namespace Repository.Core.Seeding
 {

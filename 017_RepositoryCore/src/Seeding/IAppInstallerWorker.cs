@@ -1,3 +1,4 @@
+using Repository.Domain.Model;
 
 namespace Repository.Core.Seeding
 {

@@ -1,3 +1,5 @@
+using Repository.Core.Security;
+using Repository.Core.Security.RulesEngine;
 
 namespace Repository.Core.Seeding
 {

@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Garvovex.Sense.Common.Serialization;
 using Repository.Domain.Model.Interfaces;
+using Repository.Domain.Validation;
 
 #endregion
 

@@ -15,6 +15,8 @@ using Repository.Core.Util;
 using Repository.Core.Validation.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
+using Garvovex.Sense.Communication.Communication.Header;
+using Garvovex.Sense.Communication.Communication.Proxy;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Communication.SAML;

@@ -19,6 +19,7 @@ using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.WebSocketServer.Exceptions;
 using Repository.WebSocketServer.Interfaces;
+using Repository.Core.Repository;
 using Stream = Repository.Domain.Model.Stream;
 
 namespace Repository.Core.WebSocketJsonRpc2

@@ -4,6 +4,7 @@ using Repository.Core.Security.RulesEngine;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
+using Repository.Core.Resource.Support;
 
 namespace Repository.Core.LicenseManagement.EntitlementManagement
 {

@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 
 namespace Repository.Core.Migrations.Data
 {
+#if false // the other version of DefaultDataEntry: the class in DefaultData.cs is the one used
     /// <summary>
     /// Valid data entries thay cin be used in data migration.
     /// </summary>
@@ -17,6 +18,7 @@ namespace Repository.Core.Migrations.Data
         /// </summary>
         NewUniqueIdentifier
     }
+#endif
 
     /// <summary>
     /// Default values for destination columns that have no source.

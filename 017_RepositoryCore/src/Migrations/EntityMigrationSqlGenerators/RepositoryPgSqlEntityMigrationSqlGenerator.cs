@@ -5,7 +5,6 @@ using System.Data.Entity.Migrations.Model;
 using Devart.Data.PostgreSql.Entity.Migrations;
 using Garvovex.Sense.Logging;
 using Repository.Core.Database;
-using Repository.Core.Repository.Database.Model.DataLog;
 using Repository.Core.Migrations.Support;
 
 namespace Repository.Core.Migrations.EntityMigrationSqlGenerators

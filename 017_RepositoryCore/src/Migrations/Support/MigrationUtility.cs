@@ -1,7 +1,6 @@
 using Autofac;
 using Repository.Core.Database;
 using Repository.Core.Repository.Database.Common;
-using Repository.Core.Repository.Database.Model.DataLog;
 using System;
 using System.Data.Entity;
 

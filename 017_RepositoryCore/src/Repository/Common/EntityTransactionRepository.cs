@@ -26,7 +26,6 @@ using Repository.Domain;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Security;
 using Repository.Domain.Validation;
 
 using Repository.Localization;

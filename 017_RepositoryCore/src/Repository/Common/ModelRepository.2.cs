@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using EntityFramework.Extensions;
 using Repository.Core.Exceptions;
-using Repository.Core.Interceptor;
 using Repository.Core.Repository.Lookup;
 using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;

@@ -11,6 +11,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 
 using Repository.Domain.Model;
+using Repository.Core.Repository.Helper;
 
 namespace Repository.Core.Repository.InMemory
 {

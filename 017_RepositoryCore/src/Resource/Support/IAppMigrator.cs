@@ -1,4 +1,5 @@
 using System;
+using Repository.Domain.Model;
 
 namespace Repository.Core.Resource.Support
 {

@@ -15,7 +15,6 @@ using Repository.Domain.Attributes;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
-using Repository.Domain.Security.UserManagement;
 using Repository.Domain.Validation;
 
 namespace Repository.Core.Security.RulesEngine

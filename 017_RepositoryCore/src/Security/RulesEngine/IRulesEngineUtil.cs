@@ -12,7 +12,6 @@ using Repository.Domain.Model;
 using System.Linq.Expressions;
 using System.Linq;
 using Repository.Domain.Model.Interfaces;
-using Repository.Domain.Security;
 using Repository.Domain.Validation;
 
 namespace Repository.Core.Security.RulesEngine

@@ -12,7 +12,6 @@ using Garvovex.RulesEngine.DataContracts;
 using Garvovex.RulesEngine.Interfaces;
 using Garvovex.RulesEngine.RuleParsing;
 using Repository.Domain.Attributes;
-using Repository.Domain.Security.UserManagement;
 using static Repository.Domain.ModelRegistry;
 using LogLevel = Repository.Domain.Log.LogLevel;
 

@@ -6,7 +6,6 @@ using Garvovex.RulesEngine.RuleParsing;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Repository.Domain.Model;
 using Repository.Domain;
-using Repository.Domain.Security;
 
 namespace Repository.Core.Security.RulesEngine
 {

@@ -9,7 +9,6 @@ using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using SystemRule = Repository.Domain.Model.SystemRule;
 using System.Linq;
-using Repository.Domain.Security;
 
 namespace Repository.Core.Security.RulesEngine
 {

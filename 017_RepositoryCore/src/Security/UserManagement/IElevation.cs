@@ -4,7 +4,6 @@ using Autofac;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.Common.Exceptions;
-using Repository.Core.Stores.Base;
 using Repository.Domain.Model;
 using System.Linq;
 using Garvovex.Sense.Common;

@@ -4,7 +4,7 @@ using Autofac;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.Common.Exceptions;
-using Repository.Core.Stores.Base;
+using Garvovex.Sense.Communication.Communication.Proxy;
 using Repository.Domain.Model;
 using System.Linq;
 using Garvovex.Sense.Common;

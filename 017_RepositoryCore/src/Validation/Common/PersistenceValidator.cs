@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Util.Utilities;
+using Garvovex.Sense.Communication.Communication.Header;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Reflection;
 using Repository.Domain.Attributes;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Repository.Core.Exceptions;
 using Repository.Domain.Model.Synchronization;
+using Repository.Core.Repository.Common;
 
 namespace Repository.Core.Repository.Database.Common
 {
