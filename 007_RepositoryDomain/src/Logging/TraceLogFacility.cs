@@ -13,5 +13,6 @@ namespace Repository.Domain.Logging
         BackgroundWork,
         LicenseClient,
         LicenseMqConsumer,
+        SameFacility,
     }
 }

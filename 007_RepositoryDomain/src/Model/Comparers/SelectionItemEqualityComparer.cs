@@ -14,9 +14,7 @@ namespace Repository.Domain.Model.Comparers
         }
         public int GetHashCode(T obj)
         {
-            // The hash uses ID while Equals uses ObjectID, so items equal by ObjectID can land in
-            // different hash buckets.
-            return obj.ID.ToString().GetHashCode();
+            return obj.ObjectID.GetHashCode();
         }
     }
 }
