@@ -349,7 +349,7 @@ namespace Repository
 					// ("-bootstrap=") sets nothing.
 					if (item.Length == 1)
 					{
-						_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Gui);
+						_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Default);
 					}
 					else if (item.Length == 2 && !string.IsNullOrEmpty(item[1]))
 					{
@@ -367,7 +367,7 @@ namespace Repository
 						}
 						else
 						{
-							_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Gui);
+							_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Default);
 						}
 					}
 					break;
@@ -519,7 +519,7 @@ namespace Repository
 			_nodeConfig.Log(_systemLog);
 			// The bootstrap handler is initialized only when a bootstrap mode was requested on the
 			// command line.
-			if (_nodeConfig.CommandLine.Bootstrap.Value != BootstrapMode.Disabled)
+			if (_nodeConfig.CommandLine.Bootstrap.Value != BootstrapMode.None)
 			{
 				_bootstrapHandler.Initialize();
 			}

@@ -166,7 +166,7 @@ namespace Repository
                 // The log manager is created before any logger is resolved, so that later loggers
                 // get the Repository service configuration.
                 container.Resolve<Func<IConfigurationUtil, IQSLogManager>>()
-                    .Invoke(createLogConfigurationUtil(Communication.GarvovexSenseService.Repository.ToString()));
+                    .Invoke(createLogConfigurationUtil(Garvovex.Sense.Communication.Communication.GarvovexSenseService.Repository.ToString()));
 
                 InitializeFailFastLogging(container);
                 MigrationIoc.Setup((ILifetimeScope) container.Resolve(typeof(ILifetimeScope)));
