@@ -9,6 +9,7 @@ namespace Repository.Domain.Model
     using System.Runtime.Serialization;
 
 
+    using Garvovex.Sense.Common.Logging;
     using Garvovex.Sense.Common.Serialization;
 
     using global::Repository.Domain.Attributes;

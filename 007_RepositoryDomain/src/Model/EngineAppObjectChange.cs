@@ -8,6 +8,7 @@ namespace Repository.Domain.Model
     using System.Linq.Expressions;
     using System.Runtime.Serialization;
 
+    using Garvovex.Sense.Common.Logging;
     using Garvovex.Sense.Common.Serialization;
 
     using global::Repository.Domain.Attributes;

@@ -15,6 +15,7 @@ using System.Security.Principal;
 using Newtonsoft.Json;
 using Garvovex.RulesEngine;
 using Garvovex.Sense.Common;
+using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Attributes;
 

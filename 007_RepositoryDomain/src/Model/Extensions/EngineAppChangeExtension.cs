@@ -1,3 +1,4 @@
+using Garvovex.Sense.Common.Exceptions;
 using System;
 using System.Linq;
 
