@@ -1,4 +1,5 @@
 using Garvovex.Sense.Common.Communication.REST.Server;
+using Repository.Core.Logging.Test;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.StaticContent.Common;
 using Repository.Domain.Model;
