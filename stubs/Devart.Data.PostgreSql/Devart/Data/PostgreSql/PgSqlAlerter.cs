@@ -1,6 +1,7 @@
 // Stand-in for Devart.Data.PostgreSql.PgSqlAlerter: PostgreSQL LISTEN/NOTIFY on a PgSqlConnection. Start listens on
 // each name in AlertNames (comma separated, case kept) and raises Alert for every notification on a background thread;
-// a failure raises Error, and the listener stops when a handler sets Terminated. Signal sends NOTIFY with a payload.
+// a failure raises Error, and the listener stops when a handler sets Terminated or the connection is gone. Signal
+// sends NOTIFY with a payload.
 using System;
 using System.Data;
 using System.Linq;
@@ -112,7 +113,8 @@ namespace Devart.Data.PostgreSql
                 {
                     var args = new PgSqlAlerterErrorEventArgs(e is NpgsqlException ne ? new PgSqlException(ne, "08006") : e);
                     Error?.Invoke(this, args);
-                    if (args.Terminated)
+                    // Without its connection the listener has nothing left to wait on.
+                    if (args.Terminated || connection.State != ConnectionState.Open)
                     {
                         Stop();
                         return;
