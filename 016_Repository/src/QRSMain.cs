@@ -812,15 +812,15 @@ namespace Repository
 		}
 
 		/// <summary>
-		/// The CertificatesValid step runs only when validation succeeds. Validation can throw on a
+		/// The CertificatesInstalled step runs only when validation succeeds. Validation can throw on a
 		/// central node.
 		/// </summary>
 		private void Bootstrap()
 		{
-			_bootstrapHandler.Bootstrap(BootstrapState.Initialized);
+			_bootstrapHandler.Bootstrap(BootstrapState.Init);
 			if (ValidateCertificates())
 			{
-				_bootstrapHandler.Bootstrap(BootstrapState.CertificatesValid);
+				_bootstrapHandler.Bootstrap(BootstrapState.CertificatesInstalled);
 			}
 		}
 
