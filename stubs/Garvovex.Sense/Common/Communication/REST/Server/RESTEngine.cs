@@ -99,14 +99,14 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             Stop();
         }
 
-        private async Task HandleAsync(HttpListenerContext context)
+        private Task HandleAsync(HttpListenerContext context)
         {
             var request = new HttpListenerRequestWrapper(context.Request);
             var response = new HttpListenerResponseWrapper(context.Response);
             var recording = _recorder?.Begin(_connectionName, request);
             try
             {
-                await Task.Run(() => Handle(request, response, recording)).ConfigureAwait(false);
+                Handle(request, response, recording);
             }
             finally
             {
@@ -114,10 +114,10 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 _recorder?.End(recording, response);
                 request.Context.Dispose();
             }
+            return Task.CompletedTask;
         }
 
-        /// <summary>Serves one request; public so that a caller holding a request can run it through the routes.</summary>
-        public void Handle(IHttpListenerRequestWrapper request, IHttpListenerResponseWrapper response, IHttpRecording recording)
+        private void Handle(IHttpListenerRequestWrapper request, IHttpListenerResponseWrapper response, IHttpRecording recording)
         {
             var culture = request.GetCultureInfo();
             Monitoring.RestPerformanceCounterPool.Increment(Monitoring.RestPerformanceCounterPool.Requests);
