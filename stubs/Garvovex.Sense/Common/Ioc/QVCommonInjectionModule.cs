@@ -1,0 +1,33 @@
+// Stand-in for the maker's Garvovex.Sense.Common.Ioc.QVCommonInjectionModule: registers the maker's common services
+// that the program resolves and that none of its own modules registers.
+using Autofac;
+using Garvovex.Sense.Common.Configuration;
+using Garvovex.Sense.Common.Logging;
+using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Common.Security.Privileges;
+using Garvovex.Sense.Common.Timers;
+using Garvovex.Sense.Common.Wrappers;
+using Garvovex.Sense.IO;
+using Garvovex.Sense.Net.Dns;
+
+namespace Garvovex.Sense.Common.Ioc
+{
+    public class QVCommonInjectionModule : Module
+    {
+        protected override void Load(ContainerBuilder builder)
+        {
+            builder.RegisterType<WorkScope>().As<IWorkScope>();
+            builder.RegisterType<LogMaster>().As<ILogMaster>().SingleInstance();
+            builder.RegisterGeneric(typeof(TraceLogger<>)).As(typeof(ITraceLogger<>)).SingleInstance();
+            builder.RegisterType<AppSettingsUtil>().As<IAppSettingsUtil>().SingleInstance();
+            builder.RegisterType<FileAdapter>().AsSelf().SingleInstance();
+            builder.RegisterType<AssemblyFactory>().As<IAssemblyFactory>().SingleInstance();
+            builder.RegisterType<ThreadWrapper>().As<IThreadWrapper>();
+            builder.RegisterType<SystemPrivileges>().As<ISystemPrivileges>().SingleInstance();
+            builder.RegisterType<OneShotTimer>().As<IOneShotTimer>();
+            builder.RegisterType<Dns>().As<IDns>().SingleInstance();
+            builder.RegisterType<SystemFolderInformation>().As<ISystemFolderInformation>().SingleInstance();
+            builder.RegisterType<FileSystem>().As<IFileSystem>().SingleInstance();
+        }
+    }
+}
