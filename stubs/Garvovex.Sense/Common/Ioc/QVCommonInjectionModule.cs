@@ -4,10 +4,12 @@ using Autofac;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Common.Security.Logging;
 using Garvovex.Sense.Common.Security.Privileges;
 using Garvovex.Sense.Common.Timers;
 using Garvovex.Sense.Common.Wrappers;
 using Garvovex.Sense.IO;
+using Garvovex.Sense.Logging.Configuration;
 using Garvovex.Sense.Net.Dns;
 
 namespace Garvovex.Sense.Common.Ioc
@@ -28,6 +30,9 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<Dns>().As<IDns>().SingleInstance();
             builder.RegisterType<SystemFolderInformation>().As<ISystemFolderInformation>().SingleInstance();
             builder.RegisterType<FileSystem>().As<IFileSystem>().SingleInstance();
+            builder.RegisterType<ConfigurationUtil>().As<IConfigurationUtil>();
+            builder.RegisterType<SetupLogFileSecurityAlgorithms>().As<ISetupLogFileSecurityAlgorithms>();
+            builder.RegisterType<HostFileInitializer>().As<IHostFileInitializer>();
         }
     }
 }
