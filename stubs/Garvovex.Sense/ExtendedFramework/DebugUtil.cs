@@ -10,5 +10,11 @@ namespace Garvovex.Sense.ExtendedFramework
         {
             Debug.Assert(condition, message);
         }
+
+        [Conditional("DEBUG")]
+        public static void Fail(string message)
+        {
+            Debug.Fail(message);
+        }
     }
 }
