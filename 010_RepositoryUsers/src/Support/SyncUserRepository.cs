@@ -7,7 +7,6 @@ using Garvovex.Sense.ExtendedFramework.Collections;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.UserDirectoryConnector;
 using Repository.Core.Exceptions;
-using Repository.Core.Exceptions.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository;
