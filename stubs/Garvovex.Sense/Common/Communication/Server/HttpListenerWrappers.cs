@@ -87,7 +87,11 @@ namespace Garvovex.Sense.Common.Communication.Server
         public string ContentType => _request.ContentType;
         public string[] UserLanguages => _request.UserLanguages;
         public IPEndPoint RemoteEndPoint => _request.RemoteEndPoint;
-        public bool IsWebSocketRequest => _request.IsWebSocketRequest;
+        /// <summary>Read from the headers too: Mono's HttpListener never reports (nor accepts) websocket upgrades.</summary>
+        public bool IsWebSocketRequest => _request.IsWebSocketRequest
+            || (string.Equals(_request.HttpMethod, "GET", StringComparison.OrdinalIgnoreCase)
+                && string.Equals(_request.Headers["Upgrade"], "websocket", StringComparison.OrdinalIgnoreCase)
+                && (_request.Headers["Connection"] ?? string.Empty).IndexOf("upgrade", StringComparison.OrdinalIgnoreCase) >= 0);
         public HttpRequestContext Context { get; } = new HttpRequestContext();
         IHttpRequestContext IHttpListenerRequestWrapper.Context => Context;
         public Guid RequestID => _request.RequestTraceIdentifier == Guid.Empty ? (_requestId == Guid.Empty ? (_requestId = Guid.NewGuid()) : _requestId) : _request.RequestTraceIdentifier;
