@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Runtime.Caching;
 
 namespace Repository.Core
 {

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using EntityFramework.Extensions;
 using EntityFramework.Mapping;
-using PgDatabase;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 using Repository.Core.Database.Information;

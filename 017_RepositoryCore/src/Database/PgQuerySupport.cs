@@ -8,7 +8,7 @@ using Repository.Domain.Model;
 
 namespace Repository.Core.Database
 {
-	public class PgQuerySupport : PgDatabase
+	internal class PgQuerySupport : PgDatabase
 	{
 		#region Constants
 

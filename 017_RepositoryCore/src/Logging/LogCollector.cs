@@ -5,6 +5,7 @@ using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Logging;
 
 using System.Diagnostics.CodeAnalysis;
+using System;
 
 namespace Repository.Core.Logging;
 

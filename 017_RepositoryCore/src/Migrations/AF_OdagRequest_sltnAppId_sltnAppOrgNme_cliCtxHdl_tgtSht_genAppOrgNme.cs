@@ -3,7 +3,6 @@ namespace Repository.Core.Migrations
     using System;
     using System.Data.Entity.Migrations;
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("EntityFramework.Migrations", "6.1.0-30225")]
     public sealed partial class AF_OdagRequest_sltnAppId_sltnAppOrgNme_cliCtxHdl_tgtSht_genAppOrgNme : DbMigration
     {
         public override void Up()

@@ -2,7 +2,6 @@ namespace Repository.Core.Migrations {
     using System.Data.Entity.Migrations;
     using System.Data.Entity.Migrations.Infrastructure;
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("EntityFramework.Migrations", "6.1.0-30225")]
     public sealed partial class CleanupForContentServiceMigration : DbMigration, IMigrationMetadata {
         public override void Up() {
             RenameTable(name: "dbo.RepositoryServiceSettingsExternalCertificates", newName: "RepositoryServiceSettingsExternalCerts");

@@ -4,7 +4,6 @@ namespace Repository.Core.Migrations
 	using System.CodeDom.Compiler;
 	using System.Data.Entity.Migrations;
 	
-	[GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
 	public sealed partial class NonOptionalFieldsAsRequired : DbMigration
 	{
         public override void Down()

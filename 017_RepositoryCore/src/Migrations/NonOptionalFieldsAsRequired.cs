@@ -4,7 +4,6 @@ namespace Repository.Core.Migrations
     using System.Data.Entity.Migrations;
     using System.Data.Entity.Migrations.Infrastructure;
     
-    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
     public sealed partial class NonOptionalFieldsAsRequired : DbMigration, IMigrationMetadata
     {
         public override void Up()

@@ -6,7 +6,6 @@ using Repository.Core.Migrations.Data;
 
 namespace Repository.Core.Migrations
 {
-    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
     public sealed partial class RF_All_Deleted_SyncDate : DbMigration, IMigrationMetadata
     {
         public override void Up()

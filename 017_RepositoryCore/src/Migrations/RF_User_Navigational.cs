@@ -2,7 +2,6 @@ namespace Repository.Core.Migrations
 {
     using System.Data.Entity.Migrations;
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("EntityFramework.Migrations", "6.1.0-30225")]
     public sealed partial class RF_User_Navigational : DbMigration
     {
         public override void Up()

@@ -20,6 +20,7 @@ using Repository.Localization;
 using Repository.Core.Repository.Lookup;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
+using Garvovex.Sense.Common;
 
 namespace Repository.Core.Repository
 {

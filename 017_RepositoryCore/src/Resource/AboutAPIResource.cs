@@ -24,6 +24,8 @@ namespace Repository.Core.Resource
         }
 
         public T Entity { get; }
+
+        object IDefaultEntityWrapper.Entity => Entity;
     }
 
     internal class AboutAPIResource : IAboutAPIResource

@@ -14,6 +14,7 @@ namespace Repository.Core.Resource
 {
     public interface IDefaultEntityWrapper
     {
-        T Entity { get; }
+        /// <summary>The wrapped default entity; the contract resolver reads it by this name.</summary>
+        object Entity { get; }
     }
 }

@@ -4,6 +4,7 @@ using Garvovex.Sense.IO;
 using Garvovex.Sense.Common.Security;
 using Repository.Core.Util;
 using Repository.Core.Seeding.Support;
+using System;
 
 namespace Repository.Core.Seeding
 {

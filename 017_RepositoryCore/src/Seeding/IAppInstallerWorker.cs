@@ -1,4 +1,5 @@
 using Repository.Domain.Model;
+using System.Collections.Generic;
 
 namespace Repository.Core.Seeding
 {

@@ -6,6 +6,7 @@ using Repository.Core.BackgroundWork;
 using Repository.Core.Database;
 using Repository.Core.Security;
 using Repository.Core.Util;
+using System;
 
 namespace Repository.Core.Maintenance.DeletedEntityLog;
 

@@ -11,6 +11,8 @@ using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 
 using System.Timers;
+using System;
+using System.Collections.Generic;
 
 namespace Repository.Core.Maintenance.ExecutionResults;
 

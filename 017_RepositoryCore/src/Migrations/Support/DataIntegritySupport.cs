@@ -15,7 +15,7 @@ namespace Repository.Core.Migrations.Support
     /// Cleanup and schema alignment run around migrations. Every query runs against the "QSR"
     /// target, and any failed database operation throws.
     /// </summary>
-    public class DataIntegritySupport : PgQuerySupport, IDataIntegritySupport
+    internal class DataIntegritySupport : PgQuerySupport, IDataIntegritySupport
     {
         private const string PS983_MIGRATION_ID = "201706260920273_RF_All_Deleted_SyncDate";
         private const string MIGRATION_STEP_PRE = "PreMigration";

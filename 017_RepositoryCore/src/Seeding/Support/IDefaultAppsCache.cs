@@ -1,4 +1,6 @@
 using Repository.Domain.Model;
+using System;
+using System.Collections.Generic;
 
 namespace Repository.Core.Seeding.Support
 {
