@@ -36,6 +36,7 @@ namespace Repository.Core.Repository
             return base.PreAddMany(ref items);
         }
 
+#if false // PreAddRange belongs to a batch add path (AddRange) the repository base does not have
         /// <summary>
         /// Both batch add paths are guarded, since either one can be used to add connections.
         /// </summary>
@@ -44,6 +45,7 @@ namespace Repository.Core.Repository
             ValidateEndpointEnabled();
             return base.PreAddRange(ref items);
         }
+#endif
 
         private void ValidateEndpointEnabled()
         {

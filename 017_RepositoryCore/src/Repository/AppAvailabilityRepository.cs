@@ -39,11 +39,13 @@ namespace Repository.Core.Repository
             return base.PreAddMany(ref items);
         }
 
+#if false // PreAddRange belongs to a batch add path (AddRange) the repository base does not have
         protected override bool PreAddRange(ref IEnumerable<AppAvailability> items)
         {
             EndpointValidation();
             return base.PreAddRange(ref items);
         }
+#endif
 
         /// <summary>
         /// Single reads are guarded too, so the entity cannot be fetched by id on such nodes.

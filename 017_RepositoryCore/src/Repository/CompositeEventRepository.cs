@@ -43,7 +43,7 @@ namespace Repository.Core.Repository
 		  IUserContext userContext,
 		  IPrivileges privileges,
 		  ITransactionUtility transactionUtility,
-		  global::INodeConfig nodeConfig,
+		  global::Repository.Core.INodeConfig nodeConfig,
 		  IEntityValidator<CompositeEvent> validator)
 		  : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeConfig, validator)
 		{

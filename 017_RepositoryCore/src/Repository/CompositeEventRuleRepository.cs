@@ -42,7 +42,7 @@ namespace Repository.Core.Repository
 		  IUserContext userContext,
 		  IPrivileges privileges,
 		  ITransactionUtility transactionUtility,
-		  global::INodeConfig nodeConfig,
+		  global::Repository.Core.INodeConfig nodeConfig,
 		  IEntityValidator<CompositeEventRule> validator)
 		  : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeConfig, validator)
 		{

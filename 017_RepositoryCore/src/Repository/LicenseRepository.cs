@@ -96,11 +96,11 @@ namespace Repository.Core.Repository
       }
     }
 
-    protected override IEnumerable<License> ExecuteInnerGetAll(Expression expression, bool appendPrivileges, long privilegesFilter, Func<IQueryable<License>, IQueryable<License>> queryModifier, params Expression<Func<License, object>>[] forceLoadReferenceProperties)
+    protected override IEnumerable<License> ExecuteInnerGetAll(Expression expression, bool appendPrivileges, long privilegesFilter, bool setVirtualProperties, Func<IQueryable<License>, IQueryable<License>> queryModifier, params Expression<Func<License, object>>[] forceLoadReferenceProperties)
     {
       // The results are materialized so the derived fields are set once on the same objects that
       // are returned.
-      var licenseList = base.ExecuteInnerGetAll(expression, appendPrivileges, privilegesFilter, queryModifier, forceLoadReferenceProperties).ToList();
+      var licenseList = base.ExecuteInnerGetAll(expression, appendPrivileges, privilegesFilter, setVirtualProperties, queryModifier, forceLoadReferenceProperties).ToList();
       licenseList.ForEach(delegate(License x)
       {
         // Same steps and order as PostGet, so single and list reads report the same flags.

@@ -44,7 +44,7 @@ namespace Repository.Core.Repository
 		  IUserContext userContext,
 		  IPrivileges privileges,
 		  ITransactionUtility transactionUtility,
-		  global::INodeConfig nodeConfig,
+		  global::Repository.Core.INodeConfig nodeConfig,
 		  IEntityValidator<TempContent> validator,
 		  ITempContentHelper tempContentHelper,
 		  IStaticContentFolderUtil staticContentFolderUtil,

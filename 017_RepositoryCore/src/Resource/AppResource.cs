@@ -507,12 +507,12 @@ namespace Repository.Core.Resource
             return false;
         }
 
-        public List<string> PreviewPrivileges(App item, long privilegesFilter = Privileges.All)
+        public List<string> PreviewPrivileges(App item, long privilegesFilter = (long)SecurityActions.All)
         {
             var privileges = _appRepository.PreviewPrivileges(item, privilegesFilter);
-            // Privileges.Create is compared with 1, so this early return depends on the numeric
+            // SecurityActions.Create is compared with 1, so this early return depends on the numeric
             // value of that flag.
-            if ((privilegesFilter & Privileges.Create) != 1)
+            if ((privilegesFilter & (long)SecurityActions.Create) != 1)
                 return privileges;
             if (_userContext.Environment().GetRuleContext() == RuleContextEnum.Garvora &&
                 _systemInformation.LocalNode.NodePurpose == NodePurposeEnum.Production && privileges.IndexOf("create") != -1)
@@ -600,11 +600,11 @@ namespace Repository.Core.Resource
         [RESTMethodLogging(AuditActivityLog = true, UseCase = UseCase.ExportApp, Service = GarvovexService.QseowQRS)]
         public Guid DeprecatedExport(Guid id)
         {
-            return Export(id, ExportScopes.Approved, (appName, srcObjIDs, segmentIds, internalIds) => _appExporter.ExportApp(id, appName, srcObjIDs, segmentIds, internalIds, _userContext, false));
+            return Export(id, ExportScopes.APPROVED, (appName, srcObjIDs, segmentIds, internalIds) => _appExporter.ExportApp(id, appName, srcObjIDs, segmentIds, internalIds, _userContext, false));
         }
 
         [RESTMethodLogging(AuditActivityLog = true, UseCase = UseCase.ExportApp, Service = GarvovexService.QseowQRS)]
-        public AppExportResponse Export(Guid id, Guid token, bool skipData = false, string exportScope = ExportScopes.Approved)
+        public AppExportResponse Export(Guid id, Guid token, bool skipData = false, string exportScope = ExportScopes.APPROVED)
         {
             return Export(id, exportScope, (appName, srcObjIDs, segmentIds, internalIds) => _appExporter.ExportApp(id, token, appName, srcObjIDs, segmentIds, internalIds, _userContext, skipData));
         }

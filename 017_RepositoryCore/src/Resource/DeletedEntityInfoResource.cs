@@ -17,10 +17,10 @@ namespace Repository.Core.Resource
 {
     internal class DeletedEntityInfoResource : IDeletedEntityInfoResource
     {
-        private readonly Core.Database.IDeletedEntityLog _deletedEntityLog;
+        private readonly global::Repository.Core.Database.IDeletedEntityLog _deletedEntityLog;
         private readonly IUserContext _userContext;
 
-        public DeletedEntityInfoResource(Core.Database.IDeletedEntityLog deletedEntityLog, IUserContext userContext)
+        public DeletedEntityInfoResource(global::Repository.Core.Database.IDeletedEntityLog deletedEntityLog, IUserContext userContext)
         {
             _deletedEntityLog = deletedEntityLog;
             _userContext = userContext;

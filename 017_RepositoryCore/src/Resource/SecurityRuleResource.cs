@@ -147,7 +147,7 @@ namespace Repository.Core.Resource
 		/// <summary>
 		/// Validates and backtracks a security rule.
 		/// </summary>
-		public BacktrackedRule GetParseTree(string rule)
+		public global::Repository.Domain.Model.BacktrackedRule GetParseTree(string rule)
 		{
 			BacktrackedRule backtrackedRule;
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Garvovex.Sense.Common;
 using Repository.Core.Security;
 using Repository.Core.Repository.Common;
@@ -81,6 +83,23 @@ namespace Repository.Core.Resource.Support
         public void DeleteExecutionResultByTask(Guid taskId)
         {
             DeleteExecutionResultByTask(new[] { taskId });
+        }
+
+        /// <summary>
+        /// Deletes the execution results of the given tasks, with elevated privileges like the add.
+        /// </summary>
+        public void DeleteExecutionResultByTask(IEnumerable<Guid> taskId)
+        {
+            var taskIds = taskId.ToList();
+            using (_privileges.ElevatePrivileges())
+            {
+                var executionResultRepository = _repositoryFactory.GetModelRepository<ExecutionResult>();
+                var executionResults = executionResultRepository.GetAll(executionResult => taskIds.Contains(executionResult.TaskID)).ToList();
+                if (executionResults.Any())
+                {
+                    executionResultRepository.DeleteMany(executionResults);
+                }
+            }
         }
     }
 }

@@ -17,9 +17,5 @@ namespace Repository.Core.Security.UserManagement
         CachedUser Get(string userDirectory, string userId);
         CachedUser Get(User user);
         CachedUser Put(User user);
-        CacheType CacheType { get; }
-        CacheInfo CacheInfo { get; }
-        void InvalidateCache();
-        void Dispose();
     }
 }

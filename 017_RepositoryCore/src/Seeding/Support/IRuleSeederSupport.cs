@@ -8,7 +8,7 @@ namespace Repository.Core.Seeding.Support
 {
     public interface IRuleSeederSupport
     {
-        SystemRuleActions GenerateActions(string ruleCategory, IEnumerable<SystemRule> desiredRules, IEnumerable<Guid> excludedSeedIds);
+        RuleSeederSupport.SystemRuleActions GenerateActions(string ruleCategory, IEnumerable<SystemRule> desiredRules, IEnumerable<Guid> excludedSeedIds);
         void AddRules(IEnumerable<SystemRule> rulesToAdd);
         void DeleteRules(IEnumerable<SystemRule> rulesToDelete);
         void UpdateRules(IEnumerable<Tuple<SystemRule, SystemRule>> rulesToUpdate);
