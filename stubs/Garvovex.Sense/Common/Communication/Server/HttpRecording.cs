@@ -87,9 +87,20 @@ namespace Garvovex.Sense.Common.Communication.Server
             text.AppendLine("---");
             if (entry.Response.Body != null) text.AppendLine(entry.Response.Body);
 
-            lock (_fileLock)
+            // A recording that cannot be written is dropped; the call it records has been answered already.
+            try
             {
-                File.AppendAllText(Path.Combine(folder ?? string.Empty, fileName), text.ToString());
+                lock (_fileLock)
+                {
+                    if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
+                    File.AppendAllText(Path.Combine(folder ?? string.Empty, fileName), text.ToString());
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
             }
         }
     }
