@@ -4,7 +4,6 @@ using Autofac;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Garvovex.Sense.Communication;
-using Garvovex.Sense.Communication.OfflineAccess;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging;
 using Repository.Communication.StaticContent;

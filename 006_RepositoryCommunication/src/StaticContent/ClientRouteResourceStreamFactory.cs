@@ -4,6 +4,7 @@ using System.Web;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.IO;
 using Repository.Domain.Model;
+using Stream = System.IO.Stream;
 
 namespace Repository.Communication.StaticContent
 {

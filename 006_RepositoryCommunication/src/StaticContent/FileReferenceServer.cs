@@ -17,6 +17,7 @@ using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
 using Repository.Core.StaticContent.Common;
 using Repository.Domain.Model;
+using Stream = System.IO.Stream;
 
 namespace Repository.Communication.StaticContent
 {

@@ -2,6 +2,7 @@ using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.IO;
 using Repository.Communication.StaticContent;
 using Repository.Domain.Model;
+using Stream = System.IO.Stream;
 using System.IO;
 
 namespace Repository.Communication.StaticContent
