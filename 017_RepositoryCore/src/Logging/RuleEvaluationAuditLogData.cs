@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Serialization;
-using Piglet.Enumerables;
 using Garvovex.RulesEngine.DataContracts;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Logging;

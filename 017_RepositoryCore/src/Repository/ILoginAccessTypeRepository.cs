@@ -23,7 +23,6 @@ using Repository.Domain.Model;
 using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
-using User = Repository.Domain.Model.Configuration.User;
 
 namespace Repository.Core.Repository
 {

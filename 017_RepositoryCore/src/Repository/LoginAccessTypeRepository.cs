@@ -26,7 +26,6 @@ using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
 
-using User = Repository.Domain.Model.Configuration.User;
 
 namespace Repository.Core.Repository
 {

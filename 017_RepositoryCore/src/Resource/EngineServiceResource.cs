@@ -26,8 +26,6 @@ using Repository.Domain;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
-using System.Net.Http.Formatting;
-using PermissionSecurityDescriptor = Repository.Domain.Model.PermissionSecurityDescriptor;
 using Garvovex.Sense.IO;
 
 

@@ -26,7 +26,6 @@ using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.Lef;
 using Garvovex.Sense.Logging;
-using PermissionSecurityDescriptor = Repository.Domain.Model.PermissionSecurityDescriptor;
 
 namespace Repository.Core.Resource
 {

@@ -23,7 +23,6 @@ using Repository.Domain.Repository.Common;
 using Repository.Domain.Util;
 using Repository.Domain.Validation;
 using Repository.Localization;
-using ProtocolErrorCode = Repository.WebSocketServer.WebSocket.ProtocolErrorCode;
 using System.ComponentModel.DataAnnotations;
 using System.Xml.Serialization;
 using Garvovex.Sense.IO;

@@ -4,7 +4,6 @@ namespace Repository.Core.Repository.Lookup
     using System.Collections.Generic;
     using System.Linq;
  
-    using Common.Ioc;
 
     using global::Repository.Core.Expressions;
     using global::Repository.Core.Security;

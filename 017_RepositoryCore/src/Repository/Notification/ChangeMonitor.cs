@@ -16,13 +16,11 @@ using Repository.Core.Database.Information;
 using Repository.Core.Logging;
 using Repository.Domain;
 using Repository.Domain.Model;
-using PG = Repository.Core.Postgres;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Repository.Domain.Logging;
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using QRS = Repository.Localization.QRS;
-using PGN = Repository.Localization.PostgreSQLNotification;
 
 namespace Repository.Core.Repository.Notification
 {

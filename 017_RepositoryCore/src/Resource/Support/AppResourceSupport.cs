@@ -5,11 +5,9 @@ namespace Repository.Core.Resource.Support
     using Domain.Repository.Common;
     using Licensing;
     using global::Repository.Localization;
-    using Licensing.Exceptions;
     using Security;
     using Security.RulesEngine;
     using Security.UserManagement;
-    using Common.Configuration;
     using Garvovex.Sense.Common.Exceptions;
     
     using System;

@@ -13,7 +13,6 @@ using Garvovex.RulesEngine.Interfaces;
 using Garvovex.RulesEngine.RuleParsing;
 using Repository.Domain.Attributes;
 using static Repository.Domain.ModelRegistry;
-using LogLevel = Repository.Domain.Log.LogLevel;
 
 namespace Repository.Core.Security.RulesEngine
 {

@@ -1,0 +1,19 @@
+// Stand-in for the maker's Garvovex.Sense.Common.IDateTimeProvider: the current time, behind an interface.
+using System;
+
+namespace Garvovex.Sense.Common
+{
+    public interface IDateTimeProvider
+    {
+        DateTime UtcNow { get; }
+
+        DateTime Now { get; }
+    }
+
+    public class DateTimeProvider : IDateTimeProvider
+    {
+        public DateTime UtcNow => DateTime.UtcNow;
+
+        public DateTime Now => DateTime.Now;
+    }
+}
