@@ -13,6 +13,11 @@ namespace Repository.Core.Users
     /// </summary>
     public interface IUserHandler
     {
+        /// <summary>Starts the engine's worker thread (Core and the node's user sync role).</summary>
+        void Start();
+
+        void Stop();
+
         void SyncUserDirectories(params Guid[] userDirectoryIds);
 
         void SyncUserDirectory(string udcName, params string[] usersToFilterOn);
