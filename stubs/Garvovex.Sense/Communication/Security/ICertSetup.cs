@@ -4,6 +4,9 @@ namespace Garvovex.Sense.Communication.Security
 {
     public interface ICertSetup
     {
+        /// <summary>The service whose certificates are set up.</summary>
+        StartupService StartupService { get; set; }
+
         /// <summary>Binds the service certificate to the port unless one is bound already.</summary>
         void InstallSSLIfNotPresent(int port);
     }
