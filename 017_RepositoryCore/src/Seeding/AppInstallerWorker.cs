@@ -27,7 +27,7 @@ namespace Repository.Core.Seeding
         /// </summary>
         private const string DefaultAppReloadSchemaIncrementDescription = "0 1 0 0";
 
-        private const IncrementOptionEnum DefaultAppReloadSchemaIncrementOption = IncrementOptionEnum.DayIntervals;
+        private const IncrementOptionEnum DefaultAppReloadSchemaIncrementOption = IncrementOptionEnum.daily;
 
         /// <summary>
         /// Five attempts with one minute between them, so a failing upload gives up after about
