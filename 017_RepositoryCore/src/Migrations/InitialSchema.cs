@@ -5,6 +5,14 @@ namespace Repository.Core.Migrations
     public sealed partial class InitialSchema : DbMigration, System.Data.Entity.Migrations.Infrastructure.IMigrationMetadata
     {
         /// <summary>
+        /// Left empty: a database that holds no explicit migration gets the model's schema from
+        /// MigrateRepositoryDatabaseToLatestVersion (an automatic migration), not from here.
+        /// </summary>
+        public override void Up()
+        {
+        }
+
+        /// <summary>
         /// Reverses the initial schema by running three phases in a fixed order: every foreign key
         /// first, then every index, then every table. That order lets the table drops run in any
         /// sequence, because once all foreign keys are gone SQL Server no longer blocks a DROP
