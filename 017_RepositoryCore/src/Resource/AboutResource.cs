@@ -9,7 +9,6 @@ using CommonConfiguration = Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Security.Privileges;
 using Repository.Core.OpenApi;
-using RestApiConfigurator = Garvovex.Sense.Common.Communication.REST.Configuration.RestApiConfigurator;
 using Newtonsoft.Json.Linq;
 
 namespace Repository.Core.Resource

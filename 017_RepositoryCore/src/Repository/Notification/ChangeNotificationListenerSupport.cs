@@ -13,7 +13,6 @@ using Repository.Domain;
 using Repository.Domain.Attributes;
 using Repository.Domain.Model;
 using Repository.Localization;
-using FilterExpression = Garvovex.Sense.Common.MessageQueue.FilterExpression;
 
 namespace Repository.Core.Repository.Notification
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Garvovex.Sense.Common;
-using Garvovex.Sense.Common.Util.Utilities;
 using Garvovex.Sense.ExtendedFramework;
 using Garvovex.Sense.ExtendedFramework.Reflection;
 using Repository.Domain.Attributes;
