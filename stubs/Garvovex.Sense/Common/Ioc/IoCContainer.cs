@@ -19,6 +19,7 @@ namespace Garvovex.Sense.Common.Ioc
         {
             var builder = new ContainerBuilder();
             builder.RegisterModule<HttpServerModule>();
+            builder.RegisterModule<CommonModule>();
             foreach (var module in ProgramAssemblies().SelectMany(ModuleTypes))
             {
                 builder.RegisterModule((IModule)Activator.CreateInstance(module));
