@@ -363,7 +363,7 @@ public interface ILock_SelectionTableResource  {
 public interface INotificationResource  {
     /// <summary>
     /// The callback uri travels as the body, not in the query. id defaults to Guid.Empty,
-    /// changeType to ChangeType.None, and propertyName to an empty string rather than null.
+    /// changeType to ChangeType.Undefined, and propertyName to an empty string rather than null.
     /// </summary>
     [RESTMethod(
         Method = HTTPMethod.POST,
@@ -372,7 +372,7 @@ public interface INotificationResource  {
         Public = true,
         ID = "6518eb87-80ce-4627-910b-5e42d191a20c"
     )]
-    Guid AddChangeSubscription(string uri, string typename, Guid id = default, string filter = null, string condition = null, ChangeType changeType = ChangeType.None, string propertyName = "");
+    Guid AddChangeSubscription(string uri, string typename, Guid id = default, string filter = null, string condition = null, ChangeType changeType = ChangeType.Undefined, string propertyName = "");
 
     /// <summary>
     /// Same inputs as AddChangeSubscription plus clientid, which defaults to Guid.Empty. This route
@@ -385,7 +385,7 @@ public interface INotificationResource  {
         Public = false,
         ID = "4d58766b-bdaf-4dc8-b2d8-6c8c1740c205"
     )]
-    Guid AddChangeSubscriptionExtended(string uri, string typename, Guid id = default, string filter = null, string condition = null, ChangeType changeType = ChangeType.None, string propertyName = "", Guid clientid = default);
+    Guid AddChangeSubscriptionExtended(string uri, string typename, Guid id = default, string filter = null, string condition = null, ChangeType changeType = ChangeType.Undefined, string propertyName = "", Guid clientid = default);
 
     /// <summary>
     /// Removal is keyed by the handle Guid returned from one of the add calls, given in the query.

@@ -2,9 +2,11 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Serialization;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
@@ -38,6 +40,33 @@ namespace Repository.Core.Validation
         {
         }
 
+        /// <summary>
+        /// A rule whose text is a localized resource: ErrorText holds it in the invariant culture,
+        /// GetLocalizedErrorText in the caller's culture.
+        /// </summary>
+        public BrokenRule(ISchemaPathObject item, LocalizedResource localizedErrorText) : this(item.SchemaPath, localizedErrorText)
+        {
+        }
+
+        public BrokenRule(ISchemaPathObject item, Expression<Func<string>> localizedErrorText) : this(item.SchemaPath, new LocalizedResource(localizedErrorText))
+        {
+        }
+
+        public BrokenRule(ISchemaPathObject item, string propertyName, LocalizedResource localizedErrorText) : this(item.GetSchemaPath(propertyName), localizedErrorText)
+        {
+        }
+
+        public BrokenRule(ISchemaPathObject item, string propertyName, Expression<Func<string>> localizedErrorText) : this(item.GetSchemaPath(propertyName), new LocalizedResource(localizedErrorText))
+        {
+        }
+
+        private BrokenRule(string schemaPath, LocalizedResource localizedErrorText) : this(schemaPath, localizedErrorText?.GetText(CultureInfo.InvariantCulture))
+        {
+            _localizedErrorText = localizedErrorText;
+        }
+
+        private readonly LocalizedResource _localizedErrorText;
+
         #region Interface IBrokenRule Members
 
         /// <summary>
@@ -49,6 +78,21 @@ namespace Repository.Core.Validation
 
         [DataMember(Name = "errorText")]
         public string ErrorText { get; set; }
+
+        /// <summary>
+        /// A plain text rule counts as localizable; a resource rule when its resource is.
+        /// </summary>
+        public bool IsLocalizable => _localizedErrorText == null || _localizedErrorText.IsLocalizable;
+
+        public string GetLocalizedErrorText(CultureInfo cultureInfo)
+        {
+            return _localizedErrorText?.GetText(cultureInfo ?? CultureInfo.InvariantCulture) ?? ErrorText;
+        }
+
+        public object AsLocalizedObject(CultureInfo cultureInfo = null)
+        {
+            return new BrokenRule(SchemaPath, GetLocalizedErrorText(cultureInfo));
+        }
 
         #endregion
 

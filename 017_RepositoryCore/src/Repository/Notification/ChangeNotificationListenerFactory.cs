@@ -41,7 +41,7 @@ namespace Repository.Core.Repository.Notification
          string typeName,
          Guid id,
          Guid sessionId,
-         ChangeType changeType = ChangeType.None,
+         ChangeType changeType = ChangeType.Undefined,
          string filter = null,
          string propertyName = null,
          Guid clientId = new Guid())
@@ -62,7 +62,7 @@ namespace Repository.Core.Repository.Notification
          string typeName,
          Guid id,
          string uri,
-         ChangeType changeType = ChangeType.None,
+         ChangeType changeType = ChangeType.Undefined,
          string filter = null,
          string propertyName = null,
          Guid clientId = new Guid())

@@ -80,12 +80,12 @@ namespace Repository.Core.Repository.Notification
 
                 if (changedEntities.Count > MaxChangesLimit)
                 {
-                    // Marker with an empty Id and ChangeType None tells the caller the window held
+                    // Marker with an empty Id and ChangeType Undefined tells the caller the window held
                     // too many changes to list.
                     yield return new ChangesSinceOutput()
                     {
                         Id = Guid.Empty,
-                        ChangeType = ChangeType.None,
+                        ChangeType = ChangeType.Undefined,
                         Type = ModelRegistry.LookupResourceFullName(type, false)
                     };
                 }

@@ -115,7 +115,7 @@ namespace Repository.Core.Repository.Notification
                 }
                 switch (ChangeType)
                 {
-                    case ChangeType.None:
+                    case ChangeType.Undefined:
                         stringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " for all ChangeTypes");
                         break;
                     default:

@@ -20,7 +20,7 @@ namespace Repository.Core.Security.RulesEngine
     {
         long GetAllowedActions(IResourceObject resource, Environment environment);
         IEnumerable<ServerNodeConfiguration> GetLinkedObjects(IEnumerable<ServerNodeConfiguration> nodes, IRepositoryObject resource);
-        IEnumerable<IRepositoryObject> GetLinkedObjects(ServerNodeConfiguration node, Type resourceType, Expression expression = null, SyncActions action = SyncActions.Read);
+        IEnumerable<IRepositoryObject> GetLinkedObjects(ServerNodeConfiguration node, Type resourceType, Expression expression = null, SyncActions action = SyncActions.Sync);
         IEnumerable<RulesEngineEvaluationResult> AuditLinkedObjects(ServerNodeConfiguration node, IRepositoryObject resource);
         IEnumerable<RulesEngineEvaluationResult> AuditLinkedObjects(ServerNodeConfiguration node, IRepositoryObject resource, IEnumerable<ParsedRule> rules);
         IEnumerable<Tuple<IRepositoryObject, long, long, long>> GetRightsForResources(IEnumerable<IRepositoryObject> resources, Type resourceType, long actions, IRepositoryObject subject, Environment environment, ParsedRule previewRule = null, ICachingResourceObjectFetcher resourceObjectFetcher = null);

@@ -65,7 +65,7 @@ namespace Repository.Core.Security.RulesEngine
         /// Since the repository does all filtering, we don't need to check for Action rights.
         /// </summary>
         public IEnumerable<IRepositoryObject> GetLinkedObjects(ServerNodeConfiguration node, Type resourceType, Expression expression = null,
-            SyncActions action = SyncActions.Read)
+            SyncActions action = SyncActions.Sync)
         {
             var contextSettings = CreateContextSettings(_rulesEngineContextSettings);
             // Without an expression every object of the type is loaded and evaluated one by one,

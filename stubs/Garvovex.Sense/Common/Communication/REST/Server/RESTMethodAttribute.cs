@@ -29,7 +29,8 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         GARVOVEX_SENSE_APP,
         GARVOVEX_VIEW_APP,
         ZIP,
-        Excel
+        Excel,
+        Excel2007
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
