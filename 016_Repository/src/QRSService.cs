@@ -58,6 +58,8 @@ namespace Repository
             // inject the correct resource manager to prevent circular dependency between libraries 
             LocalizedResource.ResourceManager = QRS.ResourceManager;
             UdcLocalizedResource.ResourceManager = QRS.ResourceManager;
+            // Mono's System.Data lacks the ODBC schema metadata the ODBC user directory connector reads
+            System.Data.Odbc.OdbcMetaDataResource.Register();
 
             // if bootstrap was required and run
             if (Booter.Handle(args))

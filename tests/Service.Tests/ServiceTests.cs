@@ -70,7 +70,7 @@ namespace Service.Tests
             }
             using (var http = new HttpClient(handler))
             {
-                http.DefaultRequestHeaders.Add("X-Qlik-Xrfkey", "0123456789abcdef");
+                http.DefaultRequestHeaders.Add("X-Garvovex-Xrfkey", "0123456789abcdef");
                 for (var attempt = 0; ; attempt++)
                 {
                     Assert.False(program.HasExited, "the program ended");

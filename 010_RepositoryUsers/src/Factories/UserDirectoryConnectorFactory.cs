@@ -66,7 +66,7 @@ namespace Repository.Users.Factories
 
             // The folder is looked up beside the host executable, not the current working
             // directory.
-            var executablePath = Process.GetCurrentProcess().MainModule.FileName;
+            var executablePath = System.Reflection.Assembly.GetEntryAssembly().Location;
             var udcProtectedPath = _file.Combine(_file.GetDirectoryName(executablePath), "UserDirectoryConnectors");
             var pluginTypes = new HashSet<Type>();
 
