@@ -43,7 +43,7 @@ namespace Repository.Core.Seeding
                 Category = "Generic",
                 Subcategory = "SystemNotification",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Default,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = Guid.Parse("2812f72b-587a-48ea-9b03-e800803d28f3"),
                 Version = 1
             };

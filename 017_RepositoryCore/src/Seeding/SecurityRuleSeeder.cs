@@ -57,7 +57,7 @@ namespace Repository.Core.Seeding
                 Comment = "When doing the installation the admin has to have rights to start the GARVORA and enter the license information",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = LICENSE_SEED_ID,
                 Version = 2
             };
@@ -85,7 +85,7 @@ namespace Repository.Core.Seeding
                 Comment = "The service accounts should be able to do all actions",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("06F4A960-D71D-4BD0-B8DF-4C1ED2AD2E18"),
                 Version = 3
             };
@@ -101,7 +101,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of a resource should be able to see the resource if it is published to a stream",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("E6EB52F4-1AE2-4BD0-B90A-0438BDAFC8F8"),
                 Version = 3
             };
@@ -116,7 +116,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of an app or a stream should be able to publish, and the owner of an app should be able to duplicate",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("D3C37FC1-7B2E-42DC-A0B1-AA0BEF6185E2"),
                 Version = 5
             };
@@ -132,7 +132,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of an app should be able to do update action",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("9276099E-7A67-478A-820F-EFB7130C3BEB"),
                 Version = 1
             };
@@ -149,7 +149,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of an app object should be able to publish an object unless it is approved",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("EF3FDB6F-50A4-4D45-A055-11DAF0FEA287"),
                 Version = 4
             };
@@ -165,7 +165,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of an app should be able to approve app objects belonging to the app",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("FC34A83C-6ABA-4487-94F7-3C104D29572C"),
                 Version = 1
             };
@@ -183,7 +183,7 @@ namespace Repository.Core.Seeding
                 Comment = "The owner of a resource should be able to do Update and Delete actions if the resource is not published to a stream",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("C6ECF544-BCC6-409F-A1F7-2193A8F9C994"),
                 Version = 4
             };
@@ -199,7 +199,7 @@ namespace Repository.Core.Seeding
                 Comment = "An anonymous owner of temporary content should be able to access and delete it",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("5D811D42-7117-4E54-B880-15B49DE45DA1"),
                 Version = 1
             };
@@ -215,7 +215,7 @@ namespace Repository.Core.Seeding
                 Comment = "Everyone is allowed to create apps except anonymous users",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("80C35C31-6764-4DAC-BE40-3E505206E974"),
                 Version = 2
             };
@@ -231,7 +231,7 @@ namespace Repository.Core.Seeding
                 Comment = "Everyone is allowed to export the app data they are allowed to see except anonymous users",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("0A2547F3-777E-44D7-9A83-7B93350EE887"),
                 Version = 2
             };
@@ -246,7 +246,7 @@ namespace Repository.Core.Seeding
                 Comment = "Everyone is allowed offline access to the app they are allowed to see except anonymous users",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("E1CC3E69-0BF9-4935-AEA4-1A0F214CE271"),
                 Version = 1
             };
@@ -262,7 +262,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have read rights on an unpublished app you should be able to create app objects belonging to that app",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("833824AF-6978-4FAF-A5D6-A3875E267C7D"),
                 Version = 3
             };
@@ -279,7 +279,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have read rights on an published app you should be able to create sheets, stories, bookmarks and snapshots belonging to that app",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("35694D46-31BC-41CD-9A08-104A67CAA49C"),
                 Version = 4
             };
@@ -293,7 +293,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have read rights on the app you should be able to read app data segments belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("41C007BD-8276-481C-AB95-9D6122D476A9"),
                 Version = 1
             };
@@ -309,7 +309,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have update rights on the app you should be able to create/update/read/delete app data segments belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("6A43EB0F-5C92-4B1E-90BC-F10FC67385F8"),
                 Version = 2
             };
@@ -325,7 +325,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have read rights on the app you should be able to read app internals belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("3DFED86F-9B4B-417B-BC30-47208AE84F79"),
                 Version = 1
             };
@@ -339,7 +339,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have update rights on the app you should be able to create/update/read/delete app internals belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("1026C370-F4F0-48B9-8BA6-2AF3EAB4BA7E"),
                 Version = 1
             };
@@ -353,7 +353,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have read rights on the app you should be able to read app content belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("ED688C51-7F35-4DA7-A1E3-EFC4060B86C9"),
                 Version = 1
             };
@@ -368,7 +368,7 @@ namespace Repository.Core.Seeding
                 Comment = "If you have update rights on the app you should be able to update app content belonging to that app",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("C660B7D7-9A99-4EDA-ABE8-C1FC7F769545"),
                 Version = 1
             };
@@ -384,7 +384,7 @@ namespace Repository.Core.Seeding
                 Comment = "It should be possible to create data connections except of type folder",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("DE08EB86-F06E-40EE-9B28-7B0DA1053189"),
                 Version = 2
             };
@@ -400,7 +400,7 @@ namespace Repository.Core.Seeding
                 Comment = "It should be possible for admins to create folder data connections",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("373AB16B-CD2E-402D-9B1C-1123374E5626"),
                 Version = 1
             };
@@ -415,7 +415,7 @@ namespace Repository.Core.Seeding
                 Comment = "Everyone can view extensions",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("EEF00D5E-F3A4-4F0C-8DAA-679DC734BB5E"),
                 Version = 2
             };
@@ -431,7 +431,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone to read installed static content",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("CC9974AE-0C59-4BA0-8BFF-6FD09D9725F1"),
                 Version = 1
             };
@@ -447,7 +447,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can see an extension to see its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("D949F4D9-6270-4A31-AEFD-82805FD0FE6B"),
                 Version = 1
             };
@@ -461,7 +461,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can update an extension to manage its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("9D49A381-A510-4921-AB52-305691A43239"),
                 Version = 1
             };
@@ -475,7 +475,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can see a content library to see its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("7BFBD5DF-91C8-4E56-B492-0933ADB7830A"),
                 Version = 1
             };
@@ -489,7 +489,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can update a content library to manage its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("60BAF5F3-09F6-4B88-A8C8-06E8C61E4344"),
                 Version = 1
             };
@@ -503,7 +503,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can see an app to see it's content files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("20371F5C-ECD3-47C4-828B-8E04092AFD28"),
                 Version = 1
             };
@@ -517,7 +517,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can update an app to manage it's content files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("8A68E611-E824-470B-9483-E5DF2E6C9516"),
                 Version = 1
             };
@@ -531,7 +531,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can see a shared content to see its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("CA41642D-38B3-4FC8-AB8C-BE4C62B76E73"),
                 Version = 1
             };
@@ -545,7 +545,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone that can update a shared content to manage its corresponding files",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("31171F69-F7AA-4E6B-B50D-F1ABCD98AD48"),
                 Version = 1
             };
@@ -563,7 +563,7 @@ namespace Repository.Core.Seeding
                 Comment = "The user should see the resource if he/she has read access to the stream it is published to",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("611D73CA-98AD-4BB8-B6C2-7269F3C460E2"),
                 Version = 3
             };
@@ -579,7 +579,7 @@ namespace Repository.Core.Seeding
                 Comment = "Root admin should have full access rights",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("A970B5C0-B3B1-4534-ABD0-8CC361A1CAC5"),
                 Version = 1
             };
@@ -597,7 +597,7 @@ namespace Repository.Core.Seeding
                 Comment = "Security admin should have access rights to security related entities",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("4D829B74-F087-41E4-9C9A-CD46CF2C4769"),
                 Version = 10
             };
@@ -613,7 +613,7 @@ namespace Repository.Core.Seeding
                 Comment = "Security admin should have read rights on ServerNodeConfiguration entity",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("C95E6E17-5777-4417-B8FB-410E0006142D"),
                 Version = 2
             };
@@ -629,7 +629,7 @@ namespace Repository.Core.Seeding
                 Comment = "Security admin should have access rights to security related sections",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("E21BCA12-C296-468C-B30A-D263B7C20D93"),
                 Version = 8
             };
@@ -645,7 +645,7 @@ namespace Repository.Core.Seeding
                 Comment = "Deployment admin should have access rights to deployment related entities",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("D8805F56-AB45-4C39-AB0D-C2FD08AAF44D"),
                 Version = 11
             };
@@ -660,7 +660,7 @@ namespace Repository.Core.Seeding
                 Comment = "Deployment admin should have access rights to see and update apps in order to handle load balancing rules",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("006FB98E-F675-4646-B439-CB4FE2895BF5"),
                 Version = 2
             };
@@ -676,7 +676,7 @@ namespace Repository.Core.Seeding
                 Comment = "Deployment admin should have access rights to manage sync and license rules",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("A8B7982E-5E62-4ED4-99DE-178BD0178126"),
                 Version = 2
             };
@@ -690,7 +690,7 @@ namespace Repository.Core.Seeding
                 Comment = "Deployment admin should have access rights to deployment related sections",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("B15F4DCB-9D7A-475B-BECE-12D89D65985C"),
                 Version = 14
             };
@@ -706,7 +706,7 @@ namespace Repository.Core.Seeding
                 Comment = "Content admin should have access rights to content related entities",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("5F57E8C8-C419-4B40-9BF5-8A0619444583"),
                 Version = 11
             };
@@ -724,7 +724,7 @@ namespace Repository.Core.Seeding
                 Comment = "Content admin should have access rights to manage security rules for streams, data connections, content libraries and extensions",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("40471E4E-F92C-46D8-8F88-4D718792A5FA"),
                 Version = 4
             };
@@ -738,7 +738,7 @@ namespace Repository.Core.Seeding
                 Comment = "Content admin should have access rights to content related sections",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("3BB63892-9CF6-483B-82DD-E6468BA60906"),
                 Version = 11
             };
@@ -754,7 +754,7 @@ namespace Repository.Core.Seeding
                 Comment = "Audit admin should have access rights to audit entities",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("7941DDD4-219E-4B34-9D4E-104874F4D6F8"),
                 Version = 3
             };
@@ -768,7 +768,7 @@ namespace Repository.Core.Seeding
                 Comment = "Audit admin should have access rights to audit related sections",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("4DFD8865-8BC0-4B3A-8572-D5B02E2008F3"),
                 Version = 4
             };
@@ -784,7 +784,7 @@ namespace Repository.Core.Seeding
                 Comment = "The default stream called Everyone should be visible for all users and all users should be able to publish to it",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("278155D1-37E2-4CE1-A760-43F3B0E795E3"),
                 Version = 1
             };
@@ -799,7 +799,7 @@ namespace Repository.Core.Seeding
                 Comment = "The default stream called Everyone should be visible for anonymous users",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("CC2CACD4-0380-4A45-A707-AB6F2284DD9D"),
                 Version = 2
             };
@@ -815,7 +815,7 @@ namespace Repository.Core.Seeding
                 Comment = "The default stream called Monitoring apps should be visible for default Administrators",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("3F6652AF-356A-4CC7-AEA6-EC4CB0543820"),
                 Version = 5
             };
@@ -830,7 +830,7 @@ namespace Repository.Core.Seeding
                 Comment = "RootAdmin, ContentAdmin and SecurityAdmin should be able to publish to the default stream called Monitoring apps",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("0d090e5d-714c-4ea7-8258-7232574db512"),
                 Version = 1
             };
@@ -845,7 +845,7 @@ namespace Repository.Core.Seeding
                 Comment = "The default content library should be visible for all users",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("DF595D66-390E-465E-A494-ACD2EBBB09DF"),
                 Version = 2
             };
@@ -861,7 +861,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows everyone except anonymous users to create temporary content",
                 Category = "Security",
                 Type = "ReadOnly",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("1D28026A-02A3-4241-BF05-C0313C7B32CE"),
                 Version = 1
             };
@@ -876,7 +876,7 @@ namespace Repository.Core.Seeding
                 Comment = "Data connection used for uploading files to server",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("2D0B2B23-9235-4097-B0A1-243F916C3AE0"),
                 Version = 1
             };
@@ -890,7 +890,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows all users to access the home hub section",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("957861f4-d666-443e-a90d-441cd535d9b7"),
                 Version = 2
             };
@@ -905,7 +905,7 @@ namespace Repository.Core.Seeding
                 Comment = "Allows all users to access the task hub section",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("94f730d8-bc82-4e8f-be7c-a3b711a60c8c"),
                 Version = 1
             };
@@ -921,7 +921,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users with read access to the ODAG template app can create links and it is possible to create a link without first knowing the template app",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("9230F965-552C-40F8-9071-9ABB9222B766"),
                 Version = 1
             };
@@ -935,7 +935,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users can read ODAG links",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("58CC0ED7-8FCB-4864-95A9-94CE74770B40"),
                 Version = 2
             };
@@ -951,7 +951,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users with read access to the selectionApp and read access to the link can create OdagLinkUsages",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("3FCC48AD-4EBF-4353-A858-81E7EADFE091"),
                 Version = 2
             };
@@ -965,7 +965,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users with read access to the selection app can read its OdagLinkUsages",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("A5212B76-B4A5-4927-98B8-6737D1A7DE14"),
                 Version = 2
             };
@@ -981,7 +981,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users with read access on the selection app can delete OdagLinkUsages for that app",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("07C98AF2-C30C-4BD5-AF90-B4DABA7B0558"),
                 Version = 1
             };
@@ -997,7 +997,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users with read access to the link can create new Requests using that link",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("32E1C65E-D7B4-461D-978B-B447DA5BAB9C"),
                 Version = 1
             };
@@ -1011,7 +1011,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users can read an analytic connection",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Hub,
+                RuleContext = RuleContextEnum.GarvovexSenseOnly,
                 SeedId = new System.Guid("372a7de1-74e4-4f7c-bb2e-9d0dd1a48050"),
                 Version = 1
             };
@@ -1028,7 +1028,7 @@ namespace Repository.Core.Seeding
                 Comment = "RootAdmin, ContentAdmin and SecurityAdmin roles should be able to manage an analytical connection",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("d977fab8-f53f-4172-bd8c-f3909b2730e5"),
                 Version = 1
             };
@@ -1044,7 +1044,7 @@ namespace Repository.Core.Seeding
                 Comment = "Non-anonymous users can read custom property definitions and values",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Both,
+                RuleContext = RuleContextEnum.BothGarvovexSenseAndGARVORA,
                 SeedId = new System.Guid("eebbf6ad-d23a-4ff3-98d2-2df81c02b6a0"),
                 Version = 1
             };
@@ -1061,7 +1061,7 @@ namespace Repository.Core.Seeding
                 Comment = "Enable this rule along with isGarvoraCachingEnabled flag to support GARVORA-caching",
                 Category = "Security",
                 Type = "Default",
-                RuleContext = RuleContextEnum.Garvora,
+                RuleContext = RuleContextEnum.GARVORAOnly,
                 SeedId = new System.Guid("cb55098e-e5c8-4cf8-9cde-0c37814b8b09"),
                 Version = 1
             };

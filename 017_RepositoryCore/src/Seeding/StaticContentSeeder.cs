@@ -107,7 +107,7 @@ namespace Repository.Core.Seeding
                     _transactionUtility.RunInSeparateTransaction(EnsureFileSizeIsNotEmpty);
                 }
 
-                var currentReferencesInRepository = _staticContentReferenceRepo.GetAll().Where(s => s.CreationType == CreationTypeEnum.Seed).ToList();
+                var currentReferencesInRepository = _staticContentReferenceRepo.GetAll().Where(s => s.CreationType == CreationTypeEnum.Installed).ToList();
 
                 var currentDefaultLibraryReferences = GetCurrentInstalledDefaultContentLibraryFiles();
 
@@ -225,7 +225,7 @@ namespace Repository.Core.Seeding
             var currentDefaultLibraryReferences = new List<StaticContentReference>();
             if(TryGetDefaultContentLibrary(out var defaultContentLibrary))
             {
-                currentDefaultLibraryReferences = defaultContentLibrary.References.Where(r => r.CreationType == CreationTypeEnum.Seed).ToList();
+                currentDefaultLibraryReferences = defaultContentLibrary.References.Where(r => r.CreationType == CreationTypeEnum.Installed).ToList();
             }
             return currentDefaultLibraryReferences;
         }
@@ -300,10 +300,10 @@ namespace Repository.Core.Seeding
                 ID = Guid.Parse("D32D1BDB-6AFE-4990-8CBD-3FB9F39C988D"),
                 DataLocation = Path.Combine("%WebRoot%", "garvora.html"),
                 LogicalPath = "/garvora/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
 
             yield return new StaticContentReference()
@@ -311,70 +311,70 @@ namespace Repository.Core.Seeding
                 ID = Guid.Parse("EAB49E40-4825-4D49-BE59-9C20E41C7A16"),
                 DataLocation = Path.Combine("%WebRoot%", ""),
                 LogicalPath = "/resources/",
-                StaticContentDataType = StaticContentDataTypeEnum.Archive,
+                StaticContentDataType = StaticContentDataTypeEnum.Directory,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicRevalidate,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.Normal,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("9B598AD9-3DC1-489F-AD9F-71BC49041A0E"),
                 DataLocation = Path.Combine("%WebRoot%", "client.html"),
                 LogicalPath = "/sense/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("690E1CE7-5E99-42D8-AAB8-6C97F518BD7C"),
                 DataLocation = Path.Combine("%WebRoot%", "hub.html"),
                 LogicalPath = "/hub/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("B790E8B8-030F-4EB4-A4DC-A626E21D97E5"),
                 DataLocation = Path.Combine("%WebRoot%", "client.html"),
                 LogicalPath = "/dataloadeditor/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("6A9DA2EF-3518-4E4B-939B-1131DBC6E0A7"),
                 DataLocation = Path.Combine("%WebRoot%", "client.html"),
                 LogicalPath = "/datamodelviewer/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("B26F83B7-BC91-46E2-A672-C3CB80BD77FB"),
                 DataLocation = Path.Combine("%WebRoot%", "dev-hub.html"),
                 LogicalPath = "/dev-hub/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
             yield return new StaticContentReference()
             {
                 ID = Guid.Parse("6FF2F20A-A121-48A5-9D7F-18BABA992734"),
                 DataLocation = Path.Combine("%WebRoot%", "single.html"),
                 LogicalPath = "/single/",
-                StaticContentDataType = StaticContentDataTypeEnum.StaticFile,
+                StaticContentDataType = StaticContentDataTypeEnum.File,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
 
             //Custom Data Connectors x32
@@ -383,10 +383,10 @@ namespace Repository.Core.Seeding
                 ID = Guid.Parse("E05521F9-0922-4C18-A3C4-C5AB25C9261F"),
                 DataLocation = Path.Combine(DataLocationTokens.CUSTOM_CONNECTORS_32_ROOT, ""),
                 LogicalPath = "/customdata/32/",
-                StaticContentDataType = StaticContentDataTypeEnum.Archive,
+                StaticContentDataType = StaticContentDataTypeEnum.Directory,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
 
             //Custom Data Connectors x64
@@ -395,10 +395,10 @@ namespace Repository.Core.Seeding
                 ID = Guid.Parse("A273A37D-200C-4B33-9A5C-26CA91915F31"),
                 DataLocation = Path.Combine(DataLocationTokens.CUSTOM_CONNECTORS_64_ROOT, ""),
                 LogicalPath = "/customdata/64/",
-                StaticContentDataType = StaticContentDataTypeEnum.Archive,
+                StaticContentDataType = StaticContentDataTypeEnum.Directory,
                 StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
-                CachePolicy = CachePolicyEnum.PublicNoCache,
-                CreationType = CreationTypeEnum.Seed
+                CachePolicy = CachePolicyEnum.MustRevalidate,
+                CreationType = CreationTypeEnum.Installed
             };
         }
 
@@ -520,8 +520,8 @@ namespace Repository.Core.Seeding
                                 DataLocation = _staticContentFolderUtil.GetContentLibraryDataLocationFilePath(DEFAULT_LIBRARY_NAME, path),
                                 LogicalPath = _staticContentFolderUtil.GetContentLibraryLogicalPath(DEFAULT_LIBRARY_NAME, path),
                                 StaticContentDataType = StaticContentDataTypeEnum.File,
-                                StaticContentSecurityType = StaticContentSecurityTypeEnum.OpenAndSecureBySystemRight,
-                                CachePolicy = CachePolicyEnum.PublicNoCache
+                                StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
+                                CachePolicy = CachePolicyEnum.MustRevalidate
                             };
 
                             // If the size cannot be read, Size keeps its default and the reference

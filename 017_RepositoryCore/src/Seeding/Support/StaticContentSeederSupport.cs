@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Garvovex.Sense.ExtendedFramework;
+using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging;
 using Repository.Core.StaticContent;
@@ -81,9 +82,9 @@ namespace Repository.Core.Seeding.Support
                             ID = contentId,
                             LogicalPath = _staticContentFolderUtil.GetContentLibraryLogicalPath(contentLibraryName, name),
                             StaticContentDataType = StaticContentDataTypeEnum.File,
-                            StaticContentSecurityType = StaticContentSecurityTypeEnum.Public,
-                            CachePolicy = CachePolicyEnum.Default,
-                            CreationType = CreationTypeEnum.Seeded,
+                            StaticContentSecurityType = StaticContentSecurityTypeEnum.Open,
+                            CachePolicy = CachePolicyEnum.Normal,
+                            CreationType = CreationTypeEnum.Installed,
                         };
 
                         var folderUNC = _dataLocationTranslator.GetDataLocationOnDisk(
