@@ -66,6 +66,7 @@ using Repository.Core.Migrations;
 using Repository.Core.Certificates;
 using Repository.Core.Cluster;
 using Repository.Core.Repository.Notification;
+using Repository.Core.Repository.InMemory;
 
 namespace Repository.Core
 {

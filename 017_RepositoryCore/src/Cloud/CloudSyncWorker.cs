@@ -13,6 +13,7 @@ using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
+using Repository.Core.Exceptions;
 using Stream = Repository.Domain.Model.Stream;
 
 namespace Repository.Core.Cloud

@@ -10,6 +10,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Serialization;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Exceptions
 {

@@ -6,6 +6,7 @@ using Garvovex.Sense.Logging;
 
 using System.Diagnostics.CodeAnalysis;
 using System;
+using System.Threading.Tasks;
 
 namespace Repository.Core.Logging;
 

@@ -15,7 +15,7 @@ namespace Repository.Core.Logging
         /// <summary>
         /// Log application data.
         /// </summary>
-        public static void LogApplicationData(IQSLogManager logManager, Type type, QSLogLevel level, QrsApplicationLogData logData, string message)
+        public static void LogApplicationData(this IQSLogManager logManager, Type type, QSLogLevel level, QrsApplicationLogData logData, string message)
         {
             // Logging runs on the thread pool so the caller does not wait; the order of entries
             // between calls is not guaranteed.
@@ -32,7 +32,7 @@ namespace Repository.Core.Logging
         /// <summary>
         /// Log licence data.
         /// </summary>
-        public static void LogLicenseData(IQSLogManager logManager, Type type, QSLogLevel level, LicenseLogData logData, string message, Exception ex = null)
+        public static void LogLicenseData(this IQSLogManager logManager, Type type, QSLogLevel level, LicenseLogData logData, string message, Exception ex = null)
         {
             // Same fire-and-forget pattern, with the optional exception passed along.
             var logTask = Task.Factory.StartNew(() =>
@@ -43,7 +43,7 @@ namespace Repository.Core.Logging
             logTask.IgnoreException();
         }
 
-        public static void LogManagementConsoleData(IQSLogManager logManager, Type type, QSLogLevel level, ManagementConsoleLogData logData, string message)
+        public static void LogManagementConsoleData(this IQSLogManager logManager, Type type, QSLogLevel level, ManagementConsoleLogData logData, string message)
         {
             var logTask = Task.Factory.StartNew(() =>
             {

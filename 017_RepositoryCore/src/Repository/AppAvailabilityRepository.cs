@@ -17,6 +17,7 @@ using Repository.Core.Validation;
 using Repository.Domain.Model;
 using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Repository
 {

@@ -24,6 +24,8 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
+using Repository.Core.Exceptions;
+using Repository.Domain.Validation;
 
 namespace Repository.Core.Repository
 {

@@ -1,3 +1,4 @@
+using Repository.Core.Validation;
 namespace Repository.Core.Resource
 {
     using System;

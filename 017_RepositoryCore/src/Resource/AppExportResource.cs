@@ -12,6 +12,7 @@ using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Resource
 {

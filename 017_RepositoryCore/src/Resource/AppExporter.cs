@@ -17,6 +17,7 @@ using Repository.Core.Repository.Common;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Resource
 {

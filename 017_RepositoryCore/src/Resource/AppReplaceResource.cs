@@ -24,6 +24,7 @@ using Repository.Domain.Model.Extensions;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Resource
 {

@@ -6,6 +6,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Logging;
 using Repository.Domain.Model;
 using Repository.Localization;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Resource
 {

@@ -12,6 +12,7 @@ using Repository.Domain.Repository.Common;
 using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Logging;
 using Repository.Localization;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Resource
 {

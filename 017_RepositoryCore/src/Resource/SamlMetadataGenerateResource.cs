@@ -7,6 +7,7 @@ using Repository.Core.Security.UserManagement;
 using Repository.Domain.Repository;
 using Repository.Localization;
 using Repository.Core.Repository;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Resource
 {

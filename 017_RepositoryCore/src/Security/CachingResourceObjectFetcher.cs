@@ -8,6 +8,7 @@ using Repository.Core.Exceptions;
 using Repository.Core.Repository.Common;
 using Repository.Domain.Model.Interfaces;
 using Repository.Localization;
+using Repository.Core.Validation;
 
 
 namespace Repository.Core.Security

@@ -120,7 +120,7 @@ namespace Repository.Core.Seeding
                     var isEngineStarted = _serviceStatusRepository
                         .GetAll(x => x.ServiceType == ServiceTypeEnum.Engine
                                      && x.ServerNodeConfiguration != null && x.ServerNodeConfiguration.ID == localNodeId)
-                        .FirstOrDefault()?.ServiceState == ServiceStateEnum.ACTIVE;
+                        .FirstOrDefault()?.ServiceState == ServiceStateEnum.Running;
                     if (!isEngineStarted)
                     {
                         _log.Debug("Engine is not running.");

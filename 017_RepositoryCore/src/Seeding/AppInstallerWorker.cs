@@ -251,7 +251,7 @@ namespace Repository.Core.Seeding
                         Name = "Reload " + app.Name,
                         App = app,
                         Enabled = true,
-                        TaskType = TaskTypeEnum.ReloadTask
+                        TaskType = TaskTypeEnum.Reload
                     };
                     this._taskRepository.Identify(reloadTask);
                     this._taskRepository.Add(reloadTask);
@@ -261,7 +261,7 @@ namespace Repository.Core.Seeding
                     {
                         Name = reloadTask.Name + " Schema",
                         Enabled = true,
-                        EventType = EventTypeEnum.ReloadTask,
+                        EventType = EventTypeEnum.Schema,
                         StartDate = DateTime.Now + TimeSpan.FromMinutes(5),
                         IncrementDescription = DefaultAppReloadSchemaIncrementDescription,
                         IncrementOption = DefaultAppReloadSchemaIncrementOption,

@@ -50,7 +50,7 @@ namespace Repository.Core.Seeding
         var libWhiteList = new FileExtensionWhiteList
           {
             ID               = SeedConstants.ContentLibraryDefaultWhiteListId,
-            LibraryType      = ContentLibraryType.DefaultContent,
+            LibraryType      = ContentLibraryType.ContentLibrary,
             IsDefault        = true,
             FileExtensions   = fileExtensions
           };

@@ -45,7 +45,7 @@ namespace Repository.Core.Seeding
             Settings = new OdagServiceSettings
             {
               Enabled                = false,
-              LogLevel               = LogLevelEnum.None,
+              LogLevel               = LogLevelEnum.Off,
               MaxConcurrentRequests  = 1
             }
           };

@@ -126,7 +126,7 @@ namespace Repository.Core.Seeding
                 service.Settings.VirtualProxies.Add(vp);
             });
             AddService<SchedulerService>(configuration, delegate(SchedulerService service) {
-                service.Settings.SchedulerServiceType = SchedulerServiceTypeEnum.Both;
+                service.Settings.SchedulerServiceType = SchedulerServiceTypeEnum.MasterAndSlave;
             });
             AddService<PrintingService>(configuration);
         }
@@ -146,7 +146,7 @@ namespace Repository.Core.Seeding
                 // The DNS host name is lowercased so it is stored the same way however DNS returns
                 // it.
                 config.HostName = hostName.ToLowerInvariant();
-                config.NodePurpose = NodePurposeEnum.ProxyEngineAndSchedulerBackupRepository;
+                config.NodePurpose = NodePurposeEnum.ProductionAndDevelopment;
                 config.ProxyEnabled = true;
                 config.SchedulerEnabled = true;
                 config.EngineEnabled = true;

@@ -8,6 +8,7 @@ using Garvovex.Sense.Communication;
 using Repository.Core.Repository.Common;
 using Repository.Domain;
 using Repository.Domain.Model;
+using Repository.Core.Exceptions;
 
 namespace Repository.Core.Settings
 {

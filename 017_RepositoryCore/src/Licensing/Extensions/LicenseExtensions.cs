@@ -11,6 +11,7 @@ using Repository.Core.Exceptions;
 using Repository.Domain.Model;
 using Repository.Domain.Validation;
 using Repository.Localization;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Licensing.Extensions
 {

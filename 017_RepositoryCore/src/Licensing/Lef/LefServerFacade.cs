@@ -8,6 +8,7 @@ using Repository.Core.Exceptions;
 using Repository.Core.Licensing.Extensions;
 using Repository.Domain.Model;
 using Repository.Localization;
+using Repository.Core.Validation;
 using QRS = Repository.Localization.QRS;
 
 namespace Repository.Core.Licensing.Lef

@@ -8,6 +8,7 @@ using Repository.Core.Repository.Common;
 using Repository.Core.Security;
 using Repository.Domain.Model;
 using Repository.Domain.Repository;
+using Repository.Core.Repository;
 
 namespace Repository.Core.Maintenance.ExecutionResults
 {

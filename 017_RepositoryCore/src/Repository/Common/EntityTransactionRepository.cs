@@ -34,6 +34,7 @@ using Autofac;
 
 using Garvovex.Sense.ExtendedFramework.Extensions;
 using Garvovex.Sense.ExtendedFramework.Reflection;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Repository.Common;
 

@@ -23,6 +23,7 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Validation;
 using Repository.Localization;
 using System.Globalization;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Repository.Common
 {

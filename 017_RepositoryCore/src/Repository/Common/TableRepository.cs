@@ -20,6 +20,7 @@ using Repository.Localization;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.ExtendedFramework.Reflection;
 using Garvovex.Sense.Logging;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Repository.Common
 {

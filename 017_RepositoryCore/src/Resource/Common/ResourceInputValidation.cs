@@ -3,6 +3,7 @@ using Repository.Core.Exceptions;
 using Repository.Core.Expressions;
 using Repository.Domain.Model.Interfaces;
 using Repository.Localization;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Resource.Common
 {

@@ -19,6 +19,7 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
 using Repository.Localization;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Resource.Support
 {

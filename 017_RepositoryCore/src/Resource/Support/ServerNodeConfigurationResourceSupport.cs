@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using Repository.Core.Validation;
 
 namespace Repository.Core.Resource.Support
 {
