@@ -23,7 +23,8 @@ namespace Garvovex.Sense.IO
     public interface IFileSystem
     {
         bool FileExists(string path);
-        void FileDelete(string path);
+        /// <summary>throwOnError false: a file that cannot be deleted is left, without an exception (as DirectoryDelete).</summary>
+        void FileDelete(string path, bool throwOnError = true);
         void FileCopy(string source, string destination, bool overwrite = false);
         void FileMove(string source, string destination);
         void FileSetAttributes(string path, FileAttributes attributes);
@@ -65,7 +66,16 @@ namespace Garvovex.Sense.IO
     {
         public bool FileExists(string path) => File.Exists(path);
 
-        public void FileDelete(string path) => File.Delete(path);
+        public void FileDelete(string path, bool throwOnError = true)
+        {
+            try
+            {
+                File.Delete(path);
+            }
+            catch (System.Exception) when (!throwOnError)
+            {
+            }
+        }
 
         public void FileCopy(string source, string destination, bool overwrite = false) => File.Copy(source, destination, overwrite);
 
