@@ -403,7 +403,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             { FileContentType.GARVOVEX_SENSE_APP, new[] { "application/vnd.garvovex.sense.app" } },
             { FileContentType.GARVOVEX_VIEW_APP, new[] { "application/vnd.garvovex.view.app" } },
             { FileContentType.ZIP, new[] { "application/zip", "application/x-zip-compressed" } },
-            { FileContentType.Excel, new[] { "application/vnd.ms-excel", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" } },
+            { FileContentType.Excel2007, new[] { "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" } },
             { FileContentType.Undefined, new[] { "application/octet-stream" } }
         };
 

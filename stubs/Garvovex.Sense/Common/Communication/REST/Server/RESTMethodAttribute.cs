@@ -29,7 +29,6 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         GARVOVEX_SENSE_APP,
         GARVOVEX_VIEW_APP,
         ZIP,
-        Excel,
         Excel2007
     }
 
