@@ -61,22 +61,44 @@ namespace Repository.Core.Seeding
 
         private static void DeleteAllImportAppStatuses(IModelRepository<AppStatus> appStatusRepository)
         {
-            var importArtifactAppStatusIds = appStatusRepository.GetAll(x => x.StatusType == AppStatusType.ImportArtifact).Select(x => x.ID).ToList();
+            var importArtifactAppStatusIds = appStatusRepository.GetAll(x => x.StatusType == StatusTypeEnum.Import).Select(x => x.ID).ToList();
             // Collects the IDs first, then removes them with one bulk delete.
             appStatusRepository.DeleteMany(importArtifactAppStatusIds);
         }
 
         private static void SetAllMigrationAppStatusToPending(IModelRepository<AppStatus> appStatusRepository)
         {
-            var migratorAppStatuses = appStatusRepository.GetAll(x => x.StatusType == AppStatusType.Migrator);
+            var migratorAppStatuses = appStatusRepository.GetAll(x => x.StatusType == StatusTypeEnum.Migration);
             // Bulk update through EntityFramework.Extended. The property names are strings, so
             // they must match the AppStatus property names exactly.
             var properties = new List<EntityFramework.Extensions.PropertyChange>
             {
                 new EntityFramework.Extensions.PropertyChange(typeof(AppStatus).GetProperty("StatusMessage"), "Set to pending during database seeding"),
-                new EntityFramework.Extensions.PropertyChange(typeof(AppStatus).GetProperty("StatusValue"), AppStatusValue.Pending),
+                new EntityFramework.Extensions.PropertyChange(typeof(AppStatus).GetProperty("StatusValue"), (int)Resource.AppStatusMigration.Pending),
             };
             appStatusRepository.UpdateMany(migratorAppStatuses, properties);
+        }
+
+        /// <summary>
+        /// Every app without a migration status gets one, pending.
+        /// </summary>
+        private static void CreateMissingMigrationAppStatus(IModelRepository<App> appRepository, IModelRepository<AppStatus> appStatusRepository)
+        {
+            var appIdsWithStatus = new HashSet<System.Guid>(appStatusRepository.GetAll(x => x.StatusType == StatusTypeEnum.Migration && x.App != null).Select(x => x.App.ID));
+            var missingAppStatuses = appRepository.GetAll().Where(app => !appIdsWithStatus.Contains(app.ID)).Select(app =>
+            {
+                var appStatus = new AppStatus
+                {
+                    App = new App { ID = app.ID },
+                    StatusType = StatusTypeEnum.Migration,
+                    StatusValue = (int)Resource.AppStatusMigration.Pending,
+                    StatusMessage = "Set to pending during database seeding"
+                };
+                appStatus.Identify();
+                return appStatus;
+            }).ToList();
+            if (missingAppStatuses.Any())
+                appStatusRepository.AddMany(missingAppStatuses);
         }
     }
 }

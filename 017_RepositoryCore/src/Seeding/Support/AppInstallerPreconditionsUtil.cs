@@ -75,7 +75,7 @@ namespace Repository.Core.Seeding.Support
             {
                 // An app with a null status collection fails the check, but an app with an empty
                 // collection passes. With no default apps at all, the result is true.
-                return _defaultAppsUtil.GetDefaultApps().All(app => app.AppStatuss != null && app.AppStatuss.All(status => status.StatusValue == AppStatusValue.Completed));
+                return _defaultAppsUtil.GetDefaultApps().All(app => app.AppStatuss != null && app.AppStatuss.All(status => status.StatusValue == (int)AppStatusMigration.Successful));
             }
         }
 

@@ -49,7 +49,7 @@ namespace Repository.Core.Seeding.Support
         /// Returns the stored object: the updated existing one, the unchanged existing one when
         /// updateAction is null, or the newly added item.
         /// </summary>
-        public T AddOrUpdateById<T>(T item, Action<T> updateAction)
+        public T AddOrUpdateById<T>(T item, Action<T> updateAction = null)
             where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new()
         {
             dynamic existingItem = _repositoryFactory.GetModelRepository<T>().GetOrDefault(item.ID)

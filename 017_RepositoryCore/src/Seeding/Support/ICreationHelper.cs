@@ -12,7 +12,7 @@ namespace Repository.Core.Seeding.Support
     public interface ICreationHelper
     {
         void AddIfNotExistsById<T>(T item) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
-        T AddOrUpdateById<T>(T item, Action<T> updateAction) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
+        T AddOrUpdateById<T>(T item, Action<T> updateAction = null) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
         T AddOrUpdate<T>(T item, Action<T> updateAction, Expression<Func<T, bool>> identifierDelegate = null) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
         T CreateServiceEntity<T>(ServerNodeConfiguration configuration) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
         T CreateServiceEntity<T>(ServerNodeConfiguration configuration, Action<T> customInitializationAction) where T : class, IValidatable<T>, ICopyable<T>, IRepositoryObject, new();
