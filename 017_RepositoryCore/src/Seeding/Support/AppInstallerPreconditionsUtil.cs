@@ -59,7 +59,7 @@ namespace Repository.Core.Seeding.Support
                 var localNodeId = _systemInformation.LocalNode.ID;
                 // Only the engine status row for the local node counts. If there is no row, the
                 // result is false.
-                var stats = _serviceStatusRepository.GetAll(x => x.ServiceType == ServiceType.Engine && x.ServerNodeConfiguration != null && x.ServerNodeConfiguration.ID == localNodeId).FirstOrDefault();
+                var stats = _serviceStatusRepository.GetAll(x => x.ServiceType == ServiceTypeEnum.Engine && x.ServerNodeConfiguration != null && x.ServerNodeConfiguration.ID == localNodeId).FirstOrDefault();
                 return stats != null && stats.ServiceState == ServiceStateEnum.Running;
             }
         }

@@ -28,7 +28,7 @@ namespace Repository.Core.Seeding.Support
 
 		public App MakeCopy(Guid id, string name)
 		{
-			return this._appResource.MakeCopy(id, name, overwriteFile: false);
+			return this._appResource.MakeCopy(id, name);
 		}
 
 		public App Add(
