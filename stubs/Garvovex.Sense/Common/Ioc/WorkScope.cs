@@ -11,6 +11,9 @@ namespace Garvovex.Sense.Common.Ioc
     public interface IWorkScope
     {
         void Work<T1>(Action<T1> action);
+        /// <summary>Runs the work in a child scope that carries the given call context.</summary>
+        void Work<T1>(Action<T1> action, ICallContext callContext);
+        void Work<T1, T2>(Action<T1, T2> action, ICallContext callContext);
         TResult Work<T1, TResult>(Func<T1, TResult> func);
         Task WorkAsync<T1>(Func<T1, Task> func);
         void Work<T1, T2>(Action<T1, T2> action);
@@ -54,6 +57,27 @@ namespace Garvovex.Sense.Common.Ioc
             using (var scope = BeginScope())
             {
                 action(scope.Resolve<T1>());
+            }
+        }
+
+        private ILifetimeScope BeginScope(ICallContext callContext)
+        {
+            return _lifetimeScope.Resolve<IChildWorkScopeFactory>().CreateWithCallContext(_lifetimeScope, callContext);
+        }
+
+        public void Work<T1>(Action<T1> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>());
+            }
+        }
+
+        public void Work<T1, T2>(Action<T1, T2> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>(), scope.Resolve<T2>());
             }
         }
 
