@@ -9,7 +9,7 @@ namespace Repository.Core.Resource.Support
     /// </summary>
     internal static class RequestAccessTypeResourceUtil
     {
-        public static string GetExceptionMessages(Exception exception)
+        public static string GetExceptionMessages(this Exception exception)
         {
             // Recursion stops at the first exception whose InnerException is null, so the chain
             // depth sets the recursion depth.
