@@ -45,8 +45,7 @@ namespace Repository.Core.Database
 				// been written does not fail.
 				case PgErrorCode.UniqueViolation:
 					return;
-				case PgErrorCode.ConnectionFailed:
-				case PgErrorCode.ConnectionLost:
+				case PgErrorCode.ConnectionError:
 					// The background writer relies on this exception type to keep the message and
 					// retry instead of dropping it.
 					throw new DatabaseConnectionException(operationResult.Message, operationResult.InnerException);
@@ -63,8 +62,7 @@ namespace Repository.Core.Database
 			{
 				case PgErrorCode.Ok:
 					return;
-				case PgErrorCode.ConnectionFailed:
-				case PgErrorCode.ConnectionLost:
+				case PgErrorCode.ConnectionError:
 					throw new DatabaseConnectionException(operationResult.Message, operationResult.InnerException);
 				default:
 					throw new InvalidOperationException(Format.AsInvariant($"{operationResult.ErrorCode}: {operationResult.Message}"), operationResult.InnerException);
@@ -79,8 +77,7 @@ namespace Repository.Core.Database
 			{
 				case PgErrorCode.Ok:
 					return;
-				case PgErrorCode.ConnectionFailed:
-				case PgErrorCode.ConnectionLost:
+				case PgErrorCode.ConnectionError:
 					throw new DatabaseConnectionException(operationResult.Message, operationResult.InnerException);
 				default:
 					throw new InvalidOperationException(Format.AsInvariant($"{operationResult.ErrorCode}: {operationResult.Message}"), operationResult.InnerException);
@@ -119,8 +116,7 @@ namespace Repository.Core.Database
 						case PgErrorCode.Ok:
 							_resultSet = resultSet;
 							break;
-						case PgErrorCode.ConnectionFailed:
-						case PgErrorCode.ConnectionLost:
+						case PgErrorCode.ConnectionError:
 							throw new DatabaseConnectionException(operationResult.Message, operationResult.InnerException);
 						default:
 							throw new InvalidOperationException(Format.AsInvariant($"{operationResult.ErrorCode}: {operationResult.Message}"), operationResult.InnerException);

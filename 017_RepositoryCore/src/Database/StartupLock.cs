@@ -79,8 +79,7 @@ namespace Repository.Core.Database
 				case PgErrorCode.Exists:
 					_log.Info("The lock table exists");
 					break;
-				case PgErrorCode.ConnectionFailed:
-				case PgErrorCode.ConnectionLost:
+				case PgErrorCode.ConnectionError:
 					_log.Error(Format.AsInvariant($"Error connecting to Garvovex Sense Database Service:{operationResult.Message}"));
 					throw new InvalidOperationException("Error connecting to Garvovex Sense Database Service. See Message for more info.", new InvalidOperationException(operationResult.Message));
 				default:
