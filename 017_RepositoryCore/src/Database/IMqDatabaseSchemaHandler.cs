@@ -8,7 +8,7 @@ using Repository.Core.Database.QuerySupport;
 
 namespace Repository.Core.Database
 {
-    public interface IMqDatabaseSchemaHandler
+    public interface IMqDatabaseSchemaHandler : IDatabaseSchemaHandler
     {
         void InitializeSchema();
     }

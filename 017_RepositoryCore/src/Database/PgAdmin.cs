@@ -22,7 +22,7 @@ namespace Repository.Core.Database
 
 		public PgOperationResult DatabaseExists(string dbName)
 		{
-			return OneExists(new DatabaseQuery(QUERY_DATABASE_EXIST, dbName));
+			return OneExists(new DatabaseQuery(QUERY_DATABASE_EXIST, new object[] { dbName }));
 		}
 
 		public PgOperationResult CreateDatabase(string dbName)
