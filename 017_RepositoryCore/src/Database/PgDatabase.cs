@@ -244,7 +244,7 @@ namespace Repository.Core.Database
 			public QueryParameterSet(List<object[]> valueSet)
 				: this(Enumerable.Range(1, valueSet.First().Length).Select(x => "p" + x.AsInvariant()).ToList(), valueSet) { }
 
-			public QueryParameterSet(object[] valueSet)
+			public QueryParameterSet(params object[] valueSet)
 				: this(Enumerable.Range(1, valueSet.Length).Select(x => "p" + x.AsInvariant()).ToList(), new List<object[]>() { valueSet }) { }
 
 			public QueryParameterSet(List<string> nameSet, List<object[]> valueSet)
