@@ -18,6 +18,11 @@ namespace Garvovex.Sense.Common.Serialization
             return Serialize(value, typeof(T), null);
         }
 
+        public string Serialize<T>(T value, JsonSerializerSettings settings)
+        {
+            return JsonConvert.SerializeObject(value, typeof(T), settings);
+        }
+
         public string Serialize(object value, Type type, IContractResolver contractResolver)
         {
             var settings = new JsonSerializerSettings();
