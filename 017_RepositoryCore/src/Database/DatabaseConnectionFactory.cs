@@ -404,12 +404,12 @@ namespace Repository.Core.Database
         /// </summary>
         private void TraceLog(Func<string> messageProvider)
         {
-            if (_traceLogger == null || !_traceLogger.IsActive(TraceLogFacility.DatabaseConnectionFactory))
+            if (_traceLogger == null || !_traceLogger.IsActive(TraceLogFacility.ChangeNotification))
             {
                 return;
             }
 
-            _traceLogger.Info(_systemLog, TraceLogFacility.DatabaseConnectionFactory, messageProvider());
+            _traceLogger.Info(_systemLog, TraceLogFacility.ChangeNotification, messageProvider());
         }
     }
 }

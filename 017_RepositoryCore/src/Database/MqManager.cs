@@ -284,11 +284,11 @@ namespace Repository.Core.Database
 		
 		private void TraceLogMessage(string action, MqMessage message)
 		{
-			if (!_traceLogger.IsActive(TraceLogFacility.MqManagerTraceLogFacility))
+			if (!_traceLogger.IsActive(TraceLogFacility.MessageQueue))
 			{
 				return;
 			}
-			_traceLogger.Info(_log, TraceLogFacility.MqManagerTraceLogFacility, Format.AsInvariant($"{action} message {Serialize(message)}"));
+			_traceLogger.Info(_log, TraceLogFacility.MessageQueue, Format.AsInvariant($"{action} message {Serialize(message)}"));
 		}
 		
 		private static string Serialize<T>(T obj)
