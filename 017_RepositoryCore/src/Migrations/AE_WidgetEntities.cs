@@ -44,7 +44,7 @@ namespace Repository.Core.Migrations
                         ManifestLocation = c.String(nullable: false, unicode: false),
                         Owner_ID = c.Guid(),
                     })
-                .PrimaryKey(t => t.ID, true)
+                .PrimaryKey(t => t.ID, clustered: true)
                 .ForeignKey("dbo.Users", t => t.Owner_ID)
                 .Index(t => t.Deleted)
                 .Index(t => t.Owner_ID);
@@ -64,7 +64,7 @@ namespace Repository.Core.Migrations
                         Library_ID = c.Guid(nullable: false),
                         Owner_ID = c.Guid(),
                     })
-                .PrimaryKey(t => t.ID, true)
+                .PrimaryKey(t => t.ID, clustered: true)
                 .ForeignKey("dbo.ExtensionTypes", t => t.ExtensionType_ID)
                 .ForeignKey("dbo.WebExtensionLibraries", t => t.Library_ID)
                 .ForeignKey("dbo.Users", t => t.Owner_ID)
@@ -86,7 +86,7 @@ namespace Repository.Core.Migrations
                         Description = c.String(unicode: false),
                         Icon = c.String(unicode: false),
                     })
-                .PrimaryKey(t => t.ID, true)
+                .PrimaryKey(t => t.ID, clustered: true)
                 .Index(t => t.Deleted)
                 .Index(t => t.Type);
             
@@ -104,7 +104,7 @@ namespace Repository.Core.Migrations
                         Description = c.String(unicode: false),
                         ExtensionPropertyType_ID = c.Int(nullable: false),
                     })
-                .PrimaryKey(t => t.ID, true)
+                .PrimaryKey(t => t.ID, clustered: true)
                 .Index(t => t.Deleted);
             
             CreateTable(

@@ -1,3 +1,4 @@
+using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Logging;
 using System;
 using System.Data.Entity;
@@ -18,7 +19,7 @@ namespace Repository.Core.Migrations.Support
                 logManager.GetLogger(Facility.Repository, typeof(MigrationMonitor)).Info("Database migration triggered..");
                 // Marks the node configuration so the rest of the service can see that the
                 // database was migrated.
-                nodeConfig.DatabaseMigrated.Set(true, null);
+                nodeConfig.DatabaseMigrated.Set(true);
             });
         }
         
