@@ -24,7 +24,7 @@ namespace Repository.Users.Support
 
             foreach (var userDirectorySettings in settings)
             {
-                udcSettings.Add(new UdcSetting(userDirectorySettings.Category, userDirectorySettings.Name, userDirectorySettings.Secret, userDirectorySettings.UserDirectorySettingType,
+                udcSettings.Add(new UdcSetting(userDirectorySettings.Category, userDirectorySettings.Name, userDirectorySettings.Secret, (SettingType)userDirectorySettings.UserDirectorySettingType,
                     string.IsNullOrEmpty(userDirectorySettings.SecretValue) ? userDirectorySettings.Value : userDirectorySettings.SecretValue, true));
             }
 
@@ -43,7 +43,7 @@ namespace Repository.Users.Support
                 {
                     Category = udcSetting.DefaultCategory,
                     Name = udcSetting.IdName,
-                    UserDirectorySettingType = udcSetting.Type,
+                    UserDirectorySettingType = (UserDirectorySettingTypeEnum)udcSetting.Type,
                     Secret = udcSetting.Secret
                 };
                 // Secret values go only to SecretValue, so the plain Value stays empty for
