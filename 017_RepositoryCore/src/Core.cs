@@ -560,7 +560,7 @@ namespace Repository.Core
         private void ResetLocalServiceStatuses()
         {
             // The states should be unknown when the service starts, until it is confirmed by the pulse made by the state monitor
-            _serviceStatusManager.SetNodeServiceStates(LocalNodeId, ServiceStateEnum.UNKNOWN);
+            _serviceStatusManager.SetNodeServiceStates(LocalNodeId, ServiceStateEnum.Unknown);
 
             _logger.Info("Local service statuses set to unknown");
         }

@@ -74,7 +74,7 @@ namespace Repository.Core.Cloud
 
                 // QUEUED is written before the job is queued or started. If that write throws, the
                 // request is dropped and false is returned.
-                if (!UpdateSyncStatus(item, SyncStreamStatusEnum.QUEUED))
+                if (!UpdateSyncStatus(item, SyncStreamStatusEnum.Queued))
                 {
                     // If sync status update failed, we won't run the job
                     return false;
@@ -179,7 +179,7 @@ namespace Repository.Core.Cloud
                     {
                         // A failure marks the stream ERROR, and the loop moves on to the next
                         // queued job.
-                        UpdateSyncStatus(_runningJob, SyncStreamStatusEnum.ERROR);
+                        UpdateSyncStatus(_runningJob, SyncStreamStatusEnum.Fail);
                         _logger.Error($"StreamID='{_runningJob.Id}' failed running Cloud sync", e);
                     }
                 }

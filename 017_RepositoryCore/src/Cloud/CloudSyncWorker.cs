@@ -73,7 +73,7 @@ namespace Repository.Core.Cloud
                 return;
             }
 
-            UpdateStreamSyncStatus(stream.ID, SyncStreamStatusEnum.SYNCING, credentials);
+            UpdateStreamSyncStatus(stream.ID, SyncStreamStatusEnum.Ongoing, credentials);
 
             HawkCredential hawkCredential = new HawkCredential { Id = credentials.AuthenticationId, Key = credentials.AuthenticationKey };
 
@@ -96,7 +96,7 @@ namespace Repository.Core.Cloud
                 // that sync started, and still exists in the cloud. Example: sync started 10:05
                 // and reload at 10:00 means it is skipped; a reload at 10:10 means it is sent
                 // again.
-                IEnumerable<App> upToDateApps = cloudAppSyncStatusRepository.GetAll(x => x.App.LastReloadTime < x.SyncLastStarted && x.SyncAppStatus == SyncAppStatusEnum.SYNCED)
+                IEnumerable<App> upToDateApps = cloudAppSyncStatusRepository.GetAll(x => x.App.LastReloadTime < x.SyncLastStarted && x.SyncAppStatus == SyncAppStatusEnum.Success)
                     .Select(x => x.App)
                     .Intersect(appsInCloud);
 
@@ -105,7 +105,7 @@ namespace Repository.Core.Cloud
 
             if (appsToSync.Count == 0)
             {
-                UpdateStreamSyncStatus(stream.ID, SyncStreamStatusEnum.SUCCESS, credentials);
+                UpdateStreamSyncStatus(stream.ID, SyncStreamStatusEnum.Success, credentials);
                 return;
             }
 
@@ -147,7 +147,7 @@ namespace Repository.Core.Cloud
             {
                 IEnumerable<App> failedCreatedApps = cloudAppSyncStatusRepository
                     .GetAll(x => x.App != null && x.App.Stream != null && x.App.Stream.ID == streamId &&
-                                 x.SyncAppStatus == SyncAppStatusEnum.FAILED && x.CloudCredentials != null && x.CloudCredentials.ID == credentials.ID)
+                                 x.SyncAppStatus == SyncAppStatusEnum.Fail && x.CloudCredentials != null && x.CloudCredentials.ID == credentials.ID)
                     .Select(x => x.App)
                     .Intersect(appsToCreate);
 
@@ -176,7 +176,7 @@ namespace Repository.Core.Cloud
                  {
                      if (a.Result.Success == false)
                      {
-                         SetAppSyncStatus(app, SyncAppStatusEnum.FAILED, credentials);
+                         SetAppSyncStatus(app, SyncAppStatusEnum.Fail, credentials);
                          _logger.Error($"AppId='{app.ID}' could not be created. Reason='{a.Result.ErrorMessage}'");
 
                      }
@@ -197,7 +197,7 @@ namespace Repository.Core.Cloud
 
         private async Task<AppCreateResult> CreateApp(App app, HawkCredential hawkCredential, CloudCredentials credentials)
         {
-            SetAppSyncStatus(app, SyncAppStatusEnum.SYNCING, credentials);
+            SetAppSyncStatus(app, SyncAppStatusEnum.Ongoing, credentials);
 
             try
             {
@@ -205,7 +205,7 @@ namespace Repository.Core.Cloud
             }
             catch (Exception ex)
             {
-                SetAppSyncStatus(app, SyncAppStatusEnum.FAILED, credentials);
+                SetAppSyncStatus(app, SyncAppStatusEnum.Fail, credentials);
                 return new AppCreateResult { Success = false, ErrorMessage = ex.Message };
             }
         }
@@ -231,10 +231,10 @@ namespace Repository.Core.Cloud
                 cloudAppSyncStatus.SyncAppStatus = status;
                 switch (cloudAppSyncStatus.SyncAppStatus)
                 {
-                    case SyncAppStatusEnum.SYNCING:
+                    case SyncAppStatusEnum.Ongoing:
                         cloudAppSyncStatus.SyncLastStarted = DateTime.UtcNow;
                         break;
-                    case SyncAppStatusEnum.SYNCED:
+                    case SyncAppStatusEnum.Success:
                         cloudAppSyncStatus.SyncLastSuccessfulEnded = DateTime.UtcNow;
                         break;
                 }
@@ -278,7 +278,7 @@ namespace Repository.Core.Cloud
                 {
                     // Set before the export, so SyncLastStarted precedes the exported data. A
                     // reload after this point makes the app count as changed on the next run.
-                    SetAppSyncStatus(app, SyncAppStatusEnum.SYNCING, credentials);
+                    SetAppSyncStatus(app, SyncAppStatusEnum.Ongoing, credentials);
                     exportFilePath = ExportApp(app);
                 }
                 catch (EntityNotFoundException)
@@ -289,7 +289,7 @@ namespace Repository.Core.Cloud
                 catch (Exception ex)
                 {
                     _logger.Error($"AppID='{app.ID}' was not synced to cloud. Failed exporting app", ex);
-                    SetAppSyncStatus(app, SyncAppStatusEnum.FAILED, credentials);
+                    SetAppSyncStatus(app, SyncAppStatusEnum.Fail, credentials);
                     continue;
                 }
 
@@ -297,7 +297,7 @@ namespace Repository.Core.Cloud
                 {
                     // The final status is always written here, even when SyncApp already marked
                     // the app FAILED.
-                    SetAppSyncStatus(app, a.Result.Success ? SyncAppStatusEnum.SYNCED : SyncAppStatusEnum.FAILED, credentials);
+                    SetAppSyncStatus(app, a.Result.Success ? SyncAppStatusEnum.Success : SyncAppStatusEnum.Fail, credentials);
                     if (a.Result.Success == false)
                     {
                         _logger.Error($"AppID='{app.ID}' was not synced to cloud. Reason='{a.Result.ErrorMessage}'");
@@ -324,7 +324,7 @@ namespace Repository.Core.Cloud
             }
             catch (Exception ex)
             {
-                SetAppSyncStatus(app, SyncAppStatusEnum.FAILED, credentials);
+                SetAppSyncStatus(app, SyncAppStatusEnum.Fail, credentials);
 
                 _logger.Error($"AppID='{app.ID}' was not synced to cloud.", ex);
                 return new AppSyncResult
@@ -369,7 +369,7 @@ namespace Repository.Core.Cloud
                 {
                     CloudAppSyncStatus appWithHighestSyncStatus = cloudAppSyncStatusRepository
                         .GetOrDefault(x => x.App != null && x.App.Stream != null && x.App.Stream.ID == streamId &&
-                                           x.SyncAppStatus == SyncAppStatusEnum.FAILED && x.CloudCredentials != null && x.CloudCredentials.ID == credentials.ID);
+                                           x.SyncAppStatus == SyncAppStatusEnum.Fail && x.CloudCredentials != null && x.CloudCredentials.ID == credentials.ID);
                     success = appWithHighestSyncStatus == null;
                 });
             }
@@ -378,7 +378,7 @@ namespace Repository.Core.Cloud
                 // OK
             }
 
-            UpdateStreamSyncStatus(streamId, success ? SyncStreamStatusEnum.SUCCESS : SyncStreamStatusEnum.FAILED, credentials);
+            UpdateStreamSyncStatus(streamId, success ? SyncStreamStatusEnum.Success : SyncStreamStatusEnum.Fail, credentials);
         }
 
         private void UpdateStreamSyncStatus(Guid streamId, SyncStreamStatusEnum status, CloudCredentials credentials)
@@ -394,11 +394,11 @@ namespace Repository.Core.Cloud
 
                 syncStreamStatus.SyncStreamStatus = status;
                 // FAILED sets only the status and leaves both timestamps unchanged.
-                if (status == SyncStreamStatusEnum.SUCCESS)
+                if (status == SyncStreamStatusEnum.Success)
                 {
                     syncStreamStatus.SyncLastSuccessfulEnded = DateTime.UtcNow;
                 }
-                else if (status == SyncStreamStatusEnum.SYNCING)
+                else if (status == SyncStreamStatusEnum.Ongoing)
                 {
                     syncStreamStatus.SyncLastStarted = DateTime.UtcNow;
                 }

@@ -170,11 +170,11 @@ namespace Repository.Core.Cloud
                     CloudCredentials c;
                     switch (e.ChangeInfo.ChangeType)
                     {
-                        case ChangeType.Deleted:
+                        case ChangeType.Delete:
                             // The entity is gone, so only its ID is used.
                             DeleteTrigger(e.ChangeInfo.EntityID);
                             break;
-                        case ChangeType.Added:
+                        case ChangeType.Add:
                             _securityWorkScope.WorkElevated((IModelRepository<CloudCredentials> cloudCredentialsRepository) =>
                             {
                                 // Null if the credentials were removed before this read, and then
@@ -186,7 +186,7 @@ namespace Repository.Core.Cloud
                                 }
                             });
                             break;
-                        case ChangeType.Modified:
+                        case ChangeType.Update:
                             _securityWorkScope.WorkElevated((IModelRepository<CloudCredentials> cloudCredentialsRepository) =>
                             {
                                 c = cloudCredentialsRepository.GetOrDefault(e.ChangeInfo.EntityID);

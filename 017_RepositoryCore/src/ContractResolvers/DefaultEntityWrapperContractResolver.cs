@@ -8,6 +8,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using Repository.Core.Resource;
 
 namespace Repository.Core.ContractResolvers
 {

@@ -186,7 +186,7 @@ namespace Repository.Core.Database
             string status;
             // Max() on an empty migration list throws InvalidOperationException.
             var result = ExecuteGetMigrationLog(DbGetMigrationIdList().Max(), MIGRATION_STEP_POST, out status);
-            return result.ErrorCode != PgErrorCode.OK || status != MIGRATION_STATUS_SUCCEED;
+            return result.ErrorCode != PgErrorCode.Ok || status != MIGRATION_STATUS_SUCCEED;
         }
 
         public void PostMigrationFinish()

@@ -243,7 +243,7 @@ namespace Repository.Core.Licensing
             {
                 // With no linked access type the license log records Guid.Empty as the access type
                 // ID.
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(analyzer.AnalyzerTimeAccessType?.ID ?? Guid.Empty, AccessTypeEnum.AnalyzerTime, LicenseLogData.OperationType.Available, analyzer.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}", analyzer.ID));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(analyzer.AnalyzerTimeAccessType?.ID ?? Guid.Empty, AccessTypeEnum.AnalyzerTimeAccessType, LicenseLogData.OperationType.Available, analyzer.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}", analyzer.ID));
                 // With a known user the deletion goes to the service log under that user. Without
                 // one it still gets an audit entry, keyed only by the usage ID.
                 if (analyzer.User != null)
@@ -287,7 +287,7 @@ namespace Repository.Core.Licensing
             // The loop variable holds a login usage despite its name.
             foreach (LicenseLoginAccessUsage analyzer in (IEnumerable<LicenseLoginAccessUsage>)loginAccessUsages.Where(usage => !remainingIDs.Contains(usage.ID)))
             {
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(analyzer.LoginAccessType?.ID ?? Guid.Empty, AccessTypeEnum.Login, LicenseLogData.OperationType.Available, analyzer.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}", analyzer.ID));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(analyzer.LoginAccessType?.ID ?? Guid.Empty, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.Available, analyzer.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}", analyzer.ID));
                 if (analyzer.User != null)
                 {
                     _logMaster.AddServiceLogging(_logManager, GetType(), QSLogLevel.Info, _userContext, analyzer.User.ID.ToString(), analyzer.User.UserName(), "/qrs/licensemaintenance", UseCase.LicenseMaintenanceJob, 0, nameof(Garvovex.Sense.Common.Logging.Status.Success), String.Format(CultureInfo.InvariantCulture, "Login access usage User: '{0}', UsageID: '{1}', OperationType: '{2}' deleted", analyzer.User.UserName(), analyzer.ID, "Available"));
@@ -323,7 +323,7 @@ namespace Repository.Core.Licensing
             {
                 // The session ID is logged only through ToHashedGuid, so the raw session ID is not
                 // written to the log. A null SessionID is logged as empty.
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(userAccessUsage.UserAccessType?.ID ?? Guid.Empty, AccessTypeEnum.User, LicenseLogData.OperationType.Timedout, userAccessUsage.UserAccessType?.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", userAccessUsage.ID, userAccessUsage.SessionID?.ToHashedGuid()));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(userAccessUsage.UserAccessType?.ID ?? Guid.Empty, AccessTypeEnum.UserAccessType, LicenseLogData.OperationType.Timedout, userAccessUsage.UserAccessType?.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", userAccessUsage.ID, userAccessUsage.SessionID?.ToHashedGuid()));
 
                 // When the access type or its user is missing, the audit entry uses "0" as the
                 // user ID and a null user name. The deleting user is taken from CurrentRealUser,
@@ -358,7 +358,7 @@ namespace Repository.Core.Licensing
             TryDeleteMany(userAccessTypeRepository, userAccessTypes, out remainingIDs);
             foreach (LicenseUserAccessType userAccessType in (IEnumerable<LicenseUserAccessType>)userAccessTypes.Where(accessType => !remainingIDs.Contains(accessType.ID)))
             {
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(userAccessType.ID, AccessTypeEnum.User, LicenseLogData.OperationType.Unquarantined, userAccessType.User), string.Format(CultureInfo.InvariantCulture, "Delete from quarantine"));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(userAccessType.ID, AccessTypeEnum.UserAccessType, LicenseLogData.OperationType.Unquarantined, userAccessType.User), string.Format(CultureInfo.InvariantCulture, "Delete from quarantine"));
                 if (userAccessType.User != null)
                 {
                     // Quarantine releases are audited under their own use case, apart from the
@@ -393,7 +393,7 @@ namespace Repository.Core.Licensing
             TryDeleteMany(accessUsageRepository, accessUsages, out remainingIDs);
             foreach (LicenseProfessionalAccessUsage accessUsage in (IEnumerable<LicenseProfessionalAccessUsage>)accessUsages.Where(usage => !remainingIDs.Contains(usage.ID)))
             {
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(accessUsage.ProfessionalAccessType?.ID ?? Guid.Empty, AccessTypeEnum.Professional, LicenseLogData.OperationType.Timedout, accessUsage.ProfessionalAccessType?.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", accessUsage.ID, accessUsage.SessionID?.ToHashedGuid()));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(accessUsage.ProfessionalAccessType?.ID ?? Guid.Empty, AccessTypeEnum.ProfessionalAccessType, LicenseLogData.OperationType.Timedout, accessUsage.ProfessionalAccessType?.User), string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", accessUsage.ID, accessUsage.SessionID?.ToHashedGuid()));
 
                 _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None, string.Empty, accessUsage.ProfessionalAccessType?.User?.ID.ToString() ?? "0", accessUsage.ProfessionalAccessType?.User?.UserName(), "/qrs/licensemaintenance", UseCase.LicenseMaintenanceJob, 0, nameof(Garvovex.Sense.Common.Logging.Status.Success), string.Format(CultureInfo.InvariantCulture, "Professional access usages. User: '{0}' OperationType: '{1}', UsageID: '{2}', SessionID: '{3}' deleted by '{4}'", accessUsage.ProfessionalAccessType?.User?.UserName(), "Timedout", accessUsage.ID, accessUsage.SessionID?.ToHashedGuid(), _userContext.CurrentRealUser().UserName()));
             }
@@ -420,7 +420,7 @@ namespace Repository.Core.Licensing
             TryDeleteMany(accessTypeRepository, accessTypes, out remainingIDs);
             foreach (LicenseProfessionalAccessType accessType in (IEnumerable<LicenseProfessionalAccessType>)accessTypes.Where(accessType => !remainingIDs.Contains(accessType.ID)))
             {
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(accessType.ID, AccessTypeEnum.Professional, LicenseLogData.OperationType.Unquarantined, accessType.User), string.Format(CultureInfo.InvariantCulture, "Delete from quarantine"));
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(accessType.ID, AccessTypeEnum.ProfessionalAccessType, LicenseLogData.OperationType.Unquarantined, accessType.User), string.Format(CultureInfo.InvariantCulture, "Delete from quarantine"));
                 if (accessType.User != null)
                 {
                     _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None, string.Empty, accessType.User.ID.ToString(), accessType.User.UserName(), "/qrs/licensemaintenance", UseCase.LicenseMaintenanceJobProfessionalQuarantine, 0, nameof(Garvovex.Sense.Common.Logging.Status.Success), string.Format(CultureInfo.InvariantCulture, "Professional access deleted from quarantine. User '{0}',  UsageID: '{1}, OperationType: '{2}'", accessType.User.UserName(), accessType.ID, "Unquarantined"));

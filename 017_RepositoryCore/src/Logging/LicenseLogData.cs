@@ -78,9 +78,9 @@ namespace Repository.Core.Logging
             {
                 case AccessTypeEnum.Undefined:
                     return string.Empty;
-                case AccessTypeEnum.user:
+                case AccessTypeEnum.UserAccessType:
                     return "UserAccess";
-                case AccessTypeEnum.login:
+                case AccessTypeEnum.LoginAccessType:
                     return "LoginAccess";
                 case AccessTypeEnum.analyzer:
                     return "AnalyzerAccess";

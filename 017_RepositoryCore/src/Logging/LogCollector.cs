@@ -7,6 +7,7 @@ using Garvovex.Sense.Logging;
 using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Threading.Tasks;
+using System.Threading;
 
 namespace Repository.Core.Logging;
 

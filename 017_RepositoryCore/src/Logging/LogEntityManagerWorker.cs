@@ -81,7 +81,7 @@ namespace Repository.Core.Logging
                     // A file already registered as an archived log at its target location is
                     // skipped. This keeps a rescan from archiving it twice.
                     var filesInDb = _repository.GetAllWithElevatedOrNoSecurity<FileReference>(
-                            fileReference => fileReference.FileType == FileTypeEnum.ArchivedLog && toArchiveFiles.Contains(fileReference.Location))
+                            fileReference => fileReference.FileType == FileTypeEnum.Log && toArchiveFiles.Contains(fileReference.Location))
                         .Select(fileReference => fileReference.Location)
                         .ToList();
                     var result = newRolledFilesAndFilePaths.Where(pair => !filesInDb.Contains(pair.Item2))
@@ -207,7 +207,7 @@ namespace Repository.Core.Logging
                 Location = ConvertToFileLocation(filePath),
                 Size = finfo.Length,
                 Hash = _streamValidator.ComputeHash(filePath),
-                FileType = FileTypeEnum.ArchivedLog,
+                FileType = FileTypeEnum.Log,
                 SyncDirection = SyncDirectionEnum.LogToRepository
             };
             return new KeyValuePair<string, FileReference>(finfo.Name, result);

@@ -137,10 +137,10 @@ namespace Repository.Core.Monitoring
 
                         switch (changeInfo.ChangeType)
                         {
-                            case ChangeType.Created:
+                            case ChangeType.Add:
                                 _performanceCounterPool.IncrementCount(changeInfo.EntityType);
                                 break;
-                            case ChangeType.Deleted:
+                            case ChangeType.Delete:
                                 _performanceCounterPool.DecrementCount(changeInfo.EntityType);
                                 break;
                         }
@@ -186,8 +186,8 @@ namespace Repository.Core.Monitoring
         /// </summary>
         private void ChangeMonitor_EntityChanged(object sender, EntityChangedEventArgs e)
         {
-            if (e.ChangeInfo.ChangeType == ChangeType.Created ||
-                e.ChangeInfo.ChangeType == ChangeType.Deleted)
+            if (e.ChangeInfo.ChangeType == ChangeType.Add ||
+                e.ChangeInfo.ChangeType == ChangeType.Delete)
             {
                 _entityChangeQueue.Add(e.ChangeInfo);
             }

@@ -157,7 +157,7 @@ namespace Repository.Core.Repository
 				{
 					// The persistence error is rethrown with a localized message tagged
 					// CompositeEvent, with the cause kept as the inner exception.
-					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete), (object)EventTypeEnum.CompositeEvent), (Exception)ex, (object)null);
+					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete), (object)EventTypeEnum.Composite), (Exception)ex, (object)null);
 				}
 			}));
 		}

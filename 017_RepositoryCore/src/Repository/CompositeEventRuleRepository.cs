@@ -127,7 +127,7 @@ namespace Repository.Core.Repository
 				{
 					// The persistence error is wrapped with a localized composite-event message,
 					// and the original stays as the inner exception.
-					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_compositeeventrulerepository_failed_in_override_execute_delete), (object)EventTypeEnum.CompositeEvent), (Exception)ex, (object)null);
+					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_compositeeventrulerepository_failed_in_override_execute_delete), (object)EventTypeEnum.Composite), (Exception)ex, (object)null);
 				}
 			}));
 		}

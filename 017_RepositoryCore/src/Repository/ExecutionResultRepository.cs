@@ -78,7 +78,7 @@ namespace Repository.Core.Repository
 
             // Only successful runs trigger maintenance; one background job is queued per
             // successful result, so several results for one task queue several jobs.
-            foreach (var result in savedList.Where(result => result.Status == TaskExecutionStatus.Success))
+            foreach (var result in savedList.Where(result => result.Status == TaskExecutionStatus.FinishedSuccess))
             {
                 TriggerExecutionResultMaintenance(result.TaskID);
             }
@@ -90,7 +90,7 @@ namespace Repository.Core.Repository
         {
             var savedList = items.ToList();
 
-            foreach (var result in savedList.Where(result => result.Status == TaskExecutionStatus.Success))
+            foreach (var result in savedList.Where(result => result.Status == TaskExecutionStatus.FinishedSuccess))
             {
                 TriggerExecutionResultMaintenance(result.TaskID);
             }

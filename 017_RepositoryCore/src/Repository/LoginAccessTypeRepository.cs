@@ -117,7 +117,7 @@ namespace Repository.Core.Repository
 					QSLogLevel.Debug,
 					new LicenseLogData(
 						item.ID,
-						AccessTypeEnum.UserAccess,
+						AccessTypeEnum.UserAccessType,
 						LicenseLogData.OperationType.Add,
 						null,
 						this.UserContext.ProxySession),
@@ -187,7 +187,7 @@ namespace Repository.Core.Repository
 					QSLogLevel.Debug,
 					new LicenseLogData(
 						item.ID,
-						AccessTypeEnum.UserAccess,
+						AccessTypeEnum.UserAccessType,
 						LicenseLogData.OperationType.Update,
 						null,
 						this.UserContext.ProxySession),
@@ -284,7 +284,7 @@ namespace Repository.Core.Repository
 						QSLogLevel.Debug,
 						new LicenseLogData(
 							item.ID,
-							AccessTypeEnum.UserAccess,
+							AccessTypeEnum.UserAccessType,
 							LicenseLogData.OperationType.Delete,
 							null,
 							this.UserContext.ProxySession),

@@ -210,7 +210,7 @@ namespace Repository.Core.Repository
             foreach (var item in items)
             {
                 LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID,
-                                                                                         AccessTypeEnum.Professional,
+                                                                                         AccessTypeEnum.ProfessionalAccessType,
                                                                                          LicenseLogData.OperationType.Add,
                                                                                          item.User,
                                                                                          UserContext.ProxySession),
@@ -341,7 +341,7 @@ namespace Repository.Core.Repository
                     }
 
                     LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID,
-                                                                                             AccessTypeEnum.Professional,
+                                                                                             AccessTypeEnum.ProfessionalAccessType,
                                                                                              item.Quarantined ? LicenseLogData.OperationType.Quarantine : LicenseLogData.OperationType.Reinstate,
                                                                                              item.User,
                                                                                              UserContext.ProxySession),
@@ -367,7 +367,7 @@ namespace Repository.Core.Repository
                 else
                 {
                     LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID,
-                                                                                             AccessTypeEnum.Professional,
+                                                                                             AccessTypeEnum.ProfessionalAccessType,
                                                                                              LicenseLogData.OperationType.Update,
                                                                                              item.User,
                                                                                              UserContext.ProxySession),
@@ -476,7 +476,7 @@ namespace Repository.Core.Repository
             foreach (LicenseProfessionalAccessType professionalAccessType in deleteItems)
             {
                 LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(professionalAccessType.ID,
-                                                                                         AccessTypeEnum.Professional,
+                                                                                         AccessTypeEnum.ProfessionalAccessType,
                                                                                          LicenseLogData.OperationType.Delete,
                                                                                          professionalAccessType.User,
                                                                                          UserContext.ProxySession),

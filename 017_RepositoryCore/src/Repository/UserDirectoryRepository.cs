@@ -107,7 +107,7 @@ namespace Repository.Core.Repository
                         EventType = EventTypeEnum.Schema,
                         StartDate = DateTime.UtcNow + TimeSpan.FromMinutes(5),
                         IncrementDescription = "0 0 1 0",
-                        IncrementOption = IncrementOptionEnum.Weekly,
+                        IncrementOption = IncrementOptionEnum.weekly,
                         SchemaFilterDescriptionString = $"* * - {DateTime.UtcNow.DayOfWeek:D} * * * *",
                         ExpirationDate = (DateTime.MaxValue - TimeSpan.FromDays(1)).ToUniversalTime(),
                         UserSyncTask = userSyncTask,

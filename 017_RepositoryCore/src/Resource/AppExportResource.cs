@@ -79,7 +79,7 @@ namespace Repository.Core.Resource
                 _userContext.CurrentUser(),
                 _userContext.Environment(),
                 app,
-                SecurityActions.EXPORT,
+                SecurityActions.Export,
                 false))
             {
                 throw new SecurityException(QRS.repository_core_repository_common_modelrepository_forbidden);

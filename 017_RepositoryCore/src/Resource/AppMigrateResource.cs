@@ -150,7 +150,7 @@ namespace Repository.Core.Resource
                 if (appChanges.QChangedObjects != null) {
                     foreach (var castObj in appChanges.QChangedObjects) {
                         switch (castObj.QOperation) {
-                            case QOperationEnum.Create:
+                            case QOperationEnum.add:
                                 // The switcher covers only mapping and identifying the new object.
                                 // The batched AddMany below runs after it is disposed.
                                 using (var userContext = new UserContextSwitcher(app, this._userContext)) {                                    
@@ -161,14 +161,14 @@ namespace Repository.Core.Resource
                                 }
 
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 // Update targets are read one by one here but written together
                                 // after the loop.
                                 AppObject app_object = _appObjectRepository.Get(castObj.QItem.qID, false);
                                 EngineAppObject.From(castObj.QItem, app_object, _repositoryEntityCache);
                                 toBeModified.Add(app_object);
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 // Deletes go by QItemID, not by the item's qID.
                                 toBeDeleted.Add(castObj.QItemID);
                                 break;
@@ -194,7 +194,7 @@ namespace Repository.Core.Resource
                         DataConnection dataConnection = null;
 
                         switch (dataConnectionChange.QOperation) {
-                            case QOperationEnum.Create:
+                            case QOperationEnum.add:
                                 // The lookup by name runs with security disabled, so a match is
                                 // found whatever the caller's read rights. A match is returned
                                 // unchanged and the incoming item's other fields are not applied.
@@ -214,12 +214,12 @@ namespace Repository.Core.Resource
                                     returnDataConnections.Add(dataConnection);
                                 }
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 dataConnection = _dataConnectionRepository.Get(dataConnectionChange.QItem.qID, false);
                                 EngineDataConnection.From(dataConnectionChange.QItem, dataConnection, _repositoryEntityCache);
                                 returnDataConnections.Add(_dataConnectionRepository.Update(dataConnection, false));
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 // Deletes go by QItemID and add nothing to the returned list.
                                 _dataConnectionRepository.Delete(dataConnectionChange.QItemID);
                                 break;
@@ -232,7 +232,7 @@ namespace Repository.Core.Resource
                 if (appChanges.QChangedAppDataSegments != null) {
                     appChanges.QChangedAppDataSegments.ForEach(changedSegment => {
                         switch (changedSegment.QOperation) {
-                            case QOperationEnum.Create:
+                            case QOperationEnum.add:
                                 using (new UserContextSwitcher(app, _userContext)) {
                                     AppDataSegment dataSegment = new AppDataSegment();
                                     EngineAppDataSegment.From(changedSegment.QItem, dataSegment, _repositoryEntityCache);
@@ -240,12 +240,12 @@ namespace Repository.Core.Resource
                                     returnAppDataSegments.Add(_appDataSegmentRepository.Add(dataSegment, false));
                                 }
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 AppDataSegment entry = _appDataSegmentRepository.Get(changedSegment.QItem.qID, false);
                                 EngineAppDataSegment.From(changedSegment.QItem, entry, _repositoryEntityCache);
                                 returnAppDataSegments.Add(_appDataSegmentRepository.Update(entry, false));
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 _appDataSegmentRepository.Delete(changedSegment.QItemID);
                                 break;
                         }
@@ -257,7 +257,7 @@ namespace Repository.Core.Resource
                     foreach (EngineAppInternalChange changedObj in appChanges.QChangedAppInternals) {
                         AppInternal entry;
                         switch (changedObj.QOperation) {
-                            case QOperationEnum.Create:
+                            case QOperationEnum.add:
                                 using (var userContext = new UserContextSwitcher(app, _userContext)) {
                                     entry = new AppInternal();
                                     EngineAppInternal.From(changedObj.QItem, entry, _repositoryEntityCache);
@@ -265,12 +265,12 @@ namespace Repository.Core.Resource
                                     returnAppInternals.Add(_appInternalRepository.Add(entry, false));
                                 }
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 entry = _appInternalRepository.Get(changedObj.QItem.qID, false);
                                 EngineAppInternal.From(changedObj.QItem, entry, _repositoryEntityCache);
                                 returnAppInternals.Add(_appInternalRepository.Update(entry, false));
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 _appInternalRepository.Delete(changedObj.QItemID);
                                 break;
                         }

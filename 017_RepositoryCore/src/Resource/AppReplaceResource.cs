@@ -270,7 +270,7 @@ namespace Repository.Core.Resource
                     {
                         switch (changedObject.QOperation)
                         {
-                            case QOperationEnum.Add:
+                            case QOperationEnum.add:
                                 AppObject newObject = new AppObject();
                                 EngineAppObject.From(changedObject.QItem, newObject, _repositoryEntityCache);
                                 // The ID is assigned here, before AddMany, so the matching by ID
@@ -284,12 +284,12 @@ namespace Repository.Core.Resource
                                     objectsToPublish.Add(newObject);
                                 }
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 AppObject updatedObject = _appObjectRepository.Get(changedObject.QItem.qID);
                                 EngineAppObject.From(changedObject.QItem, updatedObject, _repositoryEntityCache);
                                 updatedObjects.Add(updatedObject);
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 deletedObjectIds.Add(changedObject.QItemID);
                                 break;
                         }
@@ -320,18 +320,18 @@ namespace Repository.Core.Resource
                     {
                         switch (changedSegment.QOperation)
                         {
-                            case QOperationEnum.Add:
+                            case QOperationEnum.add:
                                 AppDataSegment newSegment = new AppDataSegment();
                                 EngineAppDataSegment.From(changedSegment.QItem, newSegment, _repositoryEntityCache);
                                 newSegment.Identify();
                                 returnAppDataSegments.Add(_appDataSegmentRepository.Add(newSegment));
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 AppDataSegment updatedSegment = _appDataSegmentRepository.Get(changedSegment.QItem.qID);
                                 EngineAppDataSegment.From(changedSegment.QItem, updatedSegment, _repositoryEntityCache);
                                 returnAppDataSegments.Add(_appDataSegmentRepository.Update(updatedSegment));
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 _appDataSegmentRepository.Delete(changedSegment.QItemID);
                                 break;
                         }
@@ -344,18 +344,18 @@ namespace Repository.Core.Resource
                     {
                         switch (changedAppInternal.QOperation)
                         {
-                            case QOperationEnum.Add:
+                            case QOperationEnum.add:
                                 AppInternal newInternal = new AppInternal();
                                 EngineAppInternal.From(changedAppInternal.QItem, newInternal, _repositoryEntityCache);
                                 newInternal.Identify();
                                 returnAppInternals.Add(_appInternalRepository.Add(newInternal));
                                 break;
-                            case QOperationEnum.Update:
+                            case QOperationEnum.update:
                                 AppInternal updatedInternal = _appInternalRepository.Get(changedAppInternal.QItem.qID);
                                 EngineAppInternal.From(changedAppInternal.QItem, updatedInternal, _repositoryEntityCache);
                                 returnAppInternals.Add(_appInternalRepository.Update(updatedInternal));
                                 break;
-                            case QOperationEnum.Delete:
+                            case QOperationEnum.delete:
                                 _appInternalRepository.Delete(changedAppInternal.QItemID);
                                 break;
                         }
@@ -369,7 +369,7 @@ namespace Repository.Core.Resource
                     appChanges.QChangedStaticContent.ForEach(changedStaticContent =>
                     {
                         //1. Construct the full path to the file.
-                        if (changedStaticContent.QOperation != QOperationEnum.Add)
+                        if (changedStaticContent.QOperation != QOperationEnum.add)
                             return;
 
                         // Leading backslashes are trimmed so Path.Combine does not treat the

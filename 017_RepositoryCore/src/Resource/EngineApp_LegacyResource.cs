@@ -124,7 +124,7 @@ namespace Repository.Core.Resource
                 throw new SecurityException(() => "Engine API not available for calling service");
             }
 
-            return EngineAppExport(id, SecurityActions.openExportable);
+            return EngineAppExport(id, SecurityActions.Export);
         }
 
         [RESTMethodLogging(Service= GarvovexService.RepositoryService)]
@@ -136,7 +136,7 @@ namespace Repository.Core.Resource
             }
             // OpenExportable skips the rule-engine check, while OpenExport runs it for the same
             // action. Both still go through the licence and node checks in CreateEngineAppBundle.
-            return EngineAppExport(id, SecurityActions.openExportable, false);
+            return EngineAppExport(id, SecurityActions.Export, false);
         }
 
 
@@ -148,7 +148,7 @@ namespace Repository.Core.Resource
                 throw new SecurityException(() => "Engine API not available for calling service");
             }
 
-            return EngineAppExport(id, SecurityActions.openOfflineAccess);
+            return EngineAppExport(id, SecurityActions.OfflineAccess);
         }
         [RESTMethodLogging(Service = GarvovexService.RepositoryService, UseCase = UseCase.OpenApp_Name,  AuditActivityLog = true)]
         public EngineAppBundle Open(Guid id)
@@ -484,9 +484,9 @@ namespace Repository.Core.Resource
         /// </summary>
         private void VerifyAppExportAllowed(App app, SecurityActions securityAction, bool doSecurityCheck = true)
         {
-            if (securityAction != SecurityActions.openExportable && securityAction != SecurityActions.openOfflineAccess)
+            if (securityAction != SecurityActions.Export && securityAction != SecurityActions.OfflineAccess)
             {
-                throw new ArgumentOutOfRangeException("securityAction", Format.AsInvariant($"SecurityAction must be either {SecurityActions.openExportable} or {SecurityActions.openOfflineAccess}"));
+                throw new ArgumentOutOfRangeException("securityAction", Format.AsInvariant($"SecurityAction must be either {SecurityActions.Export} or {SecurityActions.OfflineAccess}"));
             }
 
             if (doSecurityCheck && !_securityRuleEngine.EvaluateAccess(_userContext.CurrentUser(), _userContext.Environment(), app, securityAction))

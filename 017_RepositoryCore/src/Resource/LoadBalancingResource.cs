@@ -286,7 +286,7 @@ namespace Repository.Core.Resource
         /// </summary>
         private static bool ServerNodeHasRunningEngine(ServerNodeConfiguration node, IServiceStatusManager serviceStatusManager)
         {
-            return serviceStatusManager.GetState(node.ID, ServiceTypeEnum.EngineService) == ServiceStateEnum.Running;
+            return serviceStatusManager.GetState(node.ID, ServiceTypeEnum.Engine) == ServiceStateEnum.Running;
         }
 
         /// <summary>

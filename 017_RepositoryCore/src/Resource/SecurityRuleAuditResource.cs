@@ -266,7 +266,7 @@ namespace Repository.Core.Resource
                 throw new ValidationFailedException(() => QRS.repository_core_resource_securityruleauditresource_resource_type_not_specified);
             }
 
-            if (parameters.Action == SecurityActions.none)
+            if (parameters.Action == SecurityActions.None)
             {
                 throw new ValidationFailedException(() => QRS.repository_core_resource_securityruleauditresource_no_action_specified);
             }

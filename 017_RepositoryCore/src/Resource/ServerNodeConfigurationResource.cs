@@ -16,6 +16,7 @@ using Repository.Core.Repository.Common;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Repository.Core.Util;
+using Repository.Localization;
 
 namespace Repository.Core.Resource
 {

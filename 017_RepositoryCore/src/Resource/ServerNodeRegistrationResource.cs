@@ -13,6 +13,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Garvovex.Sense.Common;
+using Repository.Localization;
 
 namespace Repository.Core.Resource
 {

@@ -31,7 +31,7 @@ namespace Repository.Core.Security
       // Only one-to-many associations named "Owner" count, so other user links are left untouched
       // by a transfer.
       _relatedTypes = ModelRegistry
-        .LookupRelations(typeof(User), ModelRelationDirection.Outgoing, ModelRelationKind.Association, ModelRelationPlurality.Many)
+        .LookupRelations(typeof(User), ModelRelationDirection.Outgoing, ModelRelationKind.Association, ModelRelationPlurality.Multi)
         .Where(relation => relation.RelatedByPropertyName == "Owner").Select(relation => relation.Type).ToList();
     }
 

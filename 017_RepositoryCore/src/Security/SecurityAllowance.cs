@@ -9,6 +9,7 @@ using Garvovex.Sense.Common.Exceptions;
 using Repository.Core.Security.RulesEngine;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
+using Repository.Localization;
 
 
 namespace Repository.Core.Security

@@ -43,7 +43,7 @@ namespace Repository.Core.StaticContent
                 case ContentLibraryType.AppContent:
                     return GetOrUpdate(ref _appContentDefaultWhiteList, SeedConstants.AppContentDefaultWhiteListId);
 
-                case ContentLibraryType.ExtensionLibrary:
+                case ContentLibraryType.Extension:
                     return GetOrUpdate(ref _extensionLibraryDefaultWhiteList, SeedConstants.ExtensionLibraryDefaultWhiteListId);
 
                 case ContentLibraryType.ContentLibrary:

@@ -149,7 +149,7 @@ namespace Repository.Core.StaticContent
         {
             // When the extension does not exist yet, for example on its first upload, the default
             // whitelist for extensions applies instead of a per-extension one.
-            return this.GetExtension(libname, false)?.WhiteList ?? this._defaultFileExtensionWhiteListCache.Get(ContentLibraryType.Extensions);
+            return this.GetExtension(libname, false)?.WhiteList ?? this._defaultFileExtensionWhiteListCache.Get(ContentLibraryType.Extension);
         }
 
         public string UploadFile(UploadFileInfo info, string libname, bool overwrite)

@@ -119,7 +119,7 @@ namespace Repository.Core.Status
                 }
                 catch (Exception err)
                 {
-                    Log.Error(string.Format(CultureInfo.InvariantCulture, "Failed to update heartbeat for {0} service status on node {1}", ServiceTypeEnum.RepositoryService, _systemInformation.LocalNode.HostName), err);
+                    Log.Error(string.Format(CultureInfo.InvariantCulture, "Failed to update heartbeat for {0} service status on node {1}", ServiceTypeEnum.Repository, _systemInformation.LocalNode.HostName), err);
                 }
             });
         }

@@ -256,7 +256,7 @@ namespace Repository.Core.Status
                 {
                     // A deleted status drops every ID map entry that points at it, plus its state
                     // entry, so later reads go back to the database.
-                    if (e.ChangeInfo.ChangeType == ChangeType.DELETED)
+                    if (e.ChangeInfo.ChangeType == ChangeType.Delete)
                     {
                         foreach (var item in _nodeServiceStatusDictionary)
                         {

@@ -119,7 +119,7 @@ namespace Repository.Core.Status
                 //engine service status
                 SendServiceStatusRequest(ServiceType.Engine, ServiceTypeEnum.Engine);
                 //printing service status
-                SendServiceStatusRequest(ServiceType.PrintingService, ServiceTypeEnum.PrintingService);
+                SendServiceStatusRequest(ServiceType.PrintingService, ServiceTypeEnum.Printing);
             }
             catch (Exception ex)
             {

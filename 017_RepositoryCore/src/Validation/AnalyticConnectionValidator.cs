@@ -138,7 +138,7 @@ namespace Repository.Core.Validation
 
             // The duplicate key check runs only on create; an update is not checked here against
             // other stored connections.
-            if (operation == ValidatorPersistenceOperation.Create &&
+            if (operation == ValidatorPersistenceOperation.Add &&
                 _repositoryAnalyticConnection.GetAll(entity.GetKeyExpression())
                                     .Any(x => x.ID != entity.ID))
             {

@@ -72,7 +72,7 @@ namespace Repository.Core.Validation
             // Only on Create: another stored record with the same key and a different ID is a
             // duplicate. Updates skip this check, so the record itself is never counted against
             // it.
-            if (operation == ValidatorPersistenceOperation.Create && _repositoryContentLibrary.GetAll(entity.GetKeyExpression()).Any(x => x.ID != entity.ID))
+            if (operation == ValidatorPersistenceOperation.Add && _repositoryContentLibrary.GetAll(entity.GetKeyExpression()).Any(x => x.ID != entity.ID))
             {
                 yield return new BrokenRule(entity, () => QRS.repository_core_validation_templates_validator_index_violation);
             }

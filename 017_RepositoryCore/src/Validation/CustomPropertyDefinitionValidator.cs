@@ -51,7 +51,7 @@ namespace Repository.Core.Validation
             }
             // Duplicates are looked up by key only on Create; a match with the same ID as this
             // entity is ignored.
-            if (operation == ValidatorPersistenceOperation.Create && _repositoryCustomPropertyDefinition.GetAll(entity.GetKeyExpression()).Any(x => x.ID != entity.ID))
+            if (operation == ValidatorPersistenceOperation.Add && _repositoryCustomPropertyDefinition.GetAll(entity.GetKeyExpression()).Any(x => x.ID != entity.ID))
             {
                 yield return new BrokenRule(entity, () => QRS.repository_core_validation_templates_validator_index_violation);
             }

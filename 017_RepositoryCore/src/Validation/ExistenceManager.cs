@@ -44,12 +44,12 @@ namespace Repository.Core.Validation
         {
             switch (e.ChangeInfo.ChangeType)
             {
-                case ChangeType.Created:
+                case ChangeType.Add:
                     // Created and deleted overwrite any cached value, so notifications keep the
                     // cache current without a repository query.
                     _existenceCache.AddOrUpdate(e.ChangeInfo.EntityID, true, (guid, b) => true);
                     break;
-                case ChangeType.Deleted:
+                case ChangeType.Delete:
                     _existenceCache.AddOrUpdate(e.ChangeInfo.EntityID, false, (guid, b) => false);
                     break;
                 // Updates do not change existence and leave the cache untouched.

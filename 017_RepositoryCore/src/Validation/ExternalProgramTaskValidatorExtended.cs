@@ -38,7 +38,7 @@ namespace Repository.Core.Validation
 
             // The message names both the stored task type and the runtime class, so a mismatch
             // between them can be read from the error.
-            if (entity.TaskType != TaskTypeEnum.ExternalProgramTask)
+            if (entity.TaskType != TaskTypeEnum.ExternalProgram)
             {
                 yield return new BrokenRule(entity, new LocalizedResource(
                     () => QRS.repository_core_validation_taskvalidatorextended_incorrect_tasktype_error,

@@ -50,7 +50,7 @@ namespace Repository.Core.Validation
 
             // The duplicate-key check applies only to inserts. Updates are not tested for key
             // collisions here.
-            if (operation == ValidatorPersistenceOperation.Insert)
+            if (operation == ValidatorPersistenceOperation.Add)
             {
                 // Records sharing this usage's key are collected and any with a different ID count
                 // as a conflict. Excluding the entity's own ID keeps a record that is already

@@ -37,7 +37,7 @@ namespace Repository.Core.Validation
 
             // The message carries the stored task type and runtime class name so the mismatch can
             // be seen.
-            if (entity.TaskType != TaskTypeEnum.ReloadTask)
+            if (entity.TaskType != TaskTypeEnum.Reload)
             {
                 yield return new BrokenRule(entity, new LocalizedResource(
                         () => QRS.repository_core_validation_taskvalidatorextended_incorrect_tasktype_error,

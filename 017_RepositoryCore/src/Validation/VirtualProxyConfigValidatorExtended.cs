@@ -167,7 +167,7 @@ namespace Repository.Core.Validation
 						entity.HeaderAuthenticationStaticUserDirectory
 					}));
                 }
-                if (entity.AuthenticationMethod == AuthenticationMethodEnum.Saml)
+                if (entity.AuthenticationMethod == AuthenticationMethodEnum.SAML)
                 {
                     if (string.IsNullOrEmpty(entity.SamlHostUri))
                     {
@@ -231,7 +231,7 @@ namespace Repository.Core.Validation
                         }
                     }
                 }
-                if (entity.AuthenticationMethod == AuthenticationMethodEnum.Jwt)
+                if (entity.AuthenticationMethod == AuthenticationMethodEnum.JWT)
                 {
                     if (!this.IsValidJwtPublicKeyCertificate(entity.JwtPublicKeyCertificate))
                     {
@@ -276,7 +276,7 @@ namespace Repository.Core.Validation
                     }
                 }
                 // OIDC can be chosen only when the node configuration enables it.
-                if (entity.AuthenticationMethod == AuthenticationMethodEnum.Oidc && !this._nodeConfig.AppConfig.OidcAuthenticationEnabled.Value)
+                if (entity.AuthenticationMethod == AuthenticationMethodEnum.OIDC && !this._nodeConfig.AppConfig.OidcAuthenticationEnabled.Value)
                 {
                     yield return new BrokenRule(entity, "AuthenticationMethod", new LocalizedResource(() => QRS.repository_oidc_authentication_not_enabled, new object[0]));
                 }
@@ -658,7 +658,7 @@ namespace Repository.Core.Validation
         /// </summary>
         private bool CheckSamlSigningAlgorithmAgainstProxySettings(VirtualProxyConfig entity, Expression<Func<string>> brokenRuleMessage, out BrokenRule brokenRule)
         {
-            if (entity.SamlAttributeSigningAlgorithm != SamlAttributeSigningAlgorithmEnum.RsaSha1)
+            if (entity.SamlAttributeSigningAlgorithm != SamlAttributeSigningAlgorithmEnum.SHA1)
             {
                 IList<ProxyServiceSettings> incompatibleSettings = (from x in this._repositoryFactory.GetModelRepository<ProxyServiceSettings>().GetAll((ProxyServiceSettings x) => string.IsNullOrEmpty(x.SslBrowserCertificateThumbprint) && x.VirtualProxies.Any((VirtualProxyConfig vp) => vp.ID == entity.ID), false, uint.MaxValue, new Expression<Func<ProxyServiceSettings, object>>[0])
                     select x).ToList<ProxyServiceSettings>();
@@ -918,9 +918,9 @@ namespace Repository.Core.Validation
                             return HeaderAuthenticationModeEnum.StaticUserDirectory;
                         case AuthenticationMethodEnum.HeaderDynamicUserDirectory:
                             return HeaderAuthenticationModeEnum.DynamicUserDirectory;
-                        case AuthenticationMethodEnum.Saml:
-                        case AuthenticationMethodEnum.Jwt:
-                        case AuthenticationMethodEnum.Oidc:
+                        case AuthenticationMethodEnum.SAML:
+                        case AuthenticationMethodEnum.JWT:
+                        case AuthenticationMethodEnum.OIDC:
                             return HeaderAuthenticationModeEnum.NotApplicable;
                     }
                 }
@@ -946,9 +946,9 @@ namespace Repository.Core.Validation
                             return HeaderAuthenticationModeEnum.StaticUserDirectory;
                         case AuthenticationMethodEnum.HeaderDynamicUserDirectory:
                             return HeaderAuthenticationModeEnum.DynamicUserDirectory;
-                        case AuthenticationMethodEnum.Saml:
-                        case AuthenticationMethodEnum.Jwt:
-                        case AuthenticationMethodEnum.Oidc:
+                        case AuthenticationMethodEnum.SAML:
+                        case AuthenticationMethodEnum.JWT:
+                        case AuthenticationMethodEnum.OIDC:
                             return HeaderAuthenticationModeEnum.NotApplicable;
                     }
                 }

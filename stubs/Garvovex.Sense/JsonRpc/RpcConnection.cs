@@ -109,6 +109,25 @@ namespace Garvovex.Sense.JsonRpc
         }
     }
 
+    /// <summary>The error an engine method reports: a code (400, 403, 404 ...), a message and the offending parameter.</summary>
+    public class InvocationError
+    {
+        public int Code { get; set; }
+        public string Message { get; set; }
+        public string Parameter { get; set; }
+    }
+
+    public class MethodInvocationException : Exception
+    {
+        public MethodInvocationException(InvocationError invocationError, Exception innerException = null)
+            : base(invocationError?.Message, innerException)
+        {
+            InvocationError = invocationError;
+        }
+
+        public InvocationError InvocationError { get; }
+    }
+
     public interface IRpcConnection : IDisposable
     {
         ILocation Location { get; }

@@ -328,15 +328,15 @@ namespace Repository.Core.Engine.Logging
             {
                 case ServiceLogVerbosityEnum.Levelnone:
                     return QSLogLevel.Off;
-                case ServiceLogVerbosityEnum.Levelfatal:
+                case ServiceLogVerbosityEnum.Fatal:
                     return QSLogLevel.Fatal;
-                case ServiceLogVerbosityEnum.Levelerror:
+                case ServiceLogVerbosityEnum.Error:
                     return QSLogLevel.Error;
-                case ServiceLogVerbosityEnum.Levelwarning:
+                case ServiceLogVerbosityEnum.Warning:
                     return QSLogLevel.Warn;
-                case ServiceLogVerbosityEnum.Levelinfo:
+                case ServiceLogVerbosityEnum.Info:
                     return QSLogLevel.Info;
-                case ServiceLogVerbosityEnum.Leveldebug:
+                case ServiceLogVerbosityEnum.Debug:
                     return QSLogLevel.Debug;
                 default:
                     // Verbosity values with no mapping are rejected, which makes a malformed

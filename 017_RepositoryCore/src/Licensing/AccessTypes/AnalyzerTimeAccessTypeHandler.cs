@@ -182,7 +182,7 @@ namespace Repository.Core.Licensing.AccessTypes
                         // in the log includes the new session.
                         analyzerTimeAccessUsage = AnalyzerTimeAccessUsageRepository.Update(analyzerTimeAccessUsage);
 
-                        _logManager.LogLicenseData(GetType(), QSLogLevel.Information, new LicenseLogData(analyzerTimeAccessUsage.AnalyzerTimeAccessType.ID, AccessTypeEnum.AnalyzerTime,
+                        _logManager.LogLicenseData(GetType(), QSLogLevel.Information, new LicenseLogData(analyzerTimeAccessUsage.AnalyzerTimeAccessType.ID, AccessTypeEnum.AnalyzerTimeAccessType,
                             LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
                             Format.AsInvariant($"Accessname: \"{analyzerTimeAccessUsage.AnalyzerTimeAccessType.Name}\", UsageID: {analyzerTimeAccessUsage.ID}, SessionID: {item.SessionID?.ToHashedGuid()}, SessionCount: {analyzerTimeAccessUsage.Sessions.Count}, Hostname: \"{item.Hostname}\""),
                             null);
@@ -274,7 +274,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 // and in the result.
                 analyzerTimeAccessUsages = AnalyzerTimeAccessUsageRepository.Add(analyzerTimeAccessUsages);
 
-                _logManager.LogLicenseData(GetType(), QSLogLevel.Information, new LicenseLogData(analyzerTimeAccessUsages.AnalyzerTimeAccessType.ID, AccessTypeEnum.AnalyzerTime,
+                _logManager.LogLicenseData(GetType(), QSLogLevel.Information, new LicenseLogData(analyzerTimeAccessUsages.AnalyzerTimeAccessType.ID, AccessTypeEnum.AnalyzerTimeAccessType,
                     LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
                     Format.AsInvariant($"Accessname: \"{accessType.Name}\", UsageID: {analyzerTimeAccessUsages.ID}, SessionID: {item.SessionID?.ToHashedGuid()}, SessionCount: {analyzerTimeAccessUsages.Sessions.Count}, Hostname: \"{item.Hostname}\", Duration: '{duration.TotalSeconds}' (seconds)"),
                     null);
@@ -307,7 +307,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 _logManager.LogLicenseData(
                     GetType(),
                     QSLogLevel.Warning,
-                    new LicenseLogData(Guid.Empty, AccessTypeEnum.AnalyzerTime, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
+                    new LicenseLogData(Guid.Empty, AccessTypeEnum.AnalyzerTimeAccessType, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
                     RequestAccessTypeResourceUtil.GetExceptionMessages(ex),
                     ex);
 
@@ -339,7 +339,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 new AccessTypeResult
                 {
                     AccessGranted = true,
-                    AccessType = AccessTypeEnum.AnalyzerTime,
+                    AccessType = AccessTypeEnum.AnalyzerTimeAccessType,
                     AccessTypeResultCode = AccessTypeResultCodeEnum.Success,
                     Duration = duration
                 }, usageId);
@@ -416,7 +416,7 @@ namespace Repository.Core.Licensing.AccessTypes
                         _logManager.LogLicenseData(
                             GetType(),
                             QSLogLevel.Information,
-                            new LicenseLogData(analyzerTimeAccessUsage.AnalyzerTimeAccessType?.ID ?? Guid.Empty, AccessTypeEnum.AnalyzerTime, LicenseLogData.OperationType.Timedout, analyzerTimeAccessUsage.User, null),
+                            new LicenseLogData(analyzerTimeAccessUsage.AnalyzerTimeAccessType?.ID ?? Guid.Empty, AccessTypeEnum.AnalyzerTimeAccessType, LicenseLogData.OperationType.Timedout, analyzerTimeAccessUsage.User, null),
                             string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", analyzerTimeAccessUsage.ID, expiredLicenseAnalyzerTimeAccessUsageSession.SessionID?.ToHashedGuid()),
                             null);
 

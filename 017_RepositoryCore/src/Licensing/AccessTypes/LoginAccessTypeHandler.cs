@@ -12,6 +12,7 @@ using Repository.Core.Resource.Support;
 using Repository.Core.Security.UserManagement;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
+using System.Net;
 using UserContext = Repository.Core.Security.UserManagement.IUserContext;
 
 namespace Repository.Core.Licensing.AccessTypes
@@ -146,7 +147,7 @@ namespace Repository.Core.Licensing.AccessTypes
             usage = LoginAccessUsageRepository.Update(usage, updateChildren: false);
 
             _logManager.LogLicenseData(GetType(), QSLogLevel.Debug,
-              new LicenseLogData(usage.LoginAccessType.ID, AccessTypeEnum.Login, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
+              new LicenseLogData(usage.LoginAccessType.ID, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
               Format.AsInvariant($"Accessname: \"{usage.LoginAccessType.Name}\", UsageID: {usage.ID}, SessionID: {item.SessionID?.ToHashedGuid()}, SessionCount: {usage.Sessions.Count}, Hostname: \"{item.Hostname}\""));
             _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
               string.Empty, "0", null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
@@ -214,7 +215,7 @@ namespace Repository.Core.Licensing.AccessTypes
         // Logs the count after this grant, i.e. one less than RemainingAccessTypes as passed in.
         string remainingString = Format.AsInvariant($"Remaining: '{accessType.RemainingAccessTypes - 1}',");
         _logManager.LogLicenseData(GetType(), QSLogLevel.Debug,
-          new LicenseLogData(usage.LoginAccessType.ID, AccessTypeEnum.Login, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
+          new LicenseLogData(usage.LoginAccessType.ID, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
           Format.AsInvariant($"Accessname: \"{accessType.Name}\", {remainingString} UsageID: {usage.ID}, SessionID: {item.SessionID.ToHashedGuid()}, SessionCount: {usage.Sessions.Count}, Hostname: \"{item.Hostname}\""));
         _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
           string.Empty, "0", null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
@@ -227,7 +228,7 @@ namespace Repository.Core.Licensing.AccessTypes
       {
         // Any failure while creating or logging is reported as no available access type, with no
         // usage ID.
-        _logManager.LogLicenseData(GetType(), QSLogLevel.Error, new LicenseLogData(Guid.Empty, AccessTypeEnum.Login, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
+        _logManager.LogLicenseData(GetType(), QSLogLevel.Error, new LicenseLogData(Guid.Empty, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
           e.GetExceptionMessages(), e);
         _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
           string.Empty, "0", null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
@@ -245,7 +246,7 @@ namespace Repository.Core.Licensing.AccessTypes
 
     private AccessTypeResultWrapper AccessGranted(string duration, Guid usageId)
     {
-      return new AccessTypeResultWrapper(true, new AccessTypeResult {AccessGranted = true, AccessType = AccessTypeEnum.Login, AccessTypeResultCode = AccessTypeResultCodeEnum.Success, Duration = duration}, usageId);
+      return new AccessTypeResultWrapper(true, new AccessTypeResult {AccessGranted = true, AccessType = AccessTypeEnum.LoginAccessType, AccessTypeResultCode = AccessTypeResultCodeEnum.Success, Duration = duration}, usageId);
     }
 
     private static AccessTypeResultWrapper AccessDenied(AccessTypeResult result, Guid usageId)
@@ -328,7 +329,7 @@ namespace Repository.Core.Licensing.AccessTypes
           foreach (var session in expiredUsageSessionsPair.Value)
           {
             _logManager.LogLicenseData(GetType(), QSLogLevel.Debug,
-              new LicenseLogData(usage.LoginAccessType?.ID ?? Guid.Empty, AccessTypeEnum.Login, LicenseLogData.OperationType.Timedout, usage.User),
+              new LicenseLogData(usage.LoginAccessType?.ID ?? Guid.Empty, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.Timedout, usage.User),
               string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}", usage.ID, session.SessionID?.ToHashedGuid()));
             if (usage.User != null)
             {

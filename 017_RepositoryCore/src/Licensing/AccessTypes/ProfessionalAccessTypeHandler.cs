@@ -160,7 +160,7 @@ namespace Repository.Core.Licensing.AccessTypes
             if (sessionCount < LicenseInfo.MaxParallelSessions)
             {
                 // Verify Access
-                if (!isLefLicense && !_accessTypeUtil.VerifyAccessType(accessType.User, AccessTypeEnum.Professional))
+                if (!isLefLicense && !_accessTypeUtil.VerifyAccessType(accessType.User, AccessTypeEnum.ProfessionalAccessType))
                 {
                     // User is denied access, but we should only deny access through excess accesses and NOT through a new professional access.
                     // Return not done to try to allocate an excess access.
@@ -248,7 +248,7 @@ namespace Repository.Core.Licensing.AccessTypes
 
             // Every path that does not grant ends here, including failed writes, and reports
             // MaxParallelSessionsExceeded.
-            _accessTypeUtil.LogAccessDenied(accessType.ID, request, sessionCount, AccessTypeEnum.Professional, UseCase.RequestAccessType);
+            _accessTypeUtil.LogAccessDenied(accessType.ID, request, sessionCount, AccessTypeEnum.ProfessionalAccessType, UseCase.RequestAccessType);
             // Returned as final, so TryUseExistingAccessForUser stops searching other assignments.
             return new AccessTypeResultWrapper(true, LicenseConstants.MaxParallelSessionsExceeded, accessType.ID);
         }
@@ -277,7 +277,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 {
                     return AccessGranted(createdAccess.ID);
                 }
-                _accessTypeUtil.LogAccessDenied(createdAccess.ID, request, 0, AccessTypeEnum.Professional, UseCase.RequestAccessType);
+                _accessTypeUtil.LogAccessDenied(createdAccess.ID, request, 0, AccessTypeEnum.ProfessionalAccessType, UseCase.RequestAccessType);
                 return AccessDenied(LicenseConstants.NoAvailableAccessType, createdAccess.ID);
             }
             catch (Exception ex)
@@ -301,7 +301,7 @@ namespace Repository.Core.Licensing.AccessTypes
                     );
                 // Besides the audit entry, the exception is written to the system log with its
                 // stack.
-                _systemLog.Error(Format.AsInvariant($"Error trying to persist {AccessTypeEnum.Professional}"), ex);
+                _systemLog.Error(Format.AsInvariant($"Error trying to persist {AccessTypeEnum.ProfessionalAccessType}"), ex);
             }
 
             // Reached only after an exception, so no assignment ID is available.
@@ -340,7 +340,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 // sessionCount excludes the session being added, so the log reports sessionCount +
                 // 1. For example, 2 active sessions before the grant are logged as 3.
                 _logManager.LogLicenseData(GetType(), QSLogLevel.Info,
-                    new LicenseLogData(accessType.ID, AccessTypeEnum.Professional, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
+                    new LicenseLogData(accessType.ID, AccessTypeEnum.ProfessionalAccessType, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
                     string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}, SessionCount: {2}, ExpiredSessionCount: {3}, Hostname: '{4}'",
                     newUsage.ID, request.SessionID?.ToHashedGuid(), sessionCount + 1, expiredSessionCountString, request.Hostname));
 
@@ -398,7 +398,7 @@ namespace Repository.Core.Licensing.AccessTypes
             return new AccessTypeResultWrapper(true, new AccessTypeResult
                 {
                     AccessGranted = true,
-                    AccessType = AccessTypeEnum.Professional,
+                    AccessType = AccessTypeEnum.ProfessionalAccessType,
                     AccessTypeResultCode = AccessTypeResultCodeEnum.Ok,
                     Duration = LicenseInfo.UsageSessionCleanupIso8601Duration
                 },

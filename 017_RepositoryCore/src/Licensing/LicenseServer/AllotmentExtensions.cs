@@ -14,11 +14,11 @@ namespace Repository.Core.Licensing.LicenseServer
             switch (allotment)
             {
                 case Allotment.Professional:
-                    return AccessTypeEnum.Professional;
+                    return AccessTypeEnum.ProfessionalAccessType;
                 case Allotment.Analyzer:
                     return AccessTypeEnum.Analyzer;
                 case Allotment.Analyzer_Time:
-                    return AccessTypeEnum.AnalyzerTime;
+                    return AccessTypeEnum.AnalyzerTimeAccessType;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(allotment), allotment, null);
             }

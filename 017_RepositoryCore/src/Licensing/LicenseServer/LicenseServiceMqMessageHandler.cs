@@ -231,7 +231,7 @@ namespace Repository.Core.Licensing.LicenseServer
                                 AddOrUpdateProfessionalAccessType(user, assignmentChange.Excess, repositories.Professional);
 
                                 break;
-                            case global::Repository.Domain.Model.ChangeType.Remove:
+                            case global::Repository.Domain.Model.ChangeType.Delete:
                                 // Removing a user with no record is a no-op.
                                 DeleteProfessionalAccessType(user, repositories.Professional);
 
@@ -251,7 +251,7 @@ namespace Repository.Core.Licensing.LicenseServer
                                 AddOrUpdateAnalyzerAccessType(user, assignmentChange.Excess, repositories.Analyzer);
 
                                 break;
-                            case global::Repository.Domain.Model.ChangeType.Remove:
+                            case global::Repository.Domain.Model.ChangeType.Delete:
                                 DeleteAnalyzerAccessType(user, repositories.Analyzer);
 
                                 break;

@@ -323,8 +323,8 @@ namespace Repository.Core.Migrations.Data
                         if (migration.IsUpdate)
                         {
                             string updateQuery = $"UPDATE \"{migration.DestinationTable}\" SET " +
-                                                    $"{string.Join(", ", migration.DataMigrations.Select(x => (dynamic)$"\"{x.DestinationColumn}\" = " + this.FormatValue(rowOrRows, x)))}" +
-                                                    $" WHERE \"{_idColumnName}\" = " + this.FormatValue(rowOrRows, _idColumnName);
+                                                    $"{string.Join(", ", migration.DataMigrations.Select(x => (dynamic)$"\"{x.DestinationColumn}\" = " + FormatValue(rowOrRows, x)))}" +
+                                                    $" WHERE \"{_idColumnName}\" = " + FormatValue(rowOrRows, _idColumnName);
                             sqlExecute(updateQuery);
                             continue;
                         }
@@ -483,7 +483,7 @@ namespace Repository.Core.Migrations.Data
             );
             // Only one condition is supported, and it is always checked against a source table
             // column.
-            string whereQuery = migration.MigrationCondition == null ? string.Empty : string.Format(CultureInfo.InvariantCulture, " WHERE \"{0}\".\"{1}\" {2} {3}", migration.SourceTable, migration.MigrationCondition.Column, migration.MigrationCondition.Operator.ToDbString(), this.FormatValue(migration.MigrationCondition.Value));
+            string whereQuery = migration.MigrationCondition == null ? string.Empty : string.Format(CultureInfo.InvariantCulture, " WHERE \"{0}\".\"{1}\" {2} {3}", migration.SourceTable, migration.MigrationCondition.Column, migration.MigrationCondition.Operator.ToDbString(), FormatValue(migration.MigrationCondition.Value));
             return selectQuery + tableQuery + joinQuery + whereQuery;
         }
 

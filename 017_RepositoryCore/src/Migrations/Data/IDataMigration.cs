@@ -17,7 +17,7 @@ namespace Repository.Core.Migrations.Data
         /// <summary>
         /// Action performed to convert data from source column to destination column
         /// </summary>
-        object ValueAction { get; }
+        dynamic ValueAction { get; }
 
         /// <summary>
         /// Type of the source column
@@ -43,7 +43,7 @@ namespace Repository.Core.Migrations.Data
     {
         IDataSelector[] DataSelectors { get; }
 
-        object ValueAction { get; }
+        dynamic ValueAction { get; }
     }
 
     /// <summary>

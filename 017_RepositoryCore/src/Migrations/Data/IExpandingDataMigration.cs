@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Repository.Core.Migrations.Data
 {
-    public interface IExpandingDataMigration
+    public interface IExpandingDataMigration : IDataMigrationBase
     {
     }
 }

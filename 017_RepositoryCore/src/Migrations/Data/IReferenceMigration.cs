@@ -1,7 +1,7 @@
 
 namespace Repository.Core.Migrations.Data
 {
-    public interface IReferenceMigration
+    public interface IReferenceMigration : ISingleReference
     {
     }
 }

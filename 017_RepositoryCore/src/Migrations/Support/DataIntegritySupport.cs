@@ -101,8 +101,8 @@ namespace Repository.Core.Migrations.Support
             var foreignKeysToChange = new List<PgDatabase.ForeignKeyConstraint>();
             foreach (var modelEntityType in entityMaps.Keys)
             {
-                var modelRelations = ModelRegistry.LookupRelations(modelEntityType, ModelRelationDirection.OUTGOING, ModelRelationKind.ANY, 
-                    ModelRelationPlurality.ANY, ModelRelationOptionality.ANY);
+                var modelRelations = ModelRegistry.LookupRelations(modelEntityType, ModelRelationDirection.OUTGOING, ModelRelationKind.Any, 
+                    ModelRelationPlurality.Any, ModelRelationOptionality.Any);
                 foreach (var modelRelation in modelRelations)
                 {
                     foreignKeysToChange.AddRange(GetForeignKeysToChange(modelRelation, entityMaps, existingForeignKeys));

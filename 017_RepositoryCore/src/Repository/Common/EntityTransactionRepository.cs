@@ -357,7 +357,7 @@ internal class EntityTransactionRepository : ITransactionRepository
             // Entities with no matching transaction key get false, the default of the out value.
             impactSecurityChangeDictionary.TryGetValue(new Tuple<Type, Guid>(type, resource.ID), out bool impactSecurityAccess);
             resource.ImpactSecurityAccess = impactSecurityAccess;
-            var changeType = entityState == EntityState.Added ? ChangeType.Added : entityState == EntityState.Modified ? ChangeType.Updated : ChangeType.Deleted;
+            var changeType = entityState == EntityState.Added ? ChangeType.Add : entityState == EntityState.Modified ? ChangeType.Update : ChangeType.Delete;
             changeInfos.Add(new ChangeInfo(changeType, type, resource, originalValues, currentValues));
         }
 
@@ -365,15 +365,15 @@ internal class EntityTransactionRepository : ITransactionRepository
         {
             foreach (var persistableObjectPair in transactionItem.FinalItemPairs.Values)
             {
-                var changeType = transactionItem.IsBatchAdd ? ChangeType.Added : transactionItem.IsBatchUpdate ? ChangeType.Updated : ChangeType.Deleted;
+                var changeType = transactionItem.IsBatchAdd ? ChangeType.Add : transactionItem.IsBatchUpdate ? ChangeType.Update : ChangeType.Delete;
                 var originalValues = new Dictionary<string, string>();
                 var currentValues = new Dictionary<string, string>();
 
-                if (changeType == ChangeType.Added)
+                if (changeType == ChangeType.Add)
                 {
                     currentValues.AddRange(persistableObjectPair.Item.GetPropertyValues());
                 }
-                else if (changeType == ChangeType.Updated)
+                else if (changeType == ChangeType.Update)
                 {
                     if (transactionItem.PropertyChanges != null)
                     {
@@ -433,7 +433,7 @@ internal class EntityTransactionRepository : ITransactionRepository
         bool cleanRef)
         where T : class, IPersistableObject, ICopyable<T>
     {
-        return new TransactionItem(typeof(T), cleanRef ? TransactionOperation.BatchCleanRefProperties : TransactionOperation.BatchUpdate,
+        return new TransactionItem(typeof(T), cleanRef ? TransactionOperation.CleanRef : TransactionOperation.BatchUpdate,
             (context, metaData) => UpdateMany(context, items, itemAction, propertyChanges, batchAction), propertyChanges, items);
     }
 

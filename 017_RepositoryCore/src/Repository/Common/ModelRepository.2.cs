@@ -266,7 +266,7 @@ namespace Repository.Core.Repository.Common
     private void UpdateModifiedReferencedObjects(List<RepositoryObjectPair<T>> itemPairs, ref IList<T> updatedItems)
     {
       var modelRelations = ModelRegistry
-        .LookupRelations(typeof(T), ModelRelationDirection.Forward,  ModelRelationKind.Standard, ModelRelationPlurality.One,  ModelRelationOptionality.Mandatory)
+        .LookupRelations(typeof(T), ModelRelationDirection.Forward,  ModelRelationKind.Standard, ModelRelationPlurality.Single,  ModelRelationOptionality.Mandatory)
         .ToList();
 
       // Pairs are matched by index, so this assumes updatedItems keeps the same order and count as

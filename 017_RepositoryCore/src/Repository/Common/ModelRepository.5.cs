@@ -105,22 +105,22 @@ namespace Repository.Core.Repository.Common
             List<IList<CustomPropertyValue>> customProperties = new List<IList<CustomPropertyValue>>();
 
             // Entities that this model references
-            List<ModelRelation> manyToOneRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.References, ModelRelationPlurality.Many).ToList();
+            List<ModelRelation> manyToOneRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.References, ModelRelationPlurality.Multi).ToList();
             // Each related type can appear only once, because ToDictionary throws on a duplicate
             // key.
             Dictionary<Type, List<ObjectCount<IRepositoryObject>>> entityHierarchyTable = manyToOneRelationships.ToDictionary(x => x.RelatedToType, x => new List<ObjectCount<IRepositoryObject>>());
 
             // one-to-one references
-            List<ModelRelation> oneToOneRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.References, ModelRelationPlurality.One).ToList();
+            List<ModelRelation> oneToOneRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.References, ModelRelationPlurality.Single).ToList();
             List<ModelRelation> oneToOneExclusions = new List<ModelRelation>();
             Dictionary<Type, Guid> oneToOneParentTable = oneToOneRelationships.ToDictionary(x => x.RelatedToType, x => new Guid());
 
             // owned single children
-            List<ModelRelation> oneToManyRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.Owns, ModelRelationPlurality.One).ToList();
+            List<ModelRelation> oneToManyRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.Owns, ModelRelationPlurality.Single).ToList();
             Dictionary<Type, List<ISchemaPathObject>> childHierarchyTable = oneToManyRelationships.ToDictionary(x => x.RelatedToType, x => new List<ISchemaPathObject>());
 
             // one-to-many
-            List<ModelRelation> oneToManyAndManyToManyRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.Owns, ModelRelationPlurality.Many).Where(x=>x.RelatedToType!= typeof(CustomPropertyValue)).ToList();
+            List<ModelRelation> oneToManyAndManyToManyRelationships = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.RelatesTo, ModelRelationKind.Owns, ModelRelationPlurality.Multi).Where(x=>x.RelatedToType!= typeof(CustomPropertyValue)).ToList();
             Dictionary<Type, string> oneToManyRelationPropertyTable = new Dictionary<Type, string>();
             Dictionary<Type, List<ObjectCount<IRepositoryObject>>> childRefListTable = oneToManyAndManyToManyRelationships.ToDictionary(x => x.RelatedToType, x => new List<ObjectCount<IRepositoryObject>>());
 

@@ -32,15 +32,15 @@ namespace Repository.Core.Repository.Common
             ICollection<Guid> readonlyItems)
         {
             var references = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.Out,
-                    ModelRelationKind.Reference, ModelRelationPlurality.One, ModelRelationOptionality.All)
+                    ModelRelationKind.References, ModelRelationPlurality.Single, ModelRelationOptionality.All)
                 .ToDictionary(x => x.RelatedToType.ToString(), x => x);
 
             var foreignKeys = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.Out,
-                    ModelRelationKind.Reference, ModelRelationPlurality.Many, ModelRelationOptionality.All)
+                    ModelRelationKind.References, ModelRelationPlurality.Multi, ModelRelationOptionality.All)
                 .ToDictionary(x => ModelRegistry.LookupPropertyPublicName(itemType, x.RelatedByPropertyName), x => x);
 
             var children = ModelRegistry.LookupRelations(itemType, ModelRelationDirection.Out,
-                    ModelRelationKind.Hierarchic, ModelRelationPlurality.Many, ModelRelationOptionality.All)
+                    ModelRelationKind.Hierarchic, ModelRelationPlurality.Multi, ModelRelationOptionality.All)
                 .ToList();
 
             var customPropertyDefinitions = new Dictionary<Guid, CustomPropertyDefinition>();

@@ -130,7 +130,7 @@ namespace Repository.Core.Repository.Helper
 
             switch (e.ChangeInfo.ChangeType)
             {
-                case ChangeType.Insert:
+                case ChangeType.Add:
                 case ChangeType.Update:
                     if (e.ChangeInfo.EntityType == typeof(AppDataSegment))
                     {

@@ -125,7 +125,7 @@ namespace Repository.Core.Repository.Notification
                         // updates are dropped.
                         if (changedEntity.ChangeType == ChangeType.Delete
                         || found
-                        || !(changedEntity.ChangeType == ChangeType.Create || legacyChanges))
+                        || !(changedEntity.ChangeType == ChangeType.Add || legacyChanges))
                         {
                             ChangesSinceOutput changesSinceOutput = new ChangesSinceOutput()
                             {

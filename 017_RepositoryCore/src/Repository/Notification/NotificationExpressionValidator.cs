@@ -43,8 +43,8 @@ namespace Repository.Core.Repository.Notification
                node.Expression.Type,
                ModelRelationDirection.Left,
                ModelRelationKind.Assocation,
-               ModelRelationPlurality.Singular,
-               ModelRelationOptionality.Required
+               ModelRelationPlurality.Single,
+               ModelRelationOptionality.Mandatory
                ).ToList();
 
             // Assumes the parent is itself a member access, which a depth above zero implies.
@@ -60,8 +60,8 @@ namespace Repository.Core.Repository.Notification
                node.Expression.Type,
                ModelRelationDirection.Both,
                ModelRelationKind.Assocation,
-               ModelRelationPlurality.Singular,
-               ModelRelationOptionality.Required
+               ModelRelationPlurality.Single,
+               ModelRelationOptionality.Mandatory
                ).ToList();
 
             var relation = relations.SingleOrDefault(rel => rel.RelatedByPropertyName == propertyName);

@@ -54,12 +54,12 @@ namespace Repository.Core.Resource.Support
         /// Each access builds a new set, so no caller can alter the allowed operations seen by
         /// later calls.
         /// </summary>
-        private static HashSet<QOperationEnum> AddQOperation => new() { QOperationEnum.Add };
+        private static HashSet<QOperationEnum> AddQOperation => new() { QOperationEnum.add };
         /// <summary>
         /// AddOrUpdate is in neither set, so a change using it is rejected by ValidateOperation
         /// before its switch case is reached.
         /// </summary>
-        private static HashSet<QOperationEnum> AddUpdateDeleteQOperations => new() { QOperationEnum.Add, QOperationEnum.Update, QOperationEnum.Delete };
+        private static HashSet<QOperationEnum> AddUpdateDeleteQOperations => new() { QOperationEnum.add, QOperationEnum.update, QOperationEnum.delete };
 
         public EngineAppBulkHelper(
             IModelRepository<App> appRepository,
@@ -134,7 +134,7 @@ namespace Repository.Core.Resource.Support
                 ValidateOperation(operation, allowedOperations, () => $"Failed processing app object for appId={app.ID}. QOperation not allowed to be {operation}");
                 switch (operation)
                 {
-                    case QOperationEnum.Add:
+                    case QOperationEnum.add:
                     case QOperationEnum.AddOrUpdate:
                         {
                             var appObject = new AppObject();
@@ -143,7 +143,7 @@ namespace Repository.Core.Resource.Support
                             appObjectsToAdd.Add(appObject);
                             break;
                         }
-                    case QOperationEnum.Update:
+                    case QOperationEnum.update:
                         {
                             // Updates load the stored item by the id in QItem, while deletes use
                             // QItemID from the change.
@@ -152,7 +152,7 @@ namespace Repository.Core.Resource.Support
                             appObjectsToUpdate.Add(appObject);
                             break;
                         }
-                    case QOperationEnum.Delete:
+                    case QOperationEnum.delete:
                         {
                             appObjectIdsToDelete.Add(appObjectChange.QItemID);
                             break;
@@ -216,7 +216,7 @@ namespace Repository.Core.Resource.Support
 
                 switch (operation)
                 {
-                    case QOperationEnum.Add:
+                    case QOperationEnum.add:
                     case QOperationEnum.AddOrUpdate:
                         DataConnection dataConnection;
                         // The lookup by name runs with elevated privileges, so a connection the
@@ -241,7 +241,7 @@ namespace Repository.Core.Resource.Support
                             dataConnectionsToAdd.Add(dataConnection);
                         }
                         break;
-                    case QOperationEnum.Update:
+                    case QOperationEnum.update:
                         dataConnection = _dataConnectionRepository.Get(dataConnectionChange.QItem.qID);
                         EngineDataConnection.From(dataConnectionChange.QItem, dataConnection, _repositoryEntityCache);
                         // Updates apply the same file-to-folder switch as adds, so after this call
@@ -253,7 +253,7 @@ namespace Repository.Core.Resource.Support
                         }
                         dataConnectionsToUpdate.Add(dataConnection);
                         break;
-                    case QOperationEnum.Delete:
+                    case QOperationEnum.delete:
                         dataConnectionIdsToDelete.Add(dataConnectionChange.QItemID);
                         break;
                 }
@@ -296,7 +296,7 @@ namespace Repository.Core.Resource.Support
 
                 switch (operation)
                 {
-                    case QOperationEnum.Add:
+                    case QOperationEnum.add:
                     case QOperationEnum.AddOrUpdate:
                         {
                             var appDataSegment = new AppDataSegment();
@@ -305,14 +305,14 @@ namespace Repository.Core.Resource.Support
                             appDataSegmentsToAdd.Add(appDataSegment);
                             break;
                         }
-                    case QOperationEnum.Update:
+                    case QOperationEnum.update:
                         {
                             var appDataSegment = _appDataSegmentRepository.Get(appDataSegmentChange.QItem.qID);
                             EngineAppDataSegment.From(appDataSegmentChange.QItem, appDataSegment, _repositoryEntityCache);
                             appDataSegmentsToUpdate.Add(appDataSegment);
                             break;
                         }
-                    case QOperationEnum.Delete:
+                    case QOperationEnum.delete:
                         {
                             appDataSegmentIdsToDelete.Add(appDataSegmentChange.QItemID);
                             break;
@@ -358,7 +358,7 @@ namespace Repository.Core.Resource.Support
 
                 switch (operation)
                 {
-                    case QOperationEnum.Add:
+                    case QOperationEnum.add:
                     case QOperationEnum.AddOrUpdate:
                         {
                             var appInternal = new AppInternal();
@@ -367,14 +367,14 @@ namespace Repository.Core.Resource.Support
                             appInternalsToAdd.Add(appInternal);
                             break;
                         }
-                    case QOperationEnum.Update:
+                    case QOperationEnum.update:
                         {
                             var appInternal = _appInternalRepository.Get(appDataInternalChange.QItem.qID);
                             EngineAppInternal.From(appDataInternalChange.QItem, appInternal, _repositoryEntityCache);
                             appInternalsToUpdate.Add(appInternal);
                             break;
                         }
-                    case QOperationEnum.Delete:
+                    case QOperationEnum.delete:
                         {
                             appInternalIdsToDelete.Add(appDataInternalChange.QItemID);
                             break;
@@ -423,7 +423,7 @@ namespace Repository.Core.Resource.Support
                 ValidateOperation(operation, allowedOperations, () => $"Failed processing static content for appId={app.ID}. QOperation not allowed to be {operation}");
 
                 // only handle Add operations
-                if (operation != QOperationEnum.Add)
+                if (operation != QOperationEnum.add)
                 {
                     return;
                 }

@@ -248,11 +248,11 @@ namespace Repository.Core.Resource.Support
                 }
                 if (allowLoginAccess && license.HasTokens && _licenseRuleEngineEvaluations.ConsumeLoginAccessEvaluated)
                 {
-                    rules.Add(AccessTypeEnum.Login);
+                    rules.Add(AccessTypeEnum.LoginAccessType);
                 }
                 if (allowProfessional && license.HasProfessional && _licenseRuleEngineEvaluations.AssignProfessionalEvaluated)
                 {
-                    rules.Add(AccessTypeEnum.Professional);
+                    rules.Add(AccessTypeEnum.ProfessionalAccessType);
                 }
                 if (allowAnalyzer && license.HasAnalyzer && _licenseRuleEngineEvaluations.AssignAnalyzerEvaluated)
                 {
@@ -312,7 +312,7 @@ namespace Repository.Core.Resource.Support
                 {
                     if (promiseOnly)
                     {
-                        var promiseResult = AccessGranted(AccessTypeEnum.Login, "PT0M", consumableAccess.ID);
+                        var promiseResult = AccessGranted(AccessTypeEnum.LoginAccessType, "PT0M", consumableAccess.ID);
                         return promiseResult;
                     }
 
@@ -328,7 +328,7 @@ namespace Repository.Core.Resource.Support
                 if (allowNewUsage && !promiseOnly)
                 {
                     _logManager.LogLicenseData(this.GetType(), QSLogLevel.Debug,
-                           new LicenseLogData(Guid.Empty, AccessTypeEnum.Login, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
+                           new LicenseLogData(Guid.Empty, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.UsageDenied, _userContext.CurrentRealUser(), _userContext.ProxySession),
                            Format.AsInvariant($"SessionID: {item.SessionID?.ToHashedGuid()}, Hostname: '{item.Hostname}'"));
 
                     _logMaster.AddAuditSecurityLogging(_logManager, this.GetType(), _userContext, SecurityClass.Unrecoverable,

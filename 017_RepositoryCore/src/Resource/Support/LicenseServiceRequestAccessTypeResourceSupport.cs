@@ -120,7 +120,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 						if (accessTypeWrapper.Final(ref requestDone))
 							if (accessUsingSoftWrap != null && !accessTypeWrapper.Result.AccessGranted)
 							{
-								_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.Professional,
+								_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.ProfessionalAccessType,
 									useCase: UseCase.AccessInitialized);
 								return accessUsingSoftWrap.Result;
 							}
@@ -133,7 +133,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 				// professional result still wins over new allocation.
 				if (accessUsingSoftWrap != null)
 				{
-					_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.Professional,
+					_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.ProfessionalAccessType,
 						useCase: UseCase.AccessInitialized);
 					return accessUsingSoftWrap.Result;
 				}
@@ -251,7 +251,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 		// requested.
 		var accessTypeNames = new List<AccessTypeEnum>();
 		if (requestProfessional)
-			accessTypeNames.Add(AccessTypeEnum.Professional);
+			accessTypeNames.Add(AccessTypeEnum.ProfessionalAccessType);
 		if (requestAnalyzer)
 			accessTypeNames.Add(AccessTypeEnum.Analyzer);
 		// Analyzer time is logged under the Analyzer name.

@@ -118,7 +118,7 @@ namespace Repository.Core.Resource.Support
             // A missing app or user directory is refused the same way as failed read access, so
             // the caller cannot tell them apart.
             if (resource == null ||
-                !_securityRuleEngine.EvaluateAccess(_userContext.CurrentUser(), _userContext.Environment(), resource, SecurityActions.DoReadAccess))
+                !_securityRuleEngine.EvaluateAccess(_userContext.CurrentUser(), _userContext.Environment(), resource, SecurityActions.Read))
                 throw new SecurityException(() => QRS.repository_core_repository_common_modelrepository_forbidden);
         }
     }

@@ -55,15 +55,15 @@ namespace Repository.Core.Security.RulesEngine
                 case ChangeType.Undefined:
                     _log.Error("Change for custom property definition with type 'undefined' received");
                     break;
-                case ChangeType.Added:
+                case ChangeType.Add:
                     _workScope.WorkDisabled<IModelRepository<CustomPropertyDefinition>>(repo =>
                         _customPropertyDefinitionCache.AddValue(repo.Get(e.ChangeInfo.EntityID)));
                     break;
-                case ChangeType.Modified:
+                case ChangeType.Update:
                     _workScope.WorkDisabled<IModelRepository<CustomPropertyDefinition>>(repo =>
                         _customPropertyDefinitionCache.UpdateValue(repo.Get(e.ChangeInfo.EntityID)));
                     break;
-                case ChangeType.Deleted:
+                case ChangeType.Delete:
                     // A deleted entity can no longer be read, so it is removed by ID alone.
                     _workScope.WorkDisabled<IModelRepository<CustomPropertyDefinition>>(repo =>
                         _customPropertyDefinitionCache.DeleteValue(e.ChangeInfo.EntityID));

@@ -22,14 +22,14 @@ namespace Repository.Core.Security.RulesEngine
         {
             // Both is stored as its own enum value, but rules compare bits, so it is rewritten to
             // 3.
-            return ruleContextEnum == RuleContextEnum.Both ? BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK : (long)ruleContextEnum;
+            return ruleContextEnum == RuleContextEnum.BothGarvovexSenseAndGARVORA ? BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK : (long)ruleContextEnum;
         }
 
         public static RuleContextEnum MapSecurityRulesContext(this long bitmask)
         {
             // A value with both low bits set maps to Both. Any other value is cast straight to the
             // enum, which can give an undefined value.
-            return (long)(bitmask & BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK) == BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK ? RuleContextEnum.Both : (RuleContextEnum)bitmask;
+            return (long)(bitmask & BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK) == BOTH_GARVOVEX_SENSE_AND_GARVORA_BIT_MASK ? RuleContextEnum.BothGarvovexSenseAndGARVORA : (RuleContextEnum)bitmask;
         }
 
         public static EvaluationStateEnum MapEvaluationState(

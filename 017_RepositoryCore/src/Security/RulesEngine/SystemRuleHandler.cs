@@ -58,7 +58,7 @@ namespace Repository.Core.Security.RulesEngine
 			{
 				switch (e.ChangeInfo.ChangeType)
 				{
-					case ChangeType.Created:
+					case ChangeType.Add:
 						this._workScope.WorkDisabled<IModelRepository<SystemRule>>((IModelRepository<SystemRule> repo) =>
 						{
 							// The rule is reread from the repository rather than taken from the
@@ -67,13 +67,13 @@ namespace Repository.Core.Security.RulesEngine
 						});
 						return;
 
-					case ChangeType.Updated:
+					case ChangeType.Update:
 						this._workScope.WorkDisabled<IModelRepository<SystemRule>>((IModelRepository<SystemRule> repo) => {
 							this._ruleCache.UpdateRule(repo.Get(e.ChangeInfo.EntityID, false, uint.MaxValue).ToRuleContainer());
 						});
 						return;
 
-					case ChangeType.Deleted:
+					case ChangeType.Delete:
 						this._workScope.WorkDisabled<IModelRepository<SystemRule>>((IModelRepository<SystemRule> repo) => {
 							// A delete needs only the ID, so nothing is read from the repository
 							// here.
