@@ -99,8 +99,8 @@ namespace Repository.Core.Database
             {
                 var detailsType = type;
                 foreach (var relation in ModelRegistry.LookupRelations(detailsType,
-                    ModelRelationDirection.DetailsToMaster, ModelRelationKind.All,
-                    ModelRelationPlurality.All, ModelRelationOptionality.All))
+                    ModelRelationDirection.Forward, ModelRelationKind.Any,
+                    ModelRelationPlurality.Any, ModelRelationOptionality.Any))
                 {
                     foreignKeysToChange.AddRange(GetForeignKeysToChange(relation, tableMaps, existingForeignKeys));
                 }
