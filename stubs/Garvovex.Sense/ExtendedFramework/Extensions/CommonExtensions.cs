@@ -1,5 +1,5 @@
 // Stand-in for more of the maker's extension methods in Garvovex.Sense.ExtendedFramework.Extensions: a stable GUID
-// from a text (MD5 of its UTF-8 bytes), localized text parameters, exception type tests, reader/writer lock
+// from a text (MD5 of its UTF-8 bytes), exception type tests, reader/writer lock
 // sections, enum member values ([EnumMember] names), chunking, conversion, nullable tests and safe asynchronous
 // event raising.
 using System;
@@ -28,10 +28,6 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
         }
 
         public static Guid CreateGuid(this string text) => text.ToHashedGuid();
-
-        /// <summary>Fills the {0}, {1} ... placeholders of a (localized) text.</summary>
-        public static string SetParameters(this string text, params object[] parameters) =>
-            string.Format(CultureInfo.CurrentCulture, text ?? string.Empty, parameters ?? new object[0]);
 
         /// <summary>Shortens the file name so that the full path in the folder stays within 255 characters.</summary>
         public static string TruncateFileNameIfNeeded(this string fileName, string folder)

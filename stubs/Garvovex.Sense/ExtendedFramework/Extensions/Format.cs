@@ -16,5 +16,11 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
         {
             return value?.ToString(null, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>A text that is already formatted (an interpolated string used as a plain string) stays as it is.</summary>
+        public static string AsInvariant(this string value)
+        {
+            return value;
+        }
     }
 }
