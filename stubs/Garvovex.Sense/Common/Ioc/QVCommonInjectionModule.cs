@@ -4,10 +4,13 @@ using Autofac;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Common.Security.Certificates;
 using Garvovex.Sense.Common.Security.Logging;
 using Garvovex.Sense.Common.Security.Privileges;
 using Garvovex.Sense.Common.Timers;
 using Garvovex.Sense.Common.Wrappers;
+using Garvovex.Sense.Communication.Security;
+using Garvovex.Sense.Communication.Security.Certificates;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging.Configuration;
 using Garvovex.Sense.Net.Dns;
@@ -33,6 +36,10 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<ConfigurationUtil>().As<IConfigurationUtil>();
             builder.RegisterType<SetupLogFileSecurityAlgorithms>().As<ISetupLogFileSecurityAlgorithms>();
             builder.RegisterType<HostFileInitializer>().As<IHostFileInitializer>();
+            builder.RegisterType<DnsHandler>().As<IDnsHandler>().SingleInstance();
+            builder.RegisterType<CertificateFiles>().AsSelf().SingleInstance();
+            builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
+            builder.RegisterType<SecuritySetup>().As<ISecuritySetup>().SingleInstance();
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the maker's Garvovex.Sense.Common.Security.ISecuritySetup: the node's certificate
-// and key setup; here only the key that protects stored secrets.
+// and key setup, and the key that protects stored secrets.
+using System.Collections.Generic;
+using Garvovex.Sense.Common.Security.Certificates;
 using Garvovex.Sense.Common.Security.Cryptography;
 
 namespace Garvovex.Sense.Common.Security
@@ -8,5 +10,23 @@ namespace Garvovex.Sense.Common.Security
     {
         /// <summary>Key for secrets stored in the database; null while not set up.</summary>
         CryptoKey SecretsCryptoKey { get; }
+
+        bool IsCACorrectlySetup();
+
+        /// <summary>Makes the root (unless a valid one is there and forceNew is false) and the node's service, client and
+        /// service cluster certificates that are missing or not valid, and the secrets key; names default to this host.</summary>
+        void SetupCA(string rootName, string hostName, bool forceNew, bool basicConstraintsCA);
+
+        void InstallClientCertificate(global::Garvovex.Sense.Communication.Security.Certificates.IOwnedDotNetCert certificate);
+
+        void InstallServiceClusterCertificate();
+
+        IDictionary<string, CertPair> GenerateNewSecuritySetup(IEnumerable<string> hostNames);
+
+        void GenerateAndInstallServerCertificateForHost(string hostName, bool install);
+
+        CertPackage WrapCertData(CertPackage.Data certData);
+
+        void InstallCertPackage(CertPackage certPackage);
     }
 }

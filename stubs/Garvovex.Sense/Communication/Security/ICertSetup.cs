@@ -9,5 +9,21 @@ namespace Garvovex.Sense.Communication.Security
 
         /// <summary>Binds the service certificate to the port unless one is bound already.</summary>
         void InstallSSLIfNotPresent(int port);
+
+        CertContainer RootContainer { get; }
+
+        CertContainer ServiceContainer { get; }
+
+        CertContainer ClientContainer { get; }
+
+        CertContainer ServiceClusterContainer { get; }
+
+        bool AreCertsCorrectlyInstalled(bool validateServiceCluster);
+
+        void InstallExternalSSLIfNotPresent(int port, Certificates.IDotNetCert cert);
+
+        void UninstallSSL(int port);
+
+        Certificates.IDotNetCert GetSslBrowserCert(string thumbprint = null);
     }
 }
