@@ -20,6 +20,12 @@ namespace Garvovex.Sense.Common.Logging
         void AddAuditSecurityLogging(IQSLogManager logManager, Type type, params object[] fields);
 
         void SetAdditionalInfoFields(ICallContext callContext, string objectId, string objectName, string message = null);
+
+        void AddServiceLogging(IQSLogManager logManager, Type type, QSLogLevel level, ICallContext callContext, string objectId, string objectName, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null);
+
+        void AddAuditActivityLogging(IQSLogManager logManager, Type type, ICallContext callContext, string objectId, string objectName, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool exceptionMessageErrorDescription = false, QSLogLevel logLevel = QSLogLevel.Info);
+
+        void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool isInternal = false, QSLogLevel logLevel = QSLogLevel.Info);
     }
 
     public class LogMaster : ILogMaster
@@ -48,6 +54,22 @@ namespace Garvovex.Sense.Common.Logging
         public void AddAuditSecurityLogging(IQSLogManager logManager, Type type, params object[] fields)
         {
             Write(logManager.GetLogger(Facility.AuditSecurity, type), QSLogLevel.Info, fields);
+        }
+
+        public void AddServiceLogging(IQSLogManager logManager, Type type, QSLogLevel level, ICallContext callContext, string objectId, string objectName, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null)
+        {
+            Write(logManager.GetLogger(Facility.Service, type), level, new object[] { callContext, objectId, objectName, qrsServiceUri, useCase, statusCode, message, details, exception?.Message });
+        }
+
+        public void AddAuditActivityLogging(IQSLogManager logManager, Type type, ICallContext callContext, string objectId, string objectName, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool exceptionMessageErrorDescription = false, QSLogLevel logLevel = QSLogLevel.Info)
+        {
+            var description = exceptionMessageErrorDescription && exception != null ? exception.Message : details;
+            Write(logManager.GetLogger(Facility.AuditActivity, type), logLevel, new object[] { callContext, objectId, objectName, qrsServiceUri, useCase, statusCode, message, description });
+        }
+
+        public void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool isInternal = false, QSLogLevel logLevel = QSLogLevel.Info)
+        {
+            Write(logManager.GetLogger(Facility.AuditSecurity, type), logLevel, new object[] { callContext, securityClass, userDirectory, sessionId, callPath, qrsServiceUri, useCase, statusCode, message, details, exception?.Message, isInternal ? "internal" : null });
         }
 
         public void SetAdditionalInfoFields(ICallContext callContext, string objectId, string objectName, string message = null)
