@@ -9,6 +9,7 @@ using Garvovex.Sense.Common.Security.Logging;
 using Garvovex.Sense.Common.Security.Privileges;
 using Garvovex.Sense.Common.Timers;
 using Garvovex.Sense.Common.Wrappers;
+using Garvovex.Sense.Communication;
 using Garvovex.Sense.Communication.Security;
 using Garvovex.Sense.Communication.Security.Certificates;
 using Garvovex.Sense.IO;
@@ -37,6 +38,8 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<SetupLogFileSecurityAlgorithms>().As<ISetupLogFileSecurityAlgorithms>();
             builder.RegisterType<HostFileInitializer>().As<IHostFileInitializer>();
             builder.RegisterType<DnsHandler>().As<IDnsHandler>().SingleInstance();
+            builder.RegisterType<LocalHostInfoPersistence>().As<ILocalHostInfoPersistence>().SingleInstance();
+            builder.RegisterType<QLogsConnectionStringProvider>().As<IQLogsConnectionStringProvider>().SingleInstance();
             builder.RegisterType<CertificateFiles>().AsSelf().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
             builder.RegisterType<SecuritySetup>().As<ISecuritySetup>().SingleInstance();
