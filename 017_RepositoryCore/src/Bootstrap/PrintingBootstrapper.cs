@@ -35,7 +35,7 @@ namespace Repository.Core.Bootstrap
 
         public override void Uninstall(BootstrapState bootstrapState)
         {
-            if (bootstrapState == BootstrapState.Uninstalled)
+            if (bootstrapState == BootstrapState.Init)
             {
                 // Bindings are removed before reservations, the reverse of install.
                 UninstallSslBindings(HttpsPorts);

@@ -34,5 +34,17 @@ namespace Repository.Core.Exceptions
         {
             return new StaticContentException("The file type is not allowed in this library.", HttpStatusCode.UnsupportedMediaType);
         }
+
+        /// <summary>No static content is stored under the requested path.</summary>
+        public static StaticContentException NotFound()
+        {
+            return new StaticContentException("The requested content was not found.", HttpStatusCode.NotFound);
+        }
+
+        /// <summary>The content cannot be sent in a form the request accepts.</summary>
+        public static StaticContentException NotAcceptable()
+        {
+            return new StaticContentException("The content is not available in an accepted encoding.", HttpStatusCode.NotAcceptable);
+        }
     }
 }

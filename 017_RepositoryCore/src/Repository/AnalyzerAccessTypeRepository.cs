@@ -274,13 +274,13 @@ namespace Repository.Core.Repository
                     LogManager.LogLicenseData(
                         GetType(),
                         QSLogLevel.Information,
-                        new LicenseLogData(item.ID, AccessTypeEnum.Analyzer, item.Quarantined ? LicenseLogData.OperationType.Quar : LicenseLogData.OperationType.Reinstate, item.User, UserContext.ProxySession),
+                        new LicenseLogData(item.ID, AccessTypeEnum.Analyzer, item.Quarantined ? LicenseLogData.OperationType.Quarantined : LicenseLogData.OperationType.Unquarantined, item.User, UserContext.ProxySession),
                         string.Format(CultureInfo.InvariantCulture, "Last used: {0}, Updated by: {1}", item.LastUsed, UserContext.CurrentRealUser().UserName()));
 
                     _logMaster.AddAuditSecurityLogging(LogManager, GetType(), UserContext, SecurityClass.Default, string.Empty,
                         userId, userName, "/qrs/analyzeraccess", UseCase.AnalyzerAccess, 0, "Success",
                         string.Format(CultureInfo.InvariantCulture,"Analyzer access , User: '{0}', Last used: '{1}', LicenseAnalyzerAccessTypeId: '{2}', OperationType: '{3}' Updated by: '{4}'",
-                            userName,ConvertToISO8601TimeStamp(item.LastUsed) , item.ID, item.Quarantined ? LicenseLogData.OperationType.Quar : LicenseLogData.OperationType.Reinstate, UserContext.CurrentRealUser().UserName()));
+                            userName,ConvertToISO8601TimeStamp(item.LastUsed) , item.ID, item.Quarantined ? LicenseLogData.OperationType.Quarantined : LicenseLogData.OperationType.Unquarantined, UserContext.CurrentRealUser().UserName()));
                 }
                 else
                 {

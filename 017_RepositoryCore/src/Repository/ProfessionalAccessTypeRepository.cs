@@ -342,7 +342,7 @@ namespace Repository.Core.Repository
 
                     LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID,
                                                                                              AccessTypeEnum.ProfessionalAccessType,
-                                                                                             item.Quarantined ? LicenseLogData.OperationType.Quarantine : LicenseLogData.OperationType.Reinstate,
+                                                                                             item.Quarantined ? LicenseLogData.OperationType.Quarantined : LicenseLogData.OperationType.Unquarantined,
                                                                                              item.User,
                                                                                              UserContext.ProxySession),
                                               string.Format(CultureInfo.InvariantCulture, "Last used: {0}, Updated by: {1}", item.LastUsed, UserContext.CurrentRealUser().UserName()));
@@ -361,7 +361,7 @@ namespace Repository.Core.Repository
                                                      , $"User access , User: '{userName}', " +
                                                        $"Last used: '{ConvertToISO8601TimeStamp(item.LastUsed)}', " +
                                                        $"LicenseProfessionalAccessTypeId: '{item.ID}', " +
-                                                       $"OperationType: '{(item.Quarantined ? LicenseLogData.OperationType.Quarantine : LicenseLogData.OperationType.Reinstate)}' " + 
+                                                       $"OperationType: '{(item.Quarantined ? LicenseLogData.OperationType.Quarantined : LicenseLogData.OperationType.Unquarantined)}' " + 
                                                        $"Updated by: '{UserContext.CurrentRealUser().UserName()}'");
                 }
                 else

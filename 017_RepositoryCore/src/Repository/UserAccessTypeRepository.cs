@@ -222,7 +222,7 @@ namespace Repository.Core.Repository
                         }
                     }
 
-                    LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID, AccessTypeEnum.Named, item.Quarantined ? LicenseLogData.OperationType.Quarantine : LicenseLogData.OperationType.ReQuarantine, item.User, this.UserContext.ProxySession), string.Format(CultureInfo.InvariantCulture, "Last used: {0}, Updated by: {1}", item.LastUsed, UserContext.CurrentRealUser().UserName()));
+                    LogManager.LogLicenseData(GetType(), QSLogLevel.Info, new LicenseLogData(item.ID, AccessTypeEnum.Named, item.Quarantined ? LicenseLogData.OperationType.Quarantined : LicenseLogData.OperationType.Unquarantined, item.User, this.UserContext.ProxySession), string.Format(CultureInfo.InvariantCulture, "Last used: {0}, Updated by: {1}", item.LastUsed, UserContext.CurrentRealUser().UserName()));
                     // A soft-deleted seat has no User, so the audit records "0" and a null name.
                     var userId = item.User?.ID.ToString() ?? "0";
                     var userName = item.User?.UserName();
@@ -237,7 +237,7 @@ namespace Repository.Core.Repository
                         UseCase.garvovex_sense_garvora_user_access_state_change,
                         0,
                         "Success",
-                        string.Format(CultureInfo.InvariantCulture, "User access , User: '{0}', Last used: '{1}', LicenseUserAccessTypeId: '{2}', OperationType: '{3}' Updated by: '{4}'", userName, ConvertToISO8601TimeStamp(item.LastUsed), item.ID, item.Quarantined ? LicenseLogData.OperationType.Quarantine.ToString() : LicenseLogData.OperationType.ReQuarantine.ToString(), _userContext.CurrentRealUser().UserName()),
+                        string.Format(CultureInfo.InvariantCulture, "User access , User: '{0}', Last used: '{1}', LicenseUserAccessTypeId: '{2}', OperationType: '{3}' Updated by: '{4}'", userName, ConvertToISO8601TimeStamp(item.LastUsed), item.ID, item.Quarantined ? LicenseLogData.OperationType.Quarantined.ToString() : LicenseLogData.OperationType.Unquarantined.ToString(), _userContext.CurrentRealUser().UserName()),
                         null,
                         false,
                         QSLogLevel.Audit);

@@ -117,10 +117,10 @@ internal class EntityTransactionRepository : ITransactionRepository
         if (_transactionUtility.IsInTransaction)
         {
             var itemState = _transactionUtility.GetItemState<T>(id);
-            // A transaction state other than Unknown overrides the scope cache: an item deleted
+            // A transaction state other than Inconclusive overrides the scope cache: an item deleted
             // earlier in this transaction reports false even when it is cached, and an added one
             // reports true before it is saved.
-            itemExists = itemState == TransactionItemState.Unknown ? itemExists : itemState == TransactionItemState.Added;
+            itemExists = itemState == TransactionItemState.Inconclusive ? itemExists : itemState == TransactionItemState.Added;
         }
         if (itemExists)
         {

@@ -199,8 +199,8 @@ namespace Repository.Core.Repository.Notification
                 TraceLog(() => $"Received change notification subscription over PostgreSQL {PG_NOTIFICATION_SUBSCRIPTION_ALERT_CHANNEL}; payload: {payload}");
 
                 var type = ModelRegistry.ModelClasses.SingleOrDefault(t => t.Name == subscription.TypeName);
-                // Any action type other than SendChangeNotification counts as an unsubscribe.
-                if (subscription.ActionType == ChangeNotificationActionType.SendChangeNotification)
+                // Any action type other than Register counts as an unsubscribe.
+                if (subscription.ActionType == ChangeNotificationActionType.Register)
                 {
                     RegisterType(type);
                 }
@@ -260,7 +260,7 @@ namespace Repository.Core.Repository.Notification
                 return;
             }
 
-            if (actionType == ChangeNotificationActionType.SendChangeNotification)
+            if (actionType == ChangeNotificationActionType.Register)
             {
                 RegisterType(type);
             }
