@@ -688,7 +688,7 @@ namespace Repository.Core
 
         private static bool IsWindows8OrAbove()
         {
-            var os = Environment.OSVersion.Version;
+            var os = System.Environment.OSVersion.Version;
             // Version 6.2 or higher counts; for example, 6.1 fails the check and 10.0 passes it.
             return os.Major >= 6 && (os.Major != 6 || os.Minor >= 2);
         }

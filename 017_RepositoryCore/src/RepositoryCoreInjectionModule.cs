@@ -117,7 +117,7 @@ namespace Repository.Core
             builder.RegisterType<RelationBuilder>().As<IRelationBuilder>();
             builder.RegisterType<SystemInformation>().As<ISystemInformation>().SingleInstance();
             builder.RegisterType<RepositoryContractResolverFactory>().As<IContractResolverFactory>().SingleInstance();
-            builder.RegisterType<StreamValidator>().As<IStreamValidator>().SingleInstance();
+            builder.RegisterType<global::Repository.Core.IO.StreamValidator>().As<IStreamValidator>().SingleInstance();
             builder.RegisterType<LogPipeServer>().As<ILogPipeServer>().SingleInstance();
             builder.RegisterType<EngineLogger>().As<IEngineLogger>().SingleInstance();
             builder.RegisterType<EngineSDKFactory>().As<IEngineSDKFactory>().SingleInstance();
@@ -328,7 +328,7 @@ namespace Repository.Core
                 {typeof (ExecutionResult), typeof(ExecutionResultRepository)},
                 {typeof (EngineService), typeof(EngineServiceRepository)},
                 {typeof (DataConnection), typeof(DataConnectionRepository)},
-                {typeof(AppContent), typeof(AppContentRepository) },
+                {typeof(global::Repository.Domain.Model.AppContent), typeof(AppContentRepository) },
                 {typeof(SharedContent), typeof(SharedContentRepository)},
                 {typeof (ServiceCluster), typeof (ServiceClusterRepository)},
                 {typeof (FileExtension), typeof(FileExtensionRepository)},

@@ -82,7 +82,7 @@ namespace Repository.Core.Resource
                 SecurityActions.Export,
                 false))
             {
-                throw new SecurityException(QRS.repository_core_repository_common_modelrepository_forbidden);
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException(QRS.repository_core_repository_common_modelrepository_forbidden);
             }
 
             IEnumerable<Guid> objIDs;

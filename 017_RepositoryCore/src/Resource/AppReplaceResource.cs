@@ -97,7 +97,7 @@ namespace Repository.Core.Resource
                 if (
                     !_securityRuleEngine.EvaluateAccess(_userContext.CurrentUser(), _userContext.Environment(), targetApp.Stream, SecurityActions.Publish))
                 {
-                    throw new SecurityException(QRS.repository_core_repository_appobjectrepository_update_publish_forbidden);
+                    throw new Garvovex.Sense.Common.Exceptions.SecurityException(QRS.repository_core_repository_appobjectrepository_update_publish_forbidden);
                 }
                 changedObjects =
                     _appObjectRepository.GetAll(x => x.App != null && x.App.ID == originalAppId)
@@ -387,7 +387,7 @@ namespace Repository.Core.Resource
 
                             // Thrown inside the transaction delegate, so no file from this change
                             // set is uploaded and the later steps don't run.
-                            throw new SecurityException(QRS.repository_core_staticcontent_contentlibrary_path_traversal);
+                            throw new Garvovex.Sense.Common.Exceptions.SecurityException(QRS.repository_core_staticcontent_contentlibrary_path_traversal);
                         }
                         //4. Add to the file path to the list.
                         paths.Add(new UploadFileInfo(uploadFilePath,

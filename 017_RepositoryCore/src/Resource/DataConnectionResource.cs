@@ -42,7 +42,7 @@ namespace Repository.Core.Resource
         {
             if (!_userContext.EngineApiAccessAllowed)
             {
-                throw new SecurityException("Engine API not available for calling service");
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException("Engine API not available for calling service");
             }
 
             return _dataConnectionRepository.GetAll()
@@ -55,7 +55,7 @@ namespace Repository.Core.Resource
         {
             if (!_userContext.EngineApiAccessAllowed)
             {
-                throw new SecurityException("Engine API not available for calling service");
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException("Engine API not available for calling service");
             }
             return EngineDataConnection.To(_dataConnectionRepository.Get(id));
         }
@@ -65,7 +65,7 @@ namespace Repository.Core.Resource
         {
             if (!_userContext.EngineApiAccessAllowed)
             {
-                throw new SecurityException("Engine API not available for calling service");
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException("Engine API not available for calling service");
             }
 
             var dataConnection = new DataConnection();
@@ -97,7 +97,7 @@ namespace Repository.Core.Resource
         {
             if (!_userContext.EngineApiAccessAllowed)
             {
-                throw new SecurityException("Engine API not available for calling service");
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException("Engine API not available for calling service");
             }
 
             var dataConnection = new DataConnection();

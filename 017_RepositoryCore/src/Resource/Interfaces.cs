@@ -451,6 +451,7 @@ namespace Repository.Core.Resource
         bool EngineAllowCreate(EngineDataConnection item);
     }
 
+#if false // ISamlMetadataGenerator is built from its own file in Resource/Support, next to its implementation
     /// <summary>
     /// Interface for the SamlMetadataGenerator
     /// </summary>
@@ -475,6 +476,7 @@ namespace Repository.Core.Resource
         /// <returns>A string</returns>
         string GetFilePath(Guid exportTicketId, IUserContext userContext);
     }
+#endif
 
     /// <summary>
     /// Stream sync resource.

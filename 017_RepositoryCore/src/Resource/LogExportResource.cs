@@ -472,7 +472,7 @@ namespace Repository.Core.Resource
             {
                 Console.WriteLine("Log collection ready, zipping data...");
             }
-            using (var zipFile = new ZipFile(fileZip))
+            using (var zipFile = new Ionic.Zip.ZipFile(fileZip))
             {
                 zipFile.AddDirectory(zipFolder.FullName);
                 zipFile.Save();

@@ -149,7 +149,7 @@ namespace Repository.Core.Resource
 		/// </summary>
 		public global::Repository.Domain.Model.BacktrackedRule GetParseTree(string rule)
 		{
-			BacktrackedRule backtrackedRule;
+			global::Repository.Domain.Model.BacktrackedRule backtrackedRule;
 
 			try
 			{
@@ -219,7 +219,7 @@ namespace Repository.Core.Resource
 			}
 			catch (Exception)
 			{
-				backtrackedRule = new BacktrackedRule { Message = "Rule cannot be backtracked", Backtracked = false };
+				backtrackedRule = new global::Repository.Domain.Model.BacktrackedRule { Message = "Rule cannot be backtracked", Backtracked = false };
 			}
 
 			return backtrackedRule;

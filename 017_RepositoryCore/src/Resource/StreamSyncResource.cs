@@ -48,7 +48,7 @@ namespace Repository.Core.Resource
         {
             if(!_nodeInfo.Capabilities.HybridCloud)
             {
-                throw new SecurityException("Syncing stream to cloud not supported");
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException("Syncing stream to cloud not supported");
             }
 
             if(!_systemInformation.LocalNode.IsCentral)
@@ -61,7 +61,7 @@ namespace Repository.Core.Resource
             if (streamIds.Select(id => _repositoryFactory.GetModelRepository<Stream>().Get(id, false))
                 .Any(stream => !_securityRuleEngine.EvaluateAccess(_userContext.CurrentUser(), _userContext.Environment(), stream, SecurityActions.Update, false)))
             {
-                throw new SecurityException(global::Repository.Localization.QRS.repository_core_repository_common_modelrepository_forbidden);
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException(global::Repository.Localization.QRS.repository_core_repository_common_modelrepository_forbidden);
             }
 
             // Syncs start only after all checks pass. An exception from one stream's start is

@@ -1,14 +1,16 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using Garvovex.Sense.Common;
+using Repository.Core.Resource.Lookup;
 using Repository.Core.Security;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Lookup;
+using Repository.Core.Repository.Specification;
 using Repository.Core.Resource.Common;
+using Repository.Core.Resource.Task;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Synchronization;
+using Repository.Core.Synchronization.Specification;
 using Repository.Core.Util;
 using Repository.Core.Validation;
 using Repository.Domain.Model;
@@ -59,12 +61,12 @@ namespace Repository.Core.Resource.Support
                         ((ReloadTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<ReloadTaskOperational>().Update(((ReloadTask)task).Operational, false, 4294967295L);
                         break;
-                    case TaskTypeEnum.ExternalProgram:
+                    case TaskTypeEnum.ExternalProgramTask:
                         if (((ExternalProgramTask)task).Operational == null) { return; }
                         ((ExternalProgramTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<ExternalProgramTaskOperational>().Update(((ExternalProgramTask)task).Operational, false, 4294967295L);
                         break;
-                    case TaskTypeEnum.UserSync:
+                    case TaskTypeEnum.UserSyncTask:
                         if (((UserSyncTask)task).Operational == null) { return; }
                         ((UserSyncTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<UserSyncTaskOperational>().Update(((UserSyncTask)task).Operational, false, 4294967295L);
@@ -83,23 +85,6 @@ namespace Repository.Core.Resource.Support
         public void DeleteExecutionResultByTask(Guid taskId)
         {
             DeleteExecutionResultByTask(new[] { taskId });
-        }
-
-        /// <summary>
-        /// Deletes the execution results of the given tasks, with elevated privileges like the add.
-        /// </summary>
-        public void DeleteExecutionResultByTask(IEnumerable<Guid> taskId)
-        {
-            var taskIds = taskId.ToList();
-            using (_privileges.ElevatePrivileges())
-            {
-                var executionResultRepository = _repositoryFactory.GetModelRepository<ExecutionResult>();
-                var executionResults = executionResultRepository.GetAll(executionResult => taskIds.Contains(executionResult.TaskID)).ToList();
-                if (executionResults.Any())
-                {
-                    executionResultRepository.DeleteMany(executionResults);
-                }
-            }
         }
     }
 }
