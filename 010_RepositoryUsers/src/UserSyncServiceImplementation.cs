@@ -104,7 +104,7 @@ namespace Repository.Users
                     {
                         UpdateDbUds(dbUd =>
                         {
-                            dbUd.SyncStatus = SyncStatusEnum.Syncing;
+                            dbUd.SyncStatus = SyncStatusEnum.ExternalFetch;
                             dbUd.SyncLastStarted = DateTime.UtcNow;
                         }, _userDirectoryRepository, _transactionUtility, udcId);
 
@@ -158,7 +158,7 @@ namespace Repository.Users
             // time.
             var newUserUdIds = newUsersPerUd.Keys.Where(udData => configuredUdcs.ContainsKey(udData.Item2)).Select(udData => udData.Item2).ToArray();
 
-            UpdateDbUds(ud => ud.SyncStatus = SyncStatusEnum.Saving, _userDirectoryRepository, _transactionUtility,
+            UpdateDbUds(ud => ud.SyncStatus = SyncStatusEnum.DBStore, _userDirectoryRepository, _transactionUtility,
                 newUserUdIds);
             // Users are stored only after every directory has been fetched, and all are stored in
             // one call. The filter is passed along so the store can tell a partial sync from a

@@ -85,12 +85,12 @@ namespace Repository.Communication.Clients
             SchedulerService nodeWithSchedulerService;
             try
             {
-                // SingleOrDefault throws if more than one master or master-replica scheduler
+                // SingleOrDefault throws if more than one master or master-and-slave scheduler
                 // exists, and that case then falls back to localhost through the catch below. The
                 // result is copied before it leaves the work scope.
                 nodeWithSchedulerService = _workScope.Work<ISecurityAwareRepository, SchedulerService>(repo =>
-                    repo.GetAllWithoutSecurity<SchedulerService>(service => service.Settings.SchedulerServiceType == SchedulerServiceType.Master ||
-                        service.Settings.SchedulerServiceType == SchedulerServiceType.MasterReplica, false).SingleOrDefault().GetCopy());
+                    repo.GetAllWithoutSecurity<SchedulerService>(service => service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.Master ||
+                        service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.MasterAndSlave, false).SingleOrDefault().GetCopy());
             }
             catch(Exception e)
             {
@@ -101,7 +101,7 @@ namespace Repository.Communication.Clients
             }
 
             // The scheduler is always reached over HTTPS on port 5050 under the "qss" path. Only
-            // the host varies: the master or master-replica node, or localhost when none is found
+            // the host varies: the master or master-and-slave node, or localhost when none is found
             // or the lookup throws.
             var uriBuilder = new UriBuilder(HTTPS, (nodeWithSchedulerService != null ?
                 nodeWithSchedulerService.ServerNodeConfiguration.HostName : LOCALHOST), 5050, QSS);

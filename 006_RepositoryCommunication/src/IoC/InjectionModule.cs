@@ -43,7 +43,7 @@ namespace Repository.Communication.IoC
             builder.RegisterType<FileResourceStreamFactory>()
                 .Keyed<IResourceStreamFactory>(StaticContentDataTypeEnum.File);
             builder.RegisterType<ClientRouteResourceStreamFactory>()
-                .Keyed<IResourceStreamFactory>(StaticContentDataTypeEnum.ASClientResource);
+                .Keyed<IResourceStreamFactory>(StaticContentDataTypeEnum.ClientRoute);
 
             builder.RegisterType<Repository.Communication.StaticContent.StaticContentEngine>().As<Core.Communication.IStaticContentEngine>();
             builder.RegisterType<StaticContentFileEnumerator>().As<IStaticContentFileEnumerator>();
@@ -75,12 +75,12 @@ namespace Repository.Communication.IoC
                     ctx.Resolve<ITypeResolver>(),
                     ctx.Resolve<ICacheControlHandler>(),
                     ctx.Resolve<IResourceTypeHandler>(),
-                    ctx.ResolveKeyed<IResourceStreamFactory>(StaticContentDataTypeEnum.ASClientResource),
+                    ctx.ResolveKeyed<IResourceStreamFactory>(StaticContentDataTypeEnum.ClientRoute),
                     ctx.Resolve<IQSLogManager>(),
                     ctx.Resolve<IFileSystem>(),
                     ctx.Resolve<IFileDataLocationTranslator>(),
                     ctx.Resolve<ICallContext>()))
-                .Keyed<IReferenceServer>(StaticContentDataTypeEnum.ASClientResource);
+                .Keyed<IReferenceServer>(StaticContentDataTypeEnum.ClientRoute);
 
             // The plain handler is registered only under a name, so resolving
             // IStaticContentRequestHandler always yields the initializing decorator wrapped around

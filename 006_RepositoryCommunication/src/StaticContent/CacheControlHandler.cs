@@ -44,24 +44,24 @@ namespace Repository.Communication.StaticContent
         {
             httpResponse.Headers[HttpResponseHeader.ETag] = eTag;
             httpResponse.Headers[HttpResponseHeader.LastModified] = lastMod.ToString("r", CultureInfo.InvariantCulture);
-            // Max age in seconds. It is used only by NotDefined and Private. The other policies
+            // Max age in seconds. It is used only by Normal and PrivateNormal. The other policies
             // send max-age=0 or no-store together with an Expires in the past.
             var maxAge = _nodeConfig.AppConfig.CacheControlMaxAge.Value;
             switch (cachePolicy)
             {
-                case CachePolicyEnum.NotDefined:
+                case CachePolicyEnum.Normal:
                     httpResponse.Headers[HttpResponseHeader.CacheControl] = Format.AsInvariant($"public, max-age={maxAge}");
                     httpResponse.Headers[HttpResponseHeader.Expires] = DateTime.UtcNow.AddSeconds(maxAge).ToString("r", CultureInfo.InvariantCulture);
                     break;
-                case CachePolicyEnum.Public:
+                case CachePolicyEnum.MustRevalidate:
                     httpResponse.Headers[HttpResponseHeader.CacheControl] = "public, must-revalidate, max-age=0";
                     httpResponse.Headers[HttpResponseHeader.Expires] = DateTime.MinValue.ToString("r", CultureInfo.InvariantCulture);
                     break;
-                case CachePolicyEnum.Private:
+                case CachePolicyEnum.PrivateNormal:
                     httpResponse.Headers[HttpResponseHeader.CacheControl] = Format.AsInvariant($"private, max-age={maxAge}");
                     httpResponse.Headers[HttpResponseHeader.Expires] = DateTime.UtcNow.AddSeconds(maxAge).ToString("r", CultureInfo.InvariantCulture);
                     break;
-                case CachePolicyEnum.PrivateNoCache:
+                case CachePolicyEnum.PrivateMustRevalidate:
                     httpResponse.Headers[HttpResponseHeader.CacheControl] = "private, must-revalidate, max-age=0";
                     httpResponse.Headers[HttpResponseHeader.Expires] = DateTime.MinValue.ToString("r", CultureInfo.InvariantCulture); 
                     break;

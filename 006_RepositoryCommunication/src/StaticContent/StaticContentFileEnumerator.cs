@@ -34,7 +34,7 @@ namespace Repository.Communication.StaticContent
                     return Directory.EnumerateFiles(_translator.GetDataLocationOnDisk(_reference.DataLocation), "*", SearchOption.AllDirectories)
                         .Select(f => new FileInfo(f));
                 case StaticContentDataTypeEnum.File:
-                case StaticContentDataTypeEnum.ASClientResource:
+                case StaticContentDataTypeEnum.ClientRoute:
                     return new [] { new FileInfo(_translator.GetDataLocationOnDisk(_reference.DataLocation))};
                 default:
                     return Enumerable.Empty<FileInfo>();

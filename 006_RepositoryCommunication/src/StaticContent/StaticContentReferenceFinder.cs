@@ -21,18 +21,18 @@ namespace Repository.Communication.StaticContent
         [SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", MessageId = "System.String.ToUpper")]
         public IList<IStaticContentReferenceBase> FindReferences(string filePath)
         {
-            // Physical references match the path exactly; other types also match as a prefix, all
+            // File references match the path exactly; other types also match as a prefix, all
             // case-insensitively.
             var references = _contentReferenceRepository.GetAll(x =>
                         x.LogicalPath.ToLower() == filePath.ToLower() ||
-                        (x.StaticContentDataType != StaticContentDataTypeEnum.Physical &&
+                        (x.StaticContentDataType != StaticContentDataTypeEnum.File &&
                         filePath.ToLower().StartsWith(x.LogicalPath.ToLower()))
                      ).ToList();
 
-            // Orders matches Physical, then Link, then Adaptive; other data types are dropped.
-            var results = references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.Physical)
-                           .Concat(references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.Link))
-                           .Concat(references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.Adaptive)).ToList<IStaticContentReferenceBase>();
+            // Orders matches File, then Directory, then ClientRoute; other data types are dropped.
+            var results = references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.File)
+                           .Concat(references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.Directory))
+                           .Concat(references.Where(f => f.StaticContentDataType == StaticContentDataTypeEnum.ClientRoute)).ToList<IStaticContentReferenceBase>();
 
             if (results.Any())
             {
@@ -40,8 +40,8 @@ namespace Repository.Communication.StaticContent
             }
 
             // Temp content is searched only when no stored reference matched, and only exact
-            // physical paths.
-            return _tempContentRepository.GetAll(x => x.StaticContentDataType == StaticContentDataTypeEnum.Physical && x.LogicalPath.ToUpper() == filePath.ToUpper()).ToList<IStaticContentReferenceBase>();
+            // file paths.
+            return _tempContentRepository.GetAll(x => x.StaticContentDataType == StaticContentDataTypeEnum.File && x.LogicalPath.ToUpper() == filePath.ToUpper()).ToList<IStaticContentReferenceBase>();
         }
     }
 }

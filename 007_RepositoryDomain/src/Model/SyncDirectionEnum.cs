@@ -7,7 +7,6 @@ namespace Repository.Domain.Model
         /// </summary>
         CentralToRim,
         RimToCentral,
-        BiDirectional,
-        IncomingOnly
+        BiDirectional
     }
 }

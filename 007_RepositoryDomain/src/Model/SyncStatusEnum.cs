@@ -8,9 +8,5 @@ namespace Repository.Domain.Model
         Idle,
         ExternalFetch,
         DBStore,
-
-        // Other names callers use for the same states
-        Syncing = ExternalFetch,
-        Saving = DBStore,
     }
 }

@@ -199,7 +199,7 @@ namespace Repository.Synchronization.Logs
                 Size = fileInfo.Length,
                 Hash = _streamValidator.ComputeHash(filePath),
                 FileType = FileTypeEnum.Log,
-                SyncDirection = SyncDirectionEnum.IncomingOnly
+                SyncDirection = SyncDirectionEnum.RimToCentral
             };
             return new KeyValuePair<string, FileReference>(fileInfo.Name, fileReference);
         }

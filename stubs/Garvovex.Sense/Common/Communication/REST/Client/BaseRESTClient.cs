@@ -35,6 +35,8 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
 
         void GetAsync(string path, Action<IRestResponse> onSuccess, Action<Exception> onFailure = null, IDictionary<string, string> headers = null, TimeSpan? timeout = null);
         void PostAsync(string path, object payload, Action<IRestResponse> onSuccess, Action<Exception> onFailure = null);
+        /// <summary>Posts on behalf of the caller (its user header); the reply body goes to systemAction as T.</summary>
+        void PostAsync<T>(string path, object payload, Action<T> systemAction = null, Action<Exception> systemErrorAction = null, Garvovex.Sense.Common.Communication.REST.Server.ICallContext userContext = null);
         void PutAsync(string path, object payload, Action onSuccess, Action<Exception> onFailure = null);
 
         object Deserialize(string text, Type type);
@@ -118,6 +120,17 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
         public void PostAsync(string path, object payload, Action<IRestResponse> onSuccess, Action<Exception> onFailure = null)
         {
             RunAsync(() => Send("POST", path, payload, null, null, true, null), onSuccess, onFailure);
+        }
+
+        public void PostAsync<T>(string path, object payload, Action<T> systemAction = null, Action<Exception> systemErrorAction = null, Garvovex.Sense.Common.Communication.REST.Server.ICallContext userContext = null)
+        {
+            var headers = userContext?.UserId == null ? null : new Dictionary<string, string>
+            {
+                { HttpConstants.Headers.USER, $"UserDirectory={userContext.UserDirectory}; UserId={userContext.UserId}" }
+            };
+            RunAsync(() => Send("POST", path, payload, headers, null, true, null),
+                response => systemAction?.Invoke(typeof(T) == typeof(string) ? (T)(object)response.ResponseString : (T)Deserialize(response.ResponseString, typeof(T))),
+                systemErrorAction);
         }
 
         public void PutAsync(string path, object payload, Action onSuccess, Action<Exception> onFailure = null)
