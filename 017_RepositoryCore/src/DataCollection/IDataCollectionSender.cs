@@ -1,7 +1,9 @@
 
+using Repository.Core.BackgroundWork;
+
 namespace Repository.Core.DataCollection
 {
-    public interface IDataCollectionSender
+    public interface IDataCollectionSender : IBackgroundWork
     {
     }
 }

@@ -9,7 +9,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Security
 {
-    public interface ICachingResourceObjectFetcher
+    public interface ICachingResourceObjectFetcher : IResourceObjectFetcher
     {
         IResourceObject FetchResourceObject(Type type, Guid id);
     }

@@ -6,8 +6,7 @@ using Garvovex.Sense.Common;
 
 namespace Repository.Core.Security
 {
-    public interface IResourceObjectFetcher
+    public interface IResourceObjectFetcher : Garvovex.RulesEngine.Interfaces.IResourceObjectFetcher
     {
-        IResourceObject FetchResourceObject(Type type, Guid id);
     }
 }

@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace Repository.Core.Security.RulesEngine
 {
-    public interface ILicenseRuleEngine
+    public interface ILicenseRuleEngine : IAuditAccess, IAuditMatrixSupport
     {
         long GetAllowedActions(IResourceObject resource, Environment environment);
         bool Evaluate(User user, Environment environment, IRepositoryObject resource, LicenseActions action);

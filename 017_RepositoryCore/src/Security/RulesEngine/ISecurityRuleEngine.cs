@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace Repository.Core.Security.RulesEngine
 {
-    public interface ISecurityRuleEngine
+    public interface ISecurityRuleEngine : IAuditAccess, IAuditMatrixSupport
     {
         long GetAllowedActions(IResourceObject resource, Environment environment);
         bool EvaluateAccess<TResource>(IUserContext userContext) where TResource : IRepositoryObject;

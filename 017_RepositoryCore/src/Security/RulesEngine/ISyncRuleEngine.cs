@@ -16,7 +16,7 @@ using static Repository.Domain.ModelRegistry;
 
 namespace Repository.Core.Security.RulesEngine
 {
-    public interface ISyncRuleEngine
+    public interface ISyncRuleEngine : IAuditMatrixSupport
     {
         long GetAllowedActions(IResourceObject resource, Environment environment);
         IEnumerable<ServerNodeConfiguration> GetLinkedObjects(IEnumerable<ServerNodeConfiguration> nodes, IRepositoryObject resource);

@@ -6,7 +6,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Validation.Common
 {
-    public interface IExistenceValidator<T> where T : class, IValidatable<T>, IRepositoryObject
+    public interface IExistenceValidator<T> : IValidator<T> where T : class, IValidatable<T>, IRepositoryObject
     {
     }
 }

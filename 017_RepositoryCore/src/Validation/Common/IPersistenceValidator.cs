@@ -12,7 +12,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Validation.Common
 {
-    public interface IPersistenceValidator<T> where T : class, IValidatable<T>, ISchemaPathObject
+    public interface IPersistenceValidator<T> : IValidator<T> where T : class, IValidatable<T>, ISchemaPathObject
     {
         bool HttpHeaderNameIsValid(string httpHeaderName, bool emptyIsAllowed);
     }
