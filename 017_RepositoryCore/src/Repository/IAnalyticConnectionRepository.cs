@@ -17,7 +17,7 @@ using System.Collections.Generic;
 
 namespace Repository.Core.Repository
 {
-    public interface IAnalyticConnectionRepository
+    public interface IAnalyticConnectionRepository : IModelRepository<AnalyticConnection>
     {
     }
 }

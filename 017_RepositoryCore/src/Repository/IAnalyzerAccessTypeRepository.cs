@@ -29,7 +29,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IAnalyzerAccessTypeRepository
+    public interface IAnalyzerAccessTypeRepository : IModelRepository<LicenseAnalyzerAccessType>
     {
     }
 }

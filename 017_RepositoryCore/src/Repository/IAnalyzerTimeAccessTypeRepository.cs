@@ -24,7 +24,7 @@ using System.Globalization;
 
 namespace Repository.Core.Repository
 {
-    public interface IAnalyzerTimeAccessTypeRepository
+    public interface IAnalyzerTimeAccessTypeRepository : IModelRepository<LicenseAnalyzerTimeAccessType>
     {
     }
 }

@@ -18,7 +18,7 @@ using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {
-    public interface IAppAvailabilityRepository
+    public interface IAppAvailabilityRepository : IModelRepository<AppAvailability>
     {
     }
 }

@@ -17,7 +17,7 @@ using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {
-    public interface IAppInternalRepository
+    public interface IAppInternalRepository : IModelRepository<AppInternal>
     {
     }
 }

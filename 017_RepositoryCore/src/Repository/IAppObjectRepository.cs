@@ -1,3 +1,4 @@
+using Repository.Domain.Repository.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +25,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IAppObjectRepository
+    public interface IAppObjectRepository : IModelRepository<AppObject>
     {
     }
 }

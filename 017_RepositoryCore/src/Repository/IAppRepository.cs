@@ -31,7 +31,7 @@ using System.Reflection;
 
 namespace Repository.Core.Repository
 {
-    public interface IAppRepository
+    public interface IAppRepository : IModelRepository<App>
     {
     }
 }

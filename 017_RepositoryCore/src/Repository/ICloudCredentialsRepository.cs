@@ -18,7 +18,7 @@ using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {
-    public interface ICloudCredentialsRepository
+    public interface ICloudCredentialsRepository : IModelRepository<CloudCredentials>
     {
     }
 }

@@ -1,3 +1,4 @@
+using Repository.Domain.Repository.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface ICompositeEventRepository
+    public interface ICompositeEventRepository : IModelRepository<CompositeEvent>
     {
     }
 }

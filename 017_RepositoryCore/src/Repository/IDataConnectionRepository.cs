@@ -19,7 +19,7 @@ using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {
-    public interface IDataConnectionRepository
+    public interface IDataConnectionRepository : IModelRepository<DataConnection>
     {
     }
 }

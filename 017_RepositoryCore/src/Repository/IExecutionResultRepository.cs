@@ -24,7 +24,7 @@ using Repository.Core.Maintenance.ExecutionResults;
 
 namespace Repository.Core.Repository
 {
-    public interface IExecutionResultRepository
+    public interface IExecutionResultRepository : IModelRepository<ExecutionResult>
     {
     }
 }

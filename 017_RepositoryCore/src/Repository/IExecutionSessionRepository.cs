@@ -19,7 +19,7 @@ using Garvovex.Sense.Logging;
 
 namespace Repository.Core.Repository
 {
-    public interface IExecutionSessionRepository
+    public interface IExecutionSessionRepository : IModelRepository<ExecutionSession>
     {
     }
 }

@@ -23,7 +23,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IExternalProgramTaskRepository
+    public interface IExternalProgramTaskRepository : IModelRepository<ExternalProgramTask>
     {
     }
 }

@@ -26,7 +26,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface ILoginAccessTypeRepository
+    public interface ILoginAccessTypeRepository : IModelRepository<LicenseLoginAccessType>
     {
     }
 }

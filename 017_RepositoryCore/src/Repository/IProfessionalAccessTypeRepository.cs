@@ -35,7 +35,7 @@ using System.Threading;
 
 namespace Repository.Core.Repository
 {
-    public interface IProfessionalAccessTypeRepository
+    public interface IProfessionalAccessTypeRepository : IModelRepository<LicenseProfessionalAccessType>
     {
     }
 }

@@ -1,3 +1,4 @@
+using Repository.Domain.Repository.Common;
 using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.Logging;
@@ -15,7 +16,7 @@ using Repository.Domain.Repository;
 
 namespace Repository.Core.Repository
 {
-    public interface IProxyServiceRepository
+    public interface IProxyServiceRepository : IModelRepository<ProxyService>
     {
     }
 }

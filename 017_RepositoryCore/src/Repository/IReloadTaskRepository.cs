@@ -24,7 +24,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IReloadTaskRepository
+    public interface IReloadTaskRepository : IModelRepository<ReloadTask>
     {
     }
 }

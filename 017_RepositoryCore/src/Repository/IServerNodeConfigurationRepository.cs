@@ -22,7 +22,7 @@ using Repository.Domain.Validation;
 
 namespace Repository.Core.Repository
 {
-    public interface IServerNodeConfigurationRepository
+    public interface IServerNodeConfigurationRepository : IModelRepository<ServerNodeConfiguration>
     {
     }
 }

@@ -18,7 +18,7 @@ using Repository.Domain.Repository.Common;
 
 namespace Repository.Core.Repository
 {
-    public interface IServiceClusterRepository
+    public interface IServiceClusterRepository : IModelRepository<ServiceCluster>
     {
     }
 }

@@ -24,7 +24,7 @@ using @Stream = Repository.Domain.Model.Stream;
 
 namespace Repository.Core.Repository
 {
-    public interface IStreamRepository
+    public interface IStreamRepository : IModelRepository<@Stream>
     {
     }
 }

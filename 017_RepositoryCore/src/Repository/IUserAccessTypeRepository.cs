@@ -32,7 +32,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IUserAccessTypeRepository
+    public interface IUserAccessTypeRepository : IModelRepository<LicenseUserAccessType>
     {
     }
 }

@@ -21,7 +21,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IUserDirectoryRepository
+    public interface IUserDirectoryRepository : IModelRepository<UserDirectory>
     {
     }
 }

@@ -22,7 +22,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IUserSyncTaskRepository
+    public interface IUserSyncTaskRepository : IModelRepository<UserSyncTask>
     {
     }
 }

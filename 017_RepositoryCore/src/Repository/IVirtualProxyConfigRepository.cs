@@ -1,3 +1,4 @@
+using Repository.Domain.Repository.Common;
 using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.Common.Communication.REST.Server;
@@ -20,7 +21,7 @@ using Repository.Localization;
 
 namespace Repository.Core.Repository
 {
-    public interface IVirtualProxyConfigRepository
+    public interface IVirtualProxyConfigRepository : IModelRepository<VirtualProxyConfig>
     {
     }
 }
