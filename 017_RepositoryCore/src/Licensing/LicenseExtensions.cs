@@ -11,6 +11,7 @@ using Garvovex.Sense.LEF;
 using Repository.Core.Settings;
 using Repository.Domain.Model.Interfaces;
 using Repository.Localization;
+using Garvovex.Sense.Lef;
 
 namespace Repository.Core.Licensing
 {

@@ -26,6 +26,7 @@ using Repository.Domain.Repository.Common;
 using Repository.Localization;
 using Repository.Core.Exceptions;
 using Repository.Domain.Validation;
+using Garvovex.Sense.Lef;
 
 namespace Repository.Core.Repository
 {

@@ -8,6 +8,7 @@ using Repository.Core.Licensing;
 using Repository.Core.Licensing.Extensions;
 using Repository.Core.Security;
 using Repository.Core.Util;
+using Repository.Domain.Model;
 
 namespace Repository.Core.Maintenance.DeletedEntityLog
 {
