@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data.Entity;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Autofac;
+using Garvovex.RulesEngine;
+using Garvovex.Sense.Common.Communication.Server;
+using Garvovex.Sense.Common.Ioc;
+using Garvovex.Sense.Logging;
+using Garvovex.Sense.Logging.Configuration;
+using OdbcWrapper.Tests;
+using Repository.Core;
+using Repository.Core.Database;
+using Repository.Core.Database.Information;
+using Repository.Core.Migrations;
+using Repository.Core.Migrations.Support;
+
+namespace Persistence.Tests
+{
+    /// <summary>
+    /// A throwaway PostgreSQL with the service's connection strings pointed at it, and the service's container set up
+    /// as Repository.exe -createdatabases does before its main phase: log manager, migration container, the databases
+    /// created (QSMQ with its schema), the EF configuration.
+    /// </summary>
+    public sealed class PersistenceFixture : IDisposable
+    {
+        private readonly PostgresServer server = new PostgresServer();
+
+        public PersistenceFixture()
+        {
+            // The code reads its connection strings from the configuration alone, and the server's port is only known now.
+            var port = Regex.Match(server.ConnectionString, @"Port=(\d+)").Groups[1].Value;
+            var readOnly = typeof(ConfigurationElement).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .First(field => field.FieldType == typeof(bool) && field.Name.ToLowerInvariant().Contains("readonly"));
+            foreach (ConnectionStringSettings settings in ConfigurationManager.ConnectionStrings)
+            {
+                readOnly.SetValue(settings, false);
+                settings.ConnectionString = settings.ConnectionString.Replace("Port=5432", "Port=" + port);
+            }
+
+            Container = CreateNode();
+            MigrationIoc.Setup(Container);
+            Container.Resolve<IDatabaseInitializer>().InitializeDatabases(Container.Resolve<IEnumerable<ISenseDatabaseInformation>>());
+            DbConfiguration.SetConfiguration((DbConfiguration)Container.Resolve<IConfigurationCache>());
+        }
+
+        public IContainer Container { get; }
+
+        /// <summary>The container of one node of the service, with its log manager made as the service's start does.</summary>
+        public static IContainer CreateNode()
+        {
+            var builder = new ContainerBuilder();
+            builder.RegisterModule<HttpServerModule>();
+            builder.RegisterModule<RulesEngineIoCModule>();
+            builder.RegisterModule<QVCommonInjectionModule>();
+            builder.RegisterModule<RepositoryCoreInjectionModule>();
+            var container = builder.Build();
+            var configurationUtil = container.Resolve<Func<string, IConfigurationUtil>>()("Repository");
+            container.Resolve<Func<IConfigurationUtil, IQSLogManager>>()(configurationUtil);
+            return container;
+        }
+
+        public void Dispose()
+        {
+            Container.Dispose();
+            server.Dispose();
+        }
+    }
+}

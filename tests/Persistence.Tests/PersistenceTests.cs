@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Concurrent;
+using System.Data.Entity;
+using System.Linq;
+using Autofac;
+using Repository.Core.Database;
+using Repository.Core.Repository.Common;
+using Repository.Core.Repository.Database;
+using Repository.Core.Repository.Database.Common;
+using Repository.Core.Repository.Notification;
+using Repository.Core.Security;
+using Repository.Domain.Model;
+using Repository.Domain.Repository.Common;
+using Xunit;
+
+namespace Persistence.Tests
+{
+    public class PersistenceTests : IClassFixture<PersistenceFixture>
+    {
+        private readonly PersistenceFixture fixture;
+
+        public PersistenceTests(PersistenceFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        // The database the service created is empty; the first context migrates it to the model's schema.
+        [Fact]
+        public void EmptyDatabaseGetsTheSchema()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            {
+                var context = (DatabaseContext)scope.Resolve<IDatabaseContext>();
+                Assert.True(context.Database.CompatibleWithModel(throwIfNoMetadata: true));
+                Assert.Equal(0, context.SystemInfoTable.Count());
+            }
+        }
+
+        [Fact]
+        public void EntityIsAddedFoundByFilterUpdatedAndDeleted()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var tags = scope.Resolve<IModelRepository<Tag>>();
+                var transactions = scope.Resolve<ITransactionUtility>();
+                var tag = new Tag { Name = "Finance" };
+                tags.Identify(tag);
+                transactions.RunInTransaction(() => tags.Add(tag));
+
+                var found = tags.GetAll(t => t.Name.ToLower().StartsWith("fin")).Single();
+                Assert.Equal(tag.ID, found.ID);
+                found.Name = "Sales";
+                transactions.RunInTransaction(() => tags.Update(found));
+                Assert.Equal("Sales", tags.Get(tag.ID).Name);
+
+                transactions.RunInTransaction(() => tags.Delete(tag.ID));
+                Assert.Equal(0, tags.GetCount(t => t.ID == tag.ID));
+            }
+        }
+
+        // Two nodes: a change signalled on one reaches the other's handlers over PostgreSQL NOTIFY.
+        [Fact]
+        public void ChangeSignalledOnOneNodeArrivesAtTheOther()
+        {
+            using (var otherNode = PersistenceFixture.CreateNode())
+            {
+                var received = new BlockingCollection<ChangeInfo>();
+                var sender = fixture.Container.Resolve<IChangeMonitor>();
+                var receiver = otherNode.Resolve<IChangeMonitor>();
+                sender.Config();
+                receiver.Config();
+                sender.RegisterEntityChangedEventHandler(new[] { typeof(Tag) }, null);
+                receiver.RegisterEntityChangedEventHandler(new[] { typeof(Tag) }, (s, e) => received.Add(e.ChangeInfo));
+
+                var change = new ChangeInfo(ChangeType.Update, typeof(Tag), Guid.NewGuid());
+                sender.SignalEntityChanged(new[] { change });
+
+                Assert.True(received.TryTake(out var arrived, TimeSpan.FromSeconds(20)), "no change arrived");
+                Assert.Equal(change.ChangeID, arrived.ChangeID);
+                Assert.Equal(change.EntityID, arrived.EntityID);
+                Assert.Equal(ChangeType.Update, arrived.ChangeType);
+            }
+        }
+
+        // PgAdmin (a PgDatabase): a parameterised query finds the database; creating it again fails with SQLSTATE
+        // 42P04, which maps to Exists.
+        [Fact]
+        public void PgDatabaseRunsParameterisedQueriesAndMapsSqlStates()
+        {
+            var admin = fixture.Container.Resolve<IPgAdmin>();
+            Assert.Equal(PgErrorCode.Ok, admin.DatabaseExists("QSR").ErrorCode);
+            Assert.Equal(PgErrorCode.Missing, admin.DatabaseExists("QSR'--").ErrorCode);
+
+            var result = admin.CreateDatabase("QSR");
+            Assert.Equal(PgErrorCode.Exists, result.ErrorCode);
+            Assert.Equal("42P04", result.PgInternalErrorCode);
+        }
+    }
+}
