@@ -17,7 +17,7 @@ namespace Garvovex.Sense.Common.Exceptions
     {
         protected readonly LocalizedResource _localizedResource;
         private readonly object _dataObject;
-        private readonly HttpStatusCode? _statusCode;
+        private HttpStatusCode? _statusCode;
 
         public BackendException()
         {
@@ -72,7 +72,12 @@ namespace Garvovex.Sense.Common.Exceptions
 
         protected virtual HttpStatusCode DefaultStatusCode => HttpStatusCode.InternalServerError;
 
-        public HttpStatusCode StatusCode => _statusCode ?? DefaultStatusCode;
+        /// <summary>The reply's status: the one set, else the exception type's default.</summary>
+        public HttpStatusCode StatusCode
+        {
+            get => _statusCode ?? DefaultStatusCode;
+            set => _statusCode = value;
+        }
 
         public virtual object DataObject => _dataObject;
 

@@ -35,6 +35,12 @@ namespace Garvovex.Sense.Common.Communication.REST.Server.CallContext
             get { return _parameters.Where(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase)).Select(p => p.Value).ToList(); }
         }
 
+        /// <summary>A security header string stands for its parsed form.</summary>
+        public static implicit operator CallContextSecurity(string securityString)
+        {
+            return new CallContextSecurity(securityString);
+        }
+
         public IEnumerable<string> Keys => _parameters.Select(p => p.Key).Distinct(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>The header form again, leaving out the given keys (null leaves out none).</summary>

@@ -1,8 +1,9 @@
 // Stand-in for the maker's HTTP server layer: what a reverse proxy in front of the service says about the
 // address the client used (X-Forwarded-Host, X-Forwarded-Port, X-Forwarded-Proto).
 using System.Globalization;
+using Garvovex.Sense.Common.Communication.Server;
 
-namespace Garvovex.Sense.Common.Communication.Server
+namespace Garvovex.Sense.Common.Communication.REST.Server
 {
     public static class HttpRequestForwardingExtensions
     {
