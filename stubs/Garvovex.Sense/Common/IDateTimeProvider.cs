@@ -5,15 +5,15 @@ namespace Garvovex.Sense.Common
 {
     public interface IDateTimeProvider
     {
-        DateTime UtcNow { get; }
+        DateTime UtcNow();
 
-        DateTime Now { get; }
+        DateTime Now();
     }
 
     public class DateTimeProvider : IDateTimeProvider
     {
-        public DateTime UtcNow => DateTime.UtcNow;
+        public DateTime UtcNow() => DateTime.UtcNow;
 
-        public DateTime Now => DateTime.Now;
+        public DateTime Now() => DateTime.Now;
     }
 }

@@ -11,15 +11,23 @@ namespace Garvovex.Sense.Lef
     /// <summary>One licence feature (NAME;VALUE line) of a verified LEF.</summary>
     public class LefFeature
     {
-        public LefFeature(string name, string value)
+        public LefFeature(string name, string value, string start = null, string end = null)
         {
             Name = name;
             Value = value;
+            Start = start;
+            End = end;
         }
 
         public string Name { get; }
 
         public string Value { get; }
+
+        /// <summary>First day the feature holds, as written in the LEF; null when unbounded.</summary>
+        public string Start { get; }
+
+        /// <summary>Last day the feature holds, as written in the LEF; null when unbounded.</summary>
+        public string End { get; }
     }
 
     public interface ILefParser
@@ -80,15 +88,23 @@ namespace Garvovex.Sense.LEF
     /// <summary>One licence feature of a verified LEF (older parser).</summary>
     public class LEFFeature
     {
-        public LEFFeature(string name, string value)
+        public LEFFeature(string name, string value, string start = null, string end = null)
         {
             Name = name;
             Value = value;
+            Start = start;
+            End = end;
         }
 
         public string Name { get; }
 
         public string Value { get; }
+
+        /// <summary>First day the feature holds, as written in the LEF; null when unbounded.</summary>
+        public string Start { get; }
+
+        /// <summary>Last day the feature holds, as written in the LEF; null when unbounded.</summary>
+        public string End { get; }
     }
 
     public interface IQSLEFParser
@@ -113,7 +129,7 @@ namespace Garvovex.Sense.LEF
         public bool ParseLEF(string lef) => _parser.ParseLef(lef);
 
         public List<LEFFeature> GetFeatures(string name) =>
-            _parser.GetFeatures(name).ConvertAll(feature => new LEFFeature(feature.Name, feature.Value));
+            _parser.GetFeatures(name).ConvertAll(feature => new LEFFeature(feature.Name, feature.Value, feature.Start, feature.End));
 
         public LEFFeature GetFeature(string name) => GetFeatures(name).Find(feature => true);
 

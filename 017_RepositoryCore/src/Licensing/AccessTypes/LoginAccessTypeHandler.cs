@@ -151,7 +151,7 @@ namespace Repository.Core.Licensing.AccessTypes
               Format.AsInvariant($"Accessname: \"{usage.LoginAccessType.Name}\", UsageID: {usage.ID}, SessionID: {item.SessionID?.ToHashedGuid()}, SessionCount: {usage.Sessions.Count}, Hostname: \"{item.Hostname}\""));
             _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
               string.Empty, "0", null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
-              (int)HttpStatusCode.Success,
+              (int)HttpStatusCode.OK,
               "Success",
               string.Format(CultureInfo.InvariantCulture,
                 "Login access granted, User: '{0}', Accessname: '{1}', UsageID: '{2}', SessionID: '{3}', SessionCount: '{4}', Hostname: '{5}', OperationType: '{6}'",
@@ -219,7 +219,7 @@ namespace Repository.Core.Licensing.AccessTypes
           Format.AsInvariant($"Accessname: \"{accessType.Name}\", {remainingString} UsageID: {usage.ID}, SessionID: {item.SessionID.ToHashedGuid()}, SessionCount: {usage.Sessions.Count}, Hostname: \"{item.Hostname}\""));
         _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
           string.Empty, "0", null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
-          (int)HttpStatusCode.Success,
+          (int)HttpStatusCode.OK,
           "Success",
           Format.AsInvariant($"Login access granted for , User: '{_userContext.CurrentRealUser().UserName()}', with Accessname: '{accessType.Name}', {remainingString} UsageID: '{usage.ID}', SessionID: '{item.SessionID.ToHashedGuid()}', SessionCount: '{usage.Sessions.Count}', Hostname: '{item.Hostname}', OperationType: 'UsageGranted'"), null, false);
         return AccessGranted(CalculateRemainingDuration(usage), usage.ID);
@@ -335,7 +335,7 @@ namespace Repository.Core.Licensing.AccessTypes
             {
               _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
                 string.Empty, usage.User.ID.ToString(), usage.User.UserName(), "/qrs/requestaccesstype", UseCase.RequestAccessType,
-                (int) HttpStatusCode.Success,
+                (int)HttpStatusCode.OK,
                 "Success",
                 string.Format(CultureInfo.InvariantCulture,
                   "Login access usage, Session removed for User: '{0}', UsageID: '{1}', SessionID: '{2}' OperationType: '{3}'", usage.User.UserName(),
@@ -347,7 +347,7 @@ namespace Repository.Core.Licensing.AccessTypes
             {
               _logMaster.AddAuditSecurityLogging(_logManager, GetType(), _userContext, SecurityClass.None,
                 string.Empty, string.Empty, null, "/qrs/requestaccesstype", UseCase.RequestAccessType,
-                (int) HttpStatusCode.Success,
+                (int)HttpStatusCode.OK,
                 "Success",
                 string.Format(CultureInfo.InvariantCulture,
                   "UsageID: '{0}', SessionID: '{1}'"

@@ -27,7 +27,7 @@ namespace Repository.Core.Licensing.Extensions
     /// or End puts no limit on that side. Example: End 2020-01-10 with a 5-day grace is outside
     /// only from 2020-01-16 on.
     /// </summary>
-    public static bool FeatureIsOutsideDate(LefFeature feature, DateTime date, TimeSpan grace = default(TimeSpan))
+    public static bool FeatureIsOutsideDate(this LefFeature feature, DateTime date, TimeSpan grace = default(TimeSpan))
     {
       DateTime dateTimeValue;
 

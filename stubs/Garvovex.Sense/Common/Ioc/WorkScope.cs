@@ -31,6 +31,17 @@ namespace Garvovex.Sense.Common.Ioc
         void Work<T1, T2, T3, T4, T5, T6>(Action<T1, T2, T3, T4, T5, T6> action);
         TResult Work<T1, T2, T3, T4, T5, T6, TResult>(Func<T1, T2, T3, T4, T5, T6, TResult> func);
         Task WorkAsync<T1, T2, T3, T4, T5, T6>(Func<T1, T2, T3, T4, T5, T6, Task> func);
+
+        TResult Work<T1, TResult>(Func<T1, TResult> func, ICallContext callContext);
+        TResult Work<T1, T2, TResult>(Func<T1, T2, TResult> func, ICallContext callContext);
+        void Work<T1, T2, T3>(Action<T1, T2, T3> action, ICallContext callContext);
+        TResult Work<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> func, ICallContext callContext);
+        void Work<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, ICallContext callContext);
+        TResult Work<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func, ICallContext callContext);
+        void Work<T1, T2, T3, T4, T5>(Action<T1, T2, T3, T4, T5> action, ICallContext callContext);
+        TResult Work<T1, T2, T3, T4, T5, TResult>(Func<T1, T2, T3, T4, T5, TResult> func, ICallContext callContext);
+        void Work<T1, T2, T3, T4, T5, T6>(Action<T1, T2, T3, T4, T5, T6> action, ICallContext callContext);
+        TResult Work<T1, T2, T3, T4, T5, T6, TResult>(Func<T1, T2, T3, T4, T5, T6, TResult> func, ICallContext callContext);
     }
 
     public interface IChildWorkScopeFactory
@@ -214,6 +225,86 @@ namespace Garvovex.Sense.Common.Ioc
             using (var scope = BeginScope())
             {
                 await func(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>(), scope.Resolve<T5>(), scope.Resolve<T6>()).ConfigureAwait(false);
+            }
+        }
+
+        public TResult Work<T1, TResult>(Func<T1, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>());
+            }
+        }
+
+        public TResult Work<T1, T2, TResult>(Func<T1, T2, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>(), scope.Resolve<T2>());
+            }
+        }
+
+        public void Work<T1, T2, T3>(Action<T1, T2, T3> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>());
+            }
+        }
+
+        public TResult Work<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>());
+            }
+        }
+
+        public void Work<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>());
+            }
+        }
+
+        public TResult Work<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>());
+            }
+        }
+
+        public void Work<T1, T2, T3, T4, T5>(Action<T1, T2, T3, T4, T5> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>(), scope.Resolve<T5>());
+            }
+        }
+
+        public TResult Work<T1, T2, T3, T4, T5, TResult>(Func<T1, T2, T3, T4, T5, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>(), scope.Resolve<T5>());
+            }
+        }
+
+        public void Work<T1, T2, T3, T4, T5, T6>(Action<T1, T2, T3, T4, T5, T6> action, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                action(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>(), scope.Resolve<T5>(), scope.Resolve<T6>());
+            }
+        }
+
+        public TResult Work<T1, T2, T3, T4, T5, T6, TResult>(Func<T1, T2, T3, T4, T5, T6, TResult> func, ICallContext callContext)
+        {
+            using (var scope = BeginScope(callContext))
+            {
+                return func(scope.Resolve<T1>(), scope.Resolve<T2>(), scope.Resolve<T3>(), scope.Resolve<T4>(), scope.Resolve<T5>(), scope.Resolve<T6>());
             }
         }
     }

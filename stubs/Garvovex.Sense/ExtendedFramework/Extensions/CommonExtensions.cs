@@ -111,6 +111,18 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
         }
     }
 
+    public static class WaitHandleExtensions
+    {
+        /// <summary>Waits for the handle without blocking a thread; true when it was signalled within the timeout.</summary>
+        public static Task<bool> WaitOneAsync(this WaitHandle handle, TimeSpan timeout)
+        {
+            var completion = new TaskCompletionSource<bool>();
+            var registration = ThreadPool.RegisterWaitForSingleObject(handle, (state, timedOut) => completion.TrySetResult(!timedOut), null, timeout, true);
+            completion.Task.ContinueWith(_ => registration.Unregister(null));
+            return completion.Task;
+        }
+    }
+
     public static class CollectionExtensions
     {
         public static IEnumerable<T[]> Chunk<T>(this IEnumerable<T> items, int size)

@@ -9,6 +9,9 @@ namespace Garvovex.Sense.Logging.Configuration
     {
         public bool HasExceptionColumn { get; set; } = true;
 
+        /// <summary>Whether the facility writes a production log (fewer columns) rather than a trace log.</summary>
+        public bool IsProductionLog { get; set; }
+
         public QSLogLevel LogLevel { get; set; } = QSLogLevel.Info;
 
         public IList<string> AdditionalColumns { get; set; } = new List<string>();
