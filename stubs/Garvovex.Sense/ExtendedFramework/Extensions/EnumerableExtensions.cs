@@ -1,5 +1,5 @@
 // Stand-in for the maker's Garvovex.Sense.ExtendedFramework.Extensions sequence helpers: a sequence as one
-// comma-separated text (for log lines), replacing an element of a set, acting on a value that may be null and membership of a value in a list.
+// comma-separated text (for log lines), replacing an element of a set and membership of a value in a list.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,12 +19,6 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             var replaced = set.Remove(item);
             set.Add(item);
             return replaced;
-        }
-
-        /// <summary>Runs action on value unless it is null.</summary>
-        public static void IfNotNull<T>(this T value, System.Action<T> action) where T : class
-        {
-            if (value != null) action(value);
         }
 
         public static bool In<T>(this T value, params T[] values)
