@@ -77,7 +77,13 @@ namespace Garvovex.Sense.IO
             }
         }
 
-        public void FileCopy(string source, string destination, bool overwrite = false) => File.Copy(source, destination, overwrite);
+        /// <summary>Copies the file, creating the destination's folder when it is missing.</summary>
+        public void FileCopy(string source, string destination, bool overwrite = false)
+        {
+            var folder = Path.GetDirectoryName(destination);
+            if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
+            File.Copy(source, destination, overwrite);
+        }
 
         public void FileMove(string source, string destination) => File.Move(source, destination);
 
