@@ -106,6 +106,12 @@ namespace Garvovex.RulesEngine
                 result.ErrorMessage = e.Message;
                 result.ErrorAt = e.Position;
             }
+            catch (Exception e)
+            {
+                // A property getter or a lookup that fails fails this rule only.
+                result.RulesEngineEvaluationState = RulesEngineEvaluationState.Fail;
+                result.ErrorMessage = (e.InnerException ?? e).Message;
+            }
             return result;
         }
     }
