@@ -6,15 +6,21 @@ namespace Garvovex.Sense.ExtendedFramework
     public static class DebugUtil
     {
         [Conditional("DEBUG")]
-        public static void Assert(bool condition, string message)
+        public static void Assert(bool assertion, string message = null)
         {
-            Debug.Assert(condition, message);
+            Debug.Assert(assertion, message ?? string.Empty);
         }
 
         [Conditional("DEBUG")]
         public static void Fail(string message)
         {
             Debug.Fail(message);
+        }
+
+        [Conditional("DEBUG")]
+        public static void Fail(string message, string detailMessage)
+        {
+            Debug.Fail(message, detailMessage);
         }
     }
 }
