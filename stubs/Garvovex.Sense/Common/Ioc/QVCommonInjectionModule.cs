@@ -41,6 +41,7 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<LocalHostInfoPersistence>().As<ILocalHostInfoPersistence>().SingleInstance();
             builder.RegisterType<QLogsConnectionStringProvider>().As<IQLogsConnectionStringProvider>().SingleInstance();
             builder.RegisterType<CertificateFiles>().AsSelf().SingleInstance();
+            builder.RegisterType<CertificatesInstalled>().As<ICertificatesInstalled>().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
             builder.RegisterType<SecuritySetup>().As<ISecuritySetup>().SingleInstance();
         }
