@@ -9,10 +9,10 @@ namespace Repository.Core.Resource.Support {
     /// Also keeps track of who processed the multiple result codes for better debugging.
     /// </summary>
     public class AccessTypeResultWrapper {
-        public AccessTypeResultWrapper(bool processingDone, AccessTypeResult result, Guid entityId) {
+        public AccessTypeResultWrapper(bool processingDone, AccessTypeResult result, Guid accessTypeId) {
             ProcessingDone = processingDone;
             Result = result;
-            EntityId = entityId;
+            EntityId = accessTypeId;
         }
 
         public bool ProcessingDone { get; }

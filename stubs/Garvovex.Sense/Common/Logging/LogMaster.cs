@@ -25,7 +25,7 @@ namespace Garvovex.Sense.Common.Logging
 
         void AddAuditActivityLogging(IQSLogManager logManager, Type type, ICallContext callContext, string objectId, string objectName, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool exceptionMessageErrorDescription = false, QSLogLevel logLevel = QSLogLevel.Info);
 
-        void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool isInternal = false, QSLogLevel logLevel = QSLogLevel.Info);
+        void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool opidLogging = false, QSLogLevel logLevel = QSLogLevel.Info);
     }
 
     public class LogMaster : ILogMaster
@@ -67,9 +67,9 @@ namespace Garvovex.Sense.Common.Logging
             Write(logManager.GetLogger(Facility.AuditActivity, type), logLevel, new object[] { callContext, objectId, objectName, qrsServiceUri, useCase, statusCode, message, description });
         }
 
-        public void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool isInternal = false, QSLogLevel logLevel = QSLogLevel.Info)
+        public void AddAuditSecurityLogging(IQSLogManager logManager, Type type, ICallContext callContext, SecurityClass securityClass, string userDirectory, string sessionId, string callPath, string qrsServiceUri, UseCase useCase, int statusCode, string message, string details, Exception exception = null, bool opidLogging = false, QSLogLevel logLevel = QSLogLevel.Info)
         {
-            Write(logManager.GetLogger(Facility.AuditSecurity, type), logLevel, new object[] { callContext, securityClass, userDirectory, sessionId, callPath, qrsServiceUri, useCase, statusCode, message, details, exception?.Message, isInternal ? "internal" : null });
+            Write(logManager.GetLogger(Facility.AuditSecurity, type), logLevel, new object[] { callContext, securityClass, userDirectory, sessionId, callPath, qrsServiceUri, useCase, statusCode, message, details, exception?.Message, opidLogging ? "opid" : null });
         }
 
         public void SetAdditionalInfoFields(ICallContext callContext, string objectId, string objectName, string message = null)
