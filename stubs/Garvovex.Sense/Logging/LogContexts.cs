@@ -39,6 +39,12 @@ namespace Garvovex.Sense.Logging
         string LogFilePath { get; }
 
         IDictionary<Facility, QSLogLevel> LogLevels { get; }
+
+        string LogConfigurationFilePath { get; }
+
+        ILogDataFacilityMapping AdditionalColumnsLogDataMapping { get; }
+
+        IEnumerable<System.Tuple<Facility, long>> MaxFileSizes { get; }
     }
 
     public interface IDigestAlgorithm

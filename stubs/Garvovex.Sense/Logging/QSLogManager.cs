@@ -18,6 +18,7 @@ namespace Garvovex.Sense.Logging
     {
         private readonly ConcurrentDictionary<Facility, LogFacilityConfig> _facilities = new ConcurrentDictionary<Facility, LogFacilityConfig>();
         private readonly object _writeLock = new object();
+        private readonly ConcurrentDictionary<Facility, long> _maxFileSizes = new ConcurrentDictionary<Facility, long>();
         private string _logFilePath;
         private string _configurationFilePath;
 
@@ -31,6 +32,11 @@ namespace Garvovex.Sense.Logging
             _logFilePath = configurationUtil?.LogFolder ?? configuration?.LogFilePath ?? Path.Combine(Path.GetTempPath(), "Garvovex", "Log");
             if (configuration?.LogLevels != null)
                 SetLogLevel(configuration.LogLevels);
+            _configurationFilePath = configuration?.LogConfigurationFilePath;
+            if (configuration?.AdditionalColumnsLogDataMapping != null)
+                SetAdditionalColumns(configuration.AdditionalColumnsLogDataMapping);
+            foreach (var maxFileSize in configuration?.MaxFileSizes ?? Enumerable.Empty<Tuple<Facility, long>>())
+                _maxFileSizes[maxFileSize.Item1] = maxFileSize.Item2 * 1024;
         }
 
         public IGlobalContext GlobalContext { get; } = new LogContextProperties();
@@ -94,7 +100,14 @@ namespace Garvovex.Sense.Logging
             lock (_writeLock)
             {
                 Directory.CreateDirectory(_logFilePath);
-                File.AppendAllText(Path.Combine(_logFilePath, facility + ".txt"), line + Environment.NewLine);
+                var file = Path.Combine(_logFilePath, facility + ".txt");
+                // A capped facility's file is rolled over to <facility>.txt.1 once it reaches its size.
+                if (_maxFileSizes.TryGetValue(facility, out var maxSize) && File.Exists(file) && new FileInfo(file).Length >= maxSize)
+                {
+                    File.Delete(file + ".1");
+                    File.Move(file, file + ".1");
+                }
+                File.AppendAllText(file, line + Environment.NewLine);
             }
         }
 
