@@ -10,8 +10,9 @@ namespace EntityFramework.Extensions
 {
     public static class BatchExtensions
     {
+        /// <summary>The map of an entity type; null without a context (a type outside the model).</summary>
         public static EntityMap GetMap<TEntity>(this ObjectContext context) where TEntity : class =>
-            MappingResolver.GetEntityMap(typeof(TEntity), context);
+            context == null ? null : MappingResolver.GetEntityMap(typeof(TEntity), context);
 
         /// <summary>Statements that insert an item and its relationship rows, with values taken from the item.</summary>
         public static QuerySet GetInsertQuerySet(this ObjectContext context, EntityMap entityMap) =>
