@@ -41,6 +41,8 @@ namespace Persistence.Tests
                 settings.ConnectionString = settings.ConnectionString.Replace("Port=5432", "Port=" + port);
             }
 
+            // The container reads the entry assembly (the start-up lock's name); running this one's empty Main makes it so.
+            AppDomain.CurrentDomain.ExecuteAssembly(typeof(PersistenceFixture).Assembly.Location);
             Container = CreateNode();
             MigrationIoc.Setup(Container);
             Container.Resolve<IDatabaseInitializer>().InitializeDatabases(Container.Resolve<IEnumerable<ISenseDatabaseInformation>>());
