@@ -43,8 +43,8 @@ namespace Service.Tests
                         }
                         var client = Directory.GetFiles(Path.Combine(work, "root"), "client.pfx", SearchOption.AllDirectories).First();
                         var certificate = new X509Certificate2(client, string.Empty);
-                        Assert.Contains("buildVersion", Get(certificate, "https://localhost:4242/qrs/about?xrfkey=0123456789abcdef", program));
-                        var streams = Get(certificate, "https://localhost:4242/qrs/stream?xrfkey=0123456789abcdef", program);
+                        Assert.Contains("buildVersion", Get(certificate, "https://localhost:4242/qrs/about", program));
+                        var streams = Get(certificate, "https://localhost:4242/qrs/stream", program);
                         Assert.Contains("\"name\":\"Everyone\"", streams);
                     }
                     finally
@@ -70,7 +70,8 @@ namespace Service.Tests
             }
             using (var http = new HttpClient(handler))
             {
-                http.DefaultRequestHeaders.Add("X-Garvovex-Xrfkey", "0123456789abcdef");
+                // The seeded API service account; the repository refuses calls that name no user.
+                http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
                 for (var attempt = 0; ; attempt++)
                 {
                     Assert.False(program.HasExited, "the program ended");
