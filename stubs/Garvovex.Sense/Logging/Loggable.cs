@@ -10,8 +10,8 @@ namespace Garvovex.Sense.Logging
             Log = logManager?.GetLogger(facility, GetType());
         }
 
-        protected IQSLogManager LogManager { get; }
+        public IQSLogManager LogManager { get; }
 
-        protected IQSLog Log { get; }
+        public IQSLog Log { get; }
     }
 }

@@ -2,6 +2,8 @@
 // to the given log only while their facility is active.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using Garvovex.Sense.Logging;
 
@@ -12,6 +14,11 @@ namespace Garvovex.Sense.Common.Logging
         bool IsActive(TFacility facility);
 
         void Activate(TFacility facility);
+
+        void Deactivate(TFacility facility);
+
+        /// <summary>Every facility that can be traced.</summary>
+        IEnumerable<TFacility> Facilities { get; }
 
         void Info(IQSLog log, TFacility facility, string message);
 
@@ -31,6 +38,13 @@ namespace Garvovex.Sense.Common.Logging
         {
             _active[facility] = true;
         }
+
+        public void Deactivate(TFacility facility)
+        {
+            _active.TryRemove(facility, out _);
+        }
+
+        public IEnumerable<TFacility> Facilities => Enum.GetValues(typeof(TFacility)).Cast<TFacility>();
 
         public void Info(IQSLog log, TFacility facility, string message)
         {

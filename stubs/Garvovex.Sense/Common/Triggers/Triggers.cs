@@ -1,5 +1,6 @@
 // Stand-in for the maker's Garvovex.Sense.Common.Triggers: actions run by a timer, either every interval
-// (IntervalTrigger) or once a delay after being tripped (DelayedTrigger), until disabled, cancelled or disposed.
+// (IntervalTrigger), once a delay after being tripped (DelayedTrigger) or at once when tripped (AsyncTrigger), until
+// disabled, cancelled or disposed.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -10,25 +11,21 @@ namespace Garvovex.Sense.Common.Triggers
     public interface ITrigger : IDisposable
     {
         bool Enabled { get; set; }
+
+        bool RegisterAction(Action action);
+
+        bool UnregisterAction(Action action);
     }
 
     public interface IExplicitTrigger : ITrigger
     {
         /// <summary>Runs the registered actions (after the trigger's delay).</summary>
         void Trig();
-
-        bool RegisterAction(Action action);
-
-        bool UnregisterAction(Action action);
     }
 
     public interface IIntervalTrigger : ITrigger
     {
         TimeSpan Interval { get; set; }
-
-        bool RegisterAction(Action action);
-
-        bool UnregisterAction(Action action);
     }
 
     /// <summary>The registered actions and the timer that runs them, one run at a time.</summary>
@@ -176,11 +173,16 @@ namespace Garvovex.Sense.Common.Triggers
         private int _pending;
 
         public DelayedTrigger(CancellationToken cancellationToken, TimeSpan delay, Action action)
-            : base(cancellationToken, null)
+            : this(cancellationToken, delay, (IQSLogManager)null)
+        {
+            RegisterAction(action);
+        }
+
+        protected DelayedTrigger(CancellationToken cancellationToken, TimeSpan delay, IQSLogManager logManager)
+            : base(cancellationToken, logManager)
         {
             _delay = delay;
             RegisterAction(() => Interlocked.Exchange(ref _pending, 0));
-            RegisterAction(action);
         }
 
         protected override bool SkipWhenBusy => false;
@@ -198,6 +200,15 @@ namespace Garvovex.Sense.Common.Triggers
                 Interlocked.Exchange(ref _pending, 0);
                 Stop();
             }
+        }
+    }
+
+    /// <summary>Runs its actions on the thread pool as soon as it is tripped; trips during a run bring one more run.</summary>
+    public class AsyncTrigger : DelayedTrigger
+    {
+        public AsyncTrigger(CancellationToken cancellationToken, IQSLogManager logManager)
+            : base(cancellationToken, TimeSpan.Zero, logManager)
+        {
         }
     }
 }

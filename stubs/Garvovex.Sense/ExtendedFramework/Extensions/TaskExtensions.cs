@@ -85,6 +85,12 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             });
         }
 
+        /// <summary>Handles any failure, which then counts as success.</summary>
+        public static Task Catch(this Task task, Action<Exception> handler)
+        {
+            return task.Catch<Exception>(handler);
+        }
+
         /// <summary>Runs action whatever the outcome; the outcome passes on.</summary>
         public static Task Finally(this Task task, Action action)
         {
