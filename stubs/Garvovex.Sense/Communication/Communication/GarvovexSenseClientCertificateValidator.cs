@@ -25,6 +25,8 @@ namespace Garvovex.Sense.Communication.Communication
             {
                 using (var chain = new X509Chain())
                 {
+                    // The node certificates come from the cluster's own root, which publishes no revocation lists.
+                    chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
                     if (chain.Build(certificate))
                     {
                         statusDescription = string.Empty;
