@@ -49,5 +49,11 @@ namespace Repository.Domain.Attributes
             get;
             set;
         }
+
+        public RepositoryConstants.ServerPermissions HostInServerTypes
+        {
+            get;
+            set;
+        }
     }
 }

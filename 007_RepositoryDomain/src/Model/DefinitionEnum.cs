@@ -10,6 +10,11 @@ namespace Repository.Domain.Model
         UserSync,
         NodeRegistration,
         AppManagement,
-        CleanDatabase
+        CleanDatabase,
+        Central,
+        Repository,
+        AddDefaultApplications,
+        DirectoryService,
+        ScheduledCleaning
     }
 }

@@ -93,12 +93,12 @@ namespace Repository.Core.Resource
             return filterFunc != null ? resources.Where(filterFunc).ToList() : resources;
         }
 
-        [NodeLimitation(DefinitionEnum.CENTRAL)]
+        [NodeLimitation(DefinitionEnum.Central)]
         public bool SyncUser(string userDirectory, string userId)
         {
             // The attribute marks the intended node, but this check enforces it at run time and
             // fails the call as a bad request on any non-central node.
-            if (!_systemInformation.LocalNode.HasRole(DefinitionEnum.CENTRAL))
+            if (!_systemInformation.LocalNode.HasRole(DefinitionEnum.Central))
             {
                 throw BackendException.BadRequest(() => "Sync of users can only be made on central node");
             }

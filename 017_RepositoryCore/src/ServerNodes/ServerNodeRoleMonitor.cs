@@ -39,10 +39,10 @@ namespace Repository.Core.ServerNodes
 				new RoleAction(DefinitionEnum.AddDefaultApplications, seedHandler.AddDefaultApplications, null,
 					"Add default applications"),
 
-				new RoleAction(DefinitionEnum.LDAPUserSync, userHandler.Start, userHandler.Stop,
+				new RoleAction(DefinitionEnum.UserSync, userHandler.Start, userHandler.Stop,
 					"User directory sync engine"),
 
-				new RoleAction(DefinitionEnum.Scheduler, 
+				new RoleAction(DefinitionEnum.SchedulerMaster, 
 					() => schedulerTypeTransferer.Transfer(_systemInformation.LocalNode.ID),
 					null,
 					"SchedulerMaster check"), 

@@ -10,7 +10,7 @@ namespace Repository.Core.Util
         {
             // Only LocalNode is null-checked; a null Roles list on an existing node would throw.
             return systemInformation.LocalNode != null &&
-                   systemInformation.LocalNode.Roles.Any(r => r.Definition == DefinitionEnum.LicenseMaintenance);
+                   systemInformation.LocalNode.Roles.Any(r => r.Definition == DefinitionEnum.LicenceMaintenance);
         }
     }
 }
