@@ -36,7 +36,8 @@ namespace Repository.Domain
         /// <summary>
         /// Any is 3.
         /// </summary>
-        Any = Single | Multi
+        Any = Single | Multi,
+        Isotropic = Any
     }
 
     /// <summary>
@@ -53,7 +54,9 @@ namespace Repository.Domain
         /// <summary>
         /// Any is 3, the union of both flags.
         /// </summary>
-        Any = Optional | Mandatory
+        Any = Optional | Mandatory,
+        All = Any,
+        Isotropic = Any
     }
 
     /// <summary>
@@ -65,7 +68,11 @@ namespace Repository.Domain
         /// Not flags: Any is the zero value, so an unset field means Any.
         /// </summary>
         Any = 0,
-        Root = 1
+        Root = 1,
+        EntityModel,
+        ISchemaPath,
+        OmniDb,
+        Rule
     }
 
     /// <summary>
@@ -82,7 +89,17 @@ namespace Repository.Domain
         /// <summary>
         /// Any is 3.
         /// </summary>
-        Any = References | Children
+        Any = References | Children,
+
+        // Other names of the flags above, same values.
+        Association = References,
+        Assocation = References,
+        Standard = References,
+        Owns = Children,
+        Hierarchic = Children,
+        Internal = Children,
+        FromTypeToTypeProperty = Any,
+        Isotropic = Any
     }
     
     /// <summary>
@@ -99,7 +116,15 @@ namespace Repository.Domain
         /// <summary>
         /// Any is 3, covering both directions.
         /// </summary>
-        Any = Forward | Backward
+        Any = Forward | Backward,
+
+        // Other names of the flags above, same values.
+        Out = Forward,
+        Outgoing = Forward,
+        RelatesTo = Forward,
+        Left = Backward,
+        Both = Any,
+        Isotropic = Any
     }
     #endregion
 }

@@ -14,5 +14,12 @@ namespace Repository.Domain.Logging
         LicenseClient,
         LicenseMqConsumer,
         SameFacility,
+        MqMessageMonitor,
+
+        // Other names of the facilities above, same values.
+        LicensesInternal = LicenseClient,
+        Mq1 = LicenseMqConsumer,
+        ModelChanges = ChangeNotification,
+        PostgreSqlNotification = ChangeMonitor,
     }
 }

@@ -21,6 +21,18 @@ namespace Repository.Domain.Model
         /// <summary>
         /// Implicitly 5; add new types only after this member.
         /// </summary>
-        AnalyzerTimeAccessType
+        AnalyzerTimeAccessType,
+        ReadWrite,
+        ReserveAnalyzerTime,
+
+        // Other spellings of the members above, same stored values.
+        Undefined = None,
+        Named = UserAccessType,
+        User_access = UserAccessType,
+        Analyzer = AnalyzerAccessType,
+        analyzer = AnalyzerAccessType,
+        login_pro = ProfessionalAccessType,
+        analyzer_time = AnalyzerTimeAccessType,
+        LicenseAnalyzerTimeAccess = AnalyzerTimeAccessType
     }
 }

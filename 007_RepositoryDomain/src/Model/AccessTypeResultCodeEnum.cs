@@ -22,5 +22,21 @@ namespace Repository.Domain.Model
         /// Implicitly 6.
         /// </summary>
         ExcessAssignment,
+        UseAnalyzerAccess,
+        RenewAccess,
+        OperationAborted,
+        OperationInProgress,
+        NoAnonymousUsersAllowed,
+
+        // Other spellings of the members above, same values.
+        None = Ok,
+        Success = Ok,
+        Granted = Ok,
+        AccessGranted = Ok,
+        InUse = LicenseNotAvailable,
+        NoLicense = NoAvailableAccessType,
+        NoAvailableAccess = NoAvailableAccessType,
+        WaitForUserSync = NoAvailableAccessTypePendingUserSync,
+        MaxSessions = MaxParallelSessionsExceeded,
     }
 }

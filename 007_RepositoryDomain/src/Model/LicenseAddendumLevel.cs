@@ -6,6 +6,7 @@ namespace Repository.Domain.Model
     public enum LicenseAddendumLevel
     {
         None,
-        SenseDataCollection = 5001
+        SenseDataCollection = 5001,
+        SnAddendum1 = SenseDataCollection
     }
 }

@@ -7,6 +7,15 @@ namespace Repository.Domain.Model
         /// </summary>
         Platform,
         Enterprise,
-        Standard
+        Standard,
+        Unknown,
+        Analytic,
+        Professional,
+        Garvovex_Sense,
+        OnPrem,
+        Lef,
+        Qv,
+        Qsm,
+        Core = Platform
     }
 }
