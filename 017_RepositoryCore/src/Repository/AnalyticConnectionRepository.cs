@@ -25,7 +25,7 @@ namespace Repository.Core.Repository
     /// </summary>
     internal class AnalyticConnectionRepository : ModelRepository<AnalyticConnection>, IAnalyticConnectionRepository
     {
-        public AnalyticConnectionRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AnalyticConnection> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeStaticInfo nodeInfo, IEntityValidator<AnalyticConnection> validator)
+        public AnalyticConnectionRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AnalyticConnection> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeConfig nodeInfo, IEntityValidator<AnalyticConnection> validator)
             : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeInfo, validator) { }
 
         protected override bool PreAddMany(ref List<AnalyticConnection> items)

@@ -29,7 +29,7 @@ namespace Repository.Core.Repository
     {
         private readonly INodeStaticInfo _nodeInfo;
 
-        public AppAvailabilityRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AppAvailability> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeStaticInfo nodeInfo, IEntityValidator<AppAvailability> validator) : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeInfo, validator)
+        public AppAvailabilityRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AppAvailability> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeStaticInfo nodeInfo, INodeConfig nodeConfig, IEntityValidator<AppAvailability> validator) : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeConfig, validator)
         {
             _nodeInfo = nodeInfo;
         }
@@ -69,7 +69,7 @@ namespace Repository.Core.Repository
             // absent.
             if (_nodeInfo.Capabilities.SharedPersistence)
             {
-                throw new EntityNotFoundException("Endpoint not enabled");
+                throw new EntityNotFoundException(() => "Endpoint not enabled");
             }
         }
     }

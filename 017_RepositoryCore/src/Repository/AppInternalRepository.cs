@@ -27,7 +27,7 @@ namespace Repository.Core.Repository
     {
         private readonly IModelRepository<FileReference> _fileReferenceRepository;
 
-        public AppInternalRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AppInternal> collector, IQSLogManager logManager, IModelRepository<FileReference> fileReferenceRepository, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeStaticInfo nodeInfo, IEntityValidator<AppInternal> validator) : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeInfo, validator)
+        public AppInternalRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<AppInternal> collector, IQSLogManager logManager, IModelRepository<FileReference> fileReferenceRepository, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeConfig nodeInfo, IEntityValidator<AppInternal> validator) : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeInfo, validator)
         {
             _fileReferenceRepository = fileReferenceRepository;
         }

@@ -44,7 +44,7 @@ namespace Repository.Core.Repository
 
     private bool DoSerialValidation { get; set; }
 
-    public LicenseRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<License> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeStaticInfo nodeInfo, IRootAdminSetup rootAdminSetup, IEntityValidator<License> validator, IQSLEFParser qSLEFParser, ILogMaster logMaster)
+    public LicenseRepository(ITypeResolver typeResolver, ITransactionRepository repository, ISecurityFilter securityFilter, ICollector<License> collector, IQSLogManager logManager, IRepositoryFactoryFacade repositoryFactory, IAssociatedRulesUtil associatedRulesUtil, IExpressionBuilder expressionBuilder, IUserContext userContext, IPrivileges privileges, ITransactionUtility transactionUtility, INodeConfig nodeInfo, IRootAdminSetup rootAdminSetup, IEntityValidator<License> validator, IQSLEFParser qSLEFParser, ILogMaster logMaster)
       : base(typeResolver, repository, securityFilter, collector, logManager, repositoryFactory, associatedRulesUtil, expressionBuilder, userContext, privileges, transactionUtility, nodeInfo, validator)
     {
       _rootAdminSetup = rootAdminSetup;
@@ -163,24 +163,24 @@ namespace Repository.Core.Repository
         // The success entries are written before the expiry, blacklist and invalid checks. A
         // flagged license therefore logs "License Added" first, then a 403 audit entry for each
         // flag it has.
-        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, "License", LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), "License Added, " + LogLicenseProperties(license1), (Exception) null);
+        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), "License Added, " + LogLicenseProperties(license1), (Exception) null);
         _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, string.Empty, license1.ID.ToString(), license1.Name, "/qrs/licenseadd", UseCase.CreateLicense, 0, "Success", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' added for organisation '{1}', {2}, OperationType: '{3}' added", new object[4]{ license1.Name, license1.Organization, LogLicenseProperties(license1), "Add" }), (Exception) null, false, QSLogLevel.Warning);
         SetExpiry(license1);
         if (license1.IsExpired)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, "License", LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License expired, Reason: {0}", new object[1]{ license1.ExpiredReason }), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License expired, Reason: {0}", new object[1]{ license1.ExpiredReason }), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, license1.ID.ToString(), license1.Name, "/qrs/licenseadd", UseCase.CreateLicense, 403, "License expired", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' expired, Reason: '{1}', Product: '{2}', OperationType: '{3}'", new object[4]{ license1.Name, license1.ExpiredReason, license1.Product, "Add" }), (Exception) null, true, QSLogLevel.Warning);
         }
         SetBlacklisted(license1);
         if (license1.IsBlacklisted)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, "License", LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Blacklisted", new object[0]), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Blacklisted", new object[0]), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, license1.ID.ToString(), license1.Name, "/qrs/licenseadd", UseCase.CreateLicense, 403, "License Blacklisted", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' belonging to organisation '{1}' is blacklisted. Product: '{2}', OperationType: '{3}'", new object[4]{ license1.Name, license1.Organization, license1.Product, "Add" }), (Exception) null, true, QSLogLevel.Warning);
         }
         SetInvalid(license1);
         if (license1.IsInvalid)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, "License", LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Invalid", new object[0]), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license1.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Add, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Invalid", new object[0]), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, license1.ID.ToString(), license1.Name, "/qrs/licenseadd", UseCase.CreateLicense, 403, "License Invalid", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' is invalid, OperationType: '{1}'", new object[2]{ license1.Name, "Add" }), (Exception) null, true, QSLogLevel.Warning);
         }
       }
@@ -204,25 +204,25 @@ namespace Repository.Core.Repository
         // Matched by ID. The log shows a count only when the token total changed, e.g. 5 -> 10
         // logs "License Updated, Count: 10", while an unchanged total logs just "License Updated".
         License persistedLicense = itemPairs.Select(pair => pair.PersistedItem).FirstOrDefault(pi => pi.ID == item.ID);
-        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, "License", LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), item.TotalTokens() != persistedLicense.TotalTokens() ? string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Updated, Count: {0}", (object) item.TotalTokens()) : string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Updated", new object[0]), (Exception) null);
+        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), item.TotalTokens() != persistedLicense.TotalTokens() ? string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Updated, Count: {0}", (object) item.TotalTokens()) : string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Updated", new object[0]), (Exception) null);
         _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, item.ID.ToString(), item.Name, "/qrs/licenseupdate", UseCase.UpdateLicense, 0, "Success", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' updated, {1}, OperationType: '{2}'", new object[3]{ item.Name, LogLicenseProperties(item), "Update" }), (Exception) null, false, QSLogLevel.Warning);
         // Same check-and-log sequence as on add, with update use case and endpoint.
         SetExpiry(item);
         if (item.IsExpired)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, "License", LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License expired, Reason: {0}", new object[1]{ item.ExpiredReason }), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License expired, Reason: {0}", new object[1]{ item.ExpiredReason }), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, item.ID.ToString(), item.Name, "/qrs/licenseupdate", UseCase.UpdateLicense, 403, "License expired", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' expired for organisation: '{1}', Product: '{2}', Reason '{3}', OperationType: '{4}'", new object[5]{ item.Name, item.Organization, item.Product, item.ExpiredReason, "Update" }), (Exception) null, true, QSLogLevel.Warning);
         }
         SetBlacklisted(item);
         if (item.IsBlacklisted)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, "License", LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Blacklisted", new object[0]), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Blacklisted", new object[0]), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, item.ID.ToString(), item.Name, "/qrs/licenseupdate", UseCase.UpdateLicense, 403, "License Blacklisted", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' blacklisted for organisation: '{1}'. Product: '{2}', OperationType: '{3}'", new object[4]{ item.Name, item.Organization, item.Product, "Update" }), (Exception) null, true, QSLogLevel.Warning);
         }
         SetInvalid(item);
         if (item.IsInvalid)
         {
-          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, "License", LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Invalid", new object[0]), (Exception) null);
+          LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(item.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Update, UserContext.CurrentRealUser(), UserContext.ProxySession), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License Invalid", new object[0]), (Exception) null);
           _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, item.ID.ToString(), item.Name, "/qrs/licenseupdate", UseCase.UpdateLicense, 403, "License Invalid", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with name '{0}' is invalid', OperationType: '{1}'", new object[2]{ item.Name, "Update" }), (Exception) null, true, QSLogLevel.Warning);
         }
       }
@@ -270,7 +270,7 @@ namespace Repository.Core.Repository
       base.ExecuteDeleteMany(items);
       foreach (License license in items)
       {
-        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license.ID, "License", LicenseLogData.OperationType.Delete, UserContext.CurrentRealUser(), UserContext.ProxySession), "License Deleted, " + LogLicenseProperties(license), (Exception) null);
+        LogManager.LogLicenseData(GetType(), QSLogLevel.Fatal, new LicenseLogData(license.ID, AccessTypeEnum.ReadWrite, LicenseLogData.OperationType.Delete, UserContext.CurrentRealUser(), UserContext.ProxySession), "License Deleted, " + LogLicenseProperties(license), (Exception) null);
         _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext) _userContext, SecurityClass.Admin, (string) null, license.ID.ToString(), (string) null, "/qrs/licensedelete", UseCase.DeleteLicense, 0, "Success", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "License with id '{0}' was deleted, {1}, OperationType: '{2}'", new object[3]{ license.ID, LogLicenseProperties(license), "Delete" }), (Exception) null, false, QSLogLevel.Warning);
       }
     }

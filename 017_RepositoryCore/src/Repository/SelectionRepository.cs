@@ -70,12 +70,12 @@ namespace Repository.Core.Repository
         {
             // Reads come only from memory, so privileges, queryModifier and forced reference loads
             // have no effect here.
-            return _memoryStore.GetAll().Filter(expression);
+            return Filterer.Filter(_memoryStore.GetAll(), expression);
         }
 
         protected override int ExecuteGetCount(Expression expression = null)
         {
-            return _memoryStore.GetAll().Filter(expression).Count();
+            return Filterer.Filter(_memoryStore.GetAll(), expression).Count();
         }
 
         protected override bool PreAddMany(ref List<Selection> items)

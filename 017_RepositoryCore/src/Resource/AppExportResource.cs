@@ -59,7 +59,7 @@ namespace Repository.Core.Resource
 
             if (!AppStateResource.AppIsEnabled(app, _systemInformation))
             {
-                throw new PersistenceFailedException(QRS.repository_core_resource_support_app_version_mismatch);
+                throw new PersistenceFailedException(() => QRS.repository_core_resource_support_app_version_mismatch);
             }
 
             // The audit details are filled in before the access check, so they are also present

@@ -82,7 +82,7 @@ namespace Repository.Core.Resource
 
             if (tempContent == null)
             {
-                throw new PersistenceFailedException("Temp content could not be created (null)");
+                throw new PersistenceFailedException(() => "Temp content could not be created (null)");
             }
 
             return tempContent;
@@ -94,7 +94,7 @@ namespace Repository.Core.Resource
             // A token already in use is rejected before any engine work starts.
             if (!_tempFiles.TryAdd(token, exportedApp))
             {
-                throw new PersistenceFailedException("ExportApp: Could not add file information to dictionary");
+                throw new PersistenceFailedException(() => "ExportApp: Could not add file information to dictionary");
             }
             
             ExportApp(appId, appName, token, srcObjIds, segmentIds, internalIds, userContext, exportedApp.DataLocation);
@@ -170,7 +170,7 @@ namespace Repository.Core.Resource
             {
                 _log.WarnFormat(new QrsLogData(userContext), "Failed to validate download ticket {0} for app '{1}: {2}",
                     exportTicketId, appId, downloadDetails != null ? "Unexpected user" : "Ticket not found");
-                throw new EntityNotFoundException("Invalid token");
+                throw new EntityNotFoundException(() => "Invalid token");
             }
 
             _auditLog.Info(new AuditLogData(AuditLogData.UserAction.Export, userContext, appId), () =>

@@ -557,7 +557,7 @@ namespace Repository.Core.Repository.Common
                     {
                         // The same predicate is applied to collected items so both paths return
                         // the same subset.
-                        collected = collected.Filter(predicate);
+                        collected = Filterer.Filter(collected, predicate);
                     }
                     got.AddRange(this.RefreshReturnedEntities(collected));
                 }

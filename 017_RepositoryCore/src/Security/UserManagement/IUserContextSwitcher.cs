@@ -3,7 +3,7 @@ using Repository.Domain.Model.Interfaces;
 
 namespace Repository.Core.Security.UserManagement
 {
-    public interface IUserContextSwitcher
+    public interface IUserContextSwitcher : IDisposable
     {
         void Dispose();
     }

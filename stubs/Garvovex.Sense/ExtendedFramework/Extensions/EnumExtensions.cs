@@ -19,5 +19,12 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
                 .Distinct()
                 .ToList();
         }
+
+        /// <summary>True when every bit of flag is set in flags.</summary>
+        public static bool IsSet<T>(this T flags, T flag) where T : struct, Enum
+        {
+            var bits = Convert.ToUInt64(flag);
+            return (Convert.ToUInt64(flags) & bits) == bits;
+        }
     }
 }
