@@ -420,7 +420,7 @@ namespace Repository.Domain
             return LookupResourceFullName(typeof(T), lowerCase);
         }
 
-        public static string LookupResourceFullName(Type modelType, bool lowerCase = false)
+        public static string LookupResourceFullName(this Type modelType, bool lowerCase = false)
         {
             if (modelType == null)
             {

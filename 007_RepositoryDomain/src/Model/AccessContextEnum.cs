@@ -12,6 +12,7 @@ namespace Repository.Domain.Model
         /// <summary>
         /// Implicitly 1; persisted values depend on this order.
         /// </summary>
-        Default
+        Default,
+        Edit
     }
 }

@@ -19,5 +19,10 @@ namespace Repository.Domain.Model
         //There are apps from a previous version still 
         //present on this site (from the server-side).
         NotMigrated = 5,
+
+        // Other names of the members above, same values.
+        Ok = Available,
+        AppMisconfigured = NoConfiguredRoute,
+        NoNodeAvailable = NoActiveRoute
     }
 }

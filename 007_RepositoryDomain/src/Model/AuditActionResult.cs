@@ -10,6 +10,9 @@ namespace Repository.Domain.Model
         /// </summary>
         access = 0,
         disabled,
-        broken
+        broken,
+        Allow,
+        DefaultDeny,
+        ExplicitDeny
     }
 }

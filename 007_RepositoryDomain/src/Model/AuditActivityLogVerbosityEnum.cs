@@ -13,6 +13,7 @@ namespace Repository.Domain.Model
         Error = 2,
         Warning = 3,
         Basic = 4,
-        Extended = 5
+        Extended = 5,
+        Debug = Extended
     }
 }

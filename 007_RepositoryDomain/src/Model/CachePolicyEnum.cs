@@ -11,5 +11,7 @@ namespace Repository.Domain.Model
         PrivateNormal = 2,
         PrivateMustRevalidate = 3,
         NoStore = 4,
+        MINUTE_30,
+        Private = PrivateNormal
     }
 }

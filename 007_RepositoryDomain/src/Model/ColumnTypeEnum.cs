@@ -9,6 +9,7 @@ namespace Repository.Domain.Model
         Property,
         Function,
         List,
-        Privileges
+        Privileges,
+        Qri64 = Privileges
     }
 }

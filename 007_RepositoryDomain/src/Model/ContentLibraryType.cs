@@ -8,6 +8,9 @@ namespace Repository.Domain.Model
         ContentLibrary,
         AppContent,
         SharedContent,
-        Extension
+        Extension,
+        Static = ContentLibrary,
+        Dynamic = AppContent,
+        StaticContent = AppContent
     }
 }

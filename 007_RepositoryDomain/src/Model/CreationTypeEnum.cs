@@ -6,6 +6,7 @@ namespace Repository.Domain.Model
     public enum CreationTypeEnum
     {
         Installed,
-        Added
+        Added,
+        Dynamic = Added
     }
 }

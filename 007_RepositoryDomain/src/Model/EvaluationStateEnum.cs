@@ -7,6 +7,9 @@ namespace Repository.Domain.Model
     {
         Evaluated,
         ParseFailure,
-        EvaluationFailure
+        EvaluationFailure,
+        Unknown,
+        Pass,
+        Fail
     }
 }

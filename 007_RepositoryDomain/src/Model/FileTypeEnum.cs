@@ -11,6 +11,7 @@ namespace Repository.Domain.Model
         AppObject,
         AppDataSegment,
         App,
-        AppInternal
+        AppInternal,
+        AppInternalResource = AppInternal
     }
 }

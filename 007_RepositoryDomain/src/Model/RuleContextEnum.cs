@@ -7,6 +7,15 @@ namespace Repository.Domain.Model
 		/// </summary>
 		BothGarvovexSenseAndGARVORA,
 		GarvovexSenseOnly,
-		GARVORAOnly
-	}
+		GARVORAOnly,
+
+		// The contexts the environment names, on the rule context bits they select.
+		AppAccess = GarvovexSenseOnly,
+		Hub = GarvovexSenseOnly,
+		CentralNode = GarvovexSenseOnly,
+		ManagementAccess = GARVORAOnly,
+		Garvora = GARVORAOnly,
+		Sync = BothGarvovexSenseAndGARVORA,
+		Unknown = BothGarvovexSenseAndGARVORA
+    }
 }

@@ -10,6 +10,8 @@ namespace Repository.Domain.Model
         Error,
         Warning,
         Info,
-        Debug
+        Debug,
+        Notice,
+        Levelnone = Off
     }
 }

@@ -23,12 +23,12 @@ namespace Repository.Domain.Util
         /// </summary>
         private static readonly ConcurrentDictionary<Type, long> _allowActionDictionary = new ConcurrentDictionary<Type, long>();
 
-        public static IEnumerable<string> BitmaskToStrings(long mask)
+        public static IEnumerable<string> BitmaskToStrings(this long mask)
         {
             return BitmaskToActions(mask).Select(x => x.ToString().ToLowerInvariant());
         }
 
-        public static IEnumerable<SecurityActions> BitmaskToActions(long mask)
+        public static IEnumerable<SecurityActions> BitmaskToActions(this long mask)
         {
             return AllActions.Where(x => ((long)x & mask) != 0);
         }
@@ -42,7 +42,7 @@ namespace Repository.Domain.Util
             return mask;
         }
 
-        public static long AllowedActions(Type type)
+        public static long AllowedActions(this Type type)
         {
             // Single throws when the type, including inherited attributes, has zero or more than
             // one AllowedSecurityActions attribute.
@@ -53,7 +53,7 @@ namespace Repository.Domain.Util
                 : Func(type);
         }
 
-        public static IEnumerable<SecurityActions> FilterActions<T>(long privilegesFilter) where T: IResourceObject
+        public static IEnumerable<SecurityActions> FilterActions<T>(this long privilegesFilter) where T: IResourceObject
         {
             // Only actions both allowed for T and present in the filter survive.
             return BitmaskToActions(AllowedActions(typeof(T)) & privilegesFilter);

@@ -510,7 +510,7 @@ namespace Repository.Core.WebSocketJsonRpc2
             if (changeTypes.Count == 3 || changeTypes.Count == 0)
             {
                 changeTypes.Clear();
-                changeTypes.Add(ChangeType.AllChanges);
+                changeTypes.Add(ChangeType.Undefined);
             }
             //Loop through listed properties and register subscription for each property and change. This to simulate an "any" filtering.
             if (properties.Count <= 0) properties.Add(string.Empty);

@@ -296,7 +296,7 @@ namespace Repository.Core.Repository.Notification
                 // they pair with an empty old value.
                 if (newValues.Count > 0)
                 {
-                    if (changeType != ChangeType.Create)
+                    if (changeType != ChangeType.Add)
                     {
                         throw BackendException.InternalServerError(() => QRS.repository_core_repository_notification_ChangeNotifier_entity_properties_do_not_match);
                     }

@@ -39,7 +39,7 @@ namespace Repository.Core.Repository.Notification
 
         public static IEnumerable<ChangeInfo> FilterByChangeType(this IEnumerable<ChangeInfo> changeInfos, IChangeNotificationListener listener)
         {
-            return listener.ChangeType != ChangeType.Empty
+            return listener.ChangeType != ChangeType.Undefined
                        ? changeInfos.Where(info => info.ChangeType == listener.ChangeType)
                        : changeInfos;
         }
