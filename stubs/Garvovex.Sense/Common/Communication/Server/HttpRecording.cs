@@ -15,7 +15,7 @@ namespace Garvovex.Sense.Common.Communication.Server
     {
         HttpRecordingEntry Request { get; }
         HttpRecordingEntry Response { get; }
-        void AddCustomValue(string key, string value);
+        void AddCustomValue(string key, object value);
     }
 
     public class HttpRecordingEntry
@@ -43,9 +43,9 @@ namespace Garvovex.Sense.Common.Communication.Server
         public HttpRecordingEntry Response { get; } = new HttpRecordingEntry();
         public IList<KeyValuePair<string, string>> CustomValues { get; } = new List<KeyValuePair<string, string>>();
 
-        public void AddCustomValue(string key, string value)
+        public void AddCustomValue(string key, object value)
         {
-            CustomValues.Add(new KeyValuePair<string, string>(key, value));
+            CustomValues.Add(new KeyValuePair<string, string>(key, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)));
         }
     }
 
