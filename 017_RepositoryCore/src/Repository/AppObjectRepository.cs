@@ -75,7 +75,7 @@ namespace Repository.Core.Repository
 
                     appObject.App.Stream = stream;
 
-                    _securityAllowance.PublishAppObjects(appObject);
+                    _securityAllowance.PublishAppObjects(new[] { appObject });
                     // Unpublished objects get the SQL minimum date rather than null as their
                     // publish time.
                     appObject.PublishTime = DateTime.UtcNow;
@@ -84,7 +84,7 @@ namespace Repository.Core.Repository
                     appObject.PublishTime = DateTimeUtilities.SQLMinValue;
 
                 if (appObject.Approved)
-                    _securityAllowance.ApproveAppObjects(appObject);
+                    _securityAllowance.ApproveAppObjects(new[] { appObject });
 			}
 
 			// Returns true without calling the base PreAddMany, so base add preprocessing is
@@ -259,12 +259,12 @@ namespace Repository.Core.Repository
 				if (appObject.Approved)
 				{
 					// state new approved object differs from persisted overall approve state
-					if (!appObject.Published || (!_userContext?.UserActions?.IsAnySet(UserActions.PublishApp | UserActions.ApproveAppObject) ?? true) && !_securityAllowance.AllowApproveAppObjects(appObject))
+					if (!appObject.Published || (!_userContext?.UserActions?.IsAnySet(UserActions.PublishApp | UserActions.ApproveAppObject) ?? true) && !_securityAllowance.AllowApproveAppObjects(new[] { appObject }))
 					{
 						throw new SecurityException(() => QRS.repository_core_repository_appobjectrepository_update_approve_forbidden);
 					}
 				}
-                else if ((!_userContext?.UserActions?.IsAnySet(UserActions.UnpublishApp | UserActions.UnapproveAppObject) ?? true) && !_securityAllowance.AllowUnapproveAppObjects(appObject))
+                else if ((!_userContext?.UserActions?.IsAnySet(UserActions.UnpublishApp | UserActions.UnapproveAppObject) ?? true) && !_securityAllowance.AllowUnapproveAppObjects(new[] { appObject }))
 				{
 					throw new SecurityException(() => QRS.repository_core_repository_appobjectrepository_update_unapprove_forbidden);
 				}

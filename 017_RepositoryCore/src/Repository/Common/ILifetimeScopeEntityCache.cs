@@ -45,7 +45,7 @@ namespace Repository.Core.Repository.Common
         /// <summary>
         /// Caches the item. If idOnly flag is used, only the items' id is cached.
         /// </summary>
-        T CacheItem<T>(T item, bool idOnly) where T : class, IPersistableObject, ICopyable<T>;
+        T CacheItem<T>(T item, bool idOnly = false) where T : class, IPersistableObject, ICopyable<T>;
 
         /// <summary>
         /// Caches the item's id.

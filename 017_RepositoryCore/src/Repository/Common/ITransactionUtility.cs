@@ -48,7 +48,7 @@ namespace Repository.Core.Repository.Common
         bool QueueAddMany<T>(System.Collections.Generic.IEnumerable<T> items, bool ignoreRefs = false) where T : class, IPersistableObject, ICopyable<T>;
         void QueueUpdate<T>(T item, T persistedItem) where T : class, IPersistableObject, ICopyable<T>;
         void QueueUpdateMany<T>(System.Collections.Generic.IEnumerable<PersistableObjectPair<T>> itemPairs) where T : class, IPersistableObject, ICopyable<T>;
-        void QueueUpdateMany<T>(System.Collections.Generic.IEnumerable<T> items, System.Collections.Generic.List<EntityFramework.Extensions.PropertyChange> propertyChanges, bool cleanRef) where T : class, IPersistableObject, ICopyable<T>;
+        void QueueUpdateMany<T>(System.Collections.Generic.IEnumerable<T> items, System.Collections.Generic.List<EntityFramework.Extensions.PropertyChange> propertyChanges, bool cleanRef = false) where T : class, IPersistableObject, ICopyable<T>;
         void QueueDelete<T>(T item) where T : class, IPersistableObject, ICopyable<T>;
         void QueueDelete<T>(Guid id) where T : class, IPersistableObject, ICopyable<T>;
 
@@ -59,6 +59,7 @@ namespace Repository.Core.Repository.Common
             where T : class, IPersistableObject, ICopyable<T>;
 
         void QueueFileSystemRequests(System.Collections.Generic.IEnumerable<FileSystemRequest> requests);
+        void QueueFileSystemRequests(params FileSystemRequest[] requests);
 
         /// <summary>
         /// Same signature as ITransaction.RegisterPostCommitAction, reached without holding the

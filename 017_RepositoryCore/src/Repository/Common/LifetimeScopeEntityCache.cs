@@ -124,7 +124,7 @@ namespace Repository.Core.Repository.Common
                 {
                     // Only records cached with full data are searched; records cached by ID alone
                     // never match an expression lookup.
-                    var temp = (T) items.Values.Cast<T>().Where(expression).Flatten().FirstOrDefault();
+                    var temp = (T) items.Values.Cast<T>().Where(expression.Compile()).FirstOrDefault();
                     if (temp != null)
                     {
                         item = temp.GetFullCopy();
@@ -135,7 +135,7 @@ namespace Repository.Core.Repository.Common
             return false;
         }
 
-        public T CacheItem<T>(T item, bool idOnly) where T : class, IPersistableObject, ICopyable<T>
+        public T CacheItem<T>(T item, bool idOnly = false) where T : class, IPersistableObject, ICopyable<T>
         {
             if (!IsActive<T>()) return item;
             if (item == null) return item;

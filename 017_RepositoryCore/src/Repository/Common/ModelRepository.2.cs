@@ -420,7 +420,7 @@ namespace Repository.Core.Repository.Common
       }
 
       // Update the username, also add it as the specific user name
-      if (propertyChanges.All(x => x.Property.Name != nameof(IModifiableObject.ModifiedByUserName)))
+      if (propertyChanges.All(x => x.Property.Name != nameof(IPersistableObject.ModifiedByUserName)))
       {
         propertyChanges.Add(new PropertyChange(PropertyInfoCache.ModifiedByUserNameProperty(typeof(T)), UserContext.CurrentRealUser().UserName()));
       }

@@ -375,12 +375,12 @@ namespace Repository.Core.Repository.Common
 
                 if (expression != null)
                 {
-                    lambda = ExpressionBuilder.ToLambda<T>(expression);
+                    lambda = (Expression<Func<T, bool>>)ExpressionBuilder.ToLambda<T>(expression);
                 }
 
                 var items = this.FindItemsBySelection(selection, expressionNeedsPostProcessing ? null : lambda);
 
-                return this.PostProcessItems(items, lambda, setVirtualProperties, expressionNeedsPostProcessing, appendPrivileges);
+                return this.PostProcessItems(items, lambda, setVirtualProperties, expressionNeedsPostProcessing, appendPrivileges, AllPrivileges);
             }
             catch (Exception e) when (e.IsNot<BackendException>())
             {
@@ -516,7 +516,7 @@ namespace Repository.Core.Repository.Common
             var item = new T();
             // Init and Identify run before the custom action, so the action can override defaults
             // and even the assigned identity.
-            item.Init();
+            item.Init(false);
             Identify(item);
             customInitializationAction.Invoke(item);
 
@@ -564,7 +564,7 @@ namespace Repository.Core.Repository.Common
 
                 // An item reached both directly and through another entry appears only once,
                 // compared by ID.
-                return got.Distinct(IDObjectEqualityComparer.Instance);
+                return got.Distinct<T>(IDObjectEqualityComparer.Instance);
             }
             catch (Exception e)
             {

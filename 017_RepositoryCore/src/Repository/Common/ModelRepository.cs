@@ -90,7 +90,7 @@ namespace Repository.Core.Repository.Common
         {
             if (expression != null)
             {
-                var predicate = expression.ToLambda<T>();
+                var predicate = (Expression<Func<T, bool>>)expression.ToLambda<T>();
                 return Repository.InitialLoad(predicate);
             }
 
@@ -287,7 +287,7 @@ namespace Repository.Core.Repository.Common
                 var expressionContainsVirtualProperties = CheckExpressionForVirtualProperties(expression);
                 if (expression != null)
                 {
-                    predicate = expression.ToLambda<T>();
+                    predicate = (Expression<Func<T, bool>>)expression.ToLambda<T>();
                 }
 
                 // A predicate that touches a virtual property cannot be translated to the
@@ -318,7 +318,7 @@ namespace Repository.Core.Repository.Common
                     // The transaction copy wins over the stored row for the same ID because it
                     // comes first in the union. This also turns the result into an in-memory
                     // query, so later steps run as LINQ to Objects.
-                    queryable = transactionResult.Union(queryable, IDObjectEqualityComparer.Instance).AsQueryable();
+                    queryable = transactionResult.Union<T>(queryable, IDObjectEqualityComparer.Instance).AsQueryable();
                 }
 
                 return PostProcessItems(queryable, predicate, setVirtualProperties, expressionContainsVirtualProperties, appendPrivileges, privilegesFilter);
@@ -490,7 +490,7 @@ namespace Repository.Core.Repository.Common
                     // Pending transaction items come first in the union, so when an ID exists both
                     // in the transaction and in storage, the transaction copy wins under
                     // IDObjectEqualityComparer.
-                    queryable = transactionResult.Union(queryable, IDObjectEqualityComparer.Instance).AsQueryable();
+                    queryable = transactionResult.Union<T>(queryable, IDObjectEqualityComparer.Instance).AsQueryable();
                 }
 
                 // check that user has read privileges
@@ -696,7 +696,7 @@ namespace Repository.Core.Repository.Common
         {
             if (items.Any())
             {
-                TransactionUtility.RunInTransaction(() => Repository.Add(items));
+                TransactionUtility.RunInTransaction(() => TransactionUtility.QueueAddMany(items));
             }
         }
     }

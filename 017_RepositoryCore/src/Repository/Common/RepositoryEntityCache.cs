@@ -107,8 +107,8 @@ public class RepositoryEntityCache : IRepositoryEntityCache, ICachedEntity
         _dataStorage.GetDbSet<T>();
         foreach (var item in items)
         {
-            var copy = item.ToImmutable();
-            copy.SyncRelatedCache();
+            var copy = item.ToImmutable(this);
+            copy.SyncRelatedCache(SyncActionType.Add);
         }
     }
 
@@ -246,7 +246,7 @@ public class RepositoryEntityCache : IRepositoryEntityCache, ICachedEntity
         var copyItem = item.ToImmutable(this);
         lock (GetTableLock<T>())
             set.Add(copyItem);
-        copyItem.SyncRelatedCache();
+        copyItem.SyncRelatedCache(SyncActionType.Add);
     }
 
     /// <summary>
@@ -298,7 +298,7 @@ public class RepositoryEntityCache : IRepositoryEntityCache, ICachedEntity
         // Deleting an ID that is not cached does nothing.
         if (target is not null)
         {
-            target.CacheChildRelation(target, this, SyncActionType.Delete);
+            target.CacheChildRelation(target, this, SyncActionType.Delete, null);
             target.SyncRelatedCache(SyncActionType.Delete);
             lock (GetTableLock<T>())
                 _dataStorage.GetDbSet<T>().Remove(target);

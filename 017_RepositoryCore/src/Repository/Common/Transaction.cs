@@ -257,7 +257,7 @@ namespace Repository.Core.Repository.Common
             {
                 // Duplicate IDs are removed before the batch is built, so a repeated object does
                 // not count as a second change.
-                AddTransactionItem<T>(_transactionRepository.CreateDeleteManyItems(items.Distinct(IDObjectEqualityComparer.Instance), DeleteItemModification));
+                AddTransactionItem<T>(_transactionRepository.CreateDeleteManyItems(items.Distinct<T>(IDObjectEqualityComparer.Instance), DeleteItemModification));
             }
         }
 

@@ -121,7 +121,7 @@ namespace Repository.Core.Repository.Common
 
                 _transactionStack.Commit(transaction);
             }
-            catch (BackendException ex)
+            catch (BackendException ex) when (!(ex is TransactionException || ex is UnsupportedRepositoryOperationException))
             {
                 // BackendException is rethrown unchanged after rollback, so callers still see the
                 // original type and stack trace.
@@ -225,7 +225,7 @@ namespace Repository.Core.Repository.Common
             _transactionStack.GetCurrentTransaction().QueueUpdateMany(itemPairs);
         }
 
-        public void QueueUpdateMany<T>(IEnumerable<T> items, List<PropertyChange> propertyChanges, bool cleanRef)
+        public void QueueUpdateMany<T>(IEnumerable<T> items, List<PropertyChange> propertyChanges, bool cleanRef = false)
             where T : class, IPersistableObject, ICopyable<T>
         {
             _transactionStack.GetCurrentTransaction().QueueUpdateMany(items, propertyChanges, cleanRef);
@@ -258,6 +258,11 @@ namespace Repository.Core.Repository.Common
         public void QueueFileSystemRequests(IEnumerable<FileSystemRequest> requests)
         {
             _transactionStack.GetCurrentTransaction().QueueFileSystemRequests(requests);
+        }
+
+        public void QueueFileSystemRequests(params FileSystemRequest[] requests)
+        {
+            QueueFileSystemRequests((IEnumerable<FileSystemRequest>)requests);
         }
 
         public void RegisterPostCommitAction(string actionKey, Action action)

@@ -30,7 +30,7 @@ namespace Repository.Core.Repository.Notification
             /// <summary>
             /// Dotted path of the owning app's ID, e.g. "app.id".
             /// </summary>
-            public static readonly string AppComponent_AppId = (nameof(AppComponent.App) + "." + nameof(AbstractRepositoryObject.ID)).ToLowerInvariant();
+            public static readonly string AppComponent_AppId = (nameof(IAppComponent.App) + "." + nameof(AbstractRepositoryObject.ID)).ToLowerInvariant();
 
             public static readonly string AppObject_EngineObjectId = nameof(AppObject.EngineObjectId).ToLowerInvariant();
             public static readonly string AppObject_EngineObjectType = nameof(AppObject.EngineObjectType).ToLowerInvariant();

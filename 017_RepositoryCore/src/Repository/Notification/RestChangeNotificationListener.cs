@@ -64,8 +64,7 @@ namespace Repository.Core.Repository.Notification
                 _restClientFactory.Create(Uri)
                     .PostAsync(String.Empty, changes, 
                         (string result) => { },
-                        (Exception ex) => { }, 
-                        RESTCallFlags.None);
+                        (Exception ex) => { });
             }
             catch { }
         }

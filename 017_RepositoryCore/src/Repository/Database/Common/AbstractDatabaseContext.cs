@@ -44,7 +44,7 @@ namespace Repository.Core.Repository.Database.Common
 
             // Set in the static constructor so the initializer is registered before any instance
             // calls Database.Initialize.
-            Database.SetInitializer(new MigrateRepositoryDatabaseToLatestVersion());
+            System.Data.Entity.Database.SetInitializer(new MigrateRepositoryDatabaseToLatestVersion());
 
             PgSqlEntityProviderConfig.Instance.CodeFirstOptions.TruncateLongDefaultNames = true;
 
@@ -179,7 +179,7 @@ namespace Repository.Core.Repository.Database.Common
                     transaction.Rollback();
                     // Every other failure, including batch query errors, is wrapped after
                     // rollback.
-                    throw new Core.Exceptions.PersistenceFailedException(() => "Failed to save data into database", ex);
+                    throw new global::Repository.Core.Exceptions.PersistenceFailedException(() => "Failed to save data into database", ex);
                 }
             }
         }
