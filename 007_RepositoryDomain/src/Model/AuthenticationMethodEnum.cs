@@ -11,6 +11,7 @@ namespace Repository.Domain.Model
         HeaderDynamicUserDirectory,
         SAML,
         JWT,
-        OIDC
+        OIDC,
+        Ntlm = Ticket
     }
 }

@@ -8,6 +8,8 @@ namespace Repository.Domain.Model
         NotAllowed,
         StaticUserDirectory,
         DynamicUserDirectory,
-        Undefined
+        Undefined,
+        None = NotAllowed,
+        NotApplicable = Undefined
     }
 }

@@ -4,6 +4,8 @@ namespace Repository.Domain.Model
     {
         Production,
         Development,
-        Any
+        Any,
+        Central = Production,
+        Rim = Development
     }
 }

@@ -9,6 +9,8 @@ namespace Repository.Domain.Model
         AppNotFound = 1,
         ProxyNotFound = 2,
         ProxyPrefixNotFound = 3,
-        AppNotEnabled = 4
+        AppNotEnabled = 4,
+        ServerNodesNotFound = 5,
+        Success = Ok
     }
 }

@@ -8,6 +8,8 @@ namespace Repository.Domain.Model
     public enum ModifyDateFlag
     {
         ModifiedDate,
-        CreatedAndModifiedDate
+        CreatedAndModifiedDate,
+        IgnoreCreateDate = ModifiedDate,
+        OverrideModifyDate = ModifiedDate
     }
 }

@@ -7,6 +7,10 @@ namespace Repository.Domain.Model
         /// </summary>
         Production           = 0,
         Development          = 1,
-        ProductionAndDevelopment = 2
+        ProductionAndDevelopment = 2,
+        Scheduler = 3,
+        Central = Production,
+        Rim = Development,
+        CentralAndRim = ProductionAndDevelopment
     }
 }

@@ -7,6 +7,7 @@ namespace Repository.Domain.Model
         /// </summary>
         LegacyPersistence = 0,
         SingleQvf = 1,
-        SplitQvf = 2
+        SplitQvf = 2,
+        SHARED_PERSISTENCE = 3
     }
 }

@@ -8,6 +8,7 @@ namespace Repository.Domain.Model
         add,
         update,
         delete,
-        duplicate
+        duplicate,
+        AddOrUpdate
     }
 }

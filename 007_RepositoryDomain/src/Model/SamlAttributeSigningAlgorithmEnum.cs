@@ -6,6 +6,7 @@ namespace Repository.Domain.Model
         /// SHA1 is 0, so it is the default when no algorithm is set.
         /// </summary>
         SHA1,
-        SHA256
+        SHA256,
+        Default = SHA1
     }
 }

@@ -7,6 +7,13 @@ namespace Repository.Domain.Model
         /// </summary>
         Master,
         Slave,
-        MasterAndSlave
+        MasterAndSlave,
+        BackupMaster,
+        Scheduler = Master,
+        StandaloneScheduler = Master,
+        Worker = Slave,
+        Node = Slave,
+        Engine = Slave,
+        HybridInSsl = MasterAndSlave
     }   
 }

@@ -24,6 +24,7 @@ namespace Repository.Domain.Model
         Distribute = 0x400,
         Duplicate = 0x800,
         Approve = 0x1000,
+        Fetch = 0x2000,
         All = 4294967295
     }
 }

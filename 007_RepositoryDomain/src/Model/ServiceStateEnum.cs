@@ -10,6 +10,10 @@ namespace Repository.Domain.Model
         Running = 2,
         NoCommunication = 3,
         Disabled = 4,
-        Unknown = 5
+        Unknown = 5,
+        NotRunning = NoCommunication,
+        Unreachable = NoCommunication,
+        Stopped = NoCommunication,
+        RemoteNotUpdated = Unknown
     }
 }

@@ -8,6 +8,11 @@ namespace Repository.Domain.Model
 		File       = 0,
 		Directory  = 1,
 		Zip        = 2,
-		ClientRoute= 3
-	}
+		ClientRoute= 3,
+        Data = 4,
+        BLOB = File,
+        Static = File,
+        OTHER = File,
+        TempContent = File
+    }
 }

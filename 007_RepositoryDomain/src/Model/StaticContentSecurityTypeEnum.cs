@@ -8,5 +8,6 @@ namespace Repository.Domain.Model
 		Open   = 0,
 		Normal = 1,
 		Closed = 2,
-	}
+        LINK = 3
+    }
 }

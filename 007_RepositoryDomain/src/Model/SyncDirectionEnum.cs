@@ -7,6 +7,7 @@ namespace Repository.Domain.Model
         /// </summary>
         CentralToRim,
         RimToCentral,
-        BiDirectional
+        BiDirectional,
+        LogToRepository = RimToCentral
     }
 }

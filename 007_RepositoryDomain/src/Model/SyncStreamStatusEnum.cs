@@ -9,6 +9,7 @@ namespace Repository.Domain.Model
         Queued,
         Ongoing,
         Success,
-        Fail
+        Fail,
+        Waiting = Queued
     }
 }

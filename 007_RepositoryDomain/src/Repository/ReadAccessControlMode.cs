@@ -8,6 +8,8 @@ namespace Repository.Domain.Repository
         RepositoryFiltering,
         EntityFrameworkFiltering,
         DualTestMode,
-        Default
+        Default,
+        None = Default,
+        Error = EntityFrameworkFiltering
     }
 }

@@ -9,6 +9,9 @@ namespace Repository.Domain.Validation
         Undefined = 0,
         Add,
         Update,
-        Delete
+        Delete,
+        AddOrUpdate,
+        Select,
+        Post = Add
     }
 }

@@ -69,7 +69,7 @@ namespace Repository.Core.Engine {
     
     private ServiceStateEnum GetEngineState(){
       var serverNodeConfigurationId = _systemInformation.LocalNode.ID;
-      return _securityWorkScope.WorkDisabled((IServiceStatusManager serviceStatusManager) => serviceStatusManager.GetState(serverNodeConfigurationId, ServiceTypeEnum.RepositoryEngineService));
+      return _securityWorkScope.WorkDisabled((IServiceStatusManager serviceStatusManager) => serviceStatusManager.GetState(serverNodeConfigurationId, ServiceTypeEnum.Engine));
     }
 
     private void RaiseStateChangedEvent() {
@@ -94,7 +94,7 @@ namespace Repository.Core.Engine {
           }
           // Only changes to engine service status entries trigger a new state read. The read
           // always uses the local node, whatever node the change came from.
-          if (value == ServiceTypeEnum.RepositoryEngineService) {
+          if (value == ServiceTypeEnum.Engine) {
             var newEngineState = GetEngineState();
             if (newEngineState == EngineState) {
               return;

@@ -63,7 +63,7 @@ namespace Repository.Core.LicenseManagement.EntitlementManagement
 
                 // True as soon as any group passes the rule engine for the real user; with no
                 // groups it is false.
-                _okToAssignUserAccess = _userAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), @group, LicenseActions.QuotaConsumption));
+                _okToAssignUserAccess = _userAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), @group, LicenseActions.UseAccessType));
                 return _okToAssignUserAccess.Value;
             }
         }
@@ -82,7 +82,7 @@ namespace Repository.Core.LicenseManagement.EntitlementManagement
                     return _okToConsumeLoginAccess.Value;
                 }
 
-                bool Predicate(LicenseLoginAccessType x) => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), x, LicenseActions.QuotaConsumption);
+                bool Predicate(LicenseLoginAccessType x) => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), x, LicenseActions.UseAccessType);
 
                 // Only types with tokens assigned are considered; rules are evaluated lazily until
                 // the first passing type that still has remaining access.
@@ -109,7 +109,7 @@ namespace Repository.Core.LicenseManagement.EntitlementManagement
                     return _okToAssignProfessional.Value;
                 }
 
-                _okToAssignProfessional = _professionalAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), group, LicenseActions.QuotaConsumption));
+                _okToAssignProfessional = _professionalAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), group, LicenseActions.UseAccessType));
                 return _okToAssignProfessional.Value;
             }
         }
@@ -125,7 +125,7 @@ namespace Repository.Core.LicenseManagement.EntitlementManagement
                     return _okToAssignAnalyzer.Value;
                 }
 
-                _okToAssignAnalyzer = _analyzerAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), group, LicenseActions.QuotaConsumption));
+                _okToAssignAnalyzer = _analyzerAccessGroupRepository.Value.GetAll().Any(group => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), group, LicenseActions.UseAccessType));
                 return _okToAssignAnalyzer.Value;
             }
         }
@@ -145,7 +145,7 @@ namespace Repository.Core.LicenseManagement.EntitlementManagement
                 // rule-passing type with assigned units is taken.
                 _consumableAnalyzerTime = _analyzerTimeAccessTypeRepository.Value
                     .GetAll(x => x.AssignedUnits > 0)
-                    .FirstOrDefault(accessType => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), accessType, LicenseActions.QuotaConsumption));
+                    .FirstOrDefault(accessType => _licenseRuleEngine.Value.Evaluate(_userContext.CurrentRealUser(), _userContext.Environment(), accessType, LicenseActions.UseAccessType));
 
                 _okToConsumeAnalyzerTime = _consumableAnalyzerTime != null;
                 return _okToConsumeAnalyzerTime.Value;
