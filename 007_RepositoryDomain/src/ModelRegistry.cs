@@ -711,6 +711,11 @@ namespace Repository.Domain
             }
         }
 
+        public static IEnumerable<Type> BaseObjectTypes
+        {
+            get { return BaseObjectRelations.Keys; }
+        }
+
         public static List<Type> LookUpBaseObjectRelations(Type baseObjectType)
         {
             if (baseObjectType == null)

@@ -561,7 +561,7 @@ return innerObj.ServerNodeConfigurations;
 		/// Initializes the child objects.
 		/// </summary>
 		/// <param name="initOptional">if set to <c>true</c> initializes optional child objects.</param>
-		public override void Init(bool initOptional)
+		public override void Init(bool initOptional = false)
 		{
 			// initOptional is ignored; Settings is always replaced by a new, unpopulated instance.
 			this.Settings = new ServiceClusterSettings(false);

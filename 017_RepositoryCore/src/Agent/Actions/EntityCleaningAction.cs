@@ -192,7 +192,7 @@ namespace Repository.Core.Agent.Actions
             {
                 case nameof(FileReference):
                     // FileReference records are deleted only when FileType is 1.
-                    return dbItem => dbItem.ModifiedDate < threshold && (dbItem as FileReference).FileType == 1;
+                    return dbItem => dbItem.ModifiedDate < threshold && (dbItem as FileReference).FileType == FileTypeEnum.Log;
                 default:
                     return dbItem => dbItem.ModifiedDate < threshold;
             }

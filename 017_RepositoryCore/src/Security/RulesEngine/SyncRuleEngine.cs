@@ -51,7 +51,7 @@ namespace Repository.Core.Security.RulesEngine
         public IEnumerable<ServerNodeConfiguration> GetLinkedObjects(IEnumerable<ServerNodeConfiguration> nodes, IRepositoryObject resource)
         {
             var contextSettings = CreateContextSettings(_rulesEngineContextSettings);
-            var resourceKey = ResourceKey.GetResourceKey(resource, ModelRegistryWrapper);
+            var resourceKey = ResourceKey.GetResourceKey(resource, ModelRegistry.ModelRegistryWrapper);
 
             // Rules are loaded once for the resource key with action mask 1, and the array is
             // reused for every node, so the rule lookup is not repeated per node.
@@ -71,7 +71,7 @@ namespace Repository.Core.Security.RulesEngine
             // Without an expression every object of the type is loaded and evaluated one by one,
             // so the cost grows with the number of stored objects.
             var resources = expression == null ? _rulesEngineUtil.GetAllObjects(resourceType) : _rulesEngineUtil.FindObjects(resourceType, expression);
-            var resourceName = ResourceKey.GetResourceTypeNamePoco(ModelRegistryWrapper, resourceType);
+            var resourceName = ResourceKey.GetResourceTypeNamePoco(ModelRegistry.ModelRegistryWrapper, resourceType);
             // The type name is resolved once outside the projection, so each object only builds
             // its key. An object is returned when any result for the requested action allows it.
             return resources.Select(f => new { Key = ResourceKey.GetResourceKey(f, resourceName), Resource = f })
@@ -83,7 +83,7 @@ namespace Repository.Core.Security.RulesEngine
             var contextSettings = CreateContextSettings(_rulesEngineContextSettings);
             // The audit covers every action the resource type declares through its attribute, not
             // just one requested action.
-            return RuleEngine.Audit(contextSettings, CreateGlobals(node, resource), ResourceKey.GetResourceKey(resource, ModelRegistryWrapper),
+            return RuleEngine.Audit(contextSettings, CreateGlobals(node, resource), ResourceKey.GetResourceKey(resource, ModelRegistry.ModelRegistryWrapper),
                 GetAllowedActions(resource, null));
         }
 
