@@ -53,7 +53,7 @@ namespace Repository.Core.Resource
             _userContext.AdditionalInfo["X-Garvovex-SuccessInfo"] = string.Format(CultureInfo.InvariantCulture, "App content for app with id '{0}', external path '{1}', path '{2}' was uploaded by user '{3}'", appId, externalpath, path, _userContext.CurrentRealUser().UserName());
 
             // The temporary file at path is handed to DeleteFileWhenDone, which wraps the upload.
-            return _temporaryFileUtil.DeleteFileWhenDone(path, () => _appContentReferencesHandler.UploadFile(new UploadFileInfo(path, externalpath), appId, overwrite));
+            return _temporaryFileUtil.DeleteFileWhenDone(path, () => _appContentReferencesHandler.UploadFile(new UploadFileInfo(path, externalpath), appId, overwrite, true));
         }
 
         [RESTMethodLogging(

@@ -61,7 +61,7 @@ namespace Repository.Core.Resource
             Expression<Func<User, bool>> userExpr = null;
             if (!string.IsNullOrEmpty(input.UserFilter))
             {
-                userExpr = _expressionBuilder.FromFilter<User>(input.UserFilter, CaseComparator.Lower);
+                userExpr = (Expression<Func<User, bool>>)ExpressionBuilder.ToLambda<User>(_expressionBuilder.FromFilter<User>(input.UserFilter, CaseComparator.Lower));
             }
 
             var allUsers = _repositoryFactory.GetModelRepository<User>().GetAll(userExpr, appendprivileges).OrderBy(f => f.UserName()).ToList();

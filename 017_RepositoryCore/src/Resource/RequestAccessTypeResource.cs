@@ -202,7 +202,7 @@ namespace Repository.Core.Resource
         {
             using (_privileges.ElevatePrivileges())
             {
-                license = _licenseVault.GetCurrentLicenseWithoutSecurity(LicenseProductLevel.Enterprise, _userContext, allowDefaulting: false);
+                license = _licenseVault.GetCurrentLicenseWithoutSecurity(LicenseProductLevel.Enterprise, _userContext);
                 // A null license counts as unavailable, the same as IsAvailable being false.
                 return license is { IsAvailable: true };
             }

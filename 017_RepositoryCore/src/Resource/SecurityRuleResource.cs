@@ -106,7 +106,7 @@ namespace Repository.Core.Resource
 				return new List<string>();
 			}
 
-			var exactMatchedAttributeValues = _ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, exactMatch: false, selectionId: selection).OrderBy(s => s);
+			var exactMatchedAttributeValues = _ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, contains: false, selection: selection).OrderBy(s => s);
 
 			// When the first query already yields at least limit values, only those are returned
 			// and the second query is never run. Results are ordered by their string value.
@@ -124,14 +124,14 @@ namespace Repository.Core.Resource
 			// query.
 			if (limit > 0)
 			{
-				var fuzzyMatchedAttributeValues = _ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, exactMatch: true, selectionId: selection).OrderBy(s => s);
+				var fuzzyMatchedAttributeValues = _ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, contains: true, selection: selection).OrderBy(s => s);
 
 				return exactMatchedAttributeValues.Union(fuzzyMatchedAttributeValues.Take(limit)).Distinct().Take(limit).ToList();
 			}
 
 			// Without a limit, both result sets are merged with duplicates removed, and the first
 			// query's values keep their place at the front.
-			return exactMatchedAttributeValues.Union(_ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, exactMatch: true, selectionId: selection).OrderBy(s => s)).Distinct().ToList();
+			return exactMatchedAttributeValues.Union(_ruleAttributeHelper.GetDistinctAttributeValues(type, attribute, filter, contains: true, selection: selection).OrderBy(s => s)).Distinct().ToList();
 		}
 
 		/// <summary>
@@ -249,7 +249,7 @@ namespace Repository.Core.Resource
 			System.Linq.Expressions.Expression<Func<User, bool>> e       = null;
 			
 			if (!string.IsNullOrEmpty(input.UserFilter))
-				e = _expressionBuilder.FromFilter<User>(input.UserFilter, CaseComparator.Lower);
+				e = (System.Linq.Expressions.Expression<Func<User, bool>>)ExpressionBuilder.ToLambda<User>(_expressionBuilder.FromFilter<User>(input.UserFilter, CaseComparator.Lower));
 
 			List<User> userList = _repositoryFactory.GetModelRepository<User>().GetAll(e, appendprivileges, uint.MaxValue).OrderBy(f => f.FullName()).ToList();
 

@@ -11,6 +11,7 @@ using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging;
+using Garvovex.Sense.ExtendedFramework.Extensions;
 using System;
 using System.Globalization;
 using System.IO;

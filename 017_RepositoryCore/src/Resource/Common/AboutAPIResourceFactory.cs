@@ -21,7 +21,7 @@ namespace Repository.Core.Resource.Common
         private const string ABOUT_API_DEFAULT_RESOURCE_GET_ID = "BA649F38-93F0-4A9A-82B6-ED030225EAD6";
 
         /// <summary>
-        /// The generated type is stored on AboutAPIResource before "about/api" is mapped.
+        /// AboutAPIResource takes the server root path and parsed methods before "about/api" is mapped.
         /// ParsedMethods starts out empty.
         /// </summary>
         public static void SetupResources(RESTEngineConfiguration restEngineConfiguration)
@@ -30,9 +30,7 @@ namespace Repository.Core.Resource.Common
 
             restEngineConfiguration.Routes.Map(aboutAPIDefaultResourceType, "about/api/default");
 
-            AboutAPIResource.ServerRootPath = restEngineConfiguration.ServerRootPath;
-            AboutAPIResource.AboutAPIDefaultResourceType = aboutAPIDefaultResourceType;
-            AboutAPIResource.ParsedMethods = new ReadOnlyCollection<ParsedMethod>(new List<ParsedMethod>());
+            AboutAPIResource.Initialize(restEngineConfiguration);
 
             restEngineConfiguration.Routes.Map<IAboutAPIResource>("about/api");
         }

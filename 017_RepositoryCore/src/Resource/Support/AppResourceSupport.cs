@@ -77,12 +77,12 @@ namespace Repository.Core.Resource.Support
             }
 
             // A null expression gives a null lambda, which is passed on to GetAll as is.
-            Expression<Func<App, bool>> appExpression = expression != null ? ExpressionBuilder.ToLambda<App>(expression) : null;
+            Expression<Func<App, bool>> appExpression = expression != null ? (Expression<Func<App, bool>>)ExpressionBuilder.ToLambda<App>(expression) : null;
 
             // When appendAllPrivileges is set, the filter is widened to a 32-bit all-ones mask.
             // Otherwise the fixed hub app list filter applies.
             long filter = appendAllPrivileges ? 4294967295L : HUB_APP_LIST_PRIVILEGES_FILTER;
-            var result = _appRepository.GetAll(appExpression, amplifyPrivileges: true, privilegeFilter: filter);
+            var result = _appRepository.GetAll(appExpression, appendPrivileges: true, privilegesFilter: filter);
 
             // ToArray runs the repository query once, so every status update lands on the same App
             // instances that are returned.

@@ -446,19 +446,18 @@ namespace Repository.Core.Resource.Support
                 }
 
                 paths.Add(new UploadFileInfo(
-                        physicalPath: currentFile,
-                        urlPath: staticContentChange.QItem.QUrlPath,
-                        mimeType: null));
+                        sourceFilePath: currentFile,
+                        relativePath: staticContentChange.QItem.QUrlPath));
             });
 
             // Only when at least one Add was accepted are the files uploaded and the import folder
             // deleted. With no Add changes, the folder is left untouched.
             if (paths.Any())
             {
-                _appContentReferencesHandler.UploadFiles(paths, app.ID, overrideWhenExisting: true, legacyMode: false, updateObject: appContent => { }, isClientManaged: false);
+                _appContentReferencesHandler.UploadFiles(paths, app.ID, overwrite: true, keepSourceFiles: true, propertySetDuringCreation: appContent => { });
                 // The folder deletion is queued as a file-system request on the transaction rather
                 // than done at once.
-                _transactionUtility.QueueFileSystemRequests(FileSystemRequest.DirectoryDeleteRequest(appTempDirRoot, userContext: _userContext));
+                _transactionUtility.QueueFileSystemRequests(FileSystemRequest.DirectoryDeleteRequest(appTempDirRoot, null, _userContext));
             }
         }
 

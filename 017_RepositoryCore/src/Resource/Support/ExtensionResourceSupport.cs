@@ -81,7 +81,7 @@ namespace Repository.Core.Resource.Support
             {
                 // The archive is deleted after extraction. The caller's file is consumed whether
                 // or not the install succeeds.
-                _zipUtil.UnzipFile(path, extractedDirectoryPath, password: password, deleteAfterExtraction: true);
+                _zipUtil.UnzipFile(path, extractedDirectoryPath, password: password, deleteZipFile: true);
 
                 // Enumerate all files of za zip and find directories which has in it qext file
                 IEnumerable<string> filesInDirectory = _fileSystem.EnumerateFiles(extractedDirectoryPath, "*.qext", SearchOption.AllDirectories);

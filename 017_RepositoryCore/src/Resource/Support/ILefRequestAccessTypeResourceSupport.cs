@@ -19,7 +19,7 @@ using static Repository.Core.Licensing.LicenseConstants;
 
 namespace Repository.Core.Resource.Support
 {
-    public interface ILefRequestAccessTypeResourceSupport
+    public interface ILefRequestAccessTypeResourceSupport : IRequestAccessTypeResourceSupport
     {
         AccessTypeResult RequestAccessTypePromiseNonNamed(ILicenseContainer license, AccessTypeRequest item, User currentUser);
         AccessTypeResult RequestAccessType(ILicenseContainer license, AccessTypeRequest item, User currentUser);

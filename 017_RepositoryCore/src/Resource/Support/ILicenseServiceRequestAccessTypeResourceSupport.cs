@@ -12,7 +12,7 @@ using Repository.Domain.Model;
 
 namespace Repository.Core.Resource.Support
 {
-    public interface ILicenseServiceRequestAccessTypeResourceSupport
+    public interface ILicenseServiceRequestAccessTypeResourceSupport : IRequestAccessTypeResourceSupport
     {
         AccessTypeResult RequestAccessTypePromiseNonNamed(ILicenseContainer license, AccessTypeRequest item, User currentUser);
         AccessTypeResult RequestAccessType(ILicenseContainer license, AccessTypeRequest item, User currentUser);

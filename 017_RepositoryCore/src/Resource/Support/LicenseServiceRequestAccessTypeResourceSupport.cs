@@ -120,7 +120,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 						if (accessTypeWrapper.Final(ref requestDone))
 							if (accessUsingSoftWrap != null && !accessTypeWrapper.Result.AccessGranted)
 							{
-								_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.ProfessionalAccessType,
+								_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, 0, accessType: AccessTypeEnum.ProfessionalAccessType,
 									useCase: UseCase.AccessInitialized);
 								return accessUsingSoftWrap.Result;
 							}
@@ -133,7 +133,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 				// professional result still wins over new allocation.
 				if (accessUsingSoftWrap != null)
 				{
-					_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, requestedType: AccessTypeEnum.ProfessionalAccessType,
+					_accessTypeUtil.LogAccessDenied(accessUsingSoftWrap.EntityId, item, 0, accessType: AccessTypeEnum.ProfessionalAccessType,
 						useCase: UseCase.AccessInitialized);
 					return accessUsingSoftWrap.Result;
 				}
@@ -148,7 +148,7 @@ public class LicenseServiceRequestAccessTypeResourceSupport : ILicenseServiceReq
 				{
 					if (!allowAnalyzer || !_licenseRuleEngineEvaluations.AssignAnalyzerAllowed)
 					{
-						accessTypeWrapper = AnalyzerTimeAccessTypeHandler.TryUseExistingAccessForUser(item, currentUser.ID);
+						accessTypeWrapper = AnalyzerTimeAccessTypeHandler.TryUseExistingAccessForUser(item, currentUser.ID, promiseNonNamed);
 						if (accessTypeWrapper.Final(ref requestDone))
 							return accessTypeWrapper.Result;
 					}

@@ -58,6 +58,19 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             });
         }
 
+        /// <summary>Runs the asynchronous next when the task has completed successfully; the chain goes on when next's task ends.</summary>
+        public static Task Then(this Task task, Func<Task> next)
+        {
+            return Continue(task, (t, tcs) =>
+            {
+                if (!PassOn(t, tcs)) return;
+                next().ContinueWith(n =>
+                {
+                    if (PassOn(n, tcs)) tcs.TrySetResult(true);
+                }, TaskContinuationOptions.ExecuteSynchronously);
+            });
+        }
+
         /// <summary>Runs next with the result when the task has completed successfully.</summary>
         public static Task Then<T>(this Task<T> task, Action<T> next)
         {

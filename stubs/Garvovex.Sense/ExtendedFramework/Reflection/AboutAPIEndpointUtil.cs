@@ -37,7 +37,7 @@ namespace Garvovex.Sense.ExtendedFramework.Reflection
                 .ToList();
         }
 
-        private static string GetPrettyName(this Type type)
+        public static string GetPrettyName(this Type type)
         {
             if (!type.IsGenericType) return type == typeof(void) ? "void" : type.Name;
             var name = type.Name.Substring(0, type.Name.IndexOf('`'));
