@@ -88,7 +88,7 @@ namespace Repository.Core.Resource
             return tempContent;
         }
         public AppExportResponse ExportApp(Guid appId, Guid token, string appName, IEnumerable<Guid> srcObjIds,
-            IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext)
+            IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext, bool skipData = false)
         {
             TempContent exportedApp = CreateTempContent(appName, userContext);
             // A token already in use is rejected before any engine work starts.
@@ -97,7 +97,7 @@ namespace Repository.Core.Resource
                 throw new PersistenceFailedException(() => "ExportApp: Could not add file information to dictionary");
             }
             
-            ExportApp(appId, appName, token, srcObjIds, segmentIds, internalIds, userContext, exportedApp.DataLocation);
+            ExportApp(appId, appName, token, srcObjIds, segmentIds, internalIds, userContext, exportedApp.DataLocation, skipData);
 
             TempContent removedTempContent ;
             // If the entry is still present, no Abort ran during the export. Otherwise the temp
@@ -119,7 +119,7 @@ namespace Repository.Core.Resource
         }
 
         public void ExportApp(Guid appId, string appName, Guid token, IEnumerable<Guid> srcObjIds, IEnumerable<Guid> segmentIds,
-            IEnumerable<Guid> internalIds, IUserContext userContext, string targetPath)
+            IEnumerable<Guid> internalIds, IUserContext userContext, string targetPath, bool skipData = false)
         {
             try
             {
@@ -127,7 +127,7 @@ namespace Repository.Core.Resource
                 var exportTask = Garvovex.Sense.ExtendedFramework.Tasks.Utilities.Using(() => _engineFactory.CreateAsUser(userContext), engineSdk =>
                 {
                     return engineSdk.ExportAppAsync(targetPath, appId.ToString(),
-                        srcObjIds.Union(internalIds).Select(x => x.ToString()))
+                        srcObjIds.Union(internalIds).Select(x => x.ToString()), skipData)
                         .Then(success =>
                         {
                             if (!success)

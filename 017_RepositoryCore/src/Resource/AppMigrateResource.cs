@@ -84,7 +84,7 @@ namespace Repository.Core.Resource
         /// Only the stream's name and ID are copied into a dummy stream. Without a stream, the
         /// result keeps whatever EngineApp.To set.
         /// </summary>
-        private static EngineApp CreateEngineApp(App app) {
+        internal static EngineApp CreateEngineApp(App app) {
             EngineApp result = EngineApp.To(app);
             if (app.Stream != null) {
                 result.Stream = new EngineDummyStream() {

@@ -425,7 +425,7 @@ namespace Repository.Core.Resource
 
             // The bundle is built from what the repository returned, not from the incoming
             // changes.
-            result.QApp = AppResource.CreateEngineApp<EngineApp>(returnApp);
+            result.QApp = AppMigrateResource.CreateEngineApp(returnApp);
             returnAppObjects.ForEach(x => result.QAppObjects.Add(EngineAppObject.To(x)));
             returnDataConnectionObjects.ForEach(x => result.QDataConnections.Add(EngineDataConnection.To(x)));
             returnAppDataSegments.ForEach(x => result.QAppDataSegments.Add(EngineAppDataSegment.To(x)));

@@ -559,7 +559,7 @@ namespace Repository.Core.Resource
         {
             // The uploaded path is hardened before import, and the upload file is deleted
             // afterwards, unlike files imported from the user's import folder.
-            path = _appUploadResourceSupport.ApplyFileHardening(path);
+            path = _appUploadResourceSupport.ApplyFileHardening(path, false);
             return InternalImport(path, name, keepData, appendPrivileges, excludeConnections, true);
         }
 
@@ -574,7 +574,7 @@ namespace Repository.Core.Resource
         [RESTMethodLogging(AuditActivityLog = true, UseCase = UseCase.UploadReplaceApp, Service = GarvovexService.QseowQRS)]
         public App UploadReplace(string path, Guid targetAppId, bool keepData = true, bool appendPrivileges = false)
         {
-            path = _appUploadResourceSupport.ApplyFileHardening(path);
+            path = _appUploadResourceSupport.ApplyFileHardening(path, false);
             return InternalImportReplace(path, targetAppId, keepData, appendPrivileges, true);
         }
 
@@ -600,7 +600,7 @@ namespace Repository.Core.Resource
         [RESTMethodLogging(AuditActivityLog = true, UseCase = UseCase.ExportApp, Service = GarvovexService.QseowQRS)]
         public Guid DeprecatedExport(Guid id)
         {
-            return Export(id, ExportScopes.APPROVED, (appName, srcObjIDs, segmentIds, internalIds) => _appExporter.ExportApp(id, appName, srcObjIDs, segmentIds, internalIds, _userContext, false));
+            return Export(id, ExportScopes.APPROVED, (appName, srcObjIDs, segmentIds, internalIds) => _appExporter.ExportApp(id, appName, srcObjIDs, segmentIds, internalIds, _userContext));
         }
 
         [RESTMethodLogging(AuditActivityLog = true, UseCase = UseCase.ExportApp, Service = GarvovexService.QseowQRS)]

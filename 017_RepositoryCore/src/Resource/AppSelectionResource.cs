@@ -76,7 +76,7 @@ namespace Repository.Core.Resource
 
                             // Wait() makes the deletes run one at a time. A false result is turned
                             // into an error, so it is recorded like any other engine failure.
-                            engineSDK.DestroyAppAsync(app.ID.ToString())
+                            engineSDK.DeleteAppAsync(app.ID.ToString())
                                 .Then(result =>
                                 {
                                     if (!result)

@@ -32,7 +32,7 @@ namespace Repository.Core.Resource
         {
             // Same support call as ImportAsync except for the fifth argument, which is true here
             // and false there.
-            return _appUploadResourceSupport.Add(path, name, keepData, new Guid(), true, appendPrivileges, excludeConnections, false);
+            return _appUploadResourceSupport.ImportAsync(path, name, keepData, true, appendPrivileges, excludeConnections, false);
         }
 
         public string GetUserImportFolder()
@@ -91,7 +91,7 @@ namespace Repository.Core.Resource
                 throw new ValidationFailedException(QRS.repository_core_resource_appuploadresource_import_invalid_filename);
             }
 
-            return _appUploadResourceSupport.Add(path, name, keepData, new Guid(), false, appendPrivileges, excludeConnections, false);
+            return _appUploadResourceSupport.ImportAsync(path, name, keepData, false, appendPrivileges, excludeConnections, false);
         }
 
         [RESTMethodLogging(AuditActivityLog = true,

@@ -132,7 +132,7 @@ namespace Repository.Core.Resource
                 }
             });
 
-            _logMaster.AddAuditActivityLogging(_logManager, GetType(), _userContext, source.ID.ToString(), source.Name, $"/qrs/draftid}}/draft?objectid={{srcid}}", GarvovexAppUseCase.CreateDraftAppObject, 0, "Success", $"Draft '{draft.ID}' of AppOject id '{source.ID}' and AppObject name '{source.Name}' was created by user '{_userContext.CurrentRealUser().UserDirectory}\\{_userContext.CurrentRealUser().UserId}'");
+            _logMaster.AddAuditActivityLogging(_logManager, GetType(), _userContext, source.ID.ToString(), source.Name, $"/qrs/draftid}}/draft?objectid={{srcid}}", UseCase.CreateDraftAppObject, 0, "Success", $"Draft '{draft.ID}' of AppOject id '{source.ID}' and AppObject name '{source.Name}' was created by user '{_userContext.CurrentRealUser().UserDirectory}\\{_userContext.CurrentRealUser().UserId}'");
 
             _auditLog.Info(new AuditLogData(_userContext), () => string.Format(CultureInfo.InvariantCulture, "Draft '{0}' of AppObject '{1}' was created by user '{2}\\{3}'", draft.ID, source.ID, _userContext.CurrentUser().UserDirectory, _userContext.CurrentUser().UserId));
 
@@ -205,7 +205,7 @@ namespace Repository.Core.Resource
             // unconditionally.
             if (_userContext != null)
             {
-                _logMaster.AddAuditActivityLogging(_logManager, GetType(), _userContext, target.ID.ToString(), target.Name, $"/qrs/draftid}}/draft?objectid={{srcid}}", GarvovexAppUseCase.CommitDraftAppObject, 0, "Success", $"Draft '{draft.ID}' of AppOject id '{target.ID}' and AppObject name '{target.Name}' was committed by user '{_userContext.CurrentUser().UserDirectory}\\{_userContext.CurrentUser().UserId}'");
+                _logMaster.AddAuditActivityLogging(_logManager, GetType(), _userContext, target.ID.ToString(), target.Name, $"/qrs/draftid}}/draft?objectid={{srcid}}", UseCase.CommitDraftAppObject, 0, "Success", $"Draft '{draft.ID}' of AppOject id '{target.ID}' and AppObject name '{target.Name}' was committed by user '{_userContext.CurrentUser().UserDirectory}\\{_userContext.CurrentUser().UserId}'");
             }
 
             _auditLog.Info(new AuditLogData(_userContext), () => string.Format(CultureInfo.InvariantCulture, "Draft '{0}' of AppObject '{1}' was committed by user '{2}\\{3}'", draftid, target.ID, _userContext.CurrentUser().UserDirectory, _userContext.CurrentUser().UserId));

@@ -129,12 +129,12 @@ namespace Repository.Core.Resource
         /// Export an app. Download the request token afterward to get the qvf.
         /// <returns>Returns download link and app name.</returns>
         /// </summary>
-        AppExportResponse ExportApp(Guid appId, Guid token, string appName, IEnumerable<Guid> srcObjIds, IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext);
+        AppExportResponse ExportApp(Guid appId, Guid token, string appName, IEnumerable<Guid> srcObjIds, IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext, bool skipData = false);
 
         /// <summary>
         /// Export an app and save it to a location.
         /// </summary>
-        void ExportApp(Guid appId, string appName, Guid token, IEnumerable<Guid> srcObjIds, IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext, string targetPath);
+        void ExportApp(Guid appId, string appName, Guid token, IEnumerable<Guid> srcObjIds, IEnumerable<Guid> segmentIds, IEnumerable<Guid> internalIds, IUserContext userContext, string targetPath, bool skipData = false);
 
         /// <summary>
         /// Provides the current path of the application export file.

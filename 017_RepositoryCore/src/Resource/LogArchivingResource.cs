@@ -89,7 +89,7 @@ namespace Repository.Core.Resource
             {
                 // Thrown before the try block, so an invalid subfolder reaches the caller instead
                 // of being swallowed.
-                throw new ValidationFailedException(() => "'{0}' is not a valid subfolder to logroot", logrootsubfolder);
+                throw new ValidationFailedException(new Garvovex.Sense.Common.LocalizedResource(() => "'{0}' is not a valid subfolder to logroot", logrootsubfolder));
             }
 
             try
@@ -142,7 +142,7 @@ namespace Repository.Core.Resource
             // Reads with elevated security or none, so the already-archived check sees every log
             // archive reference, not just the caller's.
             return _securityAwareRepository.GetAllWithElevatedOrNoSecurity<FileReference>(reference
-                    => reference.FileType == FileType.LogFileArchive && archiveFileLocations.Contains(reference.Location.ToLower()), false)
+                    => reference.FileType == FileTypeEnum.Log && archiveFileLocations.Contains(reference.Location.ToLower()), false)
                 .Select(fileReference => Path.GetFileName(fileReference.Location));
         }
 

@@ -139,7 +139,7 @@ namespace Repository.Core.Resource
                 .Where(type => type != null)
                 .ToArray();
 
-            return _changesSinceSupport.FindChangesSince(_repositoryFactory, since, modelTypes).ToList();
+            return _changesSinceSupport.FindChangesSince(_repositoryFactory, since, modelTypes, true, null).ToList();
         }
 
         [RESTMethodLogging(Service = GarvovexService.Repository, ManualLogging = true)]

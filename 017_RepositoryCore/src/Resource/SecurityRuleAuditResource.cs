@@ -220,9 +220,9 @@ namespace Repository.Core.Resource
 
 			// FileMode.Create truncates an existing file, so a later call with the same name
 			// replaces the earlier contents.
-			using (IWriter writer = _fileSystem.OpenWrite(fileName, 4096, FileMode.Create))
+			using (System.IO.Stream writer = _fileSystem.OpenWrite(fileName, 4096, FileMode.Create))
 			{
-				using (StreamWriter sw = new StreamWriter(writer.Stream))
+				using (StreamWriter sw = new StreamWriter(writer))
 				{
 					sw.Write(contents);
 					sw.Flush();

@@ -18,7 +18,7 @@ namespace Repository.Core.Resource.Common
     /// per type from ModelRegistry.LookUpBaseObjectRelations and the results are concatenated.
     /// </summary>
     public abstract class SelectionTableBaseResource<TBase> : ISelectionTableBaseResource<TBase>
-        where TBase : class, IBaseObject
+        where TBase : class, IBaseObject, IRepositoryObject
     {
         private readonly IDynamicModelRepository _dynamicModelRepository;
         private readonly IExpressionBuilder _expressionBuilder;

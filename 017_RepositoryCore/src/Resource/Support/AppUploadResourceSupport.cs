@@ -156,7 +156,7 @@ namespace Repository.Core.Resource.Support
                     if (ex is AggregateException)
                     {
                         ex = ex.InnerException;
-                        error = ex.GetLocalizedException(out errorMessageLocalized) ?? new Exception(ex.Message, ex);
+                        error = LocalizationSupport.GetLocalizedException(ex, out errorMessageLocalized) ?? new Exception(ex.Message, ex);
                     }
                     if (ex is AppMigrationException)
                     {
@@ -165,7 +165,7 @@ namespace Repository.Core.Resource.Support
 
                     if (error == null)
                     {
-                        error = ex.GetLocalizedException(out errorMessageLocalized) ?? new Exception(ex.Message, ex);
+                        error = LocalizationSupport.GetLocalizedException(ex, out errorMessageLocalized) ?? new Exception(ex.Message, ex);
                     }
                 }
 

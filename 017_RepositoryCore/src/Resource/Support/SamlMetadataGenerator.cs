@@ -89,7 +89,7 @@ namespace Repository.Core.Resource.Support
                 {
                     var entityDescriptor = _entityDescriptorFactory.CreateSpEntityDescriptor(
                         vp.SamlEntityId,
-                        proxyUri,
+                        new Uri(proxyUri),
                         x509Certificate,
                         GetRequestedAttributes(vp),
                         vp.SamlSlo

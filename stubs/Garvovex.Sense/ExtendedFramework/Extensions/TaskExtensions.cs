@@ -71,6 +71,25 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             });
         }
 
+        /// <summary>Runs next when the task has completed successfully; its value is the chain's result.</summary>
+        public static Task<TResult> Then<TResult>(this Task task, Func<TResult> next)
+        {
+            var tcs = new TaskCompletionSource<TResult>();
+            task.ContinueWith(t =>
+            {
+                if (!PassOn(t, tcs)) return;
+                try
+                {
+                    tcs.TrySetResult(next());
+                }
+                catch (Exception ex)
+                {
+                    tcs.TrySetException(ex);
+                }
+            }, TaskContinuationOptions.ExecuteSynchronously);
+            return tcs.Task;
+        }
+
         /// <summary>Runs next with the result when the task has completed successfully.</summary>
         public static Task Then<T>(this Task<T> task, Action<T> next)
         {
