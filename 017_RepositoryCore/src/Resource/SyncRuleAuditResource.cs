@@ -129,7 +129,7 @@ namespace Repository.Core.Resource {
             // An empty filter is turned into null so that both null and empty select all resources
             // of the type. Comparisons use the lower-case comparator.
             Expression filter = _expressionBuilder.FromFilter(type, (string.IsNullOrEmpty(resourceFilter) ? null : resourceFilter), CaseComparator.Lower);
-            return _repositoryFactory.GetModelRepository(type).GetAll(filter);
+            return ((dynamic)_repositoryFactory.GetModelRepository(type)).GetAll(filter);
         }
 
         static IEnumerable<SyncAuditNode> GetAuditNodes(IEnumerable<ServerNodeConfiguration> nodes) {

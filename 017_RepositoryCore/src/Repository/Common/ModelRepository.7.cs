@@ -39,7 +39,7 @@ namespace Repository.Core.Repository.Common
             ModelRegistry.LookupDependentRelations(typeof(T))
                 .Select(relation => RepositoryFactory.GetModelRepository(relation.RelatedToType))
                 .ToList()
-                .ForEach(x => x.DeleteBy(typeof(T), items.Select(i => i.ID).ToArray()));
+                .ForEach(x => x.DeleteManyBy(typeof(T), items.Cast<IRepositoryObject>()));
         }
 
         /// <summary>

@@ -108,7 +108,7 @@ namespace Repository.Core.Repository.Notification
                         // For ids a and b with filter "name eq 'x'" this gives "(ID eq a OR ID eq
                         // b) AND (name eq 'x')"; "*" or no filter keeps only the id part.
                         var filterText = "(ID eq " + string.Join(" OR ID eq ", ids) + (noFilter || filter.Equals("*") ? ")" : ") AND (" + filter + ")");
-                        foreach (IRepositoryObject repositoryObject in repositoryFactory.GetModelRepository(type).GetAll(
+                        foreach (IRepositoryObject repositoryObject in ((dynamic)repositoryFactory.GetModelRepository(type)).GetAll(
                             _expressionBuilder.FromFilter(type, filterText, CaseComparator.Lower), !noFilter))
                         {
                             // Add throws on a duplicate key, so an object returned for two types

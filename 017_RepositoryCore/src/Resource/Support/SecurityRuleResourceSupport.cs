@@ -143,7 +143,7 @@ namespace Repository.Core.Resource.Support
             foreach (var resources in resourcesByType)
             {
                 var resourceTypeName = resources.Key.Name;
-                var repository = _repositoryFactory.GetModelRepository(resources.Key);
+                dynamic repository = _repositoryFactory.GetModelRepository(resources.Key);
                 // Ids that the repository does not return produce no response item, so the
                 // response can be shorter than the request.
                 var models = repository.GetAllByIdList(resources.Value.Select(x => x.ResourceId).ToList(), true, privileges);
