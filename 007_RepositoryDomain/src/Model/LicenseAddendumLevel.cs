@@ -7,6 +7,7 @@ namespace Repository.Domain.Model
     {
         None,
         SenseDataCollection = 5001,
-        SnAddendum1 = SenseDataCollection
+        SnAddendum1 = SenseDataCollection,
+        BetaAddendumPro = 5002
     }
 }

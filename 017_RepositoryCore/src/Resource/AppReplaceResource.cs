@@ -25,6 +25,7 @@ using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
 using Repository.Localization;
 using Repository.Core.Exceptions;
+using Repository.Core.Resource.Support;
 
 namespace Repository.Core.Resource
 {
@@ -47,6 +48,7 @@ namespace Repository.Core.Resource
         private readonly IQSLogManager _logManager;
         private readonly ILogMaster _logMaster;
         private readonly IRepositoryFolderInformation _repositoryFolderInformation;
+        private readonly IAppObjectActions _appObjectActions;
 
         public AppReplaceResource(IModelRepository<App> appRepository,
             ITransactionUtility transactionUtility,
@@ -61,7 +63,8 @@ namespace Repository.Core.Resource
             IPathTraversalChecker pathTraversalChecker,
             IQSLogManager logManager,
             ILogMaster logMaster,
-            IRepositoryFolderInformation repositoryFolderInformation)
+            IRepositoryFolderInformation repositoryFolderInformation,
+            IAppObjectActions appObjectActions)
         {
             _appRepository = appRepository;
             _transactionUtility = transactionUtility;
@@ -77,6 +80,7 @@ namespace Repository.Core.Resource
             _logManager = logManager;
             _logMaster = logMaster;
             _repositoryFolderInformation = repositoryFolderInformation;
+            _appObjectActions = appObjectActions;
         }
 
         [RESTMethodLoggingAttribute(AuditActivityLog = true, UseCase = UseCase.AppRepublish, Service = GarvovexService.Repository)]
@@ -227,8 +231,8 @@ namespace Repository.Core.Resource
             var returnAppInternals = new List<AppInternal>();
             var dstIsPublished = false;
             var objectsToPublish = new List<AppObject>();
-            // One timestamp is shared by the app's PublishTime and every object published
-            // afterwards.
+            // The app's PublishTime; the objects published afterwards get theirs from the publish
+            // step.
             var publishTime = DateTime.UtcNow;
             App dstApp = null;
 
@@ -413,8 +417,7 @@ namespace Repository.Core.Resource
                         // the published version replaces the added one at the same position.
                         var returnIndex =
                             returnAppObjects.IndexOf(returnAppObjects.First(x => x.ID == appObject.ID));
-                        returnAppObjects[returnIndex] = _appObjectRepository.Publish(appObject.ID, appObject, Guid.Empty,
-                            Guid.Empty, null, publishTime, true); 
+                        returnAppObjects[returnIndex] = _appObjectActions.Publish(returnAppObjects[returnIndex], true);
                     }
                 });
             }

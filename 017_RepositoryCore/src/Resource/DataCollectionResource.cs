@@ -58,7 +58,7 @@ namespace Repository.Core.Resource
 
             // Only a Professional, BetaAddendumPro acceptance is valid; a null item fails the same
             // way.
-            if (item is null || item.ProductLevel != LicenseProductLevel.Professional || item.AddendumLevel != SupportedAddendum.BetaAddendumPro)
+            if (item is null || item.ProductLevel != LicenseProductLevel.Professional || item.AddendumLevel != LicenseAddendumLevel.BetaAddendumPro)
             {
                 throw new ValidationFailedException(() => QRS.repository_core_terms_and_conditions_must_be_accepted);
             }

@@ -1,4 +1,5 @@
 using Garvovex.Sense.Common.Exceptions;
+using Repository.Core.Exceptions;
 using System;
 using System.Linq;
 

@@ -1,5 +1,6 @@
 using Repository.Core.Expressions;
 using Repository.Core.Repository.Common;
+using Repository.Core.Security;
 using Repository.Domain.Repository;
 using System.Linq.Expressions;
 using Repository.Domain.Validation;
@@ -22,6 +23,7 @@ namespace Repository.Core.Resource.Common
         private readonly IExpressionBuilder _expressionBuilder;
         private readonly ISorter _sorter;
         private readonly ITransactionUtility _transactionUtility;
+        private readonly IReadAccessControlManager _readAccessControlManager;
 
         public Type ModelType
         {
@@ -30,12 +32,13 @@ namespace Repository.Core.Resource.Common
 
         public GenericResource(IModelRepository<T> repository,
             IExpressionBuilder expressionBuilder,
-            ISorter sorter, ITransactionUtility transactionUtility)
+            ISorter sorter, ITransactionUtility transactionUtility, IReadAccessControlManager readAccessControlManager)
         {
             _repository = repository;
             _expressionBuilder = expressionBuilder;
             _sorter = sorter;
             _transactionUtility = transactionUtility;
+            _readAccessControlManager = readAccessControlManager;
         }
 
         public T Get(Guid id, bool appendPrivileges = false)
@@ -54,12 +57,12 @@ namespace Repository.Core.Resource.Common
             }
             catch (NotSupportedException)
             {
-                // When the query cannot be translated and the repository's default read-access
-                // mode is Error, the repository is switched to its fallback mode and the query is
-                // retried once. In any other mode the exception propagates.
-                if (_repository.DefaultGetAllReadAccessControlMode == ReadAccessControlMode.Error)
+                // When the query cannot be translated and the type's read-access mode is Error, the
+                // type is switched to repository filtering and the query is retried once. In any
+                // other mode the exception propagates.
+                if (_readAccessControlManager.GetReadAccessControlMode(typeof(T)) == ReadAccessControlMode.Error)
                 {
-                    _repository.FallbackGetAllReadAccessControlMode();
+                    _readAccessControlManager.SetReadAccessControlMode(typeof(T), ReadAccessControlMode.RepositoryFiltering);
                     var objects = _repository.GetAll(predicate == null ? null : predicate.ToLambda<T>(), appendPrivileges);
                     return orderBy != null ? _sorter.OrderBy(objects, orderBy).ToList() : objects.ToList();
                 }

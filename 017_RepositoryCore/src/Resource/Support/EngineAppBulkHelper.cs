@@ -48,6 +48,7 @@ namespace Repository.Core.Resource.Support
         private readonly IUserContext _userContext;
         private readonly IBulkTracker _bulkTracker;
         private readonly IRepositoryFolderInformation _repositoryFolderInformation;
+        private readonly ISecurityFilter _securityFilter;
         private readonly IQSLog _appLog;
 
         /// <summary>
@@ -76,7 +77,8 @@ namespace Repository.Core.Resource.Support
             IRepositoryEntityCache repositoryEntityCache,
             ILogMaster logMaster,
             IBulkTracker bulkTracker,
-            IRepositoryFolderInformation repositoryFolderInformation)
+            IRepositoryFolderInformation repositoryFolderInformation,
+            ISecurityFilter securityFilter)
         {
             _appRepository = appRepository;
             _logManager = logManager;
@@ -93,6 +95,7 @@ namespace Repository.Core.Resource.Support
             _logMaster = logMaster;
             _bulkTracker = bulkTracker;
             _repositoryFolderInformation = repositoryFolderInformation;
+            _securityFilter = securityFilter;
             _appLog = logManager.GetLogger(Facility.Qix, GetType());
         }
 
@@ -480,9 +483,11 @@ namespace Repository.Core.Resource.Support
 
                 _transactionUtility.RunInTransaction(() =>
                 {
-                    // Loading the app also checks update privileges using the bulk filter, so a
-                    // caller without them fails before any change is applied.
-                    app = _appRepository.Get(appId, validateUpdatePrivileges: true, forceUpdateFilter: BULK_UPDATE_PRIVILEGES_FILTER);
+                    // Loading the app also checks update privileges, so a caller without them
+                    // fails before any change is applied.
+                    app = _appRepository.Get(appId);
+                    if (!_securityFilter.AllowUpdate(app, app))
+                        throw new SecurityException(() => QRS.repository_core_repository_common_modelrepository_forbidden);
                     // The app record itself is updated only when the bundle carries an app with a
                     // non-empty id. Otherwise only its child items change.
                     if (appChange.QApp != null && appChange.QApp.qID != Guid.Empty)
