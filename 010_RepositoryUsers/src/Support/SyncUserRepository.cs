@@ -12,6 +12,7 @@ using Repository.Domain.Model;
 using Repository.Domain.Repository;
 using Repository.Domain.Repository.Common;
 using Repository.Domain.Validation;
+using Repository.Core.Validation;
 
 namespace Repository.Users.Support
 {
