@@ -1107,7 +1107,7 @@ namespace Repository.Core.Expressions
 			var recursions = 0;
 			// The path is reversed so the recursion builds the innermost member (the first
 			// segment) first. For example, "User.Name" becomes ["Name", "User"].
-			var propertyNames = propertyName.Split('.').Reverse().ToList();
+			var propertyNames = Enumerable.Reverse(propertyName.Split('.')).ToList();
 			var expression = CreatePropertyExpressionRecursive(parameter, propertyNames, ref recursions);
 			var unaryExpression = expression as UnaryExpression;
 			propertyType = expression != null ? (unaryExpression != null ? unaryExpression.Operand : expression).Type : null;

@@ -76,7 +76,7 @@ internal class LogCollector : ILogCollector
 
         // Runs in the background, so Start returns before the scan finishes; _isStarted is set
         // only at the end, and a second Start call before then is not rejected.
-        _ = Task.Run(() =>
+        Task.Run(() =>
         {
             _logger.Info("Collecting rolled logs");
             _engineLogEntityManager.ScanForLogs();

@@ -75,7 +75,7 @@ namespace Repository.Core.ServerNodes
 							schedulerNewServiceType = prevSchedulerService.Settings.SchedulerServiceType;
 							prevSchedulerService.Settings.SchedulerServiceType = SchedulerServiceTypeEnum.Node;
 
-							_schedulerServiceRepository.Update(prevSchedulerService, saveUnchangedState: false);
+							_schedulerServiceRepository.Update(prevSchedulerService);
 						}
 						else
 						{
@@ -86,7 +86,7 @@ namespace Repository.Core.ServerNodes
 						{
 							newSchedulerService.Settings.SchedulerServiceType = schedulerNewServiceType;
 
-							_schedulerServiceRepository.Update(newSchedulerService, saveUnchangedState: false);
+							_schedulerServiceRepository.Update(newSchedulerService);
 						}
 						else
 						{

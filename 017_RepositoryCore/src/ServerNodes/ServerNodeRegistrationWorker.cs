@@ -67,7 +67,7 @@ namespace Repository.Core.ServerNodes
 				            _logManager, GetType(), "INTERNAL", "System", "Not available", "0",
 				            "0", "0", remoteNodeID.ToString(),
 				            null, string.Empty, $"/qrs/{ACTIVATE_ENDPOINT}",
-                        UseCase.QRSGarvovexCloudActivation, e.HResult, e.Message, message: $"An error occurred while posting server node configuration", exception: e);
+                        UseCase.QRSGarvovexCloudActivation, e.HResult, e.Message, $"An error occurred while posting server node configuration", e);
 
 				        _logger.Error($"An error occurred while posting server node configuration", e);
 				    }
@@ -164,7 +164,7 @@ namespace Repository.Core.ServerNodes
 						_logManager, GetType(), "INTERNAL", "System", "Not available", "0",
 						"0", "0",
 						rimNodeId.ToString(), null,
-						string.Empty, "/qrs/" + endpoint, UseCase.QRSGarvovexCloudActivation, e.HResult, e.Message, message: $"Failed to post server node configuration to host '{rimNodeHostname}'", exception: e);
+						string.Empty, "/qrs/" + endpoint, UseCase.QRSGarvovexCloudActivation, e.HResult, e.Message, $"Failed to post server node configuration to host '{rimNodeHostname}'", e);
 
 					Thread.Sleep(500);
 				}

@@ -63,7 +63,7 @@ namespace Repository.Core.Settings
                 if (LocalHostname == null)
                 {
                     throw new EntityNotFoundException(
-                        "Host.cfg not present, can't retrieve LocalConfig (this is normal before node registration)");
+                        () => "Host.cfg not present, can't retrieve LocalConfig (this is normal before node registration)");
                 }
                 var stringKey = key.ToString();
                 // The key is filtered in the query and the host name in memory, ignoring case. If
@@ -89,7 +89,7 @@ namespace Repository.Core.Settings
                 {
                     return GetFromRepository(configKey, repository);
                 }
-                return _workScope.Work(x => GetFromRepository(configKey, x));
+                return _workScope.Work<ISecurityAwareRepository, LocalConfig>(x => GetFromRepository(configKey, x));
             };
             try
             {
@@ -123,7 +123,7 @@ namespace Repository.Core.Settings
 
         public void Set(LocalConfigKey key, string value)
         {
-            _workScope.Work(repository =>
+            _workScope.Work<ISecurityAwareRepository>(repository =>
             {
                 repository.RunWithoutSecurity(() =>
                 {

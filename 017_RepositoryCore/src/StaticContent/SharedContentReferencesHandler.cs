@@ -131,7 +131,7 @@ namespace Repository.Core.StaticContent
                 DataLocation = _staticContentFolderUtil.GetSharedContentDataLocationFilePath(sharedContentId, path.RelativePath), 
                 LogicalPath = _staticContentFolderUtil.GetSharedContentLogicalPath(sharedContentId, path.RelativePath), 
                 UploadFilePath = path.SourceFilePath 
-            }).ToList(), sharedContentId.ToString(), _staticContentFolderUtil.GetSharedContentDataLocationFolder(sharedContentId), overwrite, false, false, fire: false, setCreateProperties: sharedContent => propertySetDuringCreation((SharedContent)sharedContent));
+            }).ToList(), sharedContentId.ToString(), _staticContentFolderUtil.GetSharedContentDataLocationFolder(sharedContentId), overwrite, false, false, skipFileExtensionValidation: false, propertyToSetAction: sharedContent => propertySetDuringCreation((SharedContent)sharedContent));
         }
 
         /// <summary>

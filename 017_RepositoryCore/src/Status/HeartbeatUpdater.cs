@@ -49,7 +49,7 @@ namespace Repository.Core.Status
                         heartbeat.Timestamp = DateTime.UtcNow;
                         // ModifiedDate is set to MaxValue before the update.
                         heartbeat.ModifiedDate = DateTime.MaxValue;
-                        heartbeat = repository.UpdateWithElevatedOrNoSecurity(heartbeat, enforceOptimisticLocking: false);
+                        heartbeat = repository.UpdateWithElevatedOrNoSecurity(heartbeat);
                     }
                     else
                     {
@@ -59,7 +59,7 @@ namespace Repository.Core.Status
                             Timestamp = DateTime.UtcNow
                         };
                         heartbeat.Identify();
-                        heartbeat = repository.AddWithElevatedOrNoSecurity(heartbeat, enforceOptimisticLocking: false);
+                        heartbeat = repository.AddWithElevatedOrNoSecurity(heartbeat);
                     }
 
                     lock (_lockServerNodeHeartbeatObject)

@@ -51,7 +51,7 @@ namespace Repository.Core.Status
                                 // Any other status, a null response or a missing stream leaves the
                                 // work scheduled, so the fetch is simply tried again on the next
                                 // run.
-                                if (response != null && response.StatusCode == 200
+                                if (response != null && response.StatusCode == System.Net.HttpStatusCode.OK
                                     && response.GotStream)
                                 {
                                     // Template for the anonymous-type deserialisation; only the

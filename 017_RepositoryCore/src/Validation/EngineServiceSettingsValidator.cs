@@ -87,7 +87,7 @@ namespace Repository.Core.Validation
             }
             // Only the three listed modes are accepted; any other value, including an undefined
             // enum value, yields a rule.
-            if (entity.WorkingSetSizeMode != WorkingSetSizeModeOption.LowOnly && entity.WorkingSetSizeMode != WorkingSetSizeModeOption.High && entity.WorkingSetSizeMode != WorkingSetSizeModeOption.LowHigh)
+            if (entity.WorkingSetSizeMode != (int)WorkingSetSizeModeOption.LowOnly && entity.WorkingSetSizeMode != (int)WorkingSetSizeModeOption.High && entity.WorkingSetSizeMode != (int)WorkingSetSizeModeOption.LowHigh)
             {
                 yield return new BrokenRule(entity, "WorkingSetSizeMode", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, "workingSetSizeMode"));
             }

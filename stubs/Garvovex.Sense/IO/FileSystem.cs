@@ -29,7 +29,7 @@ namespace Garvovex.Sense.IO
         void FileMove(string source, string destination);
         void FileSetAttributes(string path, FileAttributes attributes);
         string ReadAllText(string path);
-        Stream OpenRead(string path, int bufferSize = 4096);
+        IFileReader OpenRead(string path, int bufferSize = 4096);
         Stream OpenWrite(string path, int bufferSize = 4096, FileMode mode = FileMode.Create);
         IFileInformation GetFileInfo(string path);
         bool DirectoryExists(string path);
@@ -91,8 +91,8 @@ namespace Garvovex.Sense.IO
 
         public string ReadAllText(string path) => File.ReadAllText(path);
 
-        public Stream OpenRead(string path, int bufferSize = 4096) =>
-            new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read, bufferSize);
+        public IFileReader OpenRead(string path, int bufferSize = 4096) =>
+            new FileReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read, bufferSize));
 
         public Stream OpenWrite(string path, int bufferSize = 4096, FileMode mode = FileMode.Create) =>
             new FileStream(path, mode, FileAccess.Write, FileShare.None, bufferSize);
@@ -128,5 +128,20 @@ namespace Garvovex.Sense.IO
 
         public long DirectorySize(string path) =>
             Directory.Exists(path) ? Directory.EnumerateFiles(path, "*", SearchOption.AllDirectories).Sum(file => new FileInfo(file).Length) : 0;
+    }
+
+    /// <summary>An opened file: its read stream, closed with the reader.</summary>
+    public interface IFileReader : System.IDisposable
+    {
+        Stream Stream { get; }
+    }
+
+    public class FileReader : IFileReader
+    {
+        public FileReader(Stream stream) => Stream = stream;
+
+        public Stream Stream { get; }
+
+        public void Dispose() => Stream.Dispose();
     }
 }

@@ -16,6 +16,11 @@ namespace Garvovex.Sense.IO
         string GetTemporaryFolder();
         string GetBinaryRootFolder();
         string GetAppImportFilesFolder();
+        /// <summary>The folder given (a node's configured path) or, when none is given, the default one.</summary>
+        string GetTemporaryFolder(string configuredFolder);
+        string GetBinaryRootFolder(string configuredFolder);
+        /// <summary>The import files folder of one app.</summary>
+        string GetAppImportFilesFolder(System.Guid appId);
         string GetDefaultAppFolder();
         string GetDefaultLibraryDefaultContentFolder();
         string GetCustomConnectors32Folder();
@@ -40,6 +45,9 @@ namespace Garvovex.Sense.IO
         public string GetTemporaryFolder() => Under("Temp");
         public string GetBinaryRootFolder() => Under("Apps");
         public string GetAppImportFilesFolder() => Under(Path.Combine("Apps", "Import"));
+        public string GetTemporaryFolder(string configuredFolder) => string.IsNullOrEmpty(configuredFolder) ? GetTemporaryFolder() : configuredFolder;
+        public string GetBinaryRootFolder(string configuredFolder) => string.IsNullOrEmpty(configuredFolder) ? GetBinaryRootFolder() : configuredFolder;
+        public string GetAppImportFilesFolder(System.Guid appId) => Path.Combine(GetAppImportFilesFolder(), appId.ToString());
         public string GetDefaultAppFolder() => Under(Path.Combine("Repository", "DefaultApps"));
         public string GetDefaultLibraryDefaultContentFolder() => Under(Path.Combine("Repository", "Content", "Default"));
         public string GetCustomConnectors32Folder() => Under(Path.Combine("CustomData", "32"));

@@ -129,7 +129,7 @@ namespace Repository.Core.Licensing.AccessTypes
                         message: "Exception occurred in TryUseExistingAccess()",
                         details: string.Format(CultureInfo.InvariantCulture, formatStr, _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                         exception: null,
-                        isInternal: true,
+                        opidLogging: true,
                         logLevel: QSLogLevel.Off
                     );
                     return AccessGranted(accessType.ID);
@@ -215,7 +215,7 @@ namespace Repository.Core.Licensing.AccessTypes
                             message: "Exception occurred in TryUseExistingAccess()",
                             details: string.Format(CultureInfo.InvariantCulture, formatStr, _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                             exception: null,
-                            isInternal: true,
+                            opidLogging: true,
                             logLevel: QSLogLevel.Info
                         );
                     }
@@ -237,7 +237,7 @@ namespace Repository.Core.Licensing.AccessTypes
                         message: "Exception occurred in TryUseExistingAccess()",
                         details: string.Format(CultureInfo.InvariantCulture, formatStr, _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                         exception: null,
-                        isInternal: true,
+                        opidLogging: true,
                         logLevel: QSLogLevel.Info
                     );
                 }
@@ -288,7 +288,7 @@ namespace Repository.Core.Licensing.AccessTypes
                         message: "Exception occurred in TryPersistAccess()",
                         details: string.Format(CultureInfo.InvariantCulture, formatStr, _userContext.CurrentRealUser().UserName(), request.SessionID?.ToHashedGuid(), e.Message),
                         exception: null,
-                        isInternal: true
+                        opidLogging: true
                 );
                 _systemLog.Error(DynamicFormattable.Create("Error trying to persist {0}", AccessTypeEnum.Analyzer).AsInvariant(), e);
             }
@@ -327,7 +327,7 @@ namespace Repository.Core.Licensing.AccessTypes
                 // grants distinct from reuse grants.
                 string cleanupStr = expiredSessionCount?.ToString(CultureInfo.InvariantCulture) ?? "n/a";
                 _logManager.LogLicenseData(GetType(), QSLogLevel.Debug, 
-                    new LicenseLogData(accessType.ID, AccessTypeEnum.Analyzer, LicenseLogData.OperationType.UsageGranted, realUser: _userContext.CurrentRealUser(), proxySession: _userContext.ProxySession),
+                    new LicenseLogData(accessType.ID, AccessTypeEnum.Analyzer, LicenseLogData.OperationType.UsageGranted, user: _userContext.CurrentRealUser(), proxySessionId: _userContext.ProxySession),
                     string.Format(CultureInfo.InvariantCulture, "UsageID: {0}, SessionID: {1}, SessionCount: {2}, ExpiredSessionCount: {3}, Hostname: '{4}'", usage.ID, request.SessionID?.ToHashedGuid(), sessionCount + 1, cleanupStr, request.Hostname)
                 );
                 var formatStr = "Analyzer access granted for User: '{0}' with UsageID: '{1}', SessionID: '{2}', SessionCount: '{3}', ExpiredSessionCount: '{4}', Hostname: '{5}', OperationType: 'UsageGranted'";
@@ -369,7 +369,7 @@ namespace Repository.Core.Licensing.AccessTypes
                                 accessType.ID,
                                 e.Message),
                         exception: null,
-                        isInternal: true
+                        opidLogging: true
                 );
             }
             return false;

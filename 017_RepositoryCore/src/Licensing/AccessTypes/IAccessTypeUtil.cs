@@ -18,7 +18,7 @@ namespace Repository.Core.Licensing.AccessTypes
         /// </summary>
         DateTime UtcNow { get; }
 
-        void LogAccessDenied(Guid accessId, AccessTypeRequest request, int sessionCount, AccessTypeEnum accessType, UseCase useCase);
+        void LogAccessDenied(Guid accessId, AccessTypeRequest request, int sessionCount, AccessTypeEnum accessType, UseCase useCase = UseCase.DefaultUseCase);
 
         void LogNoAvailableAccess(AccessTypeRequest request, IEnumerable<AccessTypeEnum> requestedAccessTypes);
 

@@ -90,9 +90,8 @@ namespace Repository.Core.Licensing.AccessTypes
           // copy either.
           session.ModifiedDate = DateTime.MaxValue;
 
-          // updateChildren is false even though a session was touched; the session's activity is
-          // carried only as far as the repository persists it with this flag.
-          LoginAccessUsageRepository.Update(usage, updateChildren: false);
+          // The touched session is saved with the usage.
+          LoginAccessUsageRepository.Update(usage);
           
           return AccessGranted(CalculateRemainingDuration(usage), usage.ID);
         }
@@ -144,7 +143,7 @@ namespace Repository.Core.Licensing.AccessTypes
             usage.Sessions.Add(newSession);
             // The returned entity replaces the local one, so the logged ID and session count
             // reflect what was stored.
-            usage = LoginAccessUsageRepository.Update(usage, updateChildren: false);
+            usage = LoginAccessUsageRepository.Update(usage);
 
             _logManager.LogLicenseData(GetType(), QSLogLevel.Debug,
               new LicenseLogData(usage.LoginAccessType.ID, AccessTypeEnum.LoginAccessType, LicenseLogData.OperationType.UsageGranted, _userContext.CurrentRealUser(), _userContext.ProxySession),
@@ -210,7 +209,7 @@ namespace Repository.Core.Licensing.AccessTypes
         };
         // Identify is called before Add so the usage ID exists for the log lines below.
         usage.Identify();
-        usage = LoginAccessUsageRepository.Add(usage, updateChildren: false);
+        usage = LoginAccessUsageRepository.Add(usage);
 
         // Logs the count after this grant, i.e. one less than RemainingAccessTypes as passed in.
         string remainingString = Format.AsInvariant($"Remaining: '{accessType.RemainingAccessTypes - 1}',");
@@ -321,7 +320,7 @@ namespace Repository.Core.Licensing.AccessTypes
       try
       {
         // All usages are saved in one call; log entries are written only after it succeeds.
-        LoginAccessUsageRepository.UpdateMany(mutableUsages, updateChildren: false);
+        LoginAccessUsageRepository.UpdateMany(mutableUsages);
         foreach (var expiredUsageSessionsPair in expiredUsageSessionsPairs)
         {
           //Access the usageId and LoginAccessType it belongs to

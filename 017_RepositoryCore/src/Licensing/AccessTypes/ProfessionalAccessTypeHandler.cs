@@ -132,10 +132,10 @@ namespace Repository.Core.Licensing.AccessTypes
                         "/qrs/requestaccesstype",
                         useCase: UseCase.RequestAccessType,
                         statusCode: 400,
-                        details: "Exception occurred in TryUseExistingAccess()",
-                        UserMessage: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for userAccessId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
+                        message: "Exception occurred in TryUseExistingAccess()",
+                        details: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for userAccessId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                         exception: null,
-                        firstProxyhasCalled: true,
+                        opidLogging: true,
                         logLevel: QSLogLevel.Debug 
                         );
                     // There was a conflict, ignore the exception.
@@ -216,10 +216,10 @@ namespace Repository.Core.Licensing.AccessTypes
                             "/qrs/requestaccesstype",
                             useCase: UseCase.RequestAccessType,
                             statusCode: 400,
-                            details: "Exception occurred in TryUseExistingAccess()",
-                            UserMessage: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for accessTypeId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
+                            message: "Exception occurred in TryUseExistingAccess()",
+                            details: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for accessTypeId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                             exception: null,
-                            firstProxyhasCalled: true,
+                            opidLogging: true,
                             logLevel: QSLogLevel.Error
                         );
                     }
@@ -237,10 +237,10 @@ namespace Repository.Core.Licensing.AccessTypes
                         "/qrs/requestaccesstype",
                         useCase: UseCase.RequestAccessType,
                         statusCode: 400,
-                        details: "Exception occurred in TryUseExistingAccess()",
-                        UserMessage: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for accessTypeId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
+                        message: "Exception occurred in TryUseExistingAccess()",
+                        details: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryUseExistingAccess() for User: '{0}' for accessTypeId'{1}' and requestSessionId: '{2}', exception was: '{3}'", _userContext.CurrentRealUser().UserName(), accessType.ID, request.SessionID?.ToHashedGuid(), e.Message),
                         exception: null,
-                        firstProxyhasCalled: true,
+                        opidLogging: true,
                         logLevel: QSLogLevel.Error
                     );
                 }
@@ -293,10 +293,10 @@ namespace Repository.Core.Licensing.AccessTypes
                     "/qrs/requestaccesstype",
                     useCase: UseCase.RequestAccessType,
                     statusCode: 400,
-                    details: "Exception occurred in TryPersistAccess()",
-                    UserMessage: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryPersistAccess() for User: '{0}' for itemSessionId: '{1}', exception was: '{2}'", _userContext.CurrentRealUser().UserName(), request.SessionID?.ToHashedGuid(), ex.Message),
+                    message: "Exception occurred in TryPersistAccess()",
+                    details: string.Format(CultureInfo.InvariantCulture, "Error occurred in method TryPersistAccess() for User: '{0}' for itemSessionId: '{1}', exception was: '{2}'", _userContext.CurrentRealUser().UserName(), request.SessionID?.ToHashedGuid(), ex.Message),
                     exception: null,
-                    firstProxyhasCalled: true,
+                    opidLogging: true,
                     logLevel: QSLogLevel.Error
                     );
                 // Besides the audit entry, the exception is written to the system log with its
@@ -355,10 +355,10 @@ namespace Repository.Core.Licensing.AccessTypes
                     "/qrs/requestaccesstype",
                     useCase: UseCase.RequestAccessType,
                     statusCode: 0,
-                    details: "Success",
-                    UserMessage: Format.AsInvariant($"Professional access granted for User: '{_userContext.CurrentRealUser().UserName()}' with UsageID: '{newUsage.ID}', SessionID: '{request.SessionID?.ToHashedGuid()}', SessionCount: '{sessionCount + 1}', ExpiredSessionCount: '{expiredSessionCountString}', Hostname: '{request.Hostname}', OperationType: 'UsageGranted'"),
+                    message: "Success",
+                    details: Format.AsInvariant($"Professional access granted for User: '{_userContext.CurrentRealUser().UserName()}' with UsageID: '{newUsage.ID}', SessionID: '{request.SessionID?.ToHashedGuid()}', SessionCount: '{sessionCount + 1}', ExpiredSessionCount: '{expiredSessionCountString}', Hostname: '{request.Hostname}', OperationType: 'UsageGranted'"),
                     exception: null,
-                    firstProxyhasCalled: false,
+                    opidLogging: false,
                     logLevel: QSLogLevel.Error
                 );
 
@@ -377,10 +377,10 @@ namespace Repository.Core.Licensing.AccessTypes
                     "/qrs/requestaccesstype",
                     useCase: UseCase.RequestAccessType,
                     statusCode: 400,
-                    details: "Exception occurred",
-                    UserMessage: string.Format(CultureInfo.InvariantCulture, "Error occurred for User: '{0}' who request accessTypeId'{1}', in method AddUsage() exception was '{2}'", _userContext.CurrentRealUser().UserName(), accessType.ID, ex.Message),
+                    message: "Exception occurred",
+                    details: string.Format(CultureInfo.InvariantCulture, "Error occurred for User: '{0}' who request accessTypeId'{1}', in method AddUsage() exception was '{2}'", _userContext.CurrentRealUser().UserName(), accessType.ID, ex.Message),
                     exception: null,
-                    firstProxyhasCalled: true,
+                    opidLogging: true,
                     logLevel: QSLogLevel.Error
                 );
             }

@@ -6,7 +6,7 @@ using Repository.Domain.Model;
 
 namespace Repository.Core.Licensing.LicenseServer
 {
-    public interface IAccessTypePusher
+    public interface IAccessTypePusher : IBackgroundWork
     {
     }
 }

@@ -48,7 +48,7 @@ internal class DeletedEntityLogMaintenanceByDate : BackgroundWorkBase
         // cutoff.
         var endDate = CalculateDeleteEndDate();
 
-        _ = _securityWorkScope.WorkElevatedIfAvailable<IDeletedEntityLog>(
+        _securityWorkScope.WorkElevatedIfAvailable<IDeletedEntityLog>(
             deletedEntityLog =>
             {
                 var deletedRows = deletedEntityLog.Delete(endDate, _batchSize);

@@ -45,7 +45,7 @@ internal class DeletedEntityLogMaintenanceBySize : BackgroundWorkBase
             return;
         }
 
-        _ = _securityWorkScope.WorkElevatedIfAvailable<IDeletedEntityLog>(
+        _securityWorkScope.WorkElevatedIfAvailable<IDeletedEntityLog>(
             deletedEntityLog =>
             {
                 // When the size cannot be read, the work is marked complete rather than deleting

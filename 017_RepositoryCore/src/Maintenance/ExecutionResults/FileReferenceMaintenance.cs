@@ -13,6 +13,7 @@ using Repository.Domain.Repository.Common;
 using System.Timers;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Repository.Core.Maintenance.ExecutionResults;
 
@@ -54,7 +55,7 @@ public class FileReferenceMaintenance
     /// </summary>
     protected internal override void PerformExecution()
     {
-        _ = _workScope.WorkDisabled<IRepositoryFactoryFacade, ITransactionUtility>((repositoryFactory, transactionUtility) =>
+        _workScope.WorkDisabled<IRepositoryFactoryFacade, ITransactionUtility>((repositoryFactory, transactionUtility) =>
         {
             var fileReferenceRepository = repositoryFactory.GetModelRepository<FileReference>();
             var fileReferenceIds = GetReferencedFileReferenceIds(repositoryFactory.GetModelRepository<ExecutionResult>());
@@ -66,7 +67,7 @@ public class FileReferenceMaintenance
 
                 // Record deletion and file deletion requests share one transaction, so files are
                 // only queued alongside the record removal.
-                _ = transactionUtility.RunInTransaction(() =>
+                transactionUtility.RunInTransaction(() =>
                 {
                     _ = TryDeleteMany(fileReferenceRepository, orphanedFileReferences, out remainingIds);
 
@@ -101,7 +102,7 @@ public class FileReferenceMaintenance
     private IEnumerable<FileReference> GetScriptLogReferences(IModelRepository<FileReference> fileReferenceRepository)
     {
         var notModifiedSince = DateTime.UtcNow.Subtract(_includeEntitiesNotModifiedIn);
-        var scriptLogs = fileReferenceRepository.GetAll(fileReference => fileReference.FileType == FileReferenceType.ScriptLog && fileReference.ModifiedDate <= notModifiedSince);
+        var scriptLogs = fileReferenceRepository.GetAll(fileReference => fileReference.FileType == FileTypeEnum.Log && fileReference.ModifiedDate <= notModifiedSince);
         // Filtered in memory after the query, so only locations containing the Script folder
         // segment are kept.
         return scriptLogs.Where(fileReference => fileReference.Location.Contains(@"\Script\"));

@@ -86,14 +86,14 @@ namespace Repository.Core.Security.RulesEngine
                             resourceType = resourceType.GetGenericArguments().First();
                         }
                     }
-                    if (resourceType.Name.Contains(nameof(Condensed)))
+                    if (resourceType.Name.Contains("Condensed"))
                     {
                         var assemblyQualifiedName = resourceType.AssemblyQualifiedName;
                         DebugUtil.Assert(assemblyQualifiedName != null, "assemblyQualifiedName != null");
                         // Condensed types are swapped for the full model type by dropping
                         // "Condensed" from the assembly-qualified name. If no such type exists,
                         // Type.GetType returns null.
-                        resourceType = Type.GetType(assemblyQualifiedName.Replace(nameof(Condensed), ""));
+                        resourceType = Type.GetType(assemblyQualifiedName.Replace("Condensed", ""));
                     }
                 }
 
@@ -261,7 +261,7 @@ namespace Repository.Core.Security.RulesEngine
                 yield break;
 
             // The "$user" and "$resource" forms are offered only for User or Resource types.
-            foreach (var dynamicProperty in typeof(User) == resourceType || typeof(Resource).IsAssignableFrom(resourceType)
+            foreach (var dynamicProperty in typeof(User) == resourceType || typeof(IResourceRootObject).IsAssignableFrom(resourceType)
                 ? new[] { "user", "resource" }
                 : Enumerable.Empty<string>())
             {
@@ -310,7 +310,7 @@ namespace Repository.Core.Security.RulesEngine
                             // A property value is only paired with a definition when it is
                             // non-null and, cast to Int32, equals the definition id. The cast
                             // throws when the value is not an int.
-                            if (ReferenceEquals(val, null) || !c.Id.Equals((Int32)val)) continue;
+                            if (ReferenceEquals(val, null) || !c.ID.Equals((Int32)val)) continue;
                             var customValue = "@" + c.Name.ToLowerInvariant() + ":" + u.UserId.ToLowerInvariant() + ":" + value;
                             yield return customValue;
                         }
@@ -335,7 +335,7 @@ namespace Repository.Core.Security.RulesEngine
                         // The result then carries an empty segment, for example "@dept::sales".
                         var customValue = "@" + c.Name.ToLowerInvariant() + ":" + _userRepository
                                                 .GetAll(user =>
-                                                    user.Attributes.Any(x => x.Id == attribute.Id))
+                                                    user.Attributes.Any(x => x.ID == attribute.ID))
                                                 .SingleOrDefault()?.UserId.ToLowerInvariant() + ":" + value;
                         yield return customValue;
                     }

@@ -64,7 +64,7 @@ namespace Repository.Core.StaticContent.Common
 			_workScope.WorkDisabled((IModelRepository<FileExtension> fileExtensionRepository) =>
 			{
 				//load the data from the database
-				var fileExlist = fileExtensionRepository.GetAll(x => x.MimeType).ToList();
+				var fileExlist = fileExtensionRepository.GetAll(null, false, (long)SecurityActions.All, x => x.MimeType).ToList();
 
 				//unload the previous types
 				_lock.EnterWriteLock();

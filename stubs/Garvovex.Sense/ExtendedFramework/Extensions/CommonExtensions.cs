@@ -84,6 +84,19 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             }
         }
 
+        public static void Read(this ReaderWriterLockSlim readerWriterLock, Action read)
+        {
+            readerWriterLock.EnterReadLock();
+            try
+            {
+                read();
+            }
+            finally
+            {
+                readerWriterLock.ExitReadLock();
+            }
+        }
+
         public static void Write(this ReaderWriterLockSlim readerWriterLock, Action write)
         {
             readerWriterLock.EnterWriteLock();
@@ -162,6 +175,27 @@ namespace Garvovex.Sense.ExtendedFramework.Extensions
             return Task.Run(() =>
             {
                 foreach (EventHandler<TEventArgs> single in handler.GetInvocationList())
+                {
+                    try
+                    {
+                        single(sender, e);
+                    }
+                    catch (Exception ex)
+                    {
+                        onError?.Invoke("Event handler failed", ex);
+                    }
+                }
+            });
+        }
+
+        public static Task SafeInvokeAsync(this EventHandler handler, object sender, EventArgs e, Action<object, Exception> onError)
+        {
+            if (handler == null)
+                return Task.FromResult(0);
+
+            return Task.Run(() =>
+            {
+                foreach (EventHandler single in handler.GetInvocationList())
                 {
                     try
                     {

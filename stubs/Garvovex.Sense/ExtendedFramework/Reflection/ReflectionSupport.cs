@@ -53,5 +53,12 @@ namespace Garvovex.Sense.ExtendedFramework.Reflection
         {
             return type.GetProperty(name) ?? GetProperties(type).FirstOrDefault(p => p.Name == name);
         }
+
+        /// <summary>As GetProperty(type, name), with the binding flags given (IgnoreCase compares names without case).</summary>
+        public static PropertyInfo GetProperty(Type type, string name, BindingFlags bindingAttr)
+        {
+            var comparison = (bindingAttr & BindingFlags.IgnoreCase) != 0 ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            return type.GetProperty(name, bindingAttr) ?? GetProperties(type).FirstOrDefault(p => string.Equals(p.Name, name, comparison));
+        }
     }
 }

@@ -23,5 +23,9 @@ namespace Garvovex.Sense.Logging.Configuration
         public string ServiceName { get; }
 
         public string LogFolder { get; }
+
+        /// <summary>The audit facilities write production logs (their verbosity has its own setting).</summary>
+        public static bool IsProductionLog(Facility facility) =>
+            facility == Facility.AuditActivity || facility == Facility.AuditSecurity;
     }
 }
