@@ -93,6 +93,8 @@ namespace Repository.Core
                 .Except<BackgroundWorkDefinition>()
                 .AsImplementedInterfaces();
 
+            // The bootstrappers run their netsh commands through Func<Command, string, CommandLineExecutor>.
+            builder.RegisterType<Bootstrap.CommandLineExecutor>();
             RegisterServices(builder);
 
             builder.RegisterType<JsonRpc2MessageHandler>().As<IRepositoryWebSocketMessageHandler>();

@@ -28,6 +28,9 @@ namespace Garvovex.Sense.Common
             Args = args ?? new object[0];
         }
 
+        /// <summary>The program's texts (set at start), read where the text's own class holds none.</summary>
+        public static ResourceManager ResourceManager { get; set; }
+
         public object[] Args { get; }
 
         /// <summary>True when the text comes from a resource class and so follows the culture.</summary>
@@ -64,7 +67,7 @@ namespace Garvovex.Sense.Common
         {
             if (member == null || member.Expression != null || member.Member.DeclaringType == null) return null;
             var property = member.Member.DeclaringType.GetProperty("ResourceManager", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            return property?.GetValue(null) as ResourceManager;
+            return property?.GetValue(null) as ResourceManager ?? ResourceManager;
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Garvovex.Sense.Common.Monitoring
 
         protected AbstractPerformanceCounterPool(IQSLogManager logManager)
         {
-            Log = logManager.GetLogger(Facility.Performance, GetType());
+            Log = logManager?.GetLogger(Facility.Performance, GetType());
         }
 
         protected IQSLog Log { get; }
@@ -85,9 +85,13 @@ namespace Garvovex.Sense.Common.Monitoring
 
         private readonly ConcurrentDictionary<string, IPerformanceCounter> _counters = new ConcurrentDictionary<string, IPerformanceCounter>();
 
-        public CommonPerformanceCounterPool(IQSLogManager logManager) : base(logManager)
+        /// <summary>The pool of the named service; it takes no log manager, which is built on the counters.</summary>
+        public CommonPerformanceCounterPool(string serviceName) : base(null)
         {
+            ServiceName = serviceName;
         }
+
+        public string ServiceName { get; }
 
         public IEnumerable<string> CounterNames => _counters.Keys.OrderBy(name => name).ToList();
 
