@@ -10,6 +10,7 @@ using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
 using Repository.Core.Logging;
 using Repository.Core.Repository.Common;
+using Repository.Core.Synchronization;
 using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
