@@ -1,6 +1,7 @@
 // Stand-in for the maker's Garvovex.Sense.Common.Ioc.QVCommonInjectionModule: registers the maker's common services
 // that the program resolves and that none of its own modules registers.
 using Autofac;
+using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Configuration;
 using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Security;
@@ -40,6 +41,7 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<DnsHandler>().As<IDnsHandler>().SingleInstance();
             builder.RegisterType<LocalHostInfoPersistence>().As<ILocalHostInfoPersistence>().SingleInstance();
             builder.RegisterType<QLogsConnectionStringProvider>().As<IQLogsConnectionStringProvider>().SingleInstance();
+            builder.RegisterType<DateTimeProvider>().As<IDateTimeProvider>().SingleInstance();
             builder.RegisterType<CertificateFiles>().AsSelf().SingleInstance();
             builder.RegisterType<CertificatesInstalled>().As<ICertificatesInstalled>().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();

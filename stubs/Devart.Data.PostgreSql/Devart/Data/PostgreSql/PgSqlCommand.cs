@@ -15,6 +15,7 @@ namespace Devart.Data.PostgreSql
         internal readonly NpgsqlCommand Inner;
         private PgSqlConnection _connection;
         private PgSqlTransaction _transaction;
+        private readonly HashSet<NpgsqlParameter> _placeholders = new HashSet<NpgsqlParameter>();
 
         public PgSqlCommand() : this(null, null)
         {
@@ -111,7 +112,9 @@ namespace Devart.Data.PostgreSql
             Inner.Parameters.Clear();
             foreach (string name in PlaceholderNames(CommandText))
             {
-                Inner.Parameters.Add(new NpgsqlParameter { ParameterName = name });
+                var parameter = new NpgsqlParameter { ParameterName = name };
+                _placeholders.Add(parameter);
+                Inner.Parameters.Add(parameter);
             }
         }
 
@@ -139,6 +142,12 @@ namespace Devart.Data.PostgreSql
                 if (parameter.Value == null)
                 {
                     parameter.Value = DBNull.Value;
+                }
+                else if (parameter.Value is string && _placeholders.Contains(parameter))
+                {
+                    // A text value of an untyped placeholder goes as an untyped literal, so the server reads it as
+                    // the column's type (a date given as text, for instance).
+                    parameter.NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
                 }
                 else if (parameter.Value is Enum)
                 {
