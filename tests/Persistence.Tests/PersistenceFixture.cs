@@ -51,11 +51,17 @@ namespace Persistence.Tests
 
         public IContainer Container { get; }
 
-        /// <summary>The container of one node of the service, with its log manager made as the service's start does.</summary>
+        /// <summary>Run by the fixture only, to make this assembly the entry assembly.</summary>
+        public static void Main()
+        {
+        }
+
+        /// <summary>The container of one node of the service (the maker modules IoCContainer and the start-up module add, and 017's), with its log manager made as the service's start does.</summary>
         public static IContainer CreateNode()
         {
             var builder = new ContainerBuilder();
             builder.RegisterModule<HttpServerModule>();
+            builder.RegisterModule<CommonModule>();
             builder.RegisterModule<RulesEngineIoCModule>();
             builder.RegisterModule<QVCommonInjectionModule>();
             builder.RegisterModule<RepositoryCoreInjectionModule>();

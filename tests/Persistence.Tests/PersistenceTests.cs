@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using Autofac;
+using Repository.Core;
 using Repository.Core.Database;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Database;
 using Repository.Core.Repository.Database.Common;
 using Repository.Core.Repository.Notification;
 using Repository.Core.Security;
+using Repository.Core.Seeding;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Xunit;
@@ -44,6 +47,10 @@ namespace Persistence.Tests
             {
                 var tags = scope.Resolve<IModelRepository<Tag>>();
                 var transactions = scope.Resolve<ITransactionUtility>();
+                // As the service's first seeding: the service accounts, which elevated work (the delete) runs as.
+                var seeder = scope.Resolve<IEnumerable<ISeeder>>().OfType<ServiceAccountSeeder>().Single();
+                transactions.RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
+
                 var tag = new Tag { Name = "Finance" };
                 tags.Identify(tag);
                 transactions.RunInTransaction(() => tags.Add(tag));
@@ -65,20 +72,23 @@ namespace Persistence.Tests
         {
             using (var otherNode = PersistenceFixture.CreateNode())
             {
+                var change = new ChangeInfo(ChangeType.Update, typeof(Tag), Guid.NewGuid());
                 var received = new BlockingCollection<ChangeInfo>();
                 var sender = fixture.Container.Resolve<IChangeMonitor>();
                 var receiver = otherNode.Resolve<IChangeMonitor>();
                 sender.Config();
                 receiver.Config();
                 sender.RegisterEntityChangedEventHandler(new[] { typeof(Tag) }, null);
-                receiver.RegisterEntityChangedEventHandler(new[] { typeof(Tag) }, (s, e) => received.Add(e.ChangeInfo));
+                // Other tests' changes to tags may be on their way too.
+                receiver.RegisterEntityChangedEventHandler(new[] { typeof(Tag) }, (s, e) =>
+                {
+                    if (e.ChangeInfo.EntityID == change.EntityID) received.Add(e.ChangeInfo);
+                });
 
-                var change = new ChangeInfo(ChangeType.Update, typeof(Tag), Guid.NewGuid());
                 sender.SignalEntityChanged(new[] { change });
 
                 Assert.True(received.TryTake(out var arrived, TimeSpan.FromSeconds(20)), "no change arrived");
                 Assert.Equal(change.ChangeID, arrived.ChangeID);
-                Assert.Equal(change.EntityID, arrived.EntityID);
                 Assert.Equal(ChangeType.Update, arrived.ChangeType);
             }
         }
