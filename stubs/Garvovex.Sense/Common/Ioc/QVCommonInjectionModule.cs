@@ -42,6 +42,8 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<LocalHostInfoPersistence>().As<ILocalHostInfoPersistence>().SingleInstance();
             builder.RegisterType<QLogsConnectionStringProvider>().As<IQLogsConnectionStringProvider>().SingleInstance();
             builder.RegisterType<DateTimeProvider>().As<IDateTimeProvider>().SingleInstance();
+            builder.RegisterType<Lef.LefParser>().As<Lef.ILefParser>().SingleInstance();
+            builder.RegisterType<LEF.QSLEFParser>().As<LEF.IQSLEFParser>().SingleInstance();
             builder.RegisterType<CertificateFiles>().AsSelf().SingleInstance();
             builder.RegisterType<CertificatesInstalled>().As<ICertificatesInstalled>().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
