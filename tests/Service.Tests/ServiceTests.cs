@@ -16,7 +16,7 @@ namespace Service.Tests
     {
         private static readonly string ProgramFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../016_Repository/bin/Debug"));
 
-        // Repository.exe -standalone on a fresh PostgreSQL: schema and seed data are made, the status and QRS APIs
+        // Repository.exe -standalone (creating its databases and host file) on a fresh PostgreSQL: schema and seed data are made, the status and QRS APIs
         // answer, the seeded streams are listed, and stopping the process ends it.
         [Fact]
         public void StandaloneServiceStartsAndServesItsApi()
@@ -32,7 +32,7 @@ namespace Service.Tests
                 text = text.Replace("<appSettings>", $"<appSettings><add key=\"GarvovexSystemRoot\" value=\"{work}/root\" />");
                 File.WriteAllText(config, text);
 
-                using (var program = Process.Start(new ProcessStartInfo("mono", $"\"{work}/bin/Repository.exe\" -standalone") { UseShellExecute = false }))
+                using (var program = Process.Start(new ProcessStartInfo("mono", $"\"{work}/bin/Repository.exe\" -standalone -createdb -allowcreatehostfile") { UseShellExecute = false }))
                 {
                     try
                     {
