@@ -6,10 +6,12 @@ using System.Linq;
 using Autofac;
 using Repository.Core;
 using Repository.Core.Database;
+using Repository.Core.Exceptions;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Database;
 using Repository.Core.Repository.Database.Common;
 using Repository.Core.Repository.Notification;
+using Repository.Core.Resource;
 using Repository.Core.Security;
 using Repository.Core.Seeding;
 using Repository.Domain.Model;
@@ -105,6 +107,58 @@ namespace Persistence.Tests
             var result = admin.CreateDatabase("QSR");
             Assert.Equal(PgErrorCode.Exists, result.ErrorCode);
             Assert.Equal("42P04", result.PgInternalErrorCode);
+        }
+
+        // No licence on this machine: the overview reports no token pool (-1 available, as ILicenseInfo gives it) and
+        // no professional, analyzer or analyzer time access.
+        [Fact]
+        public void AccessTypeOverviewWithoutLicenceHasNoAccess()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var overview = scope.Resolve<IAccessTypeInfoResource>().Overview();
+                Assert.False(overview.TokensEnabled);
+                Assert.Equal(-1, overview.AvailableTokens);
+                Assert.False(overview.ProfessionalAccess.Enabled);
+                Assert.Equal(0, overview.ProfessionalAccess.Total);
+                Assert.False(overview.AnalyzerTimeAccess.Enabled);
+            }
+        }
+
+        // The selection's user is found and handed to the user access repository, whose licence check refuses it.
+        [Fact]
+        public void AccessTypeForSelectionIsRefusedWithoutLicence()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var transactions = scope.Resolve<ITransactionUtility>();
+                var user = new User { UserId = "selected", UserDirectory = "TEST", Name = "selected" };
+                scope.Resolve<IModelRepository<User>>().Identify(user);
+                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<User>>().Add(user));
+                var selection = new Selection { Items = new List<SelectionItem> { new SelectionItem { Type = "User", ObjectID = user.ID } } };
+                scope.Resolve<IModelRepository<Selection>>().Identify(selection);
+                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<Selection>>().Add(selection));
+
+                var refused = Assert.Throws<ValidationFailedException>(() => scope.Resolve<IAddAccessTypeResource>().AddUserAccessFromSelection(new LicenseUserAccessType(), selection.ID));
+                Assert.Equal("License.UserAccessType", refused.BrokenRules.Single().SchemaPath);
+            }
+        }
+
+        // A management console entry goes, with its browser column, to the ManagementConsole facility's log.
+        [Fact]
+        public void ManagementConsoleLogIsWritten()
+        {
+            var message = "console entry " + Guid.NewGuid();
+            fixture.Container.Resolve<IClientLogResource>().WriteManagmentConsoleLog(new ManagementConsoleLogInfo { LogLevel = "warn", Browser = "TestBrowser", Message = message });
+
+            var file = System.IO.Path.Combine(fixture.Container.Resolve<Garvovex.Sense.Logging.IQSLogManager>().LogFilePath, "ManagementConsole.txt");
+            // The entry is written on the thread pool.
+            string line = null;
+            for (var i = 0; i < 100 && line == null; i++, System.Threading.Thread.Sleep(100))
+                line = System.IO.File.Exists(file) ? System.IO.File.ReadAllLines(file).LastOrDefault(l => l.Contains(message)) : null;
+            Assert.Contains("TestBrowser", line);
         }
     }
 }
