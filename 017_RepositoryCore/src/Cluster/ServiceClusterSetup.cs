@@ -430,9 +430,9 @@ namespace Repository.Core.Cluster
 
             try
             {
-                // this will throw if we don't have access to the path
+                // this will throw if we don't have access to the path (Mono reads no ACLs, so the folder is listed)
                 // we have the full path here, so we should have enough access privileges
-                directoryInfo.GetAccessControl();
+                directoryInfo.GetFileSystemInfos();
             }
             catch (Exception e)
             {

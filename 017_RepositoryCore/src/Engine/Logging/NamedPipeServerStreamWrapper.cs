@@ -26,7 +26,8 @@ namespace Repository.Core.Engine.Logging
             _serverStream = new NamedPipeServerStream(PIPENAME,
                                 PipeDirection.InOut,
                                 NamedPipeServerStream.MaxAllowedServerInstances,
-                                PipeTransmissionMode.Message,
+                                // Mono's pipes (Unix domain sockets) carry bytes only.
+                                Type.GetType("Mono.Runtime") != null ? PipeTransmissionMode.Byte : PipeTransmissionMode.Message,
                                 PipeOptions.Asynchronous);
         }
 

@@ -1,10 +1,13 @@
 // Stand-in for EntityFramework.Batch.PgSqlBatchRunner of the customised EntityFramework.Extended: the batch
 // statements in PostgreSQL's dialect, with :name parameters. A list property's value is bound as its objects' keys
-// joined by commas (the caller joins them), which the statements split with string_to_array.
+// joined by commas (the caller joins them), which the statements split with string_to_array. An insert also writes
+// the rows of the item's one-to-one dependents.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using EntityFramework.Extensions;
 using EntityFramework.Mapping;
 
@@ -40,7 +43,41 @@ namespace EntityFramework.Batch
                 relation.RelationQueries.Add(QueryHandleRelationShipType.Insert, Link(entityMap, list));
                 set.RelationQuerySets.Add(relation);
             }
+            var text = new StringBuilder(set.BaseTableQuery.CommandText);
+            InsertDependents(entityMap, new PropertyInfo[0], entityMap.KeyMaps.Single(), new PropertyInfo[0], text, set.BaseTableQuery.Parameters);
+            set.BaseTableQuery = new Query(text.ToString(), set.BaseTableQuery.Parameters);
             return set;
+        }
+
+        /// <summary>
+        /// Appends, for each one-to-one dependent the item holds, the insert of its row (and of its own dependents): the
+        /// values are read along the path from the item, and the columns that refer to the owner take the owner's key.
+        /// </summary>
+        private static void InsertDependents(EntityMap owner, PropertyInfo[] path, PropertyMap ownerKey, PropertyInfo[] ownerKeyPath, StringBuilder text, List<QueryParameter> parameters)
+        {
+            foreach (var dependent in owner.PropertyMaps.Values.Where(p => p.Kind == PropertyMapKind.Dependent))
+            {
+                var dependentPath = path.Concat(new[] { dependent.Property }).ToArray();
+                string Name(PropertyMap column) => string.Join("_", dependentPath.Select(p => p.Name)) + "_" + column.Property.Name;
+                var columns = Columns(dependent.Dependent).ToList();
+                var values = new List<string>();
+                foreach (var column in columns)
+                {
+                    bool refersToOwner = dependent.ForeignKeyNames.Contains(column.Property.Name);
+                    var parameter = refersToOwner
+                        ? new QueryParameter(Name(column), new PathProperty(ownerKeyPath.Concat(new[] { ownerKey.Property }).ToArray()))
+                        : new QueryParameter(Name(column), new PathProperty(dependentPath.Concat(new[] { column.Property }).ToArray()));
+                    parameters.Add(parameter);
+                    values.Add(":" + parameter.Name + "::" + column.KeyStoreType);
+                }
+                var present = new QueryParameter(string.Join("_", dependentPath.Select(p => p.Name)) + "_", new PathProperty(dependentPath.Concat(new[] { dependent.Dependent.KeyMaps.Single().Property }).ToArray()));
+                parameters.Add(present);
+                text.Append(";\nINSERT INTO " + dependent.Dependent.PgTableName + " (" + string.Join(", ", columns.Select(c => Q(c.ColumnName))) +
+                            ") SELECT " + string.Join(", ", values) + " WHERE :" + present.Name + "::text IS NOT NULL");
+                var dependentKey = dependent.Dependent.KeyMaps.Single();
+                bool keyRefersToOwner = dependent.ForeignKeyNames.Contains(dependentKey.Property.Name);
+                InsertDependents(dependent.Dependent, dependentPath, keyRefersToOwner ? ownerKey : dependentKey, keyRefersToOwner ? ownerKeyPath : dependentPath, text, parameters);
+            }
         }
 
         public QuerySet GetUpdateQuerySet(EntityMap entityMap)

@@ -1,6 +1,7 @@
 // Stand-in for EntityFramework.Mapping.EntityMap of the customised EntityFramework.Extended: where an entity type is
 // stored. PropertyMaps holds each mapped property: a scalar or a single reference maps to a column of the entity's own
-// table; a collection maps to the link table (many-to-many) or the child table (one-to-many) that holds its rows.
+// table; a collection maps to the link table (many-to-many) or the child table (one-to-many) that holds its rows; a
+// single dependent maps to its own table, whose row refers to this entity's key.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -39,7 +40,9 @@ namespace EntityFramework.Mapping
         LinkTable,
 
         /// <summary>A one-to-many list whose rows carry the foreign key.</summary>
-        ChildTable
+        ChildTable,
+
+        Dependent
     }
 
     public class PropertyMap
@@ -55,7 +58,13 @@ namespace EntityFramework.Mapping
         public string OwnerColumnName { get; set; }
 
         /// <summary>For a list, the PostgreSQL type of the listed objects' keys.</summary>
+        /// <summary>The store type of a column, or of the keys a link or child table holds.</summary>
         public string KeyStoreType { get; set; }
+
+        /// <summary>For a one-to-one dependent: its map, and its properties that hold this entity's key.</summary>
+        public EntityMap Dependent { get; set; }
+
+        public List<string> ForeignKeyNames { get; set; }
 
         public string TableName { get; set; }
 

@@ -1,5 +1,5 @@
 // Stand-in for EntityFramework.Mapping.MappingResolver of EntityFramework.Extended: reads an entity type's table,
-// columns and relationship tables from the Entity Framework mapping metadata of a context.
+// columns, relationship tables and one-to-one dependents from the Entity Framework mapping metadata of a context.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -65,6 +65,7 @@ namespace EntityFramework.Mapping
                     Property = type.GetProperty(mapping.Property.Name),
                     Kind = PropertyMapKind.Column,
                     ColumnName = mapping.Column.Name,
+                    KeyStoreType = mapping.Column.TypeUsage.EdmType.Name,
                     TableName = map.TableName
                 };
                 map.PropertyMaps.Add(mapping.Property.Name, propertyMap);
@@ -83,6 +84,18 @@ namespace EntityFramework.Mapping
                 {
                     // A foreign key association: its scalar foreign key property already holds the column.
                     var constraint = association.Constraint;
+                    // A single dependent whose own table refers to this entity's key (a one-to-one child row).
+                    if (constraint != null && constraint.FromRole == navigation.FromEndMember &&
+                        navigation.ToEndMember.RelationshipMultiplicity != RelationshipMultiplicity.Many)
+                    {
+                        var dependent = _maps.GetOrAdd(Tuple.Create(workspace, property.PropertyType), key => Build(key.Item2, workspace));
+                        map.PropertyMaps[navigation.Name] = new PropertyMap
+                        {
+                            Property = property, Kind = PropertyMapKind.Dependent, Dependent = dependent,
+                            ForeignKeyNames = constraint.ToProperties.Select(p => p.Name).ToList(), TableName = dependent.TableName
+                        };
+                        continue;
+                    }
                     if (constraint != null && constraint.ToRole == navigation.FromEndMember &&
                         map.PropertyMaps.TryGetValue(constraint.ToProperties[0].Name, out var foreignKey))
                     {
@@ -106,7 +119,8 @@ namespace EntityFramework.Mapping
                 {
                     map.PropertyMaps[navigation.Name] = new PropertyMap
                     {
-                        Property = property, Kind = PropertyMapKind.Column, ColumnName = toColumn.Name, TableName = map.TableName
+                        Property = property, Kind = PropertyMapKind.Column, ColumnName = toColumn.Name, TableName = map.TableName,
+                        KeyStoreType = toColumn.TypeUsage.EdmType.Name
                     };
                 }
                 else if (many)

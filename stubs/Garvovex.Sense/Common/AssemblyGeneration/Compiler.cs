@@ -47,9 +47,9 @@ namespace Garvovex.Sense.Common.AssemblyGeneration
 
     public class ContainerUpdater : IContainerUpdater
     {
-        private readonly IContainer _container;
+        private readonly ILifetimeScope _container;
 
-        public ContainerUpdater(IContainer container)
+        public ContainerUpdater(ILifetimeScope container)
         {
             _container = container;
         }
@@ -59,7 +59,7 @@ namespace Garvovex.Sense.Common.AssemblyGeneration
             var builder = new ContainerBuilder();
             register(builder);
 #pragma warning disable 618
-            builder.Update(_container);
+            builder.Update(_container.ComponentRegistry);
 #pragma warning restore 618
         }
     }

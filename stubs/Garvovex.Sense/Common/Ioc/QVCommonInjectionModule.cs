@@ -36,6 +36,7 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<SystemFolderInformation>().As<ISystemFolderInformation>().SingleInstance();
             builder.RegisterType<FileSystem>().As<IFileSystem>().SingleInstance();
             builder.RegisterType<ConfigurationUtil>().As<IConfigurationUtil>();
+            builder.RegisterType<Garvovex.Sense.Logging.QSLogManager>().As<IQSLogManagerBase>();
             builder.RegisterType<SetupLogFileSecurityAlgorithms>().As<ISetupLogFileSecurityAlgorithms>();
             builder.RegisterType<HostFileInitializer>().As<IHostFileInitializer>();
             builder.RegisterType<DnsHandler>().As<IDnsHandler>().SingleInstance();
@@ -48,6 +49,14 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<CertificatesInstalled>().As<ICertificatesInstalled>().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
             builder.RegisterType<SecuritySetup>().As<ISecuritySetup>().SingleInstance();
+            builder.RegisterType<ParallelWrapper>().As<IParallelWrapper>().SingleInstance();
+            builder.RegisterType<PathTraversalChecker>().As<IPathTraversalChecker>().SingleInstance();
+            builder.RegisterType<Communication.SAML.HttpHeaderParser>().As<Communication.SAML.IHttpHeaderParser>().SingleInstance();
+            builder.RegisterType<Communication.SAML.EntityDescriptorFactory>().As<Communication.SAML.IEntityDescriptorFactory>().SingleInstance();
+            builder.RegisterType<Communication.SAML.EntitiesDescriptorFactory>().As<Communication.SAML.IEntitiesDescriptorFactory>().SingleInstance();
+            builder.RegisterType<Communication.SAML.SamlValidatorFactory>().As<Communication.SAML.ISamlValidatorFactory>().SingleInstance();
+            builder.RegisterType<Garvovex.Sense.Communication.Communication.Engine.EngineConnectivity>().As<Garvovex.Sense.Communication.Communication.Engine.IEngineConnectivity>().SingleInstance();
+            builder.RegisterType<AssemblyGeneration.ContainerUpdater>().As<AssemblyGeneration.IContainerUpdater>().SingleInstance();
         }
     }
 }

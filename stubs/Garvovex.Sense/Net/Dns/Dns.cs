@@ -37,7 +37,8 @@ namespace Garvovex.Sense.Net.Dns
             })).ToArray();
             Task.WaitAll(lookups);
             return new[] { hostName, entry.HostName }.Concat(lookups.Select(lookup => lookup.Result))
-                .Where(name => !string.IsNullOrEmpty(name))
+                // An address that resolves to no name comes back as itself: it is no host name.
+                .Where(name => !string.IsNullOrEmpty(name) && !IPAddress.TryParse(name, out _))
                 .Distinct()
                 .ToList();
         }
