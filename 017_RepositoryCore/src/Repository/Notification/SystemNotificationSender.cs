@@ -31,6 +31,18 @@ namespace Repository.Core.Repository.Notification
       private const string DEFAULT_PROXY_NOTIFICATION = "notified";
       private const string DEFAULT_PRINTING_NOTIFICATION = "notified";
 
+      public SystemNotificationSender(IBaseRESTClientFactory restClientFactory, ISystemInformation systemInformation, IChangeMonitor changeMonitor)
+      {
+         _restClientFactory = restClientFactory;
+         _systemInformation = systemInformation;
+         _changeMonitor = changeMonitor;
+         _serviceRestClients = new ConcurrentDictionary<ServiceType, IBaseRESTClient>();
+         _notifiedServices = new[] { ServiceType.EngineAPI, ServiceType.SchedulerAPI, ServiceType.PrintingAPI, ServiceType.ProxyAPI };
+         _lockObject = new object();
+         _changeMonitor.RegisterEntityChangedEventHandler(new[] { typeof(ProxyService), typeof(SchedulerService), typeof(PrintingService) }, OnServicesChanged);
+         _changeMonitor.DatabaseReconnect += OnDatabaseReconnect;
+      }
+
       /// <summary>
       /// Dropping a cached client when its service entity changes makes the next Send rebuild it
       /// from current settings, such as a new proxy listen port.

@@ -35,6 +35,7 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<Dns>().As<IDns>().SingleInstance();
             builder.RegisterType<SystemFolderInformation>().As<ISystemFolderInformation>().SingleInstance();
             builder.RegisterType<FileSystem>().As<IFileSystem>().SingleInstance();
+            builder.RegisterType<FileInformation>().As<IFileInformation>();
             builder.RegisterType<ConfigurationUtil>().As<IConfigurationUtil>();
             builder.RegisterType<Garvovex.Sense.Logging.QSLogManager>().As<IQSLogManagerBase>();
             builder.RegisterType<SetupLogFileSecurityAlgorithms>().As<ISetupLogFileSecurityAlgorithms>();
