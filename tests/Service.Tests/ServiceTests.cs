@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Repository.Core;
 using Xunit;
@@ -16,10 +15,12 @@ namespace Service.Tests
     {
         private static readonly string ProgramFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../016_Repository/bin/Debug"));
 
-        // Repository.exe -standalone (creating its databases and host file) on a fresh PostgreSQL: schema and seed data are made, the status and QRS APIs
-        // answer, the seeded streams are listed, and stopping the process ends it.
+        // Repository.exe as a service (mono-service hosts its ServiceBase as the service manager would) on a fresh
+        // PostgreSQL, creating its databases and host file: schema and seed data are made, the status and QRS APIs answer,
+        // the seeded streams are listed, a JSON body reaches its resource, an unknown id is a 404 with the error body, and
+        // a stop request ends the service cleanly.
         [Fact]
-        public void StandaloneServiceStartsAndServesItsApi()
+        public void ServiceStartsServesItsApiAndStops()
         {
             var work = Path.Combine(Path.GetTempPath(), "repository-" + Guid.NewGuid().ToString("N"));
             var port = FreePort();
@@ -32,26 +33,32 @@ namespace Service.Tests
                 text = text.Replace("<appSettings>", $"<appSettings><add key=\"GarvovexSystemRoot\" value=\"{work}/root\" />");
                 File.WriteAllText(config, text);
 
-                using (var program = Process.Start(new ProcessStartInfo("mono", $"\"{work}/bin/Repository.exe\" -standalone -createdb -allowcreatehostfile") { UseShellExecute = false }))
+                var start = new ProcessStartInfo("mono-service", $"--no-daemon -l:{work}/lock -d:{work}/bin Repository.exe -createdb -allowcreatehostfile") { UseShellExecute = false };
+                using (var program = Process.Start(start))
                 {
                     try
                     {
                         var active = ((int)RepositoryServiceState.Active).ToString();
-                        while (Get(null, "http://localhost:4444/status/servicestate", program).Trim() != active)
+                        while (Call(HttpMethod.Get, "http://localhost:4444/status/servicestate", null, program).Item2.Trim() != active)
                         {
                             Thread.Sleep(1000);
                         }
-                        var client = Directory.GetFiles(Path.Combine(work, "root"), "client.pfx", SearchOption.AllDirectories).First();
-                        var certificate = new X509Certificate2(client, string.Empty);
-                        Assert.Contains("buildVersion", Get(certificate, "https://localhost:4242/qrs/about", program));
-                        var streams = Get(certificate, "https://localhost:4242/qrs/stream", program);
-                        Assert.Contains("\"name\":\"Everyone\"", streams);
+                        Assert.Contains("buildVersion", Call(HttpMethod.Get, "https://localhost:4242/qrs/about", null, program).Item2);
+                        Assert.Contains("\"name\":\"Everyone\"", Call(HttpMethod.Get, "https://localhost:4242/qrs/stream", null, program).Item2);
+                        var added = Call(HttpMethod.Post, "https://localhost:4242/qrs/tag", "{\"name\":\"blue\"}", program);
+                        Assert.Equal(HttpStatusCode.OK, added.Item1);
+                        Assert.Contains("\"name\":\"blue\"", added.Item2);
+                        var missing = Call(HttpMethod.Get, "https://localhost:4242/qrs/stream/" + Guid.NewGuid(), null, program);
+                        Assert.Equal(HttpStatusCode.NotFound, missing.Item1);
+                        Assert.Contains("\"errorText\"", missing.Item2);
                     }
                     finally
                     {
                         Run("kill", "-TERM " + program.Id, true);
-                        Assert.True(program.WaitForExit(30000), "the program did not stop");
+                        Assert.True(program.WaitForExit(60000), "the program did not stop");
                     }
+                    Assert.Contains(Directory.GetFiles(Path.Combine(work, "root", "Log"), "*.txt", SearchOption.AllDirectories),
+                        log => File.ReadAllText(log).Contains("Shutdown completed"));
                 }
             }
             finally
@@ -61,32 +68,35 @@ namespace Service.Tests
             }
         }
 
-        private static string Get(X509Certificate2 certificate, string url, Process program)
+        // Each call names the seeded API service account: the repository refuses calls that name no user. The service
+        // is polled until it answers at all; what it answers is returned.
+        private static Tuple<HttpStatusCode, string> Call(HttpMethod method, string url, string json, Process program)
         {
-            var handler = new WebRequestHandler { ServerCertificateValidationCallback = (s, c, ch, e) => true };
-            if (certificate != null)
-            {
-                handler.ClientCertificates.Add(certificate);
-            }
+            // The service's certificate is issued by its own new CA.
+            var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
             using (var http = new HttpClient(handler))
             {
-                // The seeded API service account; the repository refuses calls that name no user.
                 http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
                 for (var attempt = 0; ; attempt++)
                 {
                     Assert.False(program.HasExited, "the program ended");
                     try
                     {
-                        var response = http.GetAsync(url).Result;
-                        if (response.IsSuccessStatusCode)
+                        var request = new HttpRequestMessage(method, url);
+                        if (json != null)
                         {
-                            return response.Content.ReadAsStringAsync().Result;
+                            request.Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
+                        }
+                        var response = http.SendAsync(request).Result;
+                        if (response.StatusCode != HttpStatusCode.ServiceUnavailable)
+                        {
+                            return Tuple.Create(response.StatusCode, response.Content.ReadAsStringAsync().Result);
                         }
                     }
-                    catch (AggregateException) when (attempt < 180)
+                    catch (AggregateException) when (attempt < 240)
                     {
                     }
-                    Assert.True(attempt < 180, "no answer from " + url);
+                    Assert.True(attempt < 240, "no answer from " + url);
                     Thread.Sleep(1000);
                 }
             }
