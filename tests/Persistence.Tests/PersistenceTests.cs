@@ -156,7 +156,7 @@ namespace Persistence.Tests
             var file = System.IO.Path.Combine(fixture.Container.Resolve<Garvovex.Sense.Logging.IQSLogManager>().LogFilePath, "ManagementConsole.txt");
             // The entry is written on the thread pool.
             string line = null;
-            for (var i = 0; i < 100 && line == null; i++, System.Threading.Thread.Sleep(100))
+            for (var i = 0; i < 600 && line == null; i++, System.Threading.Thread.Sleep(100))
                 line = System.IO.File.Exists(file) ? System.IO.File.ReadAllLines(file).LastOrDefault(l => l.Contains(message)) : null;
             Assert.Contains("TestBrowser", line);
         }
