@@ -1,9 +1,12 @@
 // Stand-in for the maker's REST client (Garvovex.Sense.Common.Communication.REST.Client): calls another
-// service's REST interface over HTTP(S) with JSON bodies (Newtonsoft), synchronously or with callbacks.
+// service's REST interface over HTTP(S) with JSON bodies (Newtonsoft), synchronously or with callbacks. A server's
+// certificate is trusted when the machine trusts it or when this node's root CA issued it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using Garvovex.Sense.Communication.Communication;
@@ -56,6 +59,13 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
         /// <summary>The user the service calls other services as.</summary>
         public const string ServiceUserHeaderValue = "UserDirectory=INTERNAL; UserId=sa_repository";
 
+        private readonly Security.Certificates.CertificateFiles _certificateFiles;
+
+        public BaseRestClientFactory(Security.Certificates.CertificateFiles certificateFiles)
+        {
+            _certificateFiles = certificateFiles;
+        }
+
         public IBaseRESTClient Create(Uri uri) => Create(uri, null);
 
         public IBaseRESTClient Create(Uri uri, IDictionary<string, string> defaultHeaders) =>
@@ -68,10 +78,11 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
             {
                 headers[header.Key] = header.Value;
             }
-            return new BaseRESTClient(uri, headers);
+            return new BaseRESTClient(uri, headers) { TrustedRoot = _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate };
         }
 
-        public IBaseRESTClient CreateAnonymous(Uri uri) => new BaseRESTClient(uri, new Dictionary<string, string>());
+        public IBaseRESTClient CreateAnonymous(Uri uri) =>
+            new BaseRESTClient(uri, new Dictionary<string, string>()) { TrustedRoot = _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate };
     }
 
     public class RestResponse : IRestResponse
@@ -98,6 +109,29 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
         }
 
         public Uri BaseUri { get; }
+
+        /// <summary>The node's root CA, whose certificates are trusted besides those the machine trusts.</summary>
+        public X509Certificate2 TrustedRoot { get; set; }
+
+        private bool Trusted(X509Certificate certificate, SslPolicyErrors errors)
+        {
+            if (errors == SslPolicyErrors.None)
+            {
+                return true;
+            }
+            if (TrustedRoot == null || errors != SslPolicyErrors.RemoteCertificateChainErrors)
+            {
+                return false;
+            }
+            using (var chain = new X509Chain())
+            {
+                chain.ChainPolicy.ExtraStore.Add(TrustedRoot);
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority;
+                return chain.Build(new X509Certificate2(certificate)) &&
+                       chain.ChainElements[chain.ChainElements.Count - 1].Certificate.Thumbprint == TrustedRoot.Thumbprint;
+            }
+        }
 
         public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(100);
 
@@ -166,6 +200,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
         {
             var request = (HttpWebRequest)WebRequest.Create(new Uri(BaseUri, path ?? string.Empty));
             request.Method = method;
+            request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => Trusted(certificate, errors);
             request.Timeout = (int)(timeout ?? Timeout).TotalMilliseconds;
             foreach (var header in MergeHeaders(headers))
             {
