@@ -12,7 +12,8 @@ namespace Repository.Domain.Model
         Disabled = 4,
         Unknown = 5,
         NotRunning = NoCommunication,
-        Unreachable = NoCommunication,
+        // Unreachable is the manager's state for a service with no status yet, apart from one known not to run.
+        Unreachable = 6,
         Stopped = NoCommunication,
         RemoteNotUpdated = Unknown
     }

@@ -52,15 +52,26 @@ namespace Garvovex.Sense.Common.Ioc
     public class WorkScope : IWorkScope
     {
         private readonly ILifetimeScope _lifetimeScope;
+        private readonly ILifetimeScope _root;
 
         public WorkScope(ILifetimeScope lifetimeScope)
         {
             _lifetimeScope = lifetimeScope;
+            _root = (lifetimeScope as Autofac.Core.ISharingLifetimeScope)?.RootLifetimeScope ?? lifetimeScope;
         }
 
+        /// <summary>A scope within the one this work scope was handed, or within the container's once that one has
+        /// ended (work that outlives it, such as a callback after its job or request finished).</summary>
         private ILifetimeScope BeginScope()
         {
-            return _lifetimeScope.BeginLifetimeScope();
+            try
+            {
+                return _lifetimeScope.BeginLifetimeScope();
+            }
+            catch (ObjectDisposedException)
+            {
+                return _root.BeginLifetimeScope();
+            }
         }
 
         public void Work<T1>(Action<T1> action)
@@ -73,7 +84,14 @@ namespace Garvovex.Sense.Common.Ioc
 
         private ILifetimeScope BeginScope(ICallContext callContext)
         {
-            return _lifetimeScope.Resolve<IChildWorkScopeFactory>().CreateWithCallContext(_lifetimeScope, callContext);
+            try
+            {
+                return _lifetimeScope.Resolve<IChildWorkScopeFactory>().CreateWithCallContext(_lifetimeScope, callContext);
+            }
+            catch (ObjectDisposedException)
+            {
+                return _root.Resolve<IChildWorkScopeFactory>().CreateWithCallContext(_root, callContext);
+            }
         }
 
         public void Work<T1>(Action<T1> action, ICallContext callContext)

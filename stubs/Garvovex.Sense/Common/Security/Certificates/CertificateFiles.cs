@@ -51,7 +51,7 @@ namespace Garvovex.Sense.Common.Security.Certificates
         public void Save(CertKind kind, X509Certificate2 certificate)
         {
             Directory.CreateDirectory(Folder);
-            File.WriteAllBytes(PathOf(kind), certificate.Export(X509ContentType.Pkcs12, string.Empty));
+            File.WriteAllBytes(PathOf(kind), ToPkcs12(certificate));
             if (kind == CertKind.Root)
             {
                 using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
@@ -59,6 +59,25 @@ namespace Garvovex.Sense.Common.Security.Certificates
                     store.Open(OpenFlags.ReadWrite);
                     store.Add(new X509Certificate2(certificate.RawData));
                 }
+            }
+        }
+
+        /// <summary>
+        /// The certificate and its private key as PKCS#12 with an empty password, written with BouncyCastle: Mono's own
+        /// export now and then leaves the key out.
+        /// </summary>
+        public static byte[] ToPkcs12(X509Certificate2 certificate)
+        {
+            var store = new Pkcs12StoreBuilder().Build();
+            var entry = new X509CertificateEntry(DotNetUtilities.FromX509Certificate(certificate));
+            if (certificate.HasPrivateKey)
+                store.SetKeyEntry("certificate", new AsymmetricKeyEntry(DotNetUtilities.GetRsaKeyPair((RSA)certificate.PrivateKey).Private), new[] { entry });
+            else
+                store.SetCertificateEntry("certificate", entry);
+            using (var pfx = new MemoryStream())
+            {
+                store.Save(pfx, new char[0], Random);
+                return pfx.ToArray();
             }
         }
 
