@@ -14,6 +14,7 @@ using Repository.Core.Repository.Notification;
 using Repository.Core.Resource;
 using Repository.Core.Security;
 using Repository.Core.Seeding;
+using Repository.Core.Status;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 using Xunit;
@@ -143,6 +144,28 @@ namespace Persistence.Tests
 
                 var refused = Assert.Throws<ValidationFailedException>(() => scope.Resolve<IAddAccessTypeResource>().AddUserAccessFromSelection(new LicenseUserAccessType(), selection.ID));
                 Assert.Equal("License.UserAccessType", refused.BrokenRules.Single().SchemaPath);
+            }
+        }
+
+        // The status worker reports a service it can't reach as NotRunning: with no status yet (Unreachable) that is a
+        // change, so the status is stored.
+        [Fact]
+        public void ServiceSeenNotRunningIsRecorded()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                // As the service's start: the default service cluster, which a node belongs to.
+                scope.Resolve<Repository.Core.Cluster.IServiceClusterSetup>().Initialize();
+                var nodes = scope.Resolve<IModelRepository<ServerNodeConfiguration>>();
+                var node = new ServerNodeConfiguration { Name = "status", HostName = "status.test", ServiceCluster = scope.Resolve<IModelRepository<ServiceCluster>>().GetAll().First() };
+                nodes.Identify(node);
+                scope.Resolve<ITransactionUtility>().RunInTransaction(() => nodes.Add(node));
+
+                scope.Resolve<IServiceStatusManager>().UpdateStatus(node, ServiceTypeEnum.Engine, ServiceStateEnum.NotRunning);
+
+                var stored = scope.Resolve<IModelRepository<ServiceStatus>>().GetAll(s => s.ServerNodeConfiguration.ID == node.ID).Single();
+                Assert.Equal(ServiceStateEnum.NotRunning, stored.ServiceState);
             }
         }
 
