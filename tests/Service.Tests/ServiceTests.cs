@@ -1,10 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Repository.Core;
 using Xunit;
@@ -23,11 +22,11 @@ namespace Service.Tests
         public void ServiceStartsServesItsApiAndStops()
         {
             var work = Path.Combine(Path.GetTempPath(), "repository-" + Guid.NewGuid().ToString("N"));
-            var port = FreePort();
+            using (var server = new OdbcWrapper.Tests.PostgresServer())
             try
             {
+                var port = Regex.Match(server.ConnectionString, @"Port=(\d+)").Groups[1].Value;
                 CopyFolder(ProgramFolder, Path.Combine(work, "bin"));
-                Postgres(work, port);
                 var config = Path.Combine(work, "bin", "Repository.exe.config");
                 var text = File.ReadAllText(config).Replace("Port=5432", "Port=" + port);
                 text = text.Replace("<appSettings>", $"<appSettings><add key=\"GarvovexSystemRoot\" value=\"{work}/root\" />");
@@ -54,7 +53,7 @@ namespace Service.Tests
                     }
                     finally
                     {
-                        Run("kill", "-TERM " + program.Id, true);
+                        Process.Start("kill", "-TERM " + program.Id).WaitForExit();
                         Assert.True(program.WaitForExit(60000), "the program did not stop");
                     }
                     Assert.Contains(Directory.GetFiles(Path.Combine(work, "root", "Log"), "*.txt", SearchOption.AllDirectories),
@@ -63,7 +62,6 @@ namespace Service.Tests
             }
             finally
             {
-                Run($"/usr/lib/postgresql/{PostgresVersion()}/bin/pg_ctl", $"-D {work}/data -m immediate stop", false);
                 Directory.Delete(work, true);
             }
         }
@@ -102,26 +100,6 @@ namespace Service.Tests
             }
         }
 
-        private static void Postgres(string work, int port)
-        {
-            Directory.CreateDirectory(work);
-            Run("chmod", "777 " + work, true);
-            var bin = $"/usr/lib/postgresql/{PostgresVersion()}/bin/";
-            Run(bin + "initdb", $"-D {work}/data -U postgres -A trust", true);
-            Run(bin + "pg_ctl", $"-D {work}/data -w -l {work}/pg.log -o \"-p {port} -k {work} -c listen_addresses=127.0.0.1\" start", true);
-        }
-
-        private static string PostgresVersion() => Directory.GetDirectories("/usr/lib/postgresql").Select(Path.GetFileName).OrderBy(v => v.Length).ThenBy(v => v).Last();
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static void CopyFolder(string from, string to)
         {
             foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
@@ -130,20 +108,6 @@ namespace Service.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
             }
-        }
-
-        // PostgreSQL refuses to run as root, so as root its programs run as the postgres user.
-        private static void Run(string file, string arguments, bool check)
-        {
-            if (file.StartsWith("/usr/lib/postgresql", StringComparison.Ordinal) && Environment.UserName == "root")
-            {
-                arguments = $"-u postgres -- {file} {arguments}";
-                file = "runuser";
-            }
-            var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
-            process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
-            Assert.True(!check || process.ExitCode == 0, $"{file} {arguments} exited with {process.ExitCode}");
         }
     }
 }
