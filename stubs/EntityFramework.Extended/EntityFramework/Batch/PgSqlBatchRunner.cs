@@ -44,7 +44,7 @@ namespace EntityFramework.Batch
                 set.RelationQuerySets.Add(relation);
             }
             var text = new StringBuilder(set.BaseTableQuery.CommandText);
-            InsertDependents(entityMap, new PropertyInfo[0], entityMap.KeyMaps.Single(), new PropertyInfo[0], text, set.BaseTableQuery.Parameters);
+            InsertDependents(entityMap, new PropertyInfo[0], entityMap.KeyMaps.Single().Property, text, set.BaseTableQuery.Parameters);
             set.BaseTableQuery = new Query(text.ToString(), set.BaseTableQuery.Parameters);
             return set;
         }
@@ -53,30 +53,27 @@ namespace EntityFramework.Batch
         /// Appends, for each one-to-one dependent the item holds, the insert of its row (and of its own dependents): the
         /// values are read along the path from the item, and the columns that refer to the owner take the owner's key.
         /// </summary>
-        private static void InsertDependents(EntityMap owner, PropertyInfo[] path, PropertyMap ownerKey, PropertyInfo[] ownerKeyPath, StringBuilder text, List<QueryParameter> parameters)
+        private static void InsertDependents(EntityMap owner, PropertyInfo[] path, PropertyInfo ownerKey, StringBuilder text, List<QueryParameter> parameters)
         {
             foreach (var dependent in owner.PropertyMaps.Values.Where(p => p.Kind == PropertyMapKind.Dependent))
             {
                 var dependentPath = path.Concat(new[] { dependent.Property }).ToArray();
-                string Name(PropertyMap column) => string.Join("_", dependentPath.Select(p => p.Name)) + "_" + column.Property.Name;
+                var prefix = string.Join("_", dependentPath.Select(p => p.Name)) + "_";
+                PropertyInfo Along(PropertyInfo property) => new PathProperty(dependentPath.Concat(new[] { property }).ToArray());
+                PropertyInfo ValueOf(PropertyInfo property) => dependent.ForeignKeyNames.Contains(property.Name) ? ownerKey : Along(property);
                 var columns = Columns(dependent.Dependent).ToList();
                 var values = new List<string>();
                 foreach (var column in columns)
                 {
-                    bool refersToOwner = dependent.ForeignKeyNames.Contains(column.Property.Name);
-                    var parameter = refersToOwner
-                        ? new QueryParameter(Name(column), new PathProperty(ownerKeyPath.Concat(new[] { ownerKey.Property }).ToArray()))
-                        : new QueryParameter(Name(column), new PathProperty(dependentPath.Concat(new[] { column.Property }).ToArray()));
+                    var parameter = new QueryParameter(prefix + column.Property.Name, ValueOf(column.Property));
                     parameters.Add(parameter);
                     values.Add(":" + parameter.Name + "::" + column.KeyStoreType);
                 }
-                var present = new QueryParameter(string.Join("_", dependentPath.Select(p => p.Name)) + "_", new PathProperty(dependentPath.Concat(new[] { dependent.Dependent.KeyMaps.Single().Property }).ToArray()));
-                parameters.Add(present);
+                var dependentKey = dependent.Dependent.KeyMaps.Single().Property;
+                parameters.Add(new QueryParameter(prefix, Along(dependentKey)));
                 text.Append(";\nINSERT INTO " + dependent.Dependent.PgTableName + " (" + string.Join(", ", columns.Select(c => Q(c.ColumnName))) +
-                            ") SELECT " + string.Join(", ", values) + " WHERE :" + present.Name + "::text IS NOT NULL");
-                var dependentKey = dependent.Dependent.KeyMaps.Single();
-                bool keyRefersToOwner = dependent.ForeignKeyNames.Contains(dependentKey.Property.Name);
-                InsertDependents(dependent.Dependent, dependentPath, keyRefersToOwner ? ownerKey : dependentKey, keyRefersToOwner ? ownerKeyPath : dependentPath, text, parameters);
+                            ") SELECT " + string.Join(", ", values) + " WHERE :" + prefix + "::text IS NOT NULL");
+                InsertDependents(dependent.Dependent, dependentPath, ValueOf(dependentKey), text, parameters);
             }
         }
 
