@@ -66,14 +66,18 @@ namespace Garvovex.Sense.Common.Security.Certificates
         /// The certificate and its private key as PKCS#12 with an empty password, written with BouncyCastle: Mono's own
         /// export now and then leaves the key out.
         /// </summary>
-        public static byte[] ToPkcs12(X509Certificate2 certificate)
+        public static byte[] ToPkcs12(X509Certificate2 certificate) =>
+            ToPkcs12(certificate.Subject, DotNetUtilities.FromX509Certificate(certificate),
+                certificate.HasPrivateKey ? DotNetUtilities.GetRsaKeyPair((RSA)certificate.PrivateKey).Private : null);
+
+        private static byte[] ToPkcs12(string alias, BcCertificate certificate, AsymmetricKeyParameter privateKey)
         {
             var store = new Pkcs12StoreBuilder().Build();
-            var entry = new X509CertificateEntry(DotNetUtilities.FromX509Certificate(certificate));
-            if (certificate.HasPrivateKey)
-                store.SetKeyEntry("certificate", new AsymmetricKeyEntry(DotNetUtilities.GetRsaKeyPair((RSA)certificate.PrivateKey).Private), new[] { entry });
+            var entry = new X509CertificateEntry(certificate);
+            if (privateKey != null)
+                store.SetKeyEntry(alias, new AsymmetricKeyEntry(privateKey), new[] { entry });
             else
-                store.SetCertificateEntry("certificate", entry);
+                store.SetCertificateEntry(alias, entry);
             using (var pfx = new MemoryStream())
             {
                 store.Save(pfx, new char[0], Random);
@@ -104,13 +108,7 @@ namespace Garvovex.Sense.Common.Security.Certificates
             }
             var signingKey = issuer == null ? keys.Private : DotNetUtilities.GetRsaKeyPair((RSA)issuer.PrivateKey).Private;
             BcCertificate certificate = certificateGenerator.Generate(new Asn1SignatureFactory("SHA256WithRSA", signingKey, Random));
-            var store = new Pkcs12StoreBuilder().Build();
-            store.SetKeyEntry(subject, new AsymmetricKeyEntry(keys.Private), new[] { new X509CertificateEntry(certificate) });
-            using (var pfx = new MemoryStream())
-            {
-                store.Save(pfx, new char[0], Random);
-                return new X509Certificate2(pfx.ToArray(), string.Empty, X509KeyStorageFlags.Exportable);
-            }
+            return new X509Certificate2(ToPkcs12(subject, certificate, keys.Private), string.Empty, X509KeyStorageFlags.Exportable);
         }
 
         /// <summary>Within its dates and, unless it is the root, signed by the root.</summary>
