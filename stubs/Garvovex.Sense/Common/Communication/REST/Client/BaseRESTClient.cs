@@ -78,11 +78,12 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
             {
                 headers[header.Key] = header.Value;
             }
-            return new BaseRESTClient(uri, headers) { TrustedRoot = _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate };
+            return new BaseRESTClient(uri, headers) { TrustedRoot = TrustedRoot };
         }
 
-        public IBaseRESTClient CreateAnonymous(Uri uri) =>
-            new BaseRESTClient(uri, new Dictionary<string, string>()) { TrustedRoot = _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate };
+        public IBaseRESTClient CreateAnonymous(Uri uri) => new BaseRESTClient(uri, new Dictionary<string, string>()) { TrustedRoot = TrustedRoot };
+
+        private X509Certificate2 TrustedRoot() => _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate;
     }
 
     public class RestResponse : IRestResponse
@@ -110,8 +111,9 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
 
         public Uri BaseUri { get; }
 
-        /// <summary>The node's root CA, whose certificates are trusted besides those the machine trusts.</summary>
-        public X509Certificate2 TrustedRoot { get; set; }
+        /// <summary>Reads the node's root CA, whose certificates are trusted besides those the machine trusts; asked
+        /// only when the machine does not trust a server's certificate.</summary>
+        public Func<X509Certificate2> TrustedRoot { get; set; }
 
         private bool Trusted(X509Certificate certificate, SslPolicyErrors errors)
         {
@@ -119,17 +121,18 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
             {
                 return true;
             }
-            if (TrustedRoot == null || errors != SslPolicyErrors.RemoteCertificateChainErrors)
+            var root = errors == SslPolicyErrors.RemoteCertificateChainErrors ? TrustedRoot?.Invoke() : null;
+            if (root == null)
             {
                 return false;
             }
             using (var chain = new X509Chain())
             {
-                chain.ChainPolicy.ExtraStore.Add(TrustedRoot);
+                chain.ChainPolicy.ExtraStore.Add(root);
                 chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
                 chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority;
                 return chain.Build(new X509Certificate2(certificate)) &&
-                       chain.ChainElements[chain.ChainElements.Count - 1].Certificate.Thumbprint == TrustedRoot.Thumbprint;
+                       chain.ChainElements[chain.ChainElements.Count - 1].Certificate.Thumbprint == root.Thumbprint;
             }
         }
 
