@@ -50,6 +50,7 @@ namespace Garvovex.Sense.Common.Ioc
             builder.RegisterType<CertificatesInstalled>().As<ICertificatesInstalled>().SingleInstance();
             builder.RegisterType<CertSetup>().As<ICertSetup>().SingleInstance();
             builder.RegisterType<SecuritySetup>().As<ISecuritySetup>().SingleInstance();
+            builder.RegisterType<CertPackage>().AsSelf();
             builder.RegisterType<ParallelWrapper>().As<IParallelWrapper>().SingleInstance();
             builder.RegisterType<PathTraversalChecker>().As<IPathTraversalChecker>().SingleInstance();
             builder.RegisterType<Communication.SAML.HttpHeaderParser>().As<Communication.SAML.IHttpHeaderParser>().SingleInstance();
