@@ -35,7 +35,7 @@ namespace Repository.Domain.Model
 		             Operations.Add, FullName = @"TempContent")]
 	[AllowedSecurityActions((long)(SecurityActions.Create | SecurityActions.ChangeOwner | SecurityActions.Read | SecurityActions.Update | SecurityActions.Delete))]
 	public class TempContent : AbstractRepositoryRootObject, ICopyable<TempContent>, IValidatable<TempContent>,
-	                           IStaticContentReferenceBase, IRebuildableEntity
+	                           IStaticContentReferenceBase, IOwnedObject, IRebuildableEntity
 	{
 		#region CacheConcurrency
 
