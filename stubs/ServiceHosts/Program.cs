@@ -1,12 +1,14 @@
 // Plain stand-in for the other servers of a node that the repository service calls over HTTP on this machine: the
 // proxy (https 4243), the scheduler (https 5050) and the printing service (https 4899) answer their alive check and
-// take the repository's change notifications; the licence service (http 9200) refuses every request. The analytics
+// take the repository's change notifications; the licence service (http 9200) answers as one that holds no licence:
+// a read finds none (404), every other request is refused (403), each with a JSON error body. The analytics
 // engine is not stood in for. Https listeners use the certificates the repository's bootstrap writes for these ports
 // (~/.config/.mono/httplistener), so start this after the repository has run once.
 // Start: mono ServiceHosts.exe [host, default + (any name this machine is called by)]; stop with Ctrl+C.
 using System;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Threading;
 
 namespace ServiceHosts
@@ -44,7 +46,10 @@ namespace ServiceHosts
                 var path = request.Url.AbsolutePath.TrimEnd('/');
                 if (request.Url.Port == 9200)
                 {
-                    response.StatusCode = (int)HttpStatusCode.Forbidden;
+                    response.StatusCode = (int)(request.HttpMethod == "GET" ? HttpStatusCode.NotFound : HttpStatusCode.Forbidden);
+                    var error = Encoding.UTF8.GetBytes("{\"errorMessage\":\"No license\",\"errorType\":\"" + (HttpStatusCode)response.StatusCode + "\"}");
+                    response.ContentType = "application/json";
+                    response.OutputStream.Write(error, 0, error.Length);
                 }
                 else if (request.HttpMethod == "GET" && path.EndsWith("/alive", StringComparison.OrdinalIgnoreCase))
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -13,6 +14,7 @@ namespace Service.Tests
     public class ServiceTests
     {
         private static readonly string ProgramFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../016_Repository/bin/Debug"));
+        private static readonly string HostsProgram = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/ServiceHosts/bin/Debug/ServiceHosts.exe"));
 
         // Repository.exe as a service (mono-service hosts its ServiceBase as the service manager would) on a fresh
         // PostgreSQL, creating its databases and host file: schema and seed data are made, the status and QRS APIs answer,
@@ -33,36 +35,64 @@ namespace Service.Tests
                 File.WriteAllText(config, text);
 
                 var start = new ProcessStartInfo("mono-service", $"--no-daemon -l:{work}/lock -d:{work}/bin Repository.exe -createdb -allowcreatehostfile") { UseShellExecute = false };
-                using (var program = Process.Start(start))
+                Run(start, work, program =>
                 {
-                    try
+                    Assert.Contains("buildVersion", Call(HttpMethod.Get, "https://localhost:4242/qrs/about", null, program).Item2);
+                    Assert.Contains("\"name\":\"Everyone\"", Call(HttpMethod.Get, "https://localhost:4242/qrs/stream", null, program).Item2);
+                    var added = Call(HttpMethod.Post, "https://localhost:4242/qrs/tag", "{\"name\":\"blue\"}", program);
+                    Assert.Equal(HttpStatusCode.OK, added.Item1);
+                    Assert.Contains("\"name\":\"blue\"", added.Item2);
+                    var missing = Call(HttpMethod.Get, "https://localhost:4242/qrs/stream/" + Guid.NewGuid(), null, program);
+                    Assert.Equal(HttpStatusCode.NotFound, missing.Item1);
+                    Assert.Contains("\"errorText\"", missing.Item2);
+                });
+
+                // Started again on the same database, beside the licence service stand-in (it holds no licence): the
+                // licences initializer gets its answer, the service becomes Active, the seed data is not made again and no
+                // licence is granted.
+                using (var hosts = Process.Start(new ProcessStartInfo("mono", HostsProgram) { UseShellExecute = false }))
+                try
+                {
+                    Run(start, work, program =>
                     {
-                        var active = ((int)RepositoryServiceState.Active).ToString();
-                        while (Call(HttpMethod.Get, "http://localhost:4444/status/servicestate", null, program).Item2.Trim() != active)
-                        {
-                            Thread.Sleep(1000);
-                        }
-                        Assert.Contains("buildVersion", Call(HttpMethod.Get, "https://localhost:4242/qrs/about", null, program).Item2);
-                        Assert.Contains("\"name\":\"Everyone\"", Call(HttpMethod.Get, "https://localhost:4242/qrs/stream", null, program).Item2);
-                        var added = Call(HttpMethod.Post, "https://localhost:4242/qrs/tag", "{\"name\":\"blue\"}", program);
-                        Assert.Equal(HttpStatusCode.OK, added.Item1);
-                        Assert.Contains("\"name\":\"blue\"", added.Item2);
-                        var missing = Call(HttpMethod.Get, "https://localhost:4242/qrs/stream/" + Guid.NewGuid(), null, program);
-                        Assert.Equal(HttpStatusCode.NotFound, missing.Item1);
-                        Assert.Contains("\"errorText\"", missing.Item2);
-                    }
-                    finally
-                    {
-                        Process.Start("kill", "-TERM " + program.Id).WaitForExit();
-                        Assert.True(program.WaitForExit(60000), "the program did not stop");
-                    }
-                    Assert.Contains(Directory.GetFiles(Path.Combine(work, "root", "Log"), "*.txt", SearchOption.AllDirectories),
-                        log => File.ReadAllText(log).Contains("Shutdown completed"));
+                        Assert.Contains("\"name\":\"blue\"", Call(HttpMethod.Get, "https://localhost:4242/qrs/tag", null, program).Item2);
+                        Assert.Single(Regex.Matches(Call(HttpMethod.Get, "https://localhost:4242/qrs/stream", null, program).Item2, "\"name\":\"Everyone\"").Cast<Match>());
+                        Assert.Equal("null", Call(HttpMethod.Get, "https://localhost:4242/qrs/license", null, program).Item2);
+                    });
+                }
+                finally
+                {
+                    hosts.Kill();
                 }
             }
             finally
             {
                 Directory.Delete(work, true);
+            }
+        }
+
+        // Starts the program, waits until it is Active, makes the calls, then stops it with a stop request and finds the
+        // clean shutdown in its log.
+        private static void Run(ProcessStartInfo start, string work, Action<Process> calls)
+        {
+            using (var program = Process.Start(start))
+            {
+                try
+                {
+                    var active = ((int)RepositoryServiceState.Active).ToString();
+                    while (Call(HttpMethod.Get, "http://localhost:4444/status/servicestate", null, program).Item2.Trim() != active)
+                    {
+                        Thread.Sleep(1000);
+                    }
+                    calls(program);
+                }
+                finally
+                {
+                    Process.Start("kill", "-TERM " + program.Id).WaitForExit();
+                    Assert.True(program.WaitForExit(60000), "the program did not stop");
+                }
+                Assert.Contains(Directory.GetFiles(Path.Combine(work, "root", "Log"), "*.txt", SearchOption.AllDirectories),
+                    log => File.ReadAllText(log).Contains("Shutdown completed"));
             }
         }
 
