@@ -2,6 +2,7 @@ namespace Repository.Domain.Model
 {
 	using global::Repository.Domain.Attributes;
 	using global::Repository.Domain.Model.Interfaces;
+	using System;
 	using System.CodeDom.Compiler;
 	using System.Collections.Generic;
 	using System.ComponentModel.DataAnnotations;
@@ -103,6 +104,47 @@ namespace Repository.Domain.Model
 		public virtual List<User> ServiceAccounts { get; set; }
 
 		/// <summary>
+		/// Configuration objects that go with the node (merge fields, site security, user lock, audit and document
+		/// location configurations), the security rules to upsert, further custom properties, extensions and imported
+		/// apps and content libraries, and the IDs of the default configuration objects to sync.
+		/// </summary>
+		[DataMember(Name="mergeFields", IsRequired=false)]
+		public virtual List<MergeField> MergeFields { get; set; }
+
+		[DataMember(Name="defaultSiteSecurityConfiguration", IsRequired=false)]
+		public virtual DefaultSiteSecurityConfiguration DefaultSiteSecurityConfiguration { get; set; }
+
+		[DataMember(Name="userLockConfigurations", IsRequired=false)]
+		public virtual List<UserLockConfiguration> UserLockConfigurations { get; set; }
+
+		[DataMember(Name="auditConfigurations", IsRequired=false)]
+		public virtual List<AuditConfiguration> AuditConfigurations { get; set; }
+
+		[DataMember(Name="documentLocationConfigurations", IsRequired=false)]
+		public virtual List<DefaultConfigurationObject> DocumentLocationConfigurations { get; set; }
+
+		[DataMember(Name="ruleContainer", IsRequired=false)]
+		public virtual RegistrationRuleContainer RuleContainer { get; set; }
+
+		[DataMember(Name="customProperties", IsRequired=false)]
+		public virtual List<CustomPropertyDefinition> CustomProperties { get; set; }
+
+		[DataMember(Name="extensions", IsRequired=false)]
+		public virtual List<Extension> Extensions { get; set; }
+
+		[DataMember(Name="fullAppImports", IsRequired=false)]
+		public virtual List<App> FullAppImports { get; set; }
+
+		[DataMember(Name="appImports", IsRequired=false)]
+		public virtual List<App> AppImports { get; set; }
+
+		[DataMember(Name="contentLibraryImports", IsRequired=false)]
+		public virtual List<ContentLibrary> ContentLibraryImports { get; set; }
+
+		[DataMember(Name="defaultConfigurationObjectIds", IsRequired=false)]
+		public virtual List<Guid> DefaultConfigurationObjectIds { get; set; }
+
+		/// <summary>
 		/// Base constructor.
 		/// </summary>
 		public ServerNodeRegistrationContainer()
@@ -116,6 +158,17 @@ namespace Repository.Domain.Model
 			// Single-service members and the two node configurations are not set here and stay
 			// null, marking them as not supplied.
 			this.ServiceAccounts = new List<User>();
+			this.MergeFields = new List<MergeField>();
+			this.UserLockConfigurations = new List<UserLockConfiguration>();
+			this.AuditConfigurations = new List<AuditConfiguration>();
+			this.DocumentLocationConfigurations = new List<DefaultConfigurationObject>();
+			this.RuleContainer = new RegistrationRuleContainer();
+			this.CustomProperties = new List<CustomPropertyDefinition>();
+			this.Extensions = new List<Extension>();
+			this.FullAppImports = new List<App>();
+			this.AppImports = new List<App>();
+			this.ContentLibraryImports = new List<ContentLibrary>();
+			this.DefaultConfigurationObjectIds = new List<Guid>();
 		}
 
 		/// <summary>

@@ -137,7 +137,7 @@ namespace Repository.Core.Resource
                             serverNodeRegistrationContainer.VirtualProxies.ForEach(vpc =>
                                 {
                                     repository.Identify(vpc);
-                                    repository.Add(vpc, false);
+                                    repository.AddWithoutSecurity(vpc, false);
                                     repository.SetPkForCollections(vpc, new[] { LoadBalancingServerNode_Ext.schemaPath });
                                 });
                             serverNodeRegistrationContainer.MergeFields.ForEach(entry =>
@@ -154,34 +154,34 @@ namespace Repository.Core.Resource
                             serverNodeRegistrationContainer.DocumentLocationConfigurations.ForEach(x => repository.Identify(x as DocumentLocationConfiguration));
 
                             // We need to populate the security rule array from the database initially
-                            serverNodeRegistrationContainer.RuleContainer.RuleSecurityUpsertArray = repository.Get<RuleSecurity>().ToSecurityRuleArray();
+                            serverNodeRegistrationContainer.RuleContainer.RuleSecurityUpsertArray = repository.GetAllWithoutSecurity<SystemRule>().ToSecurityRuleArray();
 
                             // Default site security is applied after it is identified and after
                             // the rule array is read from the database.
                             repository.ApplyDefaultSiteSecurityConfiguration(serverNodeRegistrationContainer.DefaultSiteSecurityConfiguration);
 
-                            var customPropertyDefinitionsFound = repository.GetAll<CustomPropertyDefinition>();
+                            var customPropertyDefinitionsFound = repository.GetAllWithoutSecurity<CustomPropertyDefinition>();
                             // Custom properties whose name already exists in the database are
                             // skipped, so running registration again does not add duplicates by
                             // name.
                             var customPropertiesToAdd = serverNodeRegistrationContainer.CustomProperties.Where(
                                 cp =>
                                 customPropertyDefinitionsFound.All(cpf => cpf.Name != cp.Name)).ToList();
-                            customPropertiesToAdd.ForEach(repository.Add);
-                            repository.Add(serverNodeRegistrationContainer.CustomPropertyDefinitions);
+                            customPropertiesToAdd.ForEach(cp => repository.AddWithoutSecurity(cp));
+                            repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.CustomPropertyDefinitions);
 
                             // Extensions need to be added before default configuration sync
-                            repository.Add(serverNodeRegistrationContainer.Extensions);
+                            repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.Extensions);
 		                   
                             // Imports (apps, content libraries) need to be added prior configuration sync to avoid any duplicate upserts
-                            repository.Add(serverNodeRegistrationContainer.FullAppImports, false, Ownership.Default);
-                            repository.Add(serverNodeRegistrationContainer.AppImports);
-                            repository.Add(serverNodeRegistrationContainer.ContentLibraryImports);
+                            repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.FullAppImports, false);
+                            repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.AppImports);
+                            repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.ContentLibraryImports);
 
                             // License rule changes and service account changes are gathered into
                             // one list and passed on to the configuration sync.
-                            var resourceLznChanges = repository.UpsertResourceLicenseRule(Ownership.Default);
-                            resourceLznChanges.AddRange(repository.Add(serverNodeRegistrationContainer.ServiceAccounts, false, Ownership.Default));
+                            var resourceLznChanges = repository.UpsertResourceLicenseRule();
+                            resourceLznChanges.AddRange(repository.AddManyWithoutSecurity(serverNodeRegistrationContainer.ServiceAccounts, false));
 
                             var defaultConfigurationSyncHelper = new DefaultConfigurationSyncHelper(_userContext, repository, _systemLog);
 

@@ -46,7 +46,7 @@ namespace Repository.Core.Seeding
         /// The license rule is returned through ExcludedRules, not DefaultRules. 3 = create + read
         /// for any non-anonymous user, in the Garvora context.
         /// </summary>
-        private static IEnumerable<SystemRule> GetLicenseRule()
+        internal static IEnumerable<SystemRule> GetLicenseRule()
         {
             yield return new SystemRule()
             {
