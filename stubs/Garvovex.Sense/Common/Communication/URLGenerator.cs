@@ -49,7 +49,7 @@ namespace Garvovex.Sense.Common.Communication
                 case ServiceType.REST:
                     return (Uri.UriSchemeHttps, 4242, "/qrs/");
                 case ServiceType.RIM:
-                    return (Uri.UriSchemeHttp, 4444, "/status/");
+                    return (Uri.UriSchemeHttps, 4242, "/configuration/");
                 case ServiceType.Engine:
                 case ServiceType.EngineAPI:
                 case ServiceType.QIX:
