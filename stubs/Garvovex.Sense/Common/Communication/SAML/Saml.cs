@@ -133,6 +133,8 @@ namespace Garvovex.Sense.Common.Communication.SAML
 
         internal static EntityDescriptor ForServiceProvider(string entityId, Uri serviceUri, X509Certificate2 certificate, IEnumerable<RequestedAttribute> requestedAttributes, bool singleLogout)
         {
+            // The service addresses go under the whole path (the virtual proxy prefix), not beside its last segment.
+            serviceUri = new Uri(serviceUri.AbsoluteUri.TrimEnd('/') + "/");
             var document = new XmlDocument();
             var root = document.CreateElement("md", "EntityDescriptor", SamlNames.Metadata);
             root.SetAttribute("entityID", entityId);
