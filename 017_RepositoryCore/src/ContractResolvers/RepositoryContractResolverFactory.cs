@@ -38,15 +38,15 @@ namespace Repository.Core.ContractResolvers
             // type; otherwise the return type itself is used.
             var modelType = GetModelTypeFromGenericList(parsedRequest.Method.ReturnType);
             var rootType = modelType ?? parsedRequest.Method.ReturnType;
-            // Cases are tried in order, so the special paths must stay above the generic POST case
+            // Cases are tried in order, so the special paths must stay above the generic GET case
             // for the condensed resolver.
             switch (parsedRequest.HTTPMethod)
             {
-                //GET
-                case HTTPMethod.GET when parsedRequest.ParsedMethod.RootPath == "/systemrule/security/audit"
+                case HTTPMethod.POST when parsedRequest.ParsedMethod.RootPath == "/systemrule/security/audit"
                     || parsedRequest.ParsedMethod.RootPath == "/systemrule/sync/audit"
                     || parsedRequest.ParsedMethod.RootPath == "/sync":
-                case HTTPMethod.POST when parsedRequest.ParsedMethod.RootPath == "/userdirectoryconnector"
+                //GET
+                case HTTPMethod.GET when parsedRequest.ParsedMethod.RootPath == "/userdirectoryconnector"
                     || parsedRequest.ParsedMethod.RootPath == "/systemrule/security/audit"
                     || parsedRequest.ParsedMethod.RootPath == "/sync"
                     || parsedRequest.ParsedMethod.RootPath == "/deletedentity"
@@ -54,12 +54,12 @@ namespace Repository.Core.ContractResolvers
                     return _repositoryCompleteContractResolver;
 
                 // Only GetAllDefaults on the about API serializes wrapped defaults.
-                case HTTPMethod.POST when parsedRequest.ParsedMethod.RootPath == "/about/api" && parsedRequest.ParsedMethod.ResourceType == typeof(IAboutAPIResource) && parsedRequest.Method.Name == nameof(IAboutAPIResource.GetAllDefaults):
+                case HTTPMethod.GET when parsedRequest.ParsedMethod.RootPath == "/about/api" && parsedRequest.ParsedMethod.ResourceType == typeof(IAboutAPIResource) && parsedRequest.Method.Name == nameof(IAboutAPIResource.GetAllDefaults):
                     return _defaultEntityWrapperContractResolver;
 
-                // A POST that returns a model list is condensed unless its path has a "full"
+                // A GET that returns a model list is condensed unless its path has a "full"
                 // segment.
-                case HTTPMethod.POST when modelType != null && parsedRequest.ParsedMethod.PathParts.All(x => x.Value.ToLower(CultureInfo.CurrentCulture) != "full"):
+                case HTTPMethod.GET when modelType != null && parsedRequest.ParsedMethod.PathParts.All(x => x.Value.ToLower(CultureInfo.CurrentCulture) != "full"):
                     return _condensedContractResolver;
             }
 

@@ -94,8 +94,8 @@ namespace Repository.Core.Resource
         {
             // Each enum type appears once, with every model property using it listed as a usage,
             // such as "App.Status".
-            return ModelRegistry.ModelInterfaces.Concat(ModelRegistry.ModelClasses).SelectMany(type => ReflectionSupport.GetProperties(type).Where(x => x.PropertyType.IsEnum), (type, enumProperty) => enumProperty.PropertyType)
-                .GroupBy(x => x, (type, properties) => new
+            return ModelRegistry.ModelInterfaces.Concat(ModelRegistry.ModelClasses).SelectMany(type => ReflectionSupport.GetProperties(type).Where(x => x.PropertyType.IsEnum), (type, enumProperty) => enumProperty)
+                .GroupBy(x => x.PropertyType, (type, properties) => new
                 {
                     Type = type,
                     Usages = properties.Select(enumProperty => $"{enumProperty.DeclaringType.GetPrettyName()}.{enumProperty.Name}").Distinct()

@@ -66,8 +66,7 @@ namespace Repository.Core.Settings
                         logLevel = ConvertLogVerbositySettingValue(verbositySetting.LogVerbosityRuleAudit);
                         break;
                     case Facility.AuditActivity:
-                        // The audit activity and audit security settings use a narrower enum with
-                        // only Debug, Error and Fatal.
+                        // The audit activity and audit security settings use their own enum.
                         logLevel = ConvertProductionLogVerbositySettingValue(verbositySetting.LogVerbosityAuditActivity);
                         break;
                     case Facility.AuditSecurity:
@@ -126,7 +125,7 @@ namespace Repository.Core.Settings
         }
 
         /// <summary>
-        /// Any value other than Debug, Error or Fatal falls back to Error.
+        /// Basic (the default) writes the audit entries; any value not listed falls back to Error.
         /// </summary>
         private static QSLogLevel ConvertProductionLogVerbositySettingValue(AuditActivityLogVerbosityEnum logVerbositySetting)
         {
@@ -134,6 +133,12 @@ namespace Repository.Core.Settings
             {
                 case AuditActivityLogVerbosityEnum.Debug:
                     return QSLogLevel.Debug;
+                case AuditActivityLogVerbosityEnum.Basic:
+                    return QSLogLevel.Info;
+                case AuditActivityLogVerbosityEnum.Warning:
+                    return QSLogLevel.Warn;
+                case AuditActivityLogVerbosityEnum.Off:
+                    return QSLogLevel.Off;
                 case AuditActivityLogVerbosityEnum.Error:
                     return QSLogLevel.Error;
                 case AuditActivityLogVerbosityEnum.Fatal:

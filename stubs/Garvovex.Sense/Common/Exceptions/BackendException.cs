@@ -2,6 +2,7 @@
 // localizable message and an optional data object. The REST engine answers it with that status and a JSON body
 // (GetResponseBody); factories name the usual statuses.
 using System;
+using System.Collections;
 using System.Globalization;
 using System.Linq.Expressions;
 using System.Net;
@@ -97,10 +98,11 @@ namespace Garvovex.Sense.Common.Exceptions
         {
         }
 
-        /// <summary>The JSON body of the error reply: the data object when there is one, else the message.</summary>
+        /// <summary>The JSON body of the error reply: the data object when there is one (a list only when it has items), else the message.</summary>
         public string GetResponseBody(CultureInfo cultureInfo)
         {
-            return DataObject != null ? SerializeDataObject(cultureInfo) : JsonConvert.SerializeObject(GetLocalizedMessage(cultureInfo));
+            var hasData = DataObject is IEnumerable items && !(DataObject is string) ? items.GetEnumerator().MoveNext() : DataObject != null;
+            return hasData ? SerializeDataObject(cultureInfo) : JsonConvert.SerializeObject(GetLocalizedMessage(cultureInfo));
         }
 
         protected virtual string SerializeDataObject(CultureInfo cultureInfo, ISerializer serializer = null)

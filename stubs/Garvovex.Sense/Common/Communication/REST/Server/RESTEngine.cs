@@ -2,8 +2,9 @@
 // System.Net.HttpListener. A request below the base path is matched to a mapped method (path, {x} placeholders, HTTP
 // method), the call context is filled from the headers through ICallContextInitializer, the implementing class is
 // resolved from Autofac in a lifetime scope of its own, path/query values and the JSON (or file) body are bound to
-// the parameters by name and type, and the result goes back as JSON (or as a file). BackendException answers with
-// its status code and a JSON body.
+// the parameters by name and type (a JSON body read as its type declares it), and the result goes back as JSON shaped
+// by the contract resolver factory (or as a file). BackendException answers with its status code and a JSON body;
+// other exceptions answer 500 and are logged. Methods marked for the audit activity log get their audit entry.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,9 @@ using Garvovex.Sense.Common.Communication.REST.Configuration;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.Common.Exceptions;
 using Garvovex.Sense.Common.Localization;
+using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Serialization.ContractResolver;
+using Garvovex.Sense.Logging;
 using Newtonsoft.Json;
 
 namespace Garvovex.Sense.Common.Communication.REST.Server
@@ -139,6 +142,10 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             }
             catch (Exception exception)
             {
+                if (!(exception is BackendException) && _lifetimeScope.TryResolve(out IQSLogManager logManager))
+                {
+                    logManager.GetLogger(Facility.System, typeof(RESTEngine)).Error(request.HttpMethod + " " + request.Url.AbsolutePath + " failed: " + exception.Message, exception);
+                }
                 WriteError(request, response, recording, exception, culture);
             }
         }
@@ -226,14 +233,26 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 var serializerSettings = new JsonSerializerSettings();
                 if (contractResolver != null) serializerSettings.ContractResolver = contractResolver;
 
-                var arguments = BindArguments(parsedRequest, request, recording, serializerSettings);
+                // A request body is read whole, as its type declares it; the factory's resolver shapes the answer.
+                var bodySettings = new JsonSerializerSettings();
+                var arguments = BindArguments(parsedRequest, request, recording, bodySettings);
                 var target = parsedMethod.Method.IsStatic ? null : scope.Resolve(parsedMethod.ResourceType);
                 if (parsedMethod.Attribute.CanPartialUpdate)
                 {
-                    ApplyPartialUpdate(parsedRequest, target, arguments, serializerSettings);
+                    ApplyPartialUpdate(parsedRequest, target, arguments, bodySettings);
                 }
 
-                var result = InvokeMethod(parsedMethod.Method, target, arguments);
+                object result;
+                try
+                {
+                    result = InvokeMethod(parsedMethod.Method, target, arguments);
+                }
+                catch (Exception exception)
+                {
+                    WriteAuditEntry(scope, parsedMethod, target, callContext, exception);
+                    throw;
+                }
+                WriteAuditEntry(scope, parsedMethod, target, callContext, null);
 
                 if (callContext?.AdditionalInfo != null)
                 {
@@ -265,6 +284,30 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                     WriteJson(request, response, recording, (int)HttpStatusCode.OK, json);
                 }
             }
+        }
+
+        /// <summary>
+        /// A method marked [RESTMethodLogging(AuditActivityLog = true)] gets its audit activity entry once it has returned or
+        /// failed: the object id/name and success info the method left in the call context, the route and the use case.
+        /// </summary>
+        private void WriteAuditEntry(ILifetimeScope scope, ParsedMethod parsedMethod, object target, ICallContext callContext, Exception exception)
+        {
+            var method = parsedMethod.Method;
+            if (target != null && method.DeclaringType.IsInterface)
+            {
+                var map = target.GetType().GetInterfaceMap(method.DeclaringType);
+                method = map.TargetMethods[Array.IndexOf(map.InterfaceMethods, method)];
+            }
+            var logging = method.GetCustomAttribute<RESTMethodLoggingAttribute>();
+            if (logging == null || !logging.AuditActivityLog || logging.ManualLogging
+                || !scope.TryResolve(out ILogMaster logMaster) || !scope.TryResolve(out IQSLogManager logManager)) return;
+
+            var additionalInfo = callContext?.AdditionalInfo ?? new Dictionary<string, string>();
+            string Info(string key) => additionalInfo.TryGetValue(key, out var value) ? value : null;
+            var statusCode = exception == null ? 0 : (int)((exception as BackendException)?.StatusCode ?? HttpStatusCode.InternalServerError);
+            logMaster.AddAuditActivityLogging(logManager, method.DeclaringType, callContext, Info(LogMaster.ObjectIdInfo), Info(LogMaster.ObjectNameInfo),
+                BasePath + parsedMethod.Route, logging.UseCase, statusCode, exception == null ? "Success" : exception.Message, Info(LogMaster.SuccessInfo),
+                exception, exception != null, exception == null ? QSLogLevel.Info : QSLogLevel.Error);
         }
 
         private object[] BindArguments(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording, JsonSerializerSettings serializerSettings)

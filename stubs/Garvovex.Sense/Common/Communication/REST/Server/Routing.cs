@@ -188,7 +188,8 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         public ParsedMethod ParsedMethod { get; }
         public MethodInfo Method => ParsedMethod.Method;
         public HTTPMethod HTTPMethod => ParsedMethod.HTTPMethod;
-        public string URITemplate => ParsedMethod.URITemplate;
+        /// <summary>The method's URITemplate without its leading '/', as the contract resolver factory compares it.</summary>
+        public string URITemplate => ParsedMethod.URITemplate.TrimStart('/');
         public IDictionary<string, string> PathValues { get; }
         public Garvovex.Sense.Common.Communication.Server.IHttpListenerRequestWrapper Request { get; }
         /// <summary>The JSON request body once read.</summary>
