@@ -47,9 +47,10 @@ namespace Service.Tests
                     Assert.Contains("\"errorText\"", missing.Item2);
                 });
 
-                // Started again on the same database, beside the licence service stand-in (it holds no licence): the
-                // licences initializer gets its answer, the service becomes Active, the seed data is not made again and no
-                // licence is granted.
+                // Started again on the same database, beside the licence service stand-in (it holds no licence), as the
+                // only node (-singlenodeonly loads every entity into the cache first): the licences initializer gets its
+                // answer, the service becomes Active, the seed data is not made again and no licence is granted.
+                start.Arguments += " -singlenodeonly";
                 using (var hosts = Process.Start(new ProcessStartInfo("mono", HostsProgram) { UseShellExecute = false }))
                 try
                 {
