@@ -12,8 +12,10 @@ namespace Repository.Core
         Running = 2,
         Unknown = 5,
         Init,
-        Uninitialized,
-        MissingCertificates,
-        Active
+        // A node whose certificates fail validation waits for them (the setup service takes them) and reports
+        // them as not installed.
+        Uninitialized = CertificatesNotInstalled,
+        MissingCertificates = CertificatesNotInstalled,
+        Active = 9
     }
 }
