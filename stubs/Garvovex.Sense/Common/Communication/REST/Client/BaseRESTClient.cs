@@ -81,7 +81,12 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
             return new BaseRESTClient(uri, headers) { TrustedRoot = TrustedRoot };
         }
 
-        public IBaseRESTClient CreateAnonymous(Uri uri) => new BaseRESTClient(uri, new Dictionary<string, string>()) { TrustedRoot = TrustedRoot };
+        /// <summary>
+        /// For a node that does not trust this one yet (certificate distribution, node registration): no client
+        /// certificate, which this stand-in never presents, so it is the plain client with the service user header
+        /// (the receiving node's call context needs a user).
+        /// </summary>
+        public IBaseRESTClient CreateAnonymous(Uri uri) => Create(uri);
 
         private X509Certificate2 TrustedRoot() => _certificateFiles.Load(Security.Certificates.CertKind.Root)?.Certificate;
     }
