@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using Autofac;
+using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Core;
 using Repository.Core.Database;
 using Repository.Core.Exceptions;
@@ -166,6 +167,50 @@ namespace Persistence.Tests
 
                 var stored = scope.Resolve<IModelRepository<ServiceStatus>>().GetAll(s => s.ServerNodeConfiguration.ID == node.ID).Single();
                 Assert.Equal(ServiceStateEnum.NotRunning, stored.ServiceState);
+            }
+        }
+
+        // The rim node's configuration service as RestApiConfigurator maps it: the central's activation post runs the
+        // completion action that ends the node's start; on a single-node setup a registration is refused.
+        [Fact]
+        public void ConfigurationServiceActivatesNodeAndRefusesRegistrationOnSingleNode()
+        {
+            System.Environment.SetEnvironmentVariable("HttpListenerHost", "127.0.0.1");
+            System.Environment.SetEnvironmentVariable("HttpListenerScheme", "http");
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var engine = fixture.Container.Resolve<IRESTEngineFactory>().Create("/configuration", port, "Test", true);
+            RestApiConfigurator.Configuration.RegisterRoutes(engine);
+            engine.Start();
+            using (engine)
+            using (var completed = new System.Threading.ManualResetEventSlim())
+            using (var client = new System.Net.WebClient())
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            {
+                // As the service's first seeding: the service accounts, as which the central posts.
+                var seeder = scope.Resolve<IEnumerable<ISeeder>>().OfType<ServiceAccountSeeder>().Single();
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                    scope.Resolve<ITransactionUtility>().RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
+                var configuration = scope.Resolve<IConfigurationResourceEx>();
+                configuration.ServerNodeRegistrationCompletedAction = completed.Set;
+                client.Headers["X-Garvovex-User"] = "UserDirectory=INTERNAL; UserId=sa_repository";
+                client.Headers["Content-Type"] = "application/json";
+                client.UploadString($"http://127.0.0.1:{port}/configuration/servernode/activate", "{\"rimNodeHostName\":\"rim.test\"}");
+                Assert.True(completed.Wait(TimeSpan.FromSeconds(20)), "the completion action did not run");
+
+                var nodeConfig = scope.Resolve<INodeConfig>();
+                nodeConfig.CommandLine.SingleNodeOnly.SetValue(true);
+                try
+                {
+                    var refused = Assert.Throws<InvalidOperationException>(() => configuration.RegisterServerNode(new ServerNodeRegistrationContainer()));
+                    Assert.Equal("Attempt to register server node when centralized persistence is enabled", refused.Message);
+                }
+                finally
+                {
+                    nodeConfig.CommandLine.SingleNodeOnly.SetValue(false);
+                }
             }
         }
 
