@@ -65,8 +65,17 @@ namespace Persistence.Tests
                 transactions.RunInTransaction(() => tags.Update(found));
                 Assert.Equal("Sales", tags.Get(tag.ID).Name);
 
+                var deletedLog = scope.Resolve<IDeletedEntityLog>();
+                deletedLog.CreateTable();
                 transactions.RunInTransaction(() => tags.Delete(tag.ID));
                 Assert.Equal(0, tags.GetCount(t => t.ID == tag.ID));
+
+                // The delete is logged (on the thread pool) with the tag's id, who deleted it (no user here: the internal one) and when.
+                DeletedEntityInfo logged = null;
+                for (var i = 0; i < 300 && logged == null; i++, System.Threading.Thread.Sleep(100))
+                    logged = deletedLog.GetAll("Tag", id: tag.ID).SingleOrDefault();
+                Assert.Equal("INTERNAL\\bootstrap", logged.DeletedByUser);
+                Assert.True(logged.DeletedDate > DateTime.UtcNow.AddHours(-1));
             }
         }
 

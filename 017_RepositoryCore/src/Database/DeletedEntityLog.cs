@@ -88,7 +88,7 @@ namespace Repository.Core.Database
             var deletedEntitiesCopies = deletedEntities
                 .Select(entity => new {Type = _typeResolver.GetType(entity.GetType()), Entity = entity})
                 .Where(x => _deletedEntityLogFilter?.Include(x.Type) ?? true)
-                .Select(x => new {x.Type, Entity = x.Entity.GetScalarCopy(x.Type)})
+                .Select(x => new {x.Type, Entity = x.Entity.GetScalarCopy(x.Type, includeStandardProperties: true)})
                 .ToList();
 
             // Postgres access in new task
