@@ -11,8 +11,6 @@ namespace Repository.Core
         Security,
         Rule,
         CustomPropertyDefinitionCache,
-        ExtensionSchemaCache,
-        Permissions,
-        Permissions2
+        ExtensionSchemaCache
     }
 }

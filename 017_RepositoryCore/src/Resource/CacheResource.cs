@@ -27,9 +27,9 @@ namespace Repository.Core.Resource
             // with the caller's own privileges.
             using (_privileges.ElevatePrivileges())
             {
-                // Both permission cache kinds are cleared so neither keeps stale rule results.
-                _internalManagementResource.InvalidateCache(CacheType.Permissions);
-                _internalManagementResource.InvalidateCache(CacheType.Permissions2);
+                // Both permission caches, the security filter results and the rules they come from, are cleared.
+                _internalManagementResource.InvalidateCache(CacheType.Security);
+                _internalManagementResource.InvalidateCache(CacheType.Rule);
             }
 
             _repositoryFactory.InvalidateCache();
