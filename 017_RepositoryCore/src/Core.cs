@@ -318,7 +318,12 @@ namespace Repository.Core
                         // date format follows the machine's regional settings.
                         var fromDate = string.IsNullOrEmpty(parameters[0]) ? DateTime.Now.AddDays(-5) : DateTime.Parse(parameters[0], CultureInfo.CurrentCulture);
                         var toDate = string.IsNullOrEmpty(parameters[1]) ? DateTime.Now : DateTime.Parse(parameters[1], CultureInfo.CurrentCulture);
-                        _logExportResource.ExportServerLogs("<#%bootstrap#>", fromDate, toDate, parameters[2]);
+                        // On a new database the super user was only made by the seeding above, after Setup chose
+                        // its privileges; the archive's temp content is owned by it.
+                        using (_privileges.ElevatePrivileges())
+                        {
+                            _logExportResource.ExportServerLogs("<#%bootstrap#>", fromDate, toDate, parameters[2]);
+                        }
                     }
                     _logger.Info("Bootstrap has been run, shutting down..");
 
@@ -690,7 +695,7 @@ namespace Repository.Core
         {
             var os = System.Environment.OSVersion.Version;
             // Version 6.2 or higher counts; for example, 6.1 fails the check and 10.0 passes it.
-            return os.Major >= 6 && (os.Major != 6 || os.Minor >= 2);
+            return System.Environment.OSVersion.Platform == PlatformID.Win32NT && os.Major >= 6 && (os.Major != 6 || os.Minor >= 2);
         }
 
         private void InitializeRepositoryWebSocketServer()

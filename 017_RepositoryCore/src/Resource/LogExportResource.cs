@@ -394,14 +394,14 @@ namespace Repository.Core.Resource
             }
 
             // disk space for root
-            long diskSpaceAvailable = DriveInfo.GetDrives().FirstOrDefault(x => x.Name.StartsWith(zip.DataLocation.Substring(0, 2), StringComparison.CurrentCultureIgnoreCase))?.AvailableFreeSpace ?? 0;
+            long diskSpaceAvailable = DriveInfo.GetDrives().FirstOrDefault(x => zip.DataLocation.StartsWith(x.Name, StringComparison.CurrentCultureIgnoreCase))?.AvailableFreeSpace ?? 0;
             log("Available diskspace:" + diskSpaceAvailable.ToString(CultureInfo.CurrentCulture));
             if (diskSpaceAvailable < 1000000)
             {
                 throw new Exception("System disk almost full !");
             }
             // prepare folders
-            var zipFolder = Directory.CreateDirectory(zip.DataLocation.Replace("LogCollector_" + caseNumber + ".zip", "zipfolder\\"));
+            var zipFolder = Directory.CreateDirectory(zip.DataLocation.Replace("LogCollector_" + caseNumber + ".zip", "zipfolder" + Path.DirectorySeparatorChar));
             log("Zipfolder location: " + zipFolder.FullName);
 
             // info from about and qrs
@@ -482,7 +482,7 @@ namespace Repository.Core.Resource
                 Console.WriteLine("Log export can be found in " + fileZip);
             }
 
-            var additionalOptions = qrsAbout?.IsAdministrator == false || qrsAbout?.HasAdminRole == false ? "&admin=false" : "";
+            var additionalOptions = qrsAbout?.is_elevated == false ? "&admin=false" : "";
             return zip.ExternalPath + additionalOptions;
         }
 
