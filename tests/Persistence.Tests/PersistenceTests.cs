@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data.Entity;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using Autofac;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Core;
@@ -236,6 +239,40 @@ namespace Persistence.Tests
             for (var i = 0; i < 600 && line == null; i++, System.Threading.Thread.Sleep(100))
                 line = System.IO.File.Exists(file) ? System.IO.File.ReadAllLines(file).LastOrDefault(l => l.Contains(message)) : null;
             Assert.Contains("TestBrowser", line);
+        }
+
+        // The export writes each machine's certificates under the export folder the path call names: the server
+        // certificate issued for the machine by this node's own CA, its key under the password.
+        [Fact]
+        public void CertificatesAreExportedForEachMachine()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            {
+                // As the service's bootstrap and seed: the node's own CA, the service accounts' rule, a call by sa_api.
+                scope.Resolve<Garvovex.Sense.Common.Security.ISecuritySetup>().SetupCA(null, null, false, true);
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                {
+                    var rules = scope.Resolve<IModelRepository<SystemRule>>();
+                    var users = scope.Resolve<IModelRepository<User>>();
+                    var rule = SecurityRuleSeeder.GetDefaultSecurityRules().First();
+                    var user = new User { UserDirectory = "INTERNAL", UserId = "sa_api", Name = "sa_api" };
+                    rules.Identify(rule);
+                    users.Identify(user);
+                    scope.Resolve<ITransactionUtility>().RunInTransaction(() => rules.Add(rule), () => users.Add(user));
+                }
+                scope.Resolve<Repository.Core.Security.RulesEngine.ISystemRuleHandler>().Initialize();
+                scope.Resolve<ICallContextInitializer>().Initialize(new NameValueCollection { { "X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api" } });
+                var machine = "export" + Guid.NewGuid().ToString("N");
+
+                var resource = scope.Resolve<ICertificateDistributionResource>();
+                var folder = resource.ExportCertificates(new CertificateExportParameters { MachineNames = new[] { machine }, CertificatePassword = "Secr3t!", ExportFormat = ExportFormatEnum.Windows });
+
+                Assert.Equal(folder, resource.ExportCertificatesPath());
+                var server = new X509Certificate2(Path.Combine(folder, machine, "server.pfx"), "Secr3t!");
+                Assert.Equal("CN=" + machine, server.Subject);
+                Assert.Equal(scope.Resolve<Garvovex.Sense.Communication.Security.ICertSetup>().RootContainer.Certificate.Certificate.Subject, server.Issuer);
+                Assert.True(server.HasPrivateKey);
+            }
         }
     }
 }
