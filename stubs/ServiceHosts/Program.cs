@@ -1,14 +1,16 @@
 // Plain stand-in for the other servers of a node that the repository service calls over HTTP on this machine: the
 // proxy (https 4243), the scheduler (https 5050) and the printing service (https 4899) answer their alive check and
-// take the repository's change notifications; the licence service (http 9200) answers as one that holds no licence:
-// a read finds none (404), every other request is refused (403), each with a JSON error body. The analytics
-// engine is not stood in for. Https listeners use the certificates the repository's bootstrap writes for these ports
+// take the repository's change notifications; the scheduler takes task starts (a synchronous start answers its new
+// execution session id) and stops; the licence service (http 9200) answers as one that holds no licence: a read finds
+// none (404), every other request is refused (403), each with a JSON error body. The analytics engine is in Engine.cs.
+// Https listeners use the certificates the repository's bootstrap writes for these ports
 // (~/.config/.mono/httplistener), so start this after the repository has run once.
 // Start: mono ServiceHosts.exe [host, default + (any name this machine is called by)]; stop with Ctrl+C.
 using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ServiceHosts
@@ -26,6 +28,7 @@ namespace ServiceHosts
             listener.Prefixes.Add($"http://{host}:9200/");
             listener.Start();
             Console.WriteLine("Listening: " + string.Join(" ", listener.Prefixes));
+            Engine.Start(host);
             while (true)
             {
                 var context = listener.GetContext();
@@ -58,6 +61,16 @@ namespace ServiceHosts
                 else if (request.HttpMethod == "POST" && path.EndsWith("/notified", StringComparison.OrdinalIgnoreCase))
                 {
                     response.StatusCode = (int)HttpStatusCode.OK;
+                }
+                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "/task/[^/]+/start/synchronous$"))
+                {
+                    // The scheduler starts the task and answers the new execution session's id.
+                    var session = Encoding.UTF8.GetBytes("\"" + Guid.NewGuid() + "\"");
+                    response.OutputStream.Write(session, 0, session.Length);
+                }
+                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "/task/[^/]+/(start|stop)$"))
+                {
+                    response.StatusCode = (int)HttpStatusCode.NoContent;
                 }
                 else
                 {

@@ -1,12 +1,19 @@
 // Stand-in for the maker's Garvovex.Sense.JsonRpc engine client: where the analytics engine listens (ILocation,
-// with the user or service the connection is made for), the session, and JSON-RPC requests and responses. The
-// analytics engine is not part of this project, so a connection sends nothing: every request ends in an
-// EngineUnavailableException naming the engine address, which the callers report like any engine failure.
+// with the user or service the connection is made for), the session, and JSON-RPC requests and responses. Each
+// request is POSTed as one JSON-RPC 2.0 message to the engine's address (the engine stand-in in stubs/ServiceHosts
+// answers there), with the user header and the location's custom headers; an error answer becomes a
+// MethodInvocationException, an engine that can't be reached an EngineUnavailableException naming its address.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Garvovex.Sense.Communication.Communication;
 using Garvovex.Sense.Communication.Communication.WebSocketProtocol;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Garvovex.Sense.JsonRpc
@@ -136,6 +143,8 @@ namespace Garvovex.Sense.JsonRpc
 
     public class RpcConnection : IRpcConnection
     {
+        private static int _lastId;
+
         public static IWebSocketFactory WebSocketFactory { get; set; }
 
         public RpcConnection(ILocation location, ISession session)
@@ -148,11 +157,43 @@ namespace Garvovex.Sense.JsonRpc
 
         public ISession Session { get; }
 
-        protected Task<T> SendAsync<T>(Request request, Func<Response, T> deserialize)
+        protected async Task<T> SendAsync<T>(Request request, Func<Response, T> deserialize)
         {
-            var completion = new TaskCompletionSource<T>();
-            completion.SetException(Unavailable(request));
-            return completion.Task;
+            var message = JsonConvert.SerializeObject(new
+            {
+                jsonrpc = "2.0",
+                id = request.Id ?? Interlocked.Increment(ref _lastId).ToString(),
+                handle = request.Handle,
+                method = request.Method,
+                @params = request.Parameters
+            });
+            var web = (HttpWebRequest)WebRequest.Create(Location.ServerUri);
+            web.Method = "POST";
+            web.ContentType = "application/json";
+            // The node's root CA is one the user's store trusts (Mono's chain reads it, its TLS layer does not).
+            web.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == System.Net.Security.SslPolicyErrors.None ||
+                new X509Chain { ChainPolicy = { RevocationMode = X509RevocationMode.NoCheck } }.Build(new X509Certificate2(certificate));
+            web.Headers["X-Garvovex-User"] = $"UserDirectory={Location.UserDirectory}; UserId={Location.UserId}";
+            foreach (var header in Location.CustomUserHeaders)
+                web.Headers[header.Key] = header.Value;
+            JObject answer;
+            try
+            {
+                var body = Encoding.UTF8.GetBytes(message);
+                using (var stream = await web.GetRequestStreamAsync().ConfigureAwait(false))
+                    stream.Write(body, 0, body.Length);
+                using (var response = await web.GetResponseAsync().ConfigureAwait(false))
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    answer = JObject.Parse(reader.ReadToEnd());
+            }
+            catch (WebException ex)
+            {
+                throw new EngineUnavailableException($"The engine service at {Location.ServerUri} is not available; '{request.Method}' failed: {ex.Message}");
+            }
+            var result = new Response { Result = answer["result"] as JObject, Error = answer["error"] as JObject };
+            if (result.Error != null)
+                throw new MethodInvocationException(result.Error.ToObject<InvocationError>());
+            return deserialize(result);
         }
 
         protected Task SendAsync(Request request)
@@ -168,11 +209,6 @@ namespace Garvovex.Sense.JsonRpc
 
         public void Dispose()
         {
-        }
-
-        private Exception Unavailable(Request request)
-        {
-            return new EngineUnavailableException($"The engine service at {Location.ServerUri} is not available; '{request.Method}' was not sent.");
         }
     }
 }
