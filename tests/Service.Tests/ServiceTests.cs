@@ -27,14 +27,7 @@ namespace Service.Tests
             using (var server = new OdbcWrapper.Tests.PostgresServer())
             try
             {
-                var port = Regex.Match(server.ConnectionString, @"Port=(\d+)").Groups[1].Value;
-                CopyFolder(ProgramFolder, Path.Combine(work, "bin"));
-                var config = Path.Combine(work, "bin", "Repository.exe.config");
-                var text = File.ReadAllText(config).Replace("Port=5432", "Port=" + port);
-                text = text.Replace("<appSettings>", $"<appSettings><add key=\"GarvovexSystemRoot\" value=\"{work}/root\" />");
-                File.WriteAllText(config, text);
-
-                var start = new ProcessStartInfo("mono-service", $"--no-daemon -l:{work}/lock -d:{work}/bin Repository.exe -createdb -allowcreatehostfile") { UseShellExecute = false };
+                var start = Prepare(server, work);
                 Run(start, work, program =>
                 {
                     Assert.Contains("buildVersion", Call(HttpMethod.Get, "https://localhost:4242/qrs/about", null, program).Item2);
@@ -72,6 +65,67 @@ namespace Service.Tests
             }
         }
 
+        // With the engine stand-in of stubs/ServiceHosts beside the service: an app file uploaded is kept by the engine,
+        // copied, exported and downloaded back whole, and deleted (the engine calls the repository back, so the app is
+        // gone).
+        [Fact]
+        public void AppIsUploadedCopiedExportedAndDeleted()
+        {
+            var work = Path.Combine(Path.GetTempPath(), "repository-" + Guid.NewGuid().ToString("N"));
+            using (var server = new OdbcWrapper.Tests.PostgresServer())
+            try
+            {
+                var start = Prepare(server, work);
+                start.EnvironmentVariables["HOME"] = Path.Combine(work, "home");
+                Run(start, work, program =>
+                {
+                    // Started once the service has bound its certificates; the engine serves the node's own.
+                    var hosts = new Process { StartInfo = new ProcessStartInfo("mono", HostsProgram) { UseShellExecute = false, RedirectStandardOutput = true } };
+                    hosts.StartInfo.EnvironmentVariables["HOME"] = Path.Combine(work, "home");
+                    var listening = new ManualResetEventSlim();
+                    hosts.OutputDataReceived += (sender, line) => { if (line.Data?.StartsWith("Engine listening") == true) listening.Set(); };
+                    hosts.Start();
+                    hosts.BeginOutputReadLine();
+                    try
+                    {
+                        Assert.True(listening.Wait(60000), "the engine stand-in did not start");
+                        var content = "app " + Guid.NewGuid();
+                        var uploaded = Call(HttpMethod.Post, "https://localhost:4242/qrs/app/upload?name=first", content, program, "application/vnd.garvovex.sense.app");
+                        var id = Regex.Match(uploaded.Item2, "\"id\":\"([^\"]+)\"").Groups[1].Value;
+                        Assert.True(File.Exists(Path.Combine(work, "home/.local/share/ServiceHosts/Apps", id + ".qvf")), uploaded.Item2);
+                        var copy = Regex.Match(Call(HttpMethod.Post, $"https://localhost:4242/qrs/app/{id}/copy?name=second", "", program).Item2, "\"id\":\"([^\"]+)\"").Groups[1].Value;
+                        var token = Guid.NewGuid();
+                        Assert.Equal(HttpStatusCode.OK, Call(HttpMethod.Post, $"https://localhost:4242/qrs/app/{copy}/export/{token}", "", program).Item1);
+                        Assert.Equal(content, Call(HttpMethod.Get, $"https://localhost:4242/qrs/download/app/{copy}/{token}/second.qvf", null, program).Item2);
+                        Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, $"https://localhost:4242/qrs/app/{copy}", null, program).Item1);
+                        Assert.Equal(HttpStatusCode.NotFound, Call(HttpMethod.Get, $"https://localhost:4242/qrs/app/{copy}", null, program).Item1);
+                    }
+                    finally
+                    {
+                        hosts.Kill();
+                        hosts.Dispose();
+                    }
+                });
+            }
+            finally
+            {
+                Directory.Delete(work, true);
+            }
+        }
+
+        // The program copied into the work folder, pointed at the server, started with the code's own flags for a fresh
+        // machine.
+        private static ProcessStartInfo Prepare(OdbcWrapper.Tests.PostgresServer server, string work)
+        {
+            var port = Regex.Match(server.ConnectionString, @"Port=(\d+)").Groups[1].Value;
+            CopyFolder(ProgramFolder, Path.Combine(work, "bin"));
+            var config = Path.Combine(work, "bin", "Repository.exe.config");
+            var text = File.ReadAllText(config).Replace("Port=5432", "Port=" + port);
+            text = text.Replace("<appSettings>", $"<appSettings><add key=\"GarvovexSystemRoot\" value=\"{work}/root\" />");
+            File.WriteAllText(config, text);
+            return new ProcessStartInfo("mono-service", $"--no-daemon -l:{work}/lock -d:{work}/bin Repository.exe -createdb -allowcreatehostfile") { UseShellExecute = false };
+        }
+
         // Starts the program, waits until it is Active, makes the calls, then stops it with a stop request and finds the
         // clean shutdown in its log.
         private static void Run(ProcessStartInfo start, string work, Action<Process> calls)
@@ -99,7 +153,7 @@ namespace Service.Tests
 
         // Each call names the seeded API service account: the repository refuses calls that name no user. The service
         // is polled until it answers at all; what it answers is returned.
-        private static Tuple<HttpStatusCode, string> Call(HttpMethod method, string url, string json, Process program)
+        private static Tuple<HttpStatusCode, string> Call(HttpMethod method, string url, string json, Process program, string contentType = "application/json")
         {
             // The service's certificate is issued by its own new CA.
             var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
@@ -114,7 +168,7 @@ namespace Service.Tests
                         var request = new HttpRequestMessage(method, url);
                         if (json != null)
                         {
-                            request.Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
+                            request.Content = new StringContent(json, System.Text.Encoding.UTF8, contentType);
                         }
                         var response = http.SendAsync(request).Result;
                         if (response.StatusCode != HttpStatusCode.ServiceUnavailable)
