@@ -9,6 +9,7 @@ using Autofac;
 using Garvovex.RulesEngine;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.Common.Ioc;
+using Garvovex.Sense.Common.Security;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.Logging.Configuration;
 using OdbcWrapper.Tests;
@@ -17,6 +18,7 @@ using Repository.Core.Database;
 using Repository.Core.Database.Information;
 using Repository.Core.Migrations;
 using Repository.Core.Migrations.Support;
+using Repository.Domain.Util;
 
 namespace Persistence.Tests
 {
@@ -47,6 +49,9 @@ namespace Persistence.Tests
             MigrationIoc.Setup(Container);
             Container.Resolve<IDatabaseInitializer>().InitializeDatabases(Container.Resolve<IEnumerable<ISenseDatabaseInformation>>());
             DbConfiguration.SetConfiguration((DbConfiguration)Container.Resolve<IConfigurationCache>());
+            // As the bootstrap and the start: the certificate authority with the secrets key, which the encryption helper takes.
+            Container.Resolve<ISecuritySetup>().SetupCA(null, null, false, false);
+            Container.Resolve<IEncryptionHelper>();
         }
 
         public IContainer Container { get; }

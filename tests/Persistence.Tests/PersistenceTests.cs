@@ -25,7 +25,7 @@ using Xunit;
 
 namespace Persistence.Tests
 {
-    public class PersistenceTests : IClassFixture<PersistenceFixture>
+    public partial class PersistenceTests : IClassFixture<PersistenceFixture>
     {
         private readonly PersistenceFixture fixture;
 

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using Autofac;
+using Garvovex.Sense.Common.Communication.REST.Server;
+using Repository.Core;
+using Repository.Core.Exceptions;
+using Repository.Core.Repository.Common;
+using Repository.Core.Resource;
+using Repository.Core.Security;
+using Repository.Core.Seeding.Support;
+using Repository.Domain.Model;
+using Repository.Domain.Model.Interfaces;
+using Repository.Domain.Repository.Common;
+using Xunit;
+
+namespace Persistence.Tests
+{
+    // On the one PostgreSQL fixture of PersistenceTests.
+    public partial class PersistenceTests
+    {
+        private static T Added<T>(ILifetimeScope scope, T item) where T : class, Repository.Domain.Validation.IValidatable<T>, IRepositoryObject
+        {
+            var repository = scope.Resolve<IModelRepository<T>>();
+            repository.Identify(item);
+            scope.Resolve<ITransactionUtility>().RunInTransaction(() => repository.Add(item));
+            return item;
+        }
+
+        private static ServiceCluster DefaultCluster(ILifetimeScope scope)
+        {
+            scope.Resolve<Repository.Core.Cluster.IServiceClusterSetup>().Initialize();
+            return scope.Resolve<IModelRepository<ServiceCluster>>().GetAll().First();
+        }
+
+        // A rim node comes with its services, its host in lower case; the same name again is refused.
+        [Fact]
+        public void NodeIsCreatedWithItsServicesAndItsNameOnlyOnce()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var resource = scope.Resolve<IServerNodeConfigurationResource>();
+                var host = System.Net.Dns.GetHostName().ToUpperInvariant();
+                var result = resource.Add(new ServerNodeCreationContainer { Configuration = new ServerNodeConfiguration { Name = "rim", HostName = host, ServiceCluster = DefaultCluster(scope) } });
+
+                Assert.Equal(host.ToLowerInvariant(), result.Configuration.HostName);
+                Assert.Equal(result.Configuration.ID, scope.Resolve<IModelRepository<EngineService>>().Get(result.EngineServiceID).ServerNodeConfiguration.ID);
+                Assert.Equal(result.Configuration.ID, scope.Resolve<IModelRepository<ProxyService>>().Get(result.ProxyServiceID).ServerNodeConfiguration.ID);
+
+                var refused = Assert.Throws<ValidationFailedException>(() => resource.Add(new ServerNodeCreationContainer { Configuration = new ServerNodeConfiguration { Name = "rim", HostName = host } }));
+                Assert.Contains("Name already exists", refused.Message);
+            }
+        }
+
+        [Fact]
+        public void FailoverMovesTheCentralRoleToTheCandidate()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                // This node is the central one, as its host file names it.
+                scope.Resolve<Garvovex.Sense.Common.Security.Logging.IHostFileInitializer>().SetHostName("central.test", true);
+                var cluster = DefaultCluster(scope);
+                var central = Added(scope, new ServerNodeConfiguration { Name = "central", HostName = "central.test", IsCentral = true, EngineEnabled = true, ProxyEnabled = true, SchedulerEnabled = true, ServiceCluster = cluster });
+                var candidate = Added(scope, new ServerNodeConfiguration { Name = "candidate", HostName = "candidate.test", FailoverCandidate = true, EngineEnabled = true, ProxyEnabled = true, SchedulerEnabled = true, ServiceCluster = cluster });
+
+                scope.Resolve<IFailoverResource>().FailoverTo(candidate.ID);
+
+                var nodes = scope.Resolve<IModelRepository<ServerNodeConfiguration>>();
+                Assert.True(nodes.Get(candidate.ID).IsCentral);
+                Assert.False(nodes.Get(central.ID).IsCentral);
+            }
+        }
+
+        // A prefix in upper case is refused; two virtual proxies with one session cookie header can't share a proxy.
+        [Fact]
+        public void VirtualProxyRulesAreKept()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var virtualProxies = scope.Resolve<IVirtualProxyConfig_CrudResource>();
+                var refused = Assert.Throws<ValidationFailedException>(() => virtualProxies.Add(new VirtualProxyConfig { Prefix = "Upper", Description = "upper", SessionCookieHeaderName = "X-Upper" }));
+                Assert.Contains("The prefix cannot contain uppercase letters.", refused.Message);
+
+                var first = virtualProxies.Add(new VirtualProxyConfig { Prefix = "first", Description = "first", SessionCookieHeaderName = "X-Shared" });
+                var second = virtualProxies.Add(new VirtualProxyConfig { Prefix = "second", Description = "second", SessionCookieHeaderName = "X-Shared" });
+                var defaultProxy = virtualProxies.Add(new VirtualProxyConfig { DefaultVirtualProxy = true, Description = "default" });
+                var node = Added(scope, new ServerNodeConfiguration { Name = "proxied", HostName = "proxied.test", ServiceCluster = DefaultCluster(scope) });
+                var proxy = scope.Resolve<ICreationHelper>().CreateServiceEntity<ProxyService>(node);
+                proxy.Settings.VirtualProxies.Add(defaultProxy);
+                Added(scope, proxy).Settings.VirtualProxies.AddRange(new[] { first, second });
+
+                refused = Assert.Throws<ValidationFailedException>(() => scope.Resolve<IProxyService_CrudResource>().Update(proxy, proxy.ID));
+                Assert.Contains("Session cookie header name is not unique.", refused.Message);
+            }
+        }
+
+        // The user cache is emptied and fills again with the next request's user; a cache type not kept is not found.
+        [Fact]
+        public void UserCacheIsInvalidatedAndRebuilt()
+        {
+            Func<ILifetimeScope> request = () =>
+            {
+                var scope = fixture.Container.BeginLifetimeScope();
+                scope.Resolve<ICallContextInitializer>().Initialize(new NameValueCollection { { "X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_repository" } });
+                return scope;
+            };
+            using (var scope = request())
+            {
+                var management = scope.Resolve<IInternalManagementResource>();
+                Assert.NotEqual(0, management.GetCacheInfo(CacheType.UserCache).Size);
+                management.InvalidateCache(CacheType.UserCache);
+                Assert.Equal(0, management.GetCacheInfo(CacheType.UserCache).Size);
+                Assert.Throws<EntityNotFoundException>(() => management.InvalidateCache((CacheType)99));
+            }
+            using (var scope = request())
+                Assert.NotEqual(0, scope.Resolve<IInternalManagementResource>().GetCacheInfo(CacheType.UserCache).Size);
+        }
+    }
+}
