@@ -75,7 +75,7 @@ namespace Repository.Communication.StaticContent
             {
                 // Leading slashes are removed so that Path.Combine does not treat the request as
                 // rooted and discard rootPath.
-                filePath = Path.Combine(rootPath, fileName.TrimStart('/').Replace("/", "\\"));
+                filePath = Path.Combine(rootPath, fileName.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
                 // Resolves ".." segments. Invalid or overlong paths throw and end up in the
                 // warning below.
                 absolutePath = Path.GetFullPath(filePath);

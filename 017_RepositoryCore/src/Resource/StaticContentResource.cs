@@ -72,12 +72,12 @@ namespace Repository.Core.Resource
 
             // For file-type references the on-disk data location plus a trailing backslash is cut
             // from each file's full name and the rest is appended to the external path, e.g.
-            // "C:\data\" and "C:\data\img\a.png" give ExternalPath + "img\a.png". Other references
-            // give their external path alone. Duplicates are dropped ignoring case after slashes
-            // are normalised.
+            // "C:\data\" and "C:\data\img\a.png" give ExternalPath + "img\a.png", and a file that is the
+            // data location itself gives ExternalPath. Other references give their external path
+            // alone. Duplicates are dropped ignoring case after slashes are normalised.
             var enumeratedFiles = staticContents
             .Where(s => s.StaticContentDataType == StaticContentDataTypeEnum.File)
-                .SelectMany(f => _enumeratorProvider(f).EnumerateFiles().Select(x => f.ExternalPath + x.FullName.Substring(AddEndingSlash(_fileDataLocationTranslator.GetDataLocationOnDisk(f.DataLocation)).Length)))
+                .SelectMany(f => _enumeratorProvider(f).EnumerateFiles().Select(x => f.ExternalPath + x.FullName.Substring(Math.Min(x.FullName.Length, AddEndingSlash(_fileDataLocationTranslator.GetDataLocationOnDisk(f.DataLocation)).Length))))
             .Concat(staticContents
                 .Where(s => s.StaticContentDataType != StaticContentDataTypeEnum.File)
                 .Select(s => s.ExternalPath))

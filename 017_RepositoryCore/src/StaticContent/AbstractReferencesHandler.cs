@@ -425,7 +425,7 @@ namespace Repository.Core.StaticContent
                     }
 
                     deletedPath = path;
-                    var lastIndexOf = path.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase);
+                    var lastIndexOf = path.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     path = path.Substring(0, lastIndexOf);
                 }
 

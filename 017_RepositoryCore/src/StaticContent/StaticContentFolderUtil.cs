@@ -26,12 +26,12 @@ namespace Repository.Core.StaticContent
         }
 
         /// <summary>
-        /// Logical paths use "/" and disk paths use "\"; the leading separator is trimmed so that
-        /// Path.Combine does not treat filePath as rooted and drop the folder.
+        /// Logical paths use "/" and disk paths the system's separator ("\" on Windows); the leading
+        /// separator is trimmed so that Path.Combine does not treat filePath as rooted and drop the folder.
         /// </summary>
         public string GetContentLibraryDataLocationFilePath(string libraryName, string filePath)
         {
-            filePath = filePath.Replace('/', '\\').TrimStart('\\');
+            filePath = filePath.Replace('/', '\\').Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
             return Path.Combine(GetContentLibraryDataLocationFolder(libraryName), filePath);
         }
 
@@ -47,7 +47,7 @@ namespace Repository.Core.StaticContent
 
         public string GetAppContentDataLocationFilePath(Guid appId, string filePath)
         {
-            filePath = filePath.Replace('/', '\\').TrimStart('\\');
+            filePath = filePath.Replace('/', '\\').Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
             return Path.Combine(GetAppContentDataLocationFolder(appId), filePath);
         }
 
@@ -63,7 +63,7 @@ namespace Repository.Core.StaticContent
 
         public string GetSharedContentDataLocationFilePath(Guid sharedContentId, string filePath)
         {
-            filePath = filePath.Replace('/', '\\').TrimStart('\\');
+            filePath = filePath.Replace('/', '\\').Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
             return Path.Combine(GetSharedContentDataLocationFolder(sharedContentId), filePath);
         }
 
@@ -79,7 +79,7 @@ namespace Repository.Core.StaticContent
 
         public string GetExtensionDataLocationFilePath(string extensionName, string filePath)
         {
-            filePath = filePath.Replace('/', '\\').TrimStart('\\');
+            filePath = filePath.Replace('/', '\\').Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
             return Path.Combine(GetExtensionDataLocationFolder(extensionName), filePath);
         }
 

@@ -29,7 +29,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace("%WebRoot%", "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				return Path.Combine(_rootPathProvider.WebRootPath, dataLocation);
 			}
@@ -37,7 +37,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace("%ArchivedLogsRoot%", "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				return Path.Combine(_repositoryFolderInformation.ArchivedLogsRootFolder, dataLocation);
 			}
@@ -45,7 +45,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace("%StaticContentRoot%", "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				return Path.Combine(_repositoryFolderInformation.StaticContentRootFolder, dataLocation);
 			}
@@ -53,7 +53,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace("%RepositoryRoot%", "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				// %RepositoryRoot% resolves to the same folder as %StaticContentRoot%.
 				return Path.Combine(_repositoryFolderInformation.StaticContentRootFolder, dataLocation);
@@ -62,7 +62,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace(DataLocationTokens.CUSTOM_CONNECTORS_64_ROOT, "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				return Path.Combine(_repositoryFolderInformation.Connector64RootFolder, dataLocation);
 			}
@@ -70,7 +70,7 @@ namespace Repository.Core.StaticContent.Common
 			{
 				//Remove first backslash in "dataLocation"
 				dataLocation = dataLocation.Replace(DataLocationTokens.CUSTOM_CONNECTORS_32_ROOT, "")
-										   .TrimStart('\\');
+										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
 				return Path.Combine(_repositoryFolderInformation.Connector32RootFolder, dataLocation);
 			}

@@ -30,7 +30,7 @@ namespace Repository.Core.StaticContent.Common
                     if (root.Parent != null)
                         root = root.Parent;
 
-                    assyLocation = Path.Combine(root.FullName, "Client\\");
+                    assyLocation = Path.Combine(root.FullName, "Client" + Path.DirectorySeparatorChar);
 
                     _webRootPath = assyLocation;
                 }
