@@ -49,12 +49,20 @@ namespace ServiceHosts
             using (var response = context.Response)
             {
                 JObject call;
-                using (var reader = new StreamReader(context.Request.InputStream))
+                try
                 {
-                    call = JObject.Parse(reader.ReadToEnd());
+                    using (var reader = new StreamReader(context.Request.InputStream))
+                    {
+                        call = JObject.Parse(reader.ReadToEnd());
+                    }
+                }
+                catch (JsonException)
+                {
+                    response.StatusCode = (int)HttpStatusCode.BadRequest;
+                    return;
                 }
                 var method = (string)call["method"];
-                var args = (JArray)call["params"];
+                var args = call["params"] as JArray;
                 var answer = new JObject { ["jsonrpc"] = "2.0", ["id"] = call["id"] };
                 try
                 {
@@ -68,7 +76,7 @@ namespace ServiceHosts
                 var body = Encoding.UTF8.GetBytes(answer.ToString(Formatting.None));
                 response.ContentType = "application/json";
                 response.OutputStream.Write(body, 0, body.Length);
-                Console.WriteLine($"engine {method}{args.ToString(Formatting.None)} -> {answer.ToString(Formatting.None)}");
+                Console.WriteLine($"engine {method}{args?.ToString(Formatting.None)} -> {answer.ToString(Formatting.None)}");
             }
         }
 
