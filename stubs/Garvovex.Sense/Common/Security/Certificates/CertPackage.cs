@@ -1,5 +1,6 @@
 // Stand-in for the maker's Garvovex.Sense.Common.Security.Certificates.CertPackage: the certificate
 // package a node receives; Data holds its certificate parts, which the package's password opens.
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Garvovex.Sense.Communication.Security.Certificates;
@@ -38,8 +39,10 @@ namespace Garvovex.Sense.Common.Security.Certificates
         }
 
         private static X509Certificate2 Open(byte[] data, string password) =>
-            data == null ? null : new X509Certificate2(data, password, X509KeyStorageFlags.Exportable);
+            data == null || data.Length == 0 ? null : new X509Certificate2(data, password, X509KeyStorageFlags.Exportable);
 
+        /// <summary>Posted to the receiving node, which reads it as CertificatePackageData (the same member names).</summary>
+        [DataContract]
         public class Data
         {
             public Data(byte[] client, byte[] server, byte[] serviceCluster, byte[] root)
@@ -59,9 +62,13 @@ namespace Garvovex.Sense.Common.Security.Certificates
 
             private static byte[] Export(IOwnedDotNetCert certificate, string password) => certificate?.Certificate.Export(X509ContentType.Pkcs12, password);
 
+            [DataMember(Name = "_expClnt")]
             public byte[] Client { get; }
+            [DataMember(Name = "_expServ")]
             public byte[] Server { get; }
+            [DataMember(Name = "_expServCluster")]
             public byte[] ServiceCluster { get; }
+            [DataMember(Name = "_expRootPk")]
             public byte[] Root { get; }
         }
     }
