@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Repository.Core;
@@ -18,8 +20,8 @@ namespace Service.Tests
 
         // Repository.exe as a service (mono-service hosts its ServiceBase as the service manager would) on a fresh
         // PostgreSQL, creating its databases and host file: schema and seed data are made, the status and QRS APIs answer,
-        // the seeded streams are listed, a JSON body reaches its resource, an unknown id is a 404 with the error body, and
-        // a stop request ends the service cleanly.
+        // the seeded streams are listed, a JSON body reaches its resource, an unknown id is a 404 with the error body, log
+        // export, cache invalidation and the websocket server answer, and a stop request ends the service cleanly.
         [Fact]
         public void ServiceStartsServesItsApiAndStops()
         {
@@ -38,6 +40,25 @@ namespace Service.Tests
                     var missing = Call(HttpMethod.Get, "https://localhost:4242/qrs/stream/" + Guid.NewGuid(), null, program);
                     Assert.Equal(HttpStatusCode.NotFound, missing.Item1);
                     Assert.Contains("\"errorText\"", missing.Item2);
+
+                    // A RootAdmin's log export: its archive is temp content, owned by that user.
+                    Call(HttpMethod.Post, "https://localhost:4242/qrs/user", "{\"userId\":\"admin\",\"userDirectory\":\"TEST\",\"name\":\"admin\",\"roles\":[\"RootAdmin\"]}", program);
+                    var export = Call(HttpMethod.Get, "https://localhost:4242/qrs/logexport?caseNumber=1&start=2000-01-01T00:00:00&end=2100-01-01T00:00:00", null, program, user: "UserDirectory=TEST; UserId=admin");
+                    Assert.Contains("LogCollector_1.zip", export.Item2);
+                    Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "https://localhost:4242/qrs/cache", null, program).Item1);
+
+                    // The websocket server on 4239 answers JSON-RPC through the repository's message handler.
+                    using (var socket = new ClientWebSocket())
+                    {
+                        socket.Options.SetRequestHeader("X-Garvovex-ProxyId", Guid.NewGuid().ToString());
+                        socket.Options.SetRequestHeader("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
+                        socket.ConnectAsync(new Uri("ws://localhost:4239/"), CancellationToken.None).Wait();
+                        var request = Encoding.UTF8.GetBytes("{\"jsonrpc\":\"2.0\",\"id\":1,\"method\":\"stream.getallcondensed\",\"params\":[]}");
+                        socket.SendAsync(new ArraySegment<byte>(request), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                        var buffer = new byte[65536];
+                        var received = socket.ReceiveAsync(new ArraySegment<byte>(buffer), new CancellationTokenSource(30000).Token).Result;
+                        Assert.Contains("\"name\":\"Everyone\"", Encoding.UTF8.GetString(buffer, 0, received.Count));
+                    }
                 });
 
                 // Started again on the same database, beside the licence service stand-in (it holds no licence), as the
@@ -151,15 +172,15 @@ namespace Service.Tests
             }
         }
 
-        // Each call names the seeded API service account: the repository refuses calls that name no user. The service
-        // is polled until it answers at all; what it answers is returned.
-        private static Tuple<HttpStatusCode, string> Call(HttpMethod method, string url, string json, Process program, string contentType = "application/json")
+        // Each call names a user (the seeded API service account unless told): the repository refuses calls that name no
+        // user. The service is polled until it answers at all; what it answers is returned.
+        private static Tuple<HttpStatusCode, string> Call(HttpMethod method, string url, string json, Process program, string contentType = "application/json", string user = "UserDirectory=INTERNAL; UserId=sa_api")
         {
             // The service's certificate is issued by its own new CA.
             var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
             using (var http = new HttpClient(handler))
             {
-                http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
+                http.DefaultRequestHeaders.Add("X-Garvovex-User", user);
                 for (var attempt = 0; ; attempt++)
                 {
                     Assert.False(program.HasExited, "the program ended");
