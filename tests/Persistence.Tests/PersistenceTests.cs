@@ -6,6 +6,13 @@ using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using Garvovex.Sense.Common.Communication.REST.Configuration;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Autofac;
 using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Core;
@@ -21,6 +28,7 @@ using Repository.Core.Seeding;
 using Repository.Core.Status;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
+using Repository.Localization;
 using Xunit;
 
 namespace Persistence.Tests
@@ -272,6 +280,88 @@ namespace Persistence.Tests
                 Assert.Equal("CN=" + machine, server.Subject);
                 Assert.Equal(scope.Resolve<Garvovex.Sense.Communication.Security.ICertSetup>().RootContainer.Certificate.Certificate.Subject, server.Issuer);
                 Assert.True(server.HasPrivateKey);
+            }
+        }
+
+        // 017's resources as RestApiConfigurator maps them, called over HTTP: a table definition and a /many item are read
+        // whole (columns, a stream's tags), a plain GET list comes back condensed and /full whole.
+        [Fact]
+        public void RestBodiesAreReadWholeAndPlainListsCondensed()
+        {
+            using (var qrs = new Qrs(fixture.Container))
+            {
+                var tag = JObject.Parse(qrs.Call(HttpMethod.Post, "tag", "{\"name\":\"rest\"}").Item2);
+                Assert.Equal(HttpStatusCode.OK, qrs.Call(HttpMethod.Post, "stream/many", "[{\"name\":\"rest stream\",\"tags\":[{\"id\":\"" + tag["id"] + "\"}]}]").Item1);
+
+                var table = JObject.Parse(qrs.Call(HttpMethod.Post, "stream/table?filter=name%20eq%20'rest%20stream'",
+                    "{\"type\":\"Stream\",\"columns\":[{\"name\":\"name\",\"columnType\":\"Property\",\"definition\":\"name\"}]}").Item2);
+                Assert.Equal("rest stream", (string)table["rows"].Single()[0]);
+                var stream = JArray.Parse(qrs.Call(HttpMethod.Get, "stream/full?filter=name%20eq%20'rest%20stream'").Item2).Single();
+                Assert.Equal(tag["id"], stream["tags"].Single()["id"]);
+                Assert.Null(JArray.Parse(qrs.Call(HttpMethod.Get, "tag?filter=name%20eq%20'rest'").Item2).Single()["createdDate"]);
+                Assert.NotNull(JArray.Parse(qrs.Call(HttpMethod.Get, "tag/full?filter=name%20eq%20'rest'").Item2).Single()["createdDate"]);
+            }
+        }
+
+        // An error that carries only its message (shared content not found) answers that text, not the empty broken rule
+        // list; the method is marked for the audit activity log, so the failed call gets its entry.
+        [Fact]
+        public void RestErrorsAnswerTheirMessageAndAuditedCallsAreLogged()
+        {
+            using (var qrs = new Qrs(fixture.Container))
+            {
+                // As the service's start: the default service cluster, which holds the static content folders.
+                using (var scope = fixture.Container.BeginLifetimeScope())
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                    scope.Resolve<Repository.Core.Cluster.IServiceClusterSetup>().Initialize();
+                var id = Guid.NewGuid();
+
+                Assert.Equal(Tuple.Create(HttpStatusCode.NotFound, "\"Shared content not found: " + id + "\""), qrs.Call(HttpMethod.Delete, "sharedcontent/" + id + "/deletecontent?externalpath=a.txt"));
+                var file = System.IO.Path.Combine(fixture.Container.Resolve<Garvovex.Sense.Logging.IQSLogManager>().LogFilePath, "AuditActivity.txt");
+                string line = null;
+                for (var i = 0; i < 600 && line == null; i++, System.Threading.Thread.Sleep(100))
+                    line = System.IO.File.Exists(file) ? System.IO.File.ReadAllLines(file).LastOrDefault(l => l.Contains(id.ToString())) : null;
+                Assert.Contains("DeleteSharedContent\t404", line);
+            }
+        }
+
+        /// <summary>A REST engine on a free port with the routes the service's /qrs engine gets, called as sa_api.</summary>
+        private sealed class Qrs : IDisposable
+        {
+            private readonly IRESTEngine engine;
+            private readonly HttpClient http = new HttpClient();
+
+            public Qrs(IContainer container)
+            {
+                // The service accounts, as a seed data upgrade adds them: the missing ones only (another test may have added them).
+                using (var scope = container.BeginLifetimeScope())
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                    scope.Resolve<ITransactionUtility>().RunInTransaction(TransactionFlags.MinReqMark,
+                        () => scope.Resolve<IEnumerable<ISeeder>>().OfType<ServiceAccountSeeder>().Single().Seed(new VersionInfo(1, new Version())));
+                System.Environment.SetEnvironmentVariable("HttpListenerHost", "127.0.0.1");
+                System.Environment.SetEnvironmentVariable("HttpListenerScheme", "http");
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                engine = container.Resolve<IRESTEngineFactory>().Create("/qrs", port, "Test", true);
+                RestApiConfigurator.Main.RegisterRoutes(engine);
+                engine.Start();
+                http.BaseAddress = new Uri("http://127.0.0.1:" + port + "/qrs/");
+                http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
+            }
+
+            public Tuple<HttpStatusCode, string> Call(HttpMethod method, string path, string body = null)
+            {
+                var request = new HttpRequestMessage(method, path) { Content = body == null ? null : new StringContent(body, Encoding.UTF8, "application/json") };
+                var response = http.SendAsync(request).Result;
+                return Tuple.Create(response.StatusCode, response.Content.ReadAsStringAsync().Result);
+            }
+
+            public void Dispose()
+            {
+                http.Dispose();
+                engine.Dispose();
             }
         }
     }

@@ -49,6 +49,19 @@ namespace RestApi.Tests
             }
         }
 
+        // /qrs/about/api/enums: each enum of the model with the model properties that use it, named by their declaring type.
+        [Fact]
+        public async Task EnumDescriptionsNameTheirUsages()
+        {
+            using (var engine = Engine(builder => builder.RegisterAssemblyTypes(typeof(RestApiConfigurator).Assembly).Where(t => t.Name == "AboutAPIResource").AsImplementedInterfaces(), "/qrs", RestApiConfigurator.Main.RegisterRoutes, out var port))
+            using (var http = new HttpClient())
+            {
+                var response = await http.GetAsync($"http://127.0.0.1:{port}/qrs/about/api/enums");
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Contains("\"UserDirectory.SerializationContext\"", await response.Content.ReadAsStringAsync());
+            }
+        }
+
         private static IRESTEngine Engine(Action<ContainerBuilder> register, string basePath, Action<IRESTEngine, IDictionary<Type, Func<bool>>> registerRoutes, out int port)
         {
             var builder = new ContainerBuilder();
