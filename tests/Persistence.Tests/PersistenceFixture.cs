@@ -33,6 +33,11 @@ namespace Persistence.Tests
 
         public PersistenceFixture()
         {
+            // The container reads the entry assembly (the start-up lock's name); running this one's empty Main makes it so.
+            AppDomain.CurrentDomain.ExecuteAssembly(typeof(PersistenceFixture).Assembly.Location);
+            // Mono's System.Web puts in its own configuration system on first use (HttpUtility, which static content paths
+            // use) and reads the file again: so it comes first, then the strings are pointed at the server.
+            System.Web.HttpUtility.UrlEncode(" ");
             // The code reads its connection strings from the configuration alone, and the server's port is only known now.
             var port = Regex.Match(server.ConnectionString, @"Port=(\d+)").Groups[1].Value;
             var readOnly = typeof(ConfigurationElement).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
@@ -43,8 +48,6 @@ namespace Persistence.Tests
                 settings.ConnectionString = settings.ConnectionString.Replace("Port=5432", "Port=" + port);
             }
 
-            // The container reads the entry assembly (the start-up lock's name); running this one's empty Main makes it so.
-            AppDomain.CurrentDomain.ExecuteAssembly(typeof(PersistenceFixture).Assembly.Location);
             Container = CreateNode();
             MigrationIoc.Setup(Container);
             Container.Resolve<IDatabaseInitializer>().InitializeDatabases(Container.Resolve<IEnumerable<ISenseDatabaseInformation>>());

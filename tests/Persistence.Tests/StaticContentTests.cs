@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autofac;
+using Repository.Core;
+using Repository.Core.Repository.Common;
+using Repository.Core.Security;
+using Repository.Core.Security.UserManagement;
+using Repository.Core.Seeding;
+using Repository.Core.StaticContent;
+using Repository.Core.Util;
+using Repository.Domain.Model;
+using Repository.Domain.Repository.Common;
+using Xunit;
+
+namespace Persistence.Tests
+{
+    // On the one PostgreSQL fixture of PersistenceTests.
+    public partial class PersistenceTests
+    {
+        // A content library file uploaded under a sub-folder is stored with that folder below the static content root,
+        // and deleting the library removes the library's folder.
+        [Fact]
+        public void ContentLibraryUploadIsStoredUnderTheStaticContentRootAndDeletedWithTheLibrary()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                // As the service's start: the default service cluster (its static content root), the service accounts,
+                // the file extensions and the default whitelists; the caller owns the library.
+                DefaultCluster(scope);
+                var transactions = scope.Resolve<ITransactionUtility>();
+                foreach (var seeder in scope.Resolve<IEnumerable<ISeeder>>().Where(s => s is ServiceAccountSeeder || s is MimeTypeSeeder || s is FileExtensionWhiteListSeeder).OrderByDescending(s => s.Priority()))
+                    transactions.RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
+                scope.Resolve<IUserContext>().Push(scope.Resolve<IModelRepository<User>>().GetAll(u => u.UserId == "sa_repository").Single());
+                var library = Added(scope, new ContentLibrary { Name = "Logos" + Guid.NewGuid().ToString("N"), Type = "Media" });
+                var upload = Path.GetTempFileName();
+                File.WriteAllText(upload, "body{}");
+
+                scope.Resolve<IContentLibraryReferencesHandler>().UploadFile(new UploadFileInfo(upload, "css/style.css"), library.Name, false);
+
+                var folder = Path.Combine(scope.Resolve<IRepositoryFolderInformation>().StaticContentRootFolder, "Content", library.Name);
+                Assert.Equal("body{}", File.ReadAllText(Path.Combine(folder, "css", "style.css")));
+                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<ContentLibrary>>().Delete(library.ID));
+                Assert.False(Directory.Exists(folder));
+            }
+        }
+    }
+}
