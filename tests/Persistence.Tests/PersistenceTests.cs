@@ -90,6 +90,29 @@ namespace Persistence.Tests
             }
         }
 
+        // A new item's child rows and many-to-many links are stored with it: a user's attributes and tags.
+        [Fact]
+        public void EntityIsAddedWithItsChildrenAndLinks()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var transactions = scope.Resolve<ITransactionUtility>();
+                var tag = new Tag { Name = "Linked" };
+                scope.Resolve<IModelRepository<Tag>>().Identify(tag);
+                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<Tag>>().Add(tag));
+                var users = scope.Resolve<IModelRepository<User>>();
+                var user = new User { UserId = "parent", UserDirectory = "TEST", Name = "parent", Tags = new List<Tag> { tag } };
+                user.Attributes = new List<UserAttribute> { new UserAttribute { AttributeType = "email", AttributeValue = "p@example.com", ExternalId = "1" }, new UserAttribute { AttributeType = "group", AttributeValue = "Sales", ExternalId = "2" } };
+                users.Identify(user);
+                transactions.RunInTransaction(() => users.Add(user));
+
+                var stored = users.Get(user.ID);
+                Assert.Equal(new[] { "email=p@example.com", "group=Sales" }, stored.Attributes.Select(a => a.AttributeType + "=" + a.AttributeValue).OrderBy(a => a));
+                Assert.Equal(tag.ID, stored.Tags.Single().ID);
+            }
+        }
+
         // Two nodes: a change signalled on one reaches the other's handlers over PostgreSQL NOTIFY.
         [Fact]
         public void ChangeSignalledOnOneNodeArrivesAtTheOther()

@@ -1,6 +1,6 @@
-// Part of the EntityFramework.Extended stand-in: a property read along a path of properties (an item's dependent's
-// column), so the statements of a one-to-one dependent take their values from the item the batch holds. A null on
-// the way reads as null.
+// Part of the EntityFramework.Extended stand-in: a property read from the item the batch holds along a path of
+// properties (an item's dependent's column; a null on the way reads as null), or by a function (the values of one
+// column across an item's list), so the statements of dependents and children take their values from the item.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -11,11 +11,21 @@ namespace EntityFramework.Batch
     internal class PathProperty : PropertyInfo
     {
         private readonly PropertyInfo[] _path;
+        private readonly Func<object, object> _read;
 
-        public PathProperty(PropertyInfo[] path) => _path = path;
+        public PathProperty(PropertyInfo[] path)
+            : this(path, item => path.Aggregate(item, (value, property) => value == null ? null : property.GetValue(value)))
+        {
+        }
 
-        public override object GetValue(object obj, BindingFlags invokeAttr, Binder binder, object[] index, CultureInfo culture) =>
-            _path.Aggregate(obj, (value, property) => value == null ? null : property.GetValue(value));
+        /// <summary>A property named and typed as the path's last one, whose value the function reads from the item.</summary>
+        public PathProperty(PropertyInfo[] path, Func<object, object> read)
+        {
+            _path = path;
+            _read = read;
+        }
+
+        public override object GetValue(object obj, BindingFlags invokeAttr, Binder binder, object[] index, CultureInfo culture) => _read(obj);
 
         public override void SetValue(object obj, object value, BindingFlags invokeAttr, Binder binder, object[] index, CultureInfo culture) =>
             throw new NotSupportedException();

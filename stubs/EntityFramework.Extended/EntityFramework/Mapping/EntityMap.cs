@@ -61,8 +61,11 @@ namespace EntityFramework.Mapping
         /// <summary>The store type of a column, or of the keys a link or child table holds.</summary>
         public string KeyStoreType { get; set; }
 
-        /// <summary>For a one-to-one dependent: its map, and its properties that hold this entity's key.</summary>
+        /// <summary>For a one-to-one dependent: its map, and its properties that hold this entity's key; for a child table: the children's map.</summary>
         public EntityMap Dependent { get; set; }
+
+        /// <summary>For a column of a single reference: the referenced entity's key property.</summary>
+        public PropertyInfo ReferenceKey { get; set; }
 
         public List<string> ForeignKeyNames { get; set; }
 

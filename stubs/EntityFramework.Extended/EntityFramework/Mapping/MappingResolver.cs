@@ -120,7 +120,8 @@ namespace EntityFramework.Mapping
                     map.PropertyMaps[navigation.Name] = new PropertyMap
                     {
                         Property = property, Kind = PropertyMapKind.Column, ColumnName = toColumn.Name, TableName = map.TableName,
-                        KeyStoreType = toColumn.TypeUsage.EdmType.Name
+                        KeyStoreType = toColumn.TypeUsage.EdmType.Name,
+                        ReferenceKey = property.PropertyType.GetProperty(navigation.ToEndMember.GetEntityType().KeyMembers.Single().Name)
                     };
                 }
                 else if (many)
@@ -133,7 +134,8 @@ namespace EntityFramework.Mapping
                         ColumnName = toColumn.Name,
                         OwnerColumnName = fromColumn.Name,
                         KeyStoreType = toColumn.TypeUsage.EdmType.Name,
-                        TableName = storeTable
+                        TableName = storeTable,
+                        Dependent = linkTable ? null : _maps.GetOrAdd(Tuple.Create(workspace, property.PropertyType.GetGenericArguments()[0]), key => Build(key.Item2, workspace))
                     };
                 }
             }
