@@ -33,7 +33,8 @@ namespace Persistence.Tests
             return scope.Resolve<IModelRepository<ServiceCluster>>().GetAll().First();
         }
 
-        // A rim node comes with its services, its host in lower case; the same name again is refused.
+        // A rim node comes with its services and the proxy's default virtual proxy, its host in lower case; the same
+        // name again is refused.
         [Fact]
         public void NodeIsCreatedWithItsServicesAndItsNameOnlyOnce()
         {
@@ -46,7 +47,9 @@ namespace Persistence.Tests
 
                 Assert.Equal(host.ToLowerInvariant(), result.Configuration.HostName);
                 Assert.Equal(result.Configuration.ID, scope.Resolve<IModelRepository<EngineService>>().Get(result.EngineServiceID).ServerNodeConfiguration.ID);
-                Assert.Equal(result.Configuration.ID, scope.Resolve<IModelRepository<ProxyService>>().Get(result.ProxyServiceID).ServerNodeConfiguration.ID);
+                var proxy = scope.Resolve<IModelRepository<ProxyService>>().Get(result.ProxyServiceID);
+                Assert.Equal(result.Configuration.ID, proxy.ServerNodeConfiguration.ID);
+                Assert.True(proxy.Settings.VirtualProxies.Single().DefaultVirtualProxy);
 
                 var refused = Assert.Throws<ValidationFailedException>(() => resource.Add(new ServerNodeCreationContainer { Configuration = new ServerNodeConfiguration { Name = "rim", HostName = host } }));
                 Assert.Contains("Name already exists", refused.Message);
