@@ -72,6 +72,7 @@ namespace Persistence.Tests
 
                 var found = tags.GetAll(t => t.Name.ToLower().StartsWith("fin")).Single();
                 Assert.Equal(tag.ID, found.ID);
+                Assert.Equal(found.ModifiedDate, found.CreatedDate);
                 found.Name = "Sales";
                 transactions.RunInTransaction(() => tags.Update(found));
                 Assert.Equal("Sales", tags.Get(tag.ID).Name);

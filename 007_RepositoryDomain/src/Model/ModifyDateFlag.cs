@@ -9,7 +9,8 @@ namespace Repository.Domain.Model
     {
         ModifiedDate,
         CreatedAndModifiedDate,
-        IgnoreCreateDate = ModifiedDate,
+        // A normal insert stamps both dates, whatever create date the item carries.
+        IgnoreCreateDate = CreatedAndModifiedDate,
         OverrideModifyDate = ModifiedDate
     }
 }
