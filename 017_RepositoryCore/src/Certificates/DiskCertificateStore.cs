@@ -99,7 +99,7 @@ namespace Repository.Core.Certificates
                     File.WriteAllText(name + ".pem", Pem(DotNetUtilities.FromX509Certificate(certificate.Value)));
                     if (withKey)
                     {
-                        File.WriteAllText(name + "_key.pem", Pem(DotNetUtilities.GetRsaKeyPair((RSA)certificate.Value.PrivateKey).Private));
+                        File.WriteAllText(name + "_key.pem", Pem(DotNetUtilities.GetRsaKeyPair((RSA)certificate.Value.PrivateKey).Private, password));
                     }
                 }
                 else
@@ -118,11 +118,15 @@ namespace Repository.Core.Certificates
             return certType == CertType.Service ? "server" : certType.ToString().ToLowerInvariant();
         }
 
-        private static string Pem(object item)
+        /// <summary>A key goes under the export's password as the .pfx files do (in the clear when it is empty).</summary>
+        private static string Pem(object item, string password = "")
         {
             using (var text = new StringWriter())
             {
-                new PemWriter(text).WriteObject(item);
+                if (password.Length == 0)
+                    new PemWriter(text).WriteObject(item);
+                else
+                    new PemWriter(text).WriteObject(item, "AES-256-CBC", password.ToCharArray(), new SecureRandom());
                 return text.ToString();
             }
         }
