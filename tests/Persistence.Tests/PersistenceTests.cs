@@ -327,6 +327,21 @@ namespace Persistence.Tests
             }
         }
 
+        // A PUT body is laid over the stored item with its lists whole: a stream PUT as read back keeps its one custom
+        // property value (was appended to the stored list, updating the value twice in one transaction).
+        [Fact]
+        public void RestUpdateReplacesTheStoredLists()
+        {
+            using (var qrs = new Qrs(fixture.Container))
+            {
+                var definition = JObject.Parse(qrs.Call(HttpMethod.Post, "custompropertydefinition", "{\"name\":\"RestRegion\",\"valueType\":\"Text\",\"choiceValues\":[\"North\"],\"objectTypes\":[\"Stream\"]}").Item2);
+                var stream = JObject.Parse(qrs.Call(HttpMethod.Post, "stream", "{\"name\":\"regional\",\"customProperties\":[{\"value\":\"North\",\"definition\":{\"id\":\"" + definition["id"] + "\"}}]}").Item2);
+
+                Assert.Equal(HttpStatusCode.OK, qrs.Call(HttpMethod.Put, "stream/" + stream["id"], qrs.Call(HttpMethod.Get, "stream/" + stream["id"]).Item2).Item1);
+                Assert.Equal("North", (string)JObject.Parse(qrs.Call(HttpMethod.Get, "stream/" + stream["id"]).Item2)["customProperties"].Single()["value"]);
+            }
+        }
+
         // An error that carries only its message (shared content not found) answers that text, not the empty broken rule
         // list; the method is marked for the audit activity log, so the failed call gets its entry.
         [Fact]

@@ -359,7 +359,8 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
 
         /// <summary>
         /// A CanPartialUpdate body may carry only the changed fields: they are laid over the stored item, read through
-        /// the resource's GET method on the same route, so the method gets the whole item.
+        /// the resource's GET method on the same route, so the method gets the whole item. A list in the body is the
+        /// item's whole list: it replaces the stored one instead of being appended to it.
         /// </summary>
         private void ApplyPartialUpdate(ParsedRequest parsedRequest, object target, object[] arguments, JsonSerializerSettings serializerSettings)
         {
@@ -383,9 +384,27 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             var current = InvokeMethod(getMethod.Method, getMethod.Method.IsStatic ? null : target, getArguments);
             if (current != null)
             {
-                JsonConvert.PopulateObject(body, current, serializerSettings);
+                JsonConvert.PopulateObject(body, current, new JsonSerializerSettings { ContractResolver = serializerSettings.ContractResolver, Converters = { new WholeListConverter() } });
                 arguments[bodyIndex] = current;
             }
+        }
+
+        /// <summary>Reads a list into a new list of its type, so the list it would be added to stays as it was.</summary>
+        private class WholeListConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => objectType.IsGenericType && !objectType.IsInterface && typeof(IList).IsAssignableFrom(objectType);
+
+            public override bool CanWrite => false;
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.Null) return null;
+                var list = (IList)Activator.CreateInstance(objectType);
+                serializer.Populate(reader, list);
+                return list;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
         }
 
         private static object InvokeMethod(MethodInfo method, object target, object[] arguments)
