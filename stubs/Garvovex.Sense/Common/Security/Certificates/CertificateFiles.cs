@@ -11,6 +11,7 @@ using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
@@ -90,7 +91,17 @@ namespace Garvovex.Sense.Common.Security.Certificates
         {
             var generator = new RsaKeyPairGenerator();
             generator.Init(new KeyGenerationParameters(Random, 2048));
-            var keys = generator.GenerateKeyPair();
+            // A key whose private exponent or CRT values are a byte shorter than the modulus or its halves is drawn again:
+            // Mono pads them with zeros to that length and its TLS layer refuses the padded key, so a port bound to such a
+            // certificate drops every handshake.
+            AsymmetricCipherKeyPair keys;
+            RsaPrivateCrtKeyParameters key;
+            do
+            {
+                keys = generator.GenerateKeyPair();
+                key = (RsaPrivateCrtKeyParameters)keys.Private;
+            }
+            while (key.Exponent.BitLength <= 2040 || key.DP.BitLength <= 1016 || key.DQ.BitLength <= 1016 || key.QInv.BitLength <= 1016);
             var certificateGenerator = new X509V3CertificateGenerator();
             certificateGenerator.SetSerialNumber(BigInteger.ProbablePrime(120, Random));
             certificateGenerator.SetSubjectDN(new X509Name("CN=" + subject));
