@@ -234,12 +234,11 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 if (contractResolver != null) serializerSettings.ContractResolver = contractResolver;
 
                 // A request body is read whole, as its type declares it; the factory's resolver shapes the answer.
-                var bodySettings = new JsonSerializerSettings();
-                var arguments = BindArguments(parsedRequest, request, recording, bodySettings);
+                var arguments = BindArguments(parsedRequest, request, recording);
                 var target = parsedMethod.Method.IsStatic ? null : scope.Resolve(parsedMethod.ResourceType);
                 if (parsedMethod.Attribute.CanPartialUpdate)
                 {
-                    ApplyPartialUpdate(parsedRequest, target, arguments, bodySettings);
+                    ApplyPartialUpdate(parsedRequest, target, arguments);
                 }
 
                 object result;
@@ -310,7 +309,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 exception, exception != null, exception == null ? QSLogLevel.Info : QSLogLevel.Error);
         }
 
-        private object[] BindArguments(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording, JsonSerializerSettings serializerSettings)
+        private object[] BindArguments(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording)
         {
             var parsedMethod = parsedRequest.ParsedMethod;
             var attribute = parsedMethod.Attribute;
@@ -325,7 +324,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
                 {
                     arguments[i] = attribute.BodyIsFile
                         ? SaveFileBody(request, attribute)
-                        : ReadJsonBody(parsedRequest, request, recording, parameter, serializerSettings);
+                        : ReadJsonBody(parsedRequest, request, recording, parameter);
                     continue;
                 }
 
@@ -362,7 +361,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         /// the resource's GET method on the same route, so the method gets the whole item. A list in the body is the
         /// item's whole list: it replaces the stored one instead of being appended to it.
         /// </summary>
-        private void ApplyPartialUpdate(ParsedRequest parsedRequest, object target, object[] arguments, JsonSerializerSettings serializerSettings)
+        private void ApplyPartialUpdate(ParsedRequest parsedRequest, object target, object[] arguments)
         {
             var parsedMethod = parsedRequest.ParsedMethod;
             var bodyIndex = Array.FindIndex(parsedMethod.Method.GetParameters(), p => string.Equals(p.Name, parsedMethod.Attribute.BodyParameter, StringComparison.OrdinalIgnoreCase));
@@ -380,11 +379,11 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             }
             if (getMethod == null) return;
 
-            var getArguments = BindArguments(new ParsedRequest(getMethod, parsedRequest.PathValues, parsedRequest.Request), parsedRequest.Request, null, serializerSettings);
+            var getArguments = BindArguments(new ParsedRequest(getMethod, parsedRequest.PathValues, parsedRequest.Request), parsedRequest.Request, null);
             var current = InvokeMethod(getMethod.Method, getMethod.Method.IsStatic ? null : target, getArguments);
             if (current != null)
             {
-                JsonConvert.PopulateObject(body, current, new JsonSerializerSettings { ContractResolver = serializerSettings.ContractResolver, Converters = { new WholeListConverter() } });
+                JsonConvert.PopulateObject(body, current, new JsonSerializerSettings { Converters = { new WholeListConverter() } });
                 arguments[bodyIndex] = current;
             }
         }
@@ -420,7 +419,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             }
         }
 
-        private static object ReadJsonBody(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording, ParameterInfo parameter, JsonSerializerSettings serializerSettings)
+        private static object ReadJsonBody(ParsedRequest parsedRequest, IHttpListenerRequestWrapper request, IHttpRecording recording, ParameterInfo parameter)
         {
             string body;
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
@@ -435,7 +434,7 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             }
             try
             {
-                return JsonConvert.DeserializeObject(body, parameter.ParameterType, serializerSettings);
+                return JsonConvert.DeserializeObject(body, parameter.ParameterType);
             }
             catch (JsonException exception)
             {
