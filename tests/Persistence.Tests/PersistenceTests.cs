@@ -98,17 +98,12 @@ namespace Persistence.Tests
             using (var scope = fixture.Container.BeginLifetimeScope())
             using (scope.Resolve<IPrivileges>().DisableSecurity())
             {
-                var transactions = scope.Resolve<ITransactionUtility>();
-                var tag = new Tag { Name = "Linked" };
-                scope.Resolve<IModelRepository<Tag>>().Identify(tag);
-                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<Tag>>().Add(tag));
-                var users = scope.Resolve<IModelRepository<User>>();
+                var tag = Added(scope, new Tag { Name = "Linked" });
                 var user = new User { UserId = "parent", UserDirectory = "TEST", Name = "parent", Tags = new List<Tag> { tag } };
                 user.Attributes = new List<UserAttribute> { new UserAttribute { AttributeType = "email", AttributeValue = "p@example.com", ExternalId = "1" }, new UserAttribute { AttributeType = "group", AttributeValue = "Sales", ExternalId = "2" } };
-                users.Identify(user);
-                transactions.RunInTransaction(() => users.Add(user));
+                Added(scope, user);
 
-                var stored = users.Get(user.ID);
+                var stored = scope.Resolve<IModelRepository<User>>().Get(user.ID);
                 Assert.Equal(new[] { "email=p@example.com", "group=Sales" }, stored.Attributes.Select(a => a.AttributeType + "=" + a.AttributeValue).OrderBy(a => a));
                 Assert.Equal(tag.ID, stored.Tags.Single().ID);
             }
@@ -201,11 +196,7 @@ namespace Persistence.Tests
             using (scope.Resolve<IPrivileges>().DisableSecurity())
             {
                 // As the service's start: the default service cluster, which a node belongs to.
-                scope.Resolve<Repository.Core.Cluster.IServiceClusterSetup>().Initialize();
-                var nodes = scope.Resolve<IModelRepository<ServerNodeConfiguration>>();
-                var node = new ServerNodeConfiguration { Name = "status", HostName = "status.test", ServiceCluster = scope.Resolve<IModelRepository<ServiceCluster>>().GetAll().First() };
-                nodes.Identify(node);
-                scope.Resolve<ITransactionUtility>().RunInTransaction(() => nodes.Add(node));
+                var node = Added(scope, new ServerNodeConfiguration { Name = "status", HostName = "status.test", ServiceCluster = DefaultCluster(scope) });
 
                 scope.Resolve<IServiceStatusManager>().UpdateStatus(node, ServiceTypeEnum.Engine, ServiceStateEnum.NotRunning);
 
@@ -219,29 +210,15 @@ namespace Persistence.Tests
         [Fact]
         public void ConfigurationServiceActivatesNodeAndRefusesRegistrationOnSingleNode()
         {
-            System.Environment.SetEnvironmentVariable("HttpListenerHost", "127.0.0.1");
-            System.Environment.SetEnvironmentVariable("HttpListenerScheme", "http");
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var engine = fixture.Container.Resolve<IRESTEngineFactory>().Create("/configuration", port, "Test", true);
-            RestApiConfigurator.Configuration.RegisterRoutes(engine);
-            engine.Start();
-            using (engine)
+            // The central posts as its service account (the helper seeds the service accounts).
+            using (var configurationService = new RestService(fixture.Container, "/configuration", engine => RestApiConfigurator.Configuration.RegisterRoutes(engine), "sa_repository"))
             using (var completed = new System.Threading.ManualResetEventSlim())
-            using (var client = new System.Net.WebClient())
             using (var scope = fixture.Container.BeginLifetimeScope())
             {
-                // As the service's first seeding: the service accounts, as which the central posts.
-                var seeder = scope.Resolve<IEnumerable<ISeeder>>().OfType<ServiceAccountSeeder>().Single();
-                using (scope.Resolve<IPrivileges>().DisableSecurity())
-                    scope.Resolve<ITransactionUtility>().RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
                 var configuration = scope.Resolve<IConfigurationResourceEx>();
                 configuration.ServerNodeRegistrationCompletedAction = completed.Set;
-                client.Headers["X-Garvovex-User"] = "UserDirectory=INTERNAL; UserId=sa_repository";
-                client.Headers["Content-Type"] = "application/json";
-                client.UploadString($"http://127.0.0.1:{port}/configuration/servernode/activate", "{\"rimNodeHostName\":\"rim.test\"}");
+                var activation = configurationService.Call(HttpMethod.Post, "servernode/activate", "{\"rimNodeHostName\":\"rim.test\"}");
+                Assert.True(activation.Item1 < HttpStatusCode.MultipleChoices, activation.Item2);
                 Assert.True(completed.Wait(TimeSpan.FromSeconds(20)), "the completion action did not run");
 
                 var nodeConfig = scope.Resolve<INodeConfig>();
@@ -312,7 +289,7 @@ namespace Persistence.Tests
         [Fact]
         public void RestBodiesAreReadWholeAndPlainListsCondensed()
         {
-            using (var qrs = new Qrs(fixture.Container))
+            using (var qrs = new RestService(fixture.Container))
             {
                 var tag = JObject.Parse(qrs.Call(HttpMethod.Post, "tag", "{\"name\":\"rest\"}").Item2);
                 Assert.Equal(HttpStatusCode.OK, qrs.Call(HttpMethod.Post, "stream/many", "[{\"name\":\"rest stream\",\"tags\":[{\"id\":\"" + tag["id"] + "\"}]}]").Item1);
@@ -332,7 +309,7 @@ namespace Persistence.Tests
         [Fact]
         public void RestUpdateReplacesTheStoredLists()
         {
-            using (var qrs = new Qrs(fixture.Container))
+            using (var qrs = new RestService(fixture.Container))
             {
                 var definition = JObject.Parse(qrs.Call(HttpMethod.Post, "custompropertydefinition", "{\"name\":\"RestRegion\",\"valueType\":\"Text\",\"choiceValues\":[\"North\"],\"objectTypes\":[\"Stream\"]}").Item2);
                 var stream = JObject.Parse(qrs.Call(HttpMethod.Post, "stream", "{\"name\":\"regional\",\"customProperties\":[{\"value\":\"North\",\"definition\":{\"id\":\"" + definition["id"] + "\"}}]}").Item2);
@@ -347,12 +324,12 @@ namespace Persistence.Tests
         [Fact]
         public void RestErrorsAnswerTheirMessageAndAuditedCallsAreLogged()
         {
-            using (var qrs = new Qrs(fixture.Container))
+            using (var qrs = new RestService(fixture.Container))
             {
                 // As the service's start: the default service cluster, which holds the static content folders.
                 using (var scope = fixture.Container.BeginLifetimeScope())
                 using (scope.Resolve<IPrivileges>().DisableSecurity())
-                    scope.Resolve<Repository.Core.Cluster.IServiceClusterSetup>().Initialize();
+                    DefaultCluster(scope);
                 var id = Guid.NewGuid();
 
                 Assert.Equal(Tuple.Create(HttpStatusCode.NotFound, "\"Shared content not found: " + id + "\""), qrs.Call(HttpMethod.Delete, "sharedcontent/" + id + "/deletecontent?externalpath=a.txt"));
@@ -364,13 +341,14 @@ namespace Persistence.Tests
             }
         }
 
-        /// <summary>A REST engine on a free port with the routes the service's /qrs engine gets, called as sa_api.</summary>
-        private sealed class Qrs : IDisposable
+        /// <summary>A REST engine on a free port with the routes the service's engine on basePath gets (/qrs unless named),
+        /// called as the named service account (sa_api unless named).</summary>
+        private sealed class RestService : IDisposable
         {
             private readonly IRESTEngine engine;
             private readonly HttpClient http = new HttpClient();
 
-            public Qrs(IContainer container)
+            public RestService(IContainer container, string basePath = "/qrs", Action<IRESTEngine> registerRoutes = null, string userId = "sa_api")
             {
                 // The service accounts, as a seed data upgrade adds them: the missing ones only (another test may have added them).
                 using (var scope = container.BeginLifetimeScope())
@@ -383,11 +361,11 @@ namespace Persistence.Tests
                 listener.Start();
                 var port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 listener.Stop();
-                engine = container.Resolve<IRESTEngineFactory>().Create("/qrs", port, "Test", true);
-                RestApiConfigurator.Main.RegisterRoutes(engine);
+                engine = container.Resolve<IRESTEngineFactory>().Create(basePath, port, "Test", true);
+                (registerRoutes ?? (main => RestApiConfigurator.Main.RegisterRoutes(main)))(engine);
                 engine.Start();
-                http.BaseAddress = new Uri("http://127.0.0.1:" + port + "/qrs/");
-                http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_api");
+                http.BaseAddress = new Uri("http://127.0.0.1:" + port + basePath + "/");
+                http.DefaultRequestHeaders.Add("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=" + userId);
             }
 
             public Tuple<HttpStatusCode, string> Call(HttpMethod method, string path, string body = null)
