@@ -35,7 +35,14 @@ namespace Repository.UserDirectoryConnectors.LDAP.Wrappers
         {
             if (_disposed)
                 return;
-            Entry.Dispose();
+            try
+            {
+                Entry.Dispose();
+            }
+            catch (NullReferenceException)
+            {
+                // The same race of Mono's Novell LDAP connection as in LDAPSearcher.Dispose.
+            }
             _disposed = true;
         }
     }

@@ -39,7 +39,15 @@ namespace Repository.UserDirectoryConnectors.LDAP.Wrappers
 
         public void Dispose()
         {
-            _searcher.Dispose();
+            try
+            {
+                _searcher.Dispose();
+            }
+            catch (NullReferenceException)
+            {
+                // Mono's Novell LDAP connection reads its reader thread twice while closing; when the
+                // thread ends in between (the unbind closes the socket), Disconnect throws once closed.
+            }
         }
     }
 }

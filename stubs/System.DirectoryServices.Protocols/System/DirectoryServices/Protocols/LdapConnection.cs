@@ -96,7 +96,15 @@ namespace System.DirectoryServices.Protocols
         {
             if (_connection != null)
             {
-                _connection.Disconnect();
+                try
+                {
+                    _connection.Disconnect();
+                }
+                catch (NullReferenceException)
+                {
+                    // Novell's Connection.shutdown reads its reader thread twice; when the thread ends in
+                    // between (the unbind closes the socket), it throws after the connection is closed.
+                }
                 _connection = null;
             }
         }
