@@ -2,6 +2,7 @@
 // LdapSessionOptions): connect, bind and search, handed on to Novell.Directory.Ldap.
 using System.Collections.Generic;
 using System.Net;
+using System.Text.RegularExpressions;
 using Novell.Directory.Ldap;
 
 namespace System.DirectoryServices.Protocols
@@ -77,8 +78,11 @@ namespace System.DirectoryServices.Protocols
             if (_connection == null)
                 Bind();
 
+            // The Windows LDAP client takes a '!' item without its own parentheses, as in 003's default filter
+            // (!objectClass=computer); Novell's parser takes only (!(objectClass=computer)).
+            var filter = Regex.Replace((string)search.Filter, @"\(!([^()]+)\)", "(!($1))");
             var constraints = new LdapSearchConstraints { MaxResults = 0 };
-            var results = _connection.Search(search.DistinguishedName, (int)search.Scope, (string)search.Filter,
+            var results = _connection.Search(search.DistinguishedName, (int)search.Scope, filter,
                 search.Attributes.Length == 0 ? null : search.Attributes, false, constraints);
             var entries = new List<SearchResultEntry>();
             while (results.hasMore())
