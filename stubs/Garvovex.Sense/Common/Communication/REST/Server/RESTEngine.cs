@@ -25,6 +25,8 @@ using Garvovex.Sense.Common.Logging;
 using Garvovex.Sense.Common.Serialization.ContractResolver;
 using Garvovex.Sense.Logging;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace Garvovex.Sense.Common.Communication.REST.Server
 {
@@ -359,7 +361,8 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
         /// <summary>
         /// A CanPartialUpdate body may carry only the changed fields: they are laid over the stored item, read through
         /// the resource's GET method on the same route, so the method gets the whole item. A list in the body is the
-        /// item's whole list: it replaces the stored one instead of being appended to it.
+        /// item's whole list: it replaces the stored one instead of being appended to it (a stored item it names by id is
+        /// filled in, see WholeListConverter).
         /// </summary>
         private void ApplyPartialUpdate(ParsedRequest parsedRequest, object target, object[] arguments)
         {
@@ -388,7 +391,11 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             }
         }
 
-        /// <summary>Reads a list into a new list of its type, so the list it would be added to stays as it was.</summary>
+        /// <summary>
+        /// Reads a list into a new list of its type, so the list it would be added to stays as it was. An item with the id
+        /// of a stored item fills in that stored item (what it leaves out, e.g. a secret GET does not show, keeps its stored
+        /// value); any other item is built new.
+        /// </summary>
         private class WholeListConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) => objectType.IsGenericType && !objectType.IsInterface && typeof(IList).IsAssignableFrom(objectType);
@@ -399,7 +406,17 @@ namespace Garvovex.Sense.Common.Communication.REST.Server
             {
                 if (reader.TokenType == JsonToken.Null) return null;
                 var list = (IList)Activator.CreateInstance(objectType);
-                serializer.Populate(reader, list);
+                var itemType = objectType.GetGenericArguments()[0];
+                var id = (serializer.ContractResolver.ResolveContract(itemType) as JsonObjectContract)?.Properties.GetClosestMatchProperty("id");
+                foreach (var token in JArray.Load(reader))
+                {
+                    var key = id != null && token is JObject item && item[id.PropertyName]?.Type != JTokenType.Null
+                        ? item[id.PropertyName]?.ToObject(id.PropertyType, serializer) : null;
+                    var stored = key == null ? null : (existingValue as IEnumerable)?.Cast<object>().FirstOrDefault(s => Equals(id.ValueProvider.GetValue(s), key));
+                    if (stored != null)
+                        serializer.Populate(token.CreateReader(), stored);
+                    list.Add(stored ?? token.ToObject(itemType, serializer));
+                }
                 return list;
             }
 
