@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
 using System.Linq;
+using Novell.Directory.Ldap.Rfc2251;
 
 namespace Repository.UserDirectoryConnectors.LDAP.Wrappers
 {
@@ -31,6 +32,10 @@ namespace Repository.UserDirectoryConnectors.LDAP.Wrappers
         /// </summary>
         public virtual IList<LDAPResult> FindAll()
         {
+            // Mono's DirectorySearcher connects before it parses the filter, and closing that connection right after
+            // the parse failed races its Novell reader thread (an ObjectDisposedException there ends the process);
+            // parsed here first, a bad filter fails before any connection is made.
+            new RfcFilter(_searcher.Filter);
             using (var results = _searcher.FindAll())
             {
                 return results.Cast<SearchResult>().Select(result => new LDAPResult(result)).ToList();
