@@ -64,7 +64,7 @@ namespace Persistence.Tests
         {
         }
 
-        /// <summary>The container of one node of the service (the maker modules IoCContainer and the start-up module add, and 017's), with its log manager made as the service's start does.</summary>
+        /// <summary>The container of one node of the service (the maker modules IoCContainer and the start-up module add, 017's and 010's), with its log manager made as the service's start does.</summary>
         public static IContainer CreateNode()
         {
             var builder = new ContainerBuilder();
@@ -73,6 +73,7 @@ namespace Persistence.Tests
             builder.RegisterModule<RulesEngineIoCModule>();
             builder.RegisterModule<QVCommonInjectionModule>();
             builder.RegisterModule<RepositoryCoreInjectionModule>();
+            builder.RegisterModule<Repository.Users.IoC.UserInjectionModule>();
             var container = builder.Build();
             var configurationUtil = container.Resolve<Func<string, IConfigurationUtil>>()("Repository");
             container.Resolve<Func<IConfigurationUtil, IQSLogManager>>()(configurationUtil);

@@ -319,6 +319,25 @@ namespace Persistence.Tests
             }
         }
 
+        // A user directory PUT back as GET returns it (GET leaves a setting's secret out) keeps the stored secret: the body's
+        // setting with a stored setting's id fills that setting in.
+        [Fact]
+        public void RestUpdateAsReadKeepsTheStoredSecret()
+        {
+            using (var qrs = new RestService(fixture.Container))
+            {
+                var directory = JObject.Parse(qrs.Call(HttpMethod.Post, "userdirectory", "{\"name\":\"kept secret\",\"type\":\"Repository.UserDirectoryConnectors.OpenLDAP.OpenLDAP\","
+                    + "\"settings\":[{\"name\":\"Path\",\"value\":\"ldaps://127.0.0.1:1/dc=example,dc=com\"},{\"name\":\"Password\",\"secret\":true,\"secretValue\":\"s3cret\"}]}").Item2);
+                var read = JObject.Parse(qrs.Call(HttpMethod.Get, "userdirectory/" + directory["id"]).Item2);
+                read["name"] = "kept secret renamed";
+
+                Assert.Equal(HttpStatusCode.OK, qrs.Call(HttpMethod.Put, "userdirectory/" + directory["id"], read.ToString()).Item1);
+                using (var scope = fixture.Container.BeginLifetimeScope())
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                    Assert.Equal("s3cret", scope.Resolve<IModelRepository<UserDirectory>>().Get((Guid)directory["id"]).Settings.Single(setting => setting.Secret).SecretValue);
+            }
+        }
+
         // An error that carries only its message (shared content not found) answers that text, not the empty broken rule
         // list; the method is marked for the audit activity log, so the failed call gets its entry.
         [Fact]
