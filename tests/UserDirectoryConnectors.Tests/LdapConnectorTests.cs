@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Garvovex.Sense.UserDirectoryConnector;
@@ -72,6 +73,24 @@ namespace UserDirectoryConnectors.Tests
             Assert.Equal(new[] { Staff, Alice }.OrderBy(x => x), entities.Keys.OrderBy(x => x));
             Assert.Equal(new[] { Staff }, Values(entities[Alice], AttributeType.ISMEMBEROF));
             Assert.Equal(new[] { Alice, Bob }, Values(entities[Staff], AttributeType.Member));
+        }
+
+        // An unparsable filter refuses each sync with the filter error and leaves nothing failing behind: closing the
+        // connection of a failed search raced Novell's reader thread (an unhandled ObjectDisposedException there, which
+        // ends the service, in a few syncs of a hundred).
+        [Fact]
+        public void GenericLDAP_SyncWithUnparsableFilter_IsRefusedWithTheFilterError()
+        {
+            var udc = Configure(new GenericLDAP(), "User directory name", "EXAMPLE",
+                "Path", $"ldap://127.0.0.1:{_server.Port}/{People}", "User name", LdapServer.Admin, "Password", LdapServer.AdminPassword,
+                "LDAP Filter", "mail=*)(");
+            var unhandled = new List<object>();
+            AppDomain.CurrentDomain.UnhandledException += (sender, e) => unhandled.Add(e.ExceptionObject);
+
+            Assert.True(udc.Setup(Log));
+            for (var i = 0; i < 200; i++)
+                Assert.Equal("Filter Error", Assert.ThrowsAny<Exception>(() => udc.SyncUsers()).Message);
+            Assert.Empty(unhandled);
         }
 
         [Fact]
