@@ -37,7 +37,7 @@ namespace Repository.Core.Repository.Common
         protected void DeleteManyByRelations(IEnumerable<T> items)
         {
             ModelRegistry.LookupDependentRelations(typeof(T))
-                .Select(relation => RepositoryFactory.GetModelRepository(relation.RelatedToType))
+                .Select(relation => RepositoryFactory.GetModelRepository(relation.Type))
                 .ToList()
                 .ForEach(x => x.DeleteManyBy(typeof(T), items.Cast<IRepositoryObject>()));
         }
