@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Garvovex.Sense.Common;
 using Garvovex.Sense.Logging;
 using Repository.Core.Exceptions;
 using Repository.Core.Resource.Support;
@@ -56,7 +57,7 @@ namespace Repository.Core.Resource
                     "The proxy certificate is not available from {0}. Either the proxy is not running or the synchronization is not finished",
                     hostName);
                 var brokenRule = new BrokenRule(virtualProxyConfig,
-                    () => QRS.repository_core_repository_saml_metadata_file_generation_proxy_service_certificate_not_available, hostName);
+                    new LocalizedResource(() => QRS.repository_core_repository_saml_metadata_file_generation_proxy_service_certificate_not_available, hostName));
                 // Both failures are reported as not found, each with its own localized rule
                 // message.
                 throw new EntityNotFoundException(brokenRule);
