@@ -164,7 +164,7 @@ namespace Repository.Core.Resource.Support
 
             // A folder with a Repository\System child counts as a log base folder; only its
             // recognised service subfolders are exported.
-            if (directory.ChildExists("Repository\\System"))
+            if (directory.ChildExists("Repository\\System".Replace('\\', Path.DirectorySeparatorChar)))
             {
                 foreach (var dir in directory.GetDirectories())
                 {
