@@ -64,8 +64,10 @@ namespace Repository.Core.Seeding
 		{
 			// The scope must outlive this method because the installer runs on another thread. It
 			// is handed to the installer as its completion callback and is disposed here only if
-			// starting the work throws.
+			// starting the work throws; at the latest it ends with this handler's scope (the
+			// service stopping), which stops the installer's polling.
 			var appInstallerScope = _scope.BeginLifetimeScope();
+			_scope.Disposer.AddInstanceForDisposal(appInstallerScope);
 
 			Task.Factory
 				.StartNew(
