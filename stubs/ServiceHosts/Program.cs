@@ -1,8 +1,9 @@
 // Plain stand-in for the other servers of a node that the repository service calls over HTTP on this machine: the
 // proxy (https 4243), the scheduler (https 5050) and the printing service (https 4899) answer their alive check and
 // take the repository's change notifications; the scheduler takes task starts (a synchronous start answers its new
-// execution session id) and stops; the licence service (http 9200) answers as one that holds no licence: a read finds
-// none (404), every other request is refused (403), each with a JSON error body. The analytics engine is in Engine.cs.
+// execution session id) and stops under its base path /qss; the licence service (http 9200) answers as one that holds
+// no licence: a read finds none (404), every other request is refused (403), each with a JSON error body. The analytics
+// engine is in Engine.cs.
 // Https listeners use the certificates the repository's bootstrap writes for these ports
 // (~/.config/.mono/httplistener), so start this after the repository has run once.
 // Start: mono ServiceHosts.exe [host, default + (any name this machine is called by)]; stop with Ctrl+C.
@@ -62,13 +63,13 @@ namespace ServiceHosts
                 {
                     response.StatusCode = (int)HttpStatusCode.OK;
                 }
-                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "/task/[^/]+/start/synchronous$"))
+                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "^/qss/task/[^/]+/start/synchronous$"))
                 {
                     // The scheduler starts the task and answers the new execution session's id.
                     var session = Encoding.UTF8.GetBytes("\"" + Guid.NewGuid() + "\"");
                     response.OutputStream.Write(session, 0, session.Length);
                 }
-                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "/task/[^/]+/(start|stop)$"))
+                else if (request.HttpMethod == "POST" && request.Url.Port == 5050 && Regex.IsMatch(path, "^/qss/task/[^/]+/(start|stop)$"))
                 {
                     response.StatusCode = (int)HttpStatusCode.NoContent;
                 }

@@ -206,7 +206,9 @@ namespace Garvovex.Sense.Common.Communication.REST.Client
 
         private IRestResponse Send(string method, string path, object payload, IDictionary<string, string> headers, string contentType, bool serialize, TimeSpan? timeout)
         {
-            var request = (HttpWebRequest)WebRequest.Create(new Uri(BaseUri, path ?? string.Empty));
+            // The path is joined below the base address's own path (e.g. https://host:5050/qss + task/x/start gives
+            // /qss/task/x/start); an empty path is the base address itself.
+            var request = (HttpWebRequest)WebRequest.Create(string.IsNullOrEmpty(path) ? BaseUri : new Uri(BaseUri.AbsoluteUri.TrimEnd('/') + "/" + path.TrimStart('/')));
             request.Method = method;
             request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => Trusted(certificate, errors);
             request.Timeout = (int)(timeout ?? Timeout).TotalMilliseconds;
