@@ -19,6 +19,18 @@ namespace Persistence.Tests
     // On the one PostgreSQL fixture of PersistenceTests.
     public partial class PersistenceTests
     {
+        // As the service's start: the default service cluster (its static content root), the service accounts, the file
+        // extensions and the default whitelists; the caller, who owns what is added, is the repository's service account.
+        private static ITransactionUtility StaticContentSetUp(ILifetimeScope scope)
+        {
+            DefaultCluster(scope);
+            var transactions = scope.Resolve<ITransactionUtility>();
+            foreach (var seeder in scope.Resolve<IEnumerable<ISeeder>>().Where(s => s is ServiceAccountSeeder || s is MimeTypeSeeder || s is FileExtensionWhiteListSeeder).OrderByDescending(s => s.Priority()))
+                transactions.RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
+            scope.Resolve<IUserContext>().Push(scope.Resolve<IModelRepository<User>>().GetAll(u => u.UserId == "sa_repository").Single());
+            return transactions;
+        }
+
         // A content library file uploaded under a sub-folder is stored with that folder below the static content root,
         // and deleting the library removes the library's folder.
         [Fact]
@@ -27,13 +39,7 @@ namespace Persistence.Tests
             using (var scope = fixture.Container.BeginLifetimeScope())
             using (scope.Resolve<IPrivileges>().DisableSecurity())
             {
-                // As the service's start: the default service cluster (its static content root), the service accounts,
-                // the file extensions and the default whitelists; the caller owns the library.
-                DefaultCluster(scope);
-                var transactions = scope.Resolve<ITransactionUtility>();
-                foreach (var seeder in scope.Resolve<IEnumerable<ISeeder>>().Where(s => s is ServiceAccountSeeder || s is MimeTypeSeeder || s is FileExtensionWhiteListSeeder).OrderByDescending(s => s.Priority()))
-                    transactions.RunInTransaction(TransactionFlags.MinReqMark, () => seeder.Seed(new VersionInfo(0, new Version())));
-                scope.Resolve<IUserContext>().Push(scope.Resolve<IModelRepository<User>>().GetAll(u => u.UserId == "sa_repository").Single());
+                var transactions = StaticContentSetUp(scope);
                 var library = Added(scope, new ContentLibrary { Name = "Logos" + Guid.NewGuid().ToString("N"), Type = "Media" });
                 var upload = Path.GetTempFileName();
                 File.WriteAllText(upload, "body{}");
@@ -43,6 +49,27 @@ namespace Persistence.Tests
                 var folder = Path.Combine(scope.Resolve<IRepositoryFolderInformation>().StaticContentRootFolder, "Content", library.Name);
                 Assert.Equal("body{}", File.ReadAllText(Path.Combine(folder, "css", "style.css")));
                 transactions.RunInTransaction(() => scope.Resolve<IModelRepository<ContentLibrary>>().Delete(library.ID));
+                Assert.False(Directory.Exists(folder));
+            }
+        }
+
+        // App content uploaded to an app is removed with the app: its folder below the static content root goes.
+        [Fact]
+        public void AppContentIsDeletedWithItsApp()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var transactions = StaticContentSetUp(scope);
+                var app = Added(scope, new App { Name = "Sales" + Guid.NewGuid().ToString("N") });
+                var upload = Path.GetTempFileName();
+                File.WriteAllText(upload, "a");
+
+                scope.Resolve<IAppContentReferencesHandler>().UploadFile(new UploadFileInfo(upload, "a.txt"), app.ID, false, false);
+
+                var folder = Path.Combine(scope.Resolve<IRepositoryFolderInformation>().StaticContentRootFolder, "AppContent", app.ID.ToString());
+                Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
+                transactions.RunInTransaction(() => scope.Resolve<IModelRepository<App>>().Delete(app.ID));
                 Assert.False(Directory.Exists(folder));
             }
         }

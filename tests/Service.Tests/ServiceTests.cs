@@ -41,10 +41,15 @@ namespace Service.Tests
                     Assert.Equal(HttpStatusCode.NotFound, missing.Item1);
                     Assert.Contains("\"errorText\"", missing.Item2);
 
-                    // A RootAdmin's log export: its archive is temp content, owned by that user.
+                    // A RootAdmin's log export: its archive is temp content, owned by that user, and holds the archived logs
+                    // as log archiving lays them out.
+                    var archived = Directory.CreateDirectory(Path.Combine(work, "root/SharedPersistence/ArchivedLogs/node/Repository/System")).FullName;
+                    File.WriteAllText(Path.Combine(archived, "x.log"), "archived");
                     Call(HttpMethod.Post, "https://localhost:4242/qrs/user", "{\"userId\":\"admin\",\"userDirectory\":\"TEST\",\"name\":\"admin\",\"roles\":[\"RootAdmin\"]}", program);
                     var export = Call(HttpMethod.Get, "https://localhost:4242/qrs/logexport?caseNumber=1&start=2000-01-01T00:00:00&end=2100-01-01T00:00:00", null, program, user: "UserDirectory=TEST; UserId=admin");
                     Assert.Contains("LogCollector_1.zip", export.Item2);
+                    using (var zip = Ionic.Zip.ZipFile.Read(Directory.GetFiles(work, "LogCollector_1.zip", SearchOption.AllDirectories).Single()))
+                        Assert.Contains("node/Repository/System/x.log", zip.EntryFileNames);
                     Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "https://localhost:4242/qrs/cache", null, program).Item1);
 
                     // The websocket server on 4239 answers JSON-RPC through the repository's message handler.
