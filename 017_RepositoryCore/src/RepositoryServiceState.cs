@@ -16,6 +16,7 @@ namespace Repository.Core
         // them as not installed.
         Uninitialized = CertificatesNotInstalled,
         MissingCertificates = CertificatesNotInstalled,
-        Active = 9
+        // The running state as Core names it; the central reads it from a rim node as Running.
+        Active = Running
     }
 }

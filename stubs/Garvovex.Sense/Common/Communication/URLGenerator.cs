@@ -46,6 +46,7 @@ namespace Garvovex.Sense.Common.Communication
             switch (serviceType)
             {
                 case ServiceType.Repository:
+                    return (Uri.UriSchemeHttp, 4444, "/status/");
                 case ServiceType.REST:
                     return (Uri.UriSchemeHttps, 4242, "/qrs/");
                 case ServiceType.RIM:
