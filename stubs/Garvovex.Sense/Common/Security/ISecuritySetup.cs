@@ -8,13 +8,14 @@ namespace Garvovex.Sense.Common.Security
 {
     public interface ISecuritySetup
     {
-        /// <summary>Key for secrets stored in the database; null while not set up.</summary>
+        /// <summary>Key for secrets stored in the database, derived from the service cluster certificate's private key;
+        /// null while there is none.</summary>
         CryptoKey SecretsCryptoKey { get; }
 
         bool IsCACorrectlySetup();
 
         /// <summary>Makes the root (unless a valid one is there and forceNew is false) and the node's service, client and
-        /// service cluster certificates that are missing or not valid, and the secrets key; names default to this host.</summary>
+        /// service cluster certificates that are missing or not valid; names default to this host.</summary>
         void SetupCA(string rootName, string hostName, bool forceNew, bool basicConstraintsCA);
 
         void InstallClientCertificate(global::Garvovex.Sense.Communication.Security.Certificates.IOwnedDotNetCert certificate);

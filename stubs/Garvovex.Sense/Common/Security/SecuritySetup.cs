@@ -1,14 +1,15 @@
 // Stand-in for the maker's Garvovex.Sense.Common.Security.SecuritySetup: sets up the node's certificate authority
 // and certificates (kept by CertificateFiles), issues certificates for other nodes, installs received packages, and
-// keeps the secrets key (32 random bytes beside the certificates).
+// derives the secrets key from the service cluster certificate's private key (every node of a cluster holds that one).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Garvovex.Sense.Common.Security.Certificates;
 using Garvovex.Sense.Common.Security.Cryptography;
 using Garvovex.Sense.Communication.Security.Certificates;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
 
 namespace Garvovex.Sense.Common.Security
 {
@@ -38,7 +39,19 @@ namespace Garvovex.Sense.Common.Security
             _dnsHandler = dnsHandler;
         }
 
-        public CryptoKey SecretsCryptoKey => File.Exists(_files.SecretsKeyPath) ? new CryptoKey(File.ReadAllBytes(_files.SecretsKeyPath)) : null;
+        /// <summary>SHA-256 of the service cluster certificate's private key (PKCS#8); null while there is none.</summary>
+        public CryptoKey SecretsCryptoKey
+        {
+            get
+            {
+                var cluster = _files.Load(CertKind.ServiceCluster);
+                if (cluster == null || !cluster.HasPrivateKey)
+                    return null;
+                var key = DotNetUtilities.GetRsaKeyPair((RSA)cluster.Certificate.PrivateKey).Private;
+                using (var sha = SHA256.Create())
+                    return new CryptoKey(sha.ComputeHash(PrivateKeyInfoFactory.CreatePrivateKeyInfo(key).GetDerEncoded()));
+            }
+        }
 
         public bool IsCACorrectlySetup()
         {
@@ -65,15 +78,6 @@ namespace Garvovex.Sense.Common.Security
             if (!CertificateFiles.IsValid(_files.Load(CertKind.ServiceCluster), root))
             {
                 InstallServiceClusterCertificate();
-            }
-            if (!File.Exists(_files.SecretsKeyPath))
-            {
-                var key = new byte[32];
-                using (var random = RandomNumberGenerator.Create())
-                {
-                    random.GetBytes(key);
-                }
-                File.WriteAllBytes(_files.SecretsKeyPath, key);
             }
         }
 

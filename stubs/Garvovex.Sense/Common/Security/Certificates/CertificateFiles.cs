@@ -1,6 +1,6 @@
 // Stand-in for the maker's certificate stores: the node's certificates (root, service, client, service cluster) are
-// kept as PKCS#12 files in the Certificates folder under the system root, the secrets key beside them; the root is
-// also added to the user's trusted roots so that chains to it validate. Certificates are made with BouncyCastle.
+// kept as PKCS#12 files in the Certificates folder under the system root; the root is also added to the user's trusted
+// roots so that chains to it validate. Certificates are made with BouncyCastle.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -38,8 +38,6 @@ namespace Garvovex.Sense.Common.Security.Certificates
         }
 
         public string Folder { get; }
-
-        public string SecretsKeyPath => Path.Combine(Folder, "secrets.key");
 
         public string PathOf(CertKind kind) => Path.Combine(Folder, kind.ToString().ToLowerInvariant() + ".pfx");
 
