@@ -89,6 +89,10 @@ namespace Repository.Core.Certificates
                 { CertType.Service, pair.ServiceCert.Certificate },
                 { CertType.Client, pair.ClientCert.Certificate }
             };
+            if (parameters.IncludeSecretsKey)
+            {
+                certificates.Add(CertType.ServiceCluster, _certSetup.ServiceClusterContainer.Certificate.Certificate);
+            }
             foreach (var certificate in certificates)
             {
                 // The root goes out with its private key only when the CA is asked for.
@@ -115,7 +119,7 @@ namespace Repository.Core.Certificates
 
         private static string FileName(CertType certType)
         {
-            return certType == CertType.Service ? "server" : certType.ToString().ToLowerInvariant();
+            return certType == CertType.Service ? "server" : certType == CertType.ServiceCluster ? "service_cluster" : certType.ToString().ToLowerInvariant();
         }
 
         /// <summary>A key goes under the export's password as the .pfx files do (in the clear when it is empty).</summary>
