@@ -9,6 +9,7 @@ using Repository.Core.Repository.Common;
 using Repository.Core.Resource;
 using Repository.Core.Security;
 using Repository.Core.Seeding.Support;
+using Repository.Core.Status;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
@@ -97,6 +98,29 @@ namespace Persistence.Tests
 
                 refused = Assert.Throws<ValidationFailedException>(() => scope.Resolve<IProxyService_CrudResource>().Update(proxy, proxy.ID));
                 Assert.Contains("Session cookie header name is not unique.", refused.Message);
+            }
+        }
+
+        // The central's status poll asks a rim node's status service (as RestApiConfigurator maps it, on its port) for the
+        // node's state: a node in its running state is recorded with its repository Running.
+        [Fact]
+        public void RimRepositoryAnsweringRunningIsRecordedRunning()
+        {
+            using (new RestService(fixture.Container, "/status", engine => RestApiConfigurator.Status.RegisterRoutes(engine), port: RestApiConfigurator.Status.Port))
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                scope.Resolve<IMutableCoreServiceState>().ServiceState = RepositoryServiceState.Active;
+                var node = Added(scope, new ServerNodeConfiguration { Name = "answering", HostName = "127.0.0.1", ServiceCluster = DefaultCluster(scope) });
+
+                scope.Resolve<IServiceStatusWorker>().GetServiceStatus(true);
+
+                var statuses = scope.Resolve<IServiceStatusManager>();
+                for (var i = 0; i < 200 && statuses.GetState(node.ID, ServiceTypeEnum.Repository) != ServiceStateEnum.Running; i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Equal(ServiceStateEnum.Running, statuses.GetState(node.ID, ServiceTypeEnum.Repository));
+                // Gone again: another test adds a node on this machine's address.
+                scope.Resolve<ITransactionUtility>().RunInTransaction(() => scope.Resolve<IModelRepository<ServerNodeConfiguration>>().Delete(node.ID));
             }
         }
 

@@ -360,14 +360,14 @@ namespace Persistence.Tests
             }
         }
 
-        /// <summary>A REST engine on a free port with the routes the service's engine on basePath gets (/qrs unless named),
-        /// called as the named service account (sa_api unless named).</summary>
+        /// <summary>A REST engine on a free port (or the one given) with the routes the service's engine on basePath gets (/qrs
+        /// unless named), called as the named service account (sa_api unless named).</summary>
         private sealed class RestService : IDisposable
         {
             private readonly IRESTEngine engine;
             private readonly HttpClient http = new HttpClient();
 
-            public RestService(IContainer container, string basePath = "/qrs", Action<IRESTEngine> registerRoutes = null, string userId = "sa_api")
+            public RestService(IContainer container, string basePath = "/qrs", Action<IRESTEngine> registerRoutes = null, string userId = "sa_api", int port = 0)
             {
                 // The service accounts, as a seed data upgrade adds them: the missing ones only (another test may have added them).
                 using (var scope = container.BeginLifetimeScope())
@@ -376,9 +376,9 @@ namespace Persistence.Tests
                         () => scope.Resolve<IEnumerable<ISeeder>>().OfType<ServiceAccountSeeder>().Single().Seed(new VersionInfo(1, new Version())));
                 System.Environment.SetEnvironmentVariable("HttpListenerHost", "127.0.0.1");
                 System.Environment.SetEnvironmentVariable("HttpListenerScheme", "http");
-                var listener = new TcpListener(IPAddress.Loopback, 0);
+                var listener = new TcpListener(IPAddress.Loopback, port);
                 listener.Start();
-                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 listener.Stop();
                 engine = container.Resolve<IRESTEngineFactory>().Create(basePath, port, "Test", true);
                 (registerRoutes ?? (main => RestApiConfigurator.Main.RegisterRoutes(main)))(engine);
