@@ -3,6 +3,9 @@ using System.Collections.Specialized;
 using System.Linq;
 using Autofac;
 using Garvovex.Sense.Common.Communication.REST.Server;
+using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Common.Security.Certificates;
+using Garvovex.Sense.Communication.Security;
 using Repository.Core;
 using Repository.Core.Exceptions;
 using Repository.Core.Repository.Common;
@@ -13,6 +16,7 @@ using Repository.Core.Status;
 using Repository.Domain.Model;
 using Repository.Domain.Model.Interfaces;
 using Repository.Domain.Repository.Common;
+using Repository.Domain.Util;
 using Xunit;
 
 namespace Persistence.Tests
@@ -121,6 +125,29 @@ namespace Persistence.Tests
                 Assert.Equal(ServiceStateEnum.Running, statuses.GetState(node.ID, ServiceTypeEnum.Repository));
                 // Gone again: another test adds a node on this machine's address.
                 scope.Resolve<ITransactionUtility>().RunInTransaction(() => scope.Resolve<IModelRepository<ServerNodeConfiguration>>().Delete(node.ID));
+            }
+        }
+
+        // The first node writes a data connection's password under its secrets key; a second node, set up from the
+        // certificate package the first one issues for it (installed as the node's password page does), reads it. (The
+        // entities alone: the encryption helper keeps what it decrypted by cipher text for the whole process.)
+        [Fact]
+        public void NodeSetUpFromPackageDecryptsWhatTheFirstWrote()
+        {
+            var written = new DataConnection { Password = "s3cret" }.PasswordString;
+            var certificates = fixture.Container.Resolve<ICertSetup>();
+            var issued = fixture.Container.Resolve<ISecuritySetup>().GenerateNewSecuritySetup(new[] { "second.test" })["second.test"];
+            var package = new CertPackage.Data("Pa55word", certificates.RootContainer.Certificate, issued.ClientCert, issued.ServiceCert, certificates.ServiceClusterContainer.Certificate, false);
+
+            using (var secondNode = PersistenceFixture.CreateNode("second"))
+            {
+                var setup = secondNode.Resolve<ISecuritySetup>();
+                var received = setup.WrapCertData(package);
+                Assert.True(received.UnlockPackage("Pa55word"));
+                setup.InstallCertPackage(received);
+                secondNode.Resolve<IEncryptionHelper>();
+
+                Assert.Equal("s3cret", new DataConnection { PasswordString = written }.Password);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Configuration;
 using System.Data.Entity;
 using System.Linq;
@@ -10,6 +11,8 @@ using Garvovex.RulesEngine;
 using Garvovex.Sense.Common.Communication.Server;
 using Garvovex.Sense.Common.Ioc;
 using Garvovex.Sense.Common.Security;
+using Garvovex.Sense.Common.Security.Certificates;
+using Garvovex.Sense.IO;
 using Garvovex.Sense.Logging;
 using Garvovex.Sense.Logging.Configuration;
 using OdbcWrapper.Tests;
@@ -64,8 +67,9 @@ namespace Persistence.Tests
         {
         }
 
-        /// <summary>The container of one node of the service (the maker modules IoCContainer and the start-up module add, 017's and 010's), with its log manager made as the service's start does.</summary>
-        public static IContainer CreateNode()
+        /// <summary>The container of one node of the service (the maker modules IoCContainer and the start-up module add, 017's and 010's), with its log manager made as the service's start does;
+        /// given a system root of its own, the node keeps its certificates there, as a node on another machine does.</summary>
+        public static IContainer CreateNode(string systemRoot = null)
         {
             var builder = new ContainerBuilder();
             builder.RegisterModule<HttpServerModule>();
@@ -77,6 +81,16 @@ namespace Persistence.Tests
             var container = builder.Build();
             var configurationUtil = container.Resolve<Func<string, IConfigurationUtil>>()("Repository");
             container.Resolve<Func<IConfigurationUtil, IQSLogManager>>()(configurationUtil);
+            if (systemRoot != null)
+            {
+                // The certificate store reads the system root setting once, when it is made.
+                var settings = ConfigurationManager.AppSettings;
+                typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
+                var shared = settings[SystemFolderInformation.SystemRootSetting];
+                settings[SystemFolderInformation.SystemRootSetting] = systemRoot;
+                container.Resolve<CertificateFiles>();
+                settings[SystemFolderInformation.SystemRootSetting] = shared;
+            }
             return container;
         }
 
