@@ -400,7 +400,7 @@ namespace Repository.UserDirectoryConnectors.LDAP
         /// <summary>
         /// Returns users and groups in one OR. With defaults and no filter:
         /// "(|(objectClass=inetOrgPerson)(objectClass=group))". The filter and the user ids narrow
-        /// only the user term. Filter is inserted here as entered, without stripping parentheses.
+        /// only the user term. Outer parentheses of Filter are stripped and added back.
         /// </summary>
         string GenerateGenericQuery(string[] usersToFilterOn)
         {
@@ -437,10 +437,15 @@ namespace Repository.UserDirectoryConnectors.LDAP
                     userTypeExpression += ")";
                 }
             }
-            var noFilter = string.IsNullOrWhiteSpace(Filter);
+            var queryFilter = (string)Filter;
+            if (queryFilter.StartsWith("(") && queryFilter.EndsWith(")"))
+            {
+                queryFilter = queryFilter.Substring(1, queryFilter.Length - 2);
+            }
+            var noFilter = string.IsNullOrWhiteSpace(queryFilter);
             var resultingQuery = noFilter && !filtering
                             ? userTypeExpression + groupQuery
-                            : "(&" + userTypeExpression + (noFilter ? "" : "(" + Filter + ")") + ")" + groupQuery;
+                            : "(&" + userTypeExpression + (noFilter ? "" : "(" + queryFilter + ")") + ")" + groupQuery;
             // The OR wrapper is added only when a group term exists.
             if (!string.IsNullOrEmpty(groupQuery))
             {
