@@ -140,7 +140,7 @@ namespace OdbcWrapper
                 short stringLengthPtr;
                 // The zero window handle and final argument 0 (no prompt) mean the driver never
                 // shows a dialog. A connection string it cannot complete fails instead.
-                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLDriverConnect(dbcHandle, System.IntPtr.Zero, connectionString, 256, tempString, 1024, out stringLengthPtr, 0);
+                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLDriverConnect(dbcHandle, System.IntPtr.Zero, connectionString, (short)connectionString.Length, tempString, 1024, out stringLengthPtr, 0);
                 if (IsOk(ret))
                 {
                     dbcConnected = true;
@@ -219,7 +219,7 @@ namespace OdbcWrapper
 
                 // Each fetch overwrites the bound buffers, so every value is copied out before the
                 // next fetch. Values are kept as newline-separated text and split after cleanup.
-                while (Odbc32InteropWrapper.SQLFetch(stmtHandle) != (int)SqlReturnCode.SqlNoData)
+                while (IsOk((SqlReturnCode)Odbc32InteropWrapper.SQLFetch(stmtHandle)))
                 {
                     names.Append(Marshal.PtrToStringAnsi(tableName));
                     names.Append("\n");
@@ -246,11 +246,6 @@ namespace OdbcWrapper
                     Odbc32InteropWrapper.SQLFreeStmt(stmtHandle, (short)FreeStmtOption.SqlClose);
                 }
 
-                if (environmentHandleAllocated)
-                {
-                    Odbc32InteropWrapper.SQLFreeEnv(environmentHandle);
-                }
-
                 if (dbcConnected)
                 {
                     Odbc32InteropWrapper.SQLDisconnect(dbcHandle);
@@ -259,6 +254,11 @@ namespace OdbcWrapper
                 if (dbcHandleAllocated)
                 {
                     Odbc32InteropWrapper.SQLFreeHandle((short)HandleType.Dbc, dbcHandle);
+                }
+
+                if (environmentHandleAllocated)
+                {
+                    Odbc32InteropWrapper.SQLFreeEnv(environmentHandle);
                 }
 
                 // The column buffers are allocated outside the try and freed here whether or not
