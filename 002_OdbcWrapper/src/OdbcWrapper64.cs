@@ -251,11 +251,6 @@ namespace OdbcWrapper
                     Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
                 }
 
-                if (envHOk)
-                {
-                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
-                }
-
                 if (dbcConnOk)
                 {
                     Odbc64InteropWrapper.SQLDisconnect(dbcHandle);
@@ -265,6 +260,17 @@ namespace OdbcWrapper
                 {
                     Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
                 }
+
+                if (envHOk)
+                {
+                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
+                }
+
+                Marshal.FreeHGlobal(Catalog);
+                Marshal.FreeHGlobal(Table);
+                Marshal.FreeHGlobal(Schema);
+                Marshal.FreeHGlobal(Type);
+                Marshal.FreeHGlobal(Remarks);
             }
 
             // The collected text is split on '\n', and empty or whitespace-only names are dropped.
@@ -599,6 +605,15 @@ namespace OdbcWrapper
                 {
                     Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
                 }
+
+                Marshal.FreeHGlobal(PK_TABLE_CAT);
+                Marshal.FreeHGlobal(PK_TABLE_NAME);
+                Marshal.FreeHGlobal(PK_TABLE_SCHEM);
+                Marshal.FreeHGlobal(PK_COLUMN_NAME);
+                Marshal.FreeHGlobal(FK_TABLE_CAT);
+                Marshal.FreeHGlobal(FK_TABLE_NAME);
+                Marshal.FreeHGlobal(FK_TABLE_SCHEM);
+                Marshal.FreeHGlobal(FK_COLUMN_NAME);
             }
             return relationsInfo;
         }
@@ -731,9 +746,9 @@ namespace OdbcWrapper
                 rowStatusArray = AllocatePinnedMemory(int_rowStatusArray, allocatedObjects);
 
                 returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_STATUS_PTR, rowStatusArray, -4);
-                // rowCount is boxed here, so this pins a separate 4-byte cell for
+                // A long is boxed here, so this pins a separate 8-byte cell for
                 // SQL_ATTR_ROWS_FETCHED_PTR. Reassigning rowCount later does not touch this cell.
-                rowsFetchedArray = AllocatePinnedMemory(rowCount, allocatedObjects);
+                rowsFetchedArray = AllocatePinnedMemory(0L, allocatedObjects);
 
                 returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROWS_FETCHED_PTR, rowsFetchedArray, -4);
             
@@ -866,7 +881,7 @@ namespace OdbcWrapper
                 {
                     // The number of rows the driver placed in this batch, read from the pinned
                     // rows-fetched cell.
-                    rowsFetched = Marshal.ReadInt32(rowsFetchedArray);
+                    rowsFetched = (int)Marshal.ReadInt64(rowsFetchedArray);
 
                     System.Diagnostics.Trace.WriteLine("Rows fetched: " + rowsFetched.ToString());
                     for (int i = 0; i < rowsFetched; i++)
@@ -883,7 +898,11 @@ namespace OdbcWrapper
                             // SQL_TYPE_DATE, and 5120 otherwise. Decimal and date text is parsed
                             // with Convert, which uses the current culture and throws on text it
                             // cannot parse.
-                            if (listSqlDataTypes[j] == SqlDataTypes.SQL_INTEGER)
+                            if (outputLenList[j][i] == -1)
+                            {
+                                value.Add(null);
+                            }
+                            else if (listSqlDataTypes[j] == SqlDataTypes.SQL_INTEGER)
                             {
                                 int intvalue = Marshal.ReadInt32(IntPtr.Add(item, i * 4));
                                 value.Add(intvalue);
