@@ -77,7 +77,7 @@ namespace Repository.UserDirectoryConnectors.OpenLDAP
 
                 AuthType authType = isAnonymous ? AuthType.Anonymous : AuthType.Basic;
 
-                Match m = Regex.Match(path, LDAP_PATTERN);
+                Match m = Regex.Match(path, LDAP_PATTERN, RO);
                 int port;
                 if (m.Groups[5].Success)
                 {
