@@ -88,7 +88,8 @@ namespace Repository.Communication.StaticContent
 
             // The resolved path must still start with rootPath, so "../" segments cannot climb out
             // of the folder.
-            if (!absolutePath.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase))
+            string rootWithSeparator = rootPath.TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            if (!absolutePath.StartsWith(rootWithSeparator, StringComparison.OrdinalIgnoreCase))
             {
                 LogDirectoryTraversalError(fileName);
                 return false;
