@@ -292,9 +292,9 @@ namespace Repository.Communication.StaticContent
             httpResponse.StatusCode = 206; //PARTIAL_CONTENT
             
             string contentCoding;
-            // SetHeaders may add a Content-Encoding, which then compresses the already-sliced
-            // range.
-            SetHeaders(reference, resourceType, fileLength, httpRequest, httpResponse, out contentCoding);
+            // A length of zero keeps SetHeaders from choosing compression, so the body matches the
+            // declared range length.
+            SetHeaders(reference, resourceType, 0L, httpRequest, httpResponse, out contentCoding);
             if (httpRequest.HttpMethod.Equals("GET"))
             {
                 var buffer = new byte[STREAM_BUFFER_SIZE];
