@@ -29,7 +29,10 @@ namespace Repository.Communication.VirtualPathProvider.Zip
             {
                 ZipEntry ze = entries[0];
                 stream.SetLength(ze.UncompressedSize);
-                ze.Extract(stream);
+                lock (_file)
+                {
+                    ze.Extract(stream);
+                }
                 // Rewinds so the caller reads the extracted bytes from the start.
                 stream.Seek(0, SeekOrigin.Begin);
             }
