@@ -411,7 +411,8 @@ namespace Repository.Domain
                 throw new ModelException("The supplied type " + modelType.FullName + " is not a schema path model type");
             }
 
-            var name = ResourceNames.ContainsKey(modelType) ? ResourceNames[modelType] : modelType.Name;
+            var objectType = ObjectContext.GetObjectType(modelType);
+            var name = ResourceNames.ContainsKey(objectType) ? ResourceNames[objectType] : modelType.Name;
             return lowerCase ? name.ToLowerInvariant() : name;
         }
 
@@ -525,9 +526,9 @@ namespace Repository.Domain
                     if (attr != null)
                     {
                         // The key is the CLR property name and the value is the serialized
-                        // (public) name. A DataMember without an explicit Name can give a null
-                        // public name.
-                        PropertyNames[currentClass].Add(property.Name, attr.Name);
+                        // (public) name. A DataMember without an explicit Name uses the property
+                        // name as its public name.
+                        PropertyNames[currentClass].Add(property.Name, attr.Name ?? property.Name);
                     }
 
                     //Additional properties exported as part of the datamodel
