@@ -81,8 +81,13 @@ namespace Repository.Domain.Util
 
                         // Only the first parameter is kept; further ones are ignored.
                         var parameterList = splits[1].Trim().Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim());
-                        // First throws if the list is empty, e.g. for "min( )".
-                        string parameter = parameterList.First();
+                        // An empty list, e.g. for "min( )", yields null.
+                        string parameter = parameterList.FirstOrDefault();
+
+                        if (parameter == null)
+                        {
+                            return null;
+                        }
 
                         result = new TableColumnFunction(splits[0].ToLowerInvariant() == "min" ? TableColumnFunctionName.Min : TableColumnFunctionName.Max);
                         result.Parameters.Add(parameter);
