@@ -115,13 +115,15 @@ namespace Repository.Synchronization.Logs
             var newArchivedLogFiles = PrepareFilesForArchiving(newRolledLogFiles, successfullyArchivedLogFiles);
 
             _logger.Debug(() => string.Format(CultureInfo.InvariantCulture, "Adding logs to Db {0} ({1})", newArchivedLogFiles.AsCommaSeparatedString(), newRolledLogFiles.AsCommaSeparatedString()));
-            // Keys are bare file names. Two files with the same name in different subfolders make
-            // ToDictionary throw after the copies are made and before anything is recorded or
-            // deleted.
-            var fileNamesAndReferenceIds = AddLogsToDb(newArchivedLogFiles.Select(ConvertToFileReference).ToDictionary(kvp => kvp.Key, kvp => kvp.Value));
+            // Keys are the archive locations, so files with the same name in different subfolders
+            // stay distinct.
+            var fileNamesAndReferenceIds = AddLogsToDb(newArchivedLogFiles.Select(ConvertToFileReference).ToDictionary(kvp => kvp.Value.Location, kvp => kvp.Value));
 
             _logger.Debug(() => string.Format(CultureInfo.InvariantCulture, "Removing rolled log files '{0}' ({1})", fileNamesAndReferenceIds.AsCommaSeparatedString(), newRolledLogFiles.AsCommaSeparatedString()));
-            RemoveRolledLogFiles(successfullyArchivedLogFiles);
+            if (fileNamesAndReferenceIds.Count == newArchivedLogFiles.Count())
+            {
+                RemoveRolledLogFiles(successfullyArchivedLogFiles);
+            }
 
             return fileNamesAndReferenceIds;
         }
@@ -230,24 +232,34 @@ namespace Repository.Synchronization.Logs
         private Dictionary<string, Guid> AddLogsToDb(Dictionary<string, FileReference> logs)
         {
             var fileNamesAndReferenceIds = new Dictionary<string, Guid>();
-            // All inserts share one transaction. An exception is logged instead of thrown, so the
-            // result may hold only the entries added before it.
-            _repository.RunWithElevatedOrNoSecurityInTransaction(() =>
+            // All inserts share one transaction. An exception is logged and passed on so the
+            // transaction is rolled back, and the returned map is then empty, so no original is
+            // deleted.
+            try
             {
-                try
+                _repository.RunWithElevatedOrNoSecurityInTransaction(() =>
                 {
-                    var fileReferenceRepository = _repository.Factory.GetModelRepository<FileReference>();
-                    foreach (var log in logs)
+                    try
                     {
-                        var newReferenceId = AddLogfile(log.Value, fileReferenceRepository);
-                        fileNamesAndReferenceIds.Add(log.Key, newReferenceId);
+                        var fileReferenceRepository = _repository.Factory.GetModelRepository<FileReference>();
+                        foreach (var log in logs)
+                        {
+                            var newReferenceId = AddLogfile(log.Value, fileReferenceRepository);
+                            fileNamesAndReferenceIds.Add(log.Key, newReferenceId);
+                        }
                     }
-                }
-                catch (Exception ex)
-                {
-                    _logger.Warn("Failed to add loggs to database.", ex);
-                }
-            });
+                    catch (Exception ex)
+                    {
+                        _logger.Warn("Failed to add loggs to database.", ex);
+                        throw;
+                    }
+                });
+            }
+            catch (Exception)
+            {
+                // The transaction was not committed, so none of the ids are stored.
+                fileNamesAndReferenceIds.Clear();
+            }
 
 
             return fileNamesAndReferenceIds;
