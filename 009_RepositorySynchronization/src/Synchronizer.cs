@@ -199,7 +199,7 @@ namespace Repository.Synchronization
         /// </summary>
         private void StartSync()
         {
-            if (IsPaused)
+            if (IsPaused || !IsEnabled)
             {
                 return;
             }
