@@ -166,6 +166,8 @@ namespace Repository.Users.Support
                 _userSyncLog.Info(() => string.Format(CultureInfo.InvariantCulture, "UpdateUserIfNeeded: User has changes that will be applied: onam={0}, nnam={1}; user credential(s) will be updated", u.Name, entity.FullName));
                 u.Name = entity.FullName;
                 u.UserDirectoryConnectorName = udName;
+                if (u.Attributes == null)
+                    u.Attributes = new List<UserAttribute>();
                 u.Attributes.Clear();
                 u.Attributes.AddRange(AttrExternToDb(entity));
                 u.RemovedExternally = false;
