@@ -155,6 +155,7 @@ namespace Repository.Users
         {
             Type = mergeJob.Type;
             UserIds = mergeJob.UserIds;
+            AddUdcIdsFrom(mergeJob);
             // The merged job's call context is kept only when it has one; imports carry none.
             CallContext = mergeJob.CallContext ?? CallContext;
         }
