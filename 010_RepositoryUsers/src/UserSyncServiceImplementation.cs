@@ -117,10 +117,9 @@ namespace Repository.Users
                             udcFullName));
                         DebugLogSettingsOf(udcFullName, udc);
                         // udToOldUsers is keyed by the directory name as the connector reports it,
-                        // while udName is trimmed and upper-cased. A match only happens when the
-                        // two spellings are equal.
-                        var onlySyncOldUsers = udToOldUsers.ContainsKey(udName);
-                        var onlyOldUsers = onlySyncOldUsers ? udToOldUsers[udName].ToArray() : new string[] {};
+                        // so the lookup uses udcName rather than the trimmed, upper-cased udName.
+                        var onlySyncOldUsers = udToOldUsers.ContainsKey(udcName);
+                        var onlyOldUsers = onlySyncOldUsers ? udToOldUsers[udcName].ToArray() : new string[] {};
                         // When a directory is limited to old users but has none, nothing is
                         // fetched and an empty set is stored. An empty filter must not turn into
                         // an unfiltered full fetch.
@@ -187,7 +186,7 @@ namespace Repository.Users
             else if (udsOnlySyncLoggedInUsers.Any())
             {
                 var udcsOnlySyncLoggedInUsers = udsOnlySyncLoggedInUsers.Select(dbUd => configuredUdcs[dbUd.ID].UserDirectoryName).ToArray();
-                var udToAllOldUsers = _userRepository.GetOldQrsUsers(udcsOnlySyncLoggedInUsers);
+                var udToAllOldUsers = _userRepository.GetOldQrsUsers(udcsOnlySyncLoggedInUsers.Select(udc => udc.Trim().ToUpperInvariant()).ToArray());
 
                 udcToOldUsers = new Dictionary<string, IEnumerable<string>>();
                 foreach (var udc in udcsOnlySyncLoggedInUsers)
@@ -195,7 +194,7 @@ namespace Repository.Users
                     // A directory set to sync only logged-in users still gets an entry when it has
                     // no known users. The empty entry makes SaveUsers skip the fetch instead of
                     // pulling everyone.
-                    udcToOldUsers.Add(udc, udToAllOldUsers.ContainsKey(udc) ? udToAllOldUsers[udc].Keys : new List<string>());
+                    udcToOldUsers.Add(udc, udToAllOldUsers.ContainsKey(udc.Trim().ToUpperInvariant()) ? udToAllOldUsers[udc.Trim().ToUpperInvariant()].Keys : new List<string>());
                 }
             }
             else
