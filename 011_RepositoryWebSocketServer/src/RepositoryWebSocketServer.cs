@@ -32,6 +32,7 @@ namespace Repository.WebSocketServer
         private readonly ILifetimeScope _repositoryWebSocketServerLifetimeScope;
 
         private IHttpListenerWrapper _httpListener;
+        private readonly ICertSetup _certSetup;
 
         public RepositoryWebSocketServer(IHttpListenerWrapper httpListener, IRepositoryWebSocketFactory webSocketFactory,
             ILifetimeScopeResolver lifetimeScopeResolver, IQSLogManager logManager,
@@ -47,9 +48,10 @@ namespace Repository.WebSocketServer
             _webSocketServerSessions = new ConcurrentDictionary<Guid, IRepositoryWebSocketSession>();
 
             _repositoryWebSocketServerLifetimeScope = repositoryWebSocketServerLifetimeScope;
+            _certSetup = certSetup;
 
-            // The certificate is set up for this fixed port, not for the port later passed to
-            // Start.
+            // The certificate is set up for this fixed port here; Start also sets it up for the
+            // port passed to it.
             var curentPort = 4239;
             certSetup.InstallSSLIfNotPresent(curentPort);
         }
@@ -58,6 +60,7 @@ namespace Repository.WebSocketServer
         {
             // The "+" wildcard binds every host name on the port; Start cannot be called again
             // after Stop because the listener is nulled.
+            _certSetup.InstallSSLIfNotPresent(port);
             _httpListener.Prefixes.Add($"https://+:{port}/");
             _httpListener.Start();
 
