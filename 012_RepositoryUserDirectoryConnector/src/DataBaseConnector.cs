@@ -241,8 +241,8 @@ namespace Repository.UserDirectoryConnectors.ODBC
             // A null or empty list adds no WHERE clause, so every user row is read.
             if (filters != null && filters.Count > 0)
             {
-                // The column side is lowercased; the filter values are bound exactly as passed in.
-                commandString += BuildColumnFilter(command, string.Format(CultureInfo.CurrentUICulture, "LOWER(b.{0})", COLUMN_USERID), filters);
+                // The column side is lowercased; the filter values are lowercased before binding.
+                commandString += BuildColumnFilter(command, string.Format(CultureInfo.CurrentUICulture, "LOWER(b.{0})", COLUMN_USERID), filters.Select(f => f?.ToLowerInvariant()).ToList());
             }
 
             Log(LogType.INFO, $"SQL command '{commandString}' built");
