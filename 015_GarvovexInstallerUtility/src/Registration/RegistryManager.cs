@@ -330,7 +330,11 @@ namespace Garvovex.Installer.Utility.Registration
 
                 // Writing the default value first creates the product key, and the writes below
                 // only add values to it.
-                WriteKey(baseKey, uninstallSubKey, productName, "", "", RegistryValueKind.String);
+                if (string.IsNullOrEmpty(WriteKey(baseKey, uninstallSubKey, productName, "", "", RegistryValueKind.String)))
+                {
+                    Logger.AppendToLog(string.Format("Error! Could not create Registry Key '{0}' in '{1}'.", productName, uninstallSubKey));
+                    return false;
+                }
 
                 #endregion
 
@@ -372,7 +376,8 @@ namespace Garvovex.Installer.Utility.Registration
                 return false;
             }
 
-            // True only means no exception escaped. Individual value writes may still have failed.
+            // True only means the product key was written and no exception escaped. Individual
+            // value writes may still have failed.
             return true;
         }
 
