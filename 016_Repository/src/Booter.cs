@@ -155,6 +155,7 @@ namespace Repository
                 using (var installer = new AssemblyInstaller(Assembly.GetExecutingAssembly(), null) { UseNewContext = true })
                 {
                     IDictionary savedState = new Hashtable();
+                    var committed = false;
 
                     try
                     {
@@ -162,6 +163,7 @@ namespace Repository
                         // The saved state is written only after Commit succeeds, so the file
                         // exists only for a finished install.
                         installer.Commit(savedState);
+                        committed = true;
 
                         var serializer = new DataContractSerializer(typeof(IDictionary));
                         using (var stream = File.Create(GetServiceInstallerSavedStateFileName()))
@@ -171,9 +173,11 @@ namespace Repository
                     }
                     catch
                     {
-                        // Errors from rollback are swallowed so the first failure does not turn
-                        // into a crash.
-                        try { installer.Rollback(savedState); } catch {}
+                        // Errors from rollback are swallowed so the first failure is the one
+                        // reported.
+                        if (!committed)
+                            try { installer.Rollback(savedState); } catch {}
+                        throw;
                     }
                 }
             }
