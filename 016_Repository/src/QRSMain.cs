@@ -530,8 +530,9 @@ namespace Repository
 		}
 
 		/// <summary>
-		/// Entry point for the service host. terminate is called only in bootstrap or standalone
-		/// mode. A hosted service that fails here is not terminated; the failure is only logged.
+		/// Entry point for the service host. terminate is called when Main returns in bootstrap or
+		/// standalone mode, and in every mode when startup throws; a hosted service's terminate
+		/// stops the service.
 		/// </summary>
 		public void Run(string[] args, Action<int> terminate)
 		{
@@ -700,9 +701,9 @@ namespace Repository
 		{
 			try
 			{
-				// The database phase has its own catch, which logs and returns before the finally
-				// block below. So when the databases fail, neither RemoveActiveLock nor the
-				// shutdown-completed event runs from here.
+				// The database phase has its own catch, which logs, sets the shutdown-completed
+				// event and rethrows before the finally block below. So when the databases fail,
+				// RemoveActiveLock does not run from here.
 				if (_bootstrapHandler.RequiresDatabaseAccess())
 				{
 					if (_nodeConfig.CommandLine.CreateDatabases)
@@ -723,7 +724,8 @@ namespace Repository
 			{
 				_systemLog.Error("Fatal exception during startup", ex);
 				_logMaster.AddServiceLogging(_logManager, GetType(), QSLogLevel.Error, UseCase.Installation, ex.HResult, ex.Message, (ex.InnerException != null) ? ex.InnerException.Message : string.Empty);
-				return;
+				_shutdownCompletedEvent.Set();
+				throw;
 			}
 			try
 			{
