@@ -190,6 +190,7 @@ namespace Repository.Core.BackgroundWork
 			catch (Exception e)
 			{
 				_log.Error(Format.AsInvariant($"An exception occured during execution of {work.Name}."), e);
+				work.TryRelease();
 			}
 			finally
 			{
