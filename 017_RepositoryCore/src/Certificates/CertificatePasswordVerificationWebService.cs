@@ -169,8 +169,8 @@ namespace Repository.Core.Certificates
                         {
                             var j = input.IndexOf("&", i, StringComparison.Ordinal);
                             var l = j != -1 ? j : input.Length;
-                            pwd =
-                                input.Substring(i + (PWD_FORM_NAME + "=").Length, l - i - (PWD_FORM_NAME + "=").Length)
+                            pwd = System.Net.WebUtility.UrlDecode(
+                                input.Substring(i + (PWD_FORM_NAME + "=").Length, l - i - (PWD_FORM_NAME + "=").Length))
                                     .Trim();
                         }
                         certPackage = securitySetup.WrapCertData(CertificatePackageDataHelper.Convert(_certPackageData));
