@@ -93,7 +93,7 @@ namespace Repository.Core.Certificates
                     {
                         if (pong)
                         {
-                            machinesToDistributeTo.Add(host, host.DnsSafeHost);
+                            lock (machinesToDistributeTo) machinesToDistributeTo.Add(host, host.DnsSafeHost);
                         }
 
                         if (Interlocked.Decrement(ref runningPingTasks) == 0)
@@ -106,7 +106,7 @@ namespace Repository.Core.Certificates
                     {
                         if(hasHttps)
                         {
-                            nodesWithHttps.Add(host, true);
+                            lock (nodesWithHttps) nodesWithHttps.Add(host, true);
                         }
 
                         if(Interlocked.Decrement(ref runningPingTasks) == 0)
@@ -115,7 +115,7 @@ namespace Repository.Core.Certificates
                         }
                     });
                 });
-                mre.WaitOne();
+                if (uris.Count > 0) mre.WaitOne();
             }
 
             //If a node already answers over https, remove the distribution request
@@ -154,7 +154,7 @@ namespace Repository.Core.Certificates
                     {
                         TrySendAsync(service, hostsWithDuePackages[dnsHostname].CertData, result =>
                         {
-                            if (result) updatedServices.Add(service);
+                            if (result) lock (updatedServices) updatedServices.Add(service);
 
                             if (Interlocked.Decrement(ref runningTasks) == 0)
                             {
