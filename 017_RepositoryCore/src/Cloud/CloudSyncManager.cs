@@ -117,9 +117,9 @@ namespace Repository.Core.Cloud
             // This is set before the task starts so that a concurrent request sees the stream as
             // running. It is called only under the lock while no job is running.
             _runningJob = queueItem;
-            // The token only keeps the task from starting if it is already cancelled. It is not
-            // passed to the worker.
-            Task.Factory.StartNew(Execute, _cancellationTokenSource.Token);
+            // No token is given, so the task always runs and clears _runningJob. Execute checks
+            // for cancellation itself.
+            Task.Factory.StartNew(Execute);
         }
 
         private bool UpdateSyncStatus(QueueItem queueItem, SyncStreamStatusEnum status)
@@ -165,9 +165,9 @@ namespace Repository.Core.Cloud
         {
             // Cancellation is checked only between jobs, and a running SyncStream call is not
             // interrupted.
-            while (!_cancellationTokenSource.IsCancellationRequested)
+            while (true)
             {
-                if (_runningJob != null)
+                if (_runningJob != null && !(_cancellationTokenSource?.IsCancellationRequested ?? true))
                 {
                     try
                     {
