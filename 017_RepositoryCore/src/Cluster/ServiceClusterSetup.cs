@@ -213,9 +213,11 @@ namespace Repository.Core.Cluster
                 }
             }
 
-            // RootFolder may be blank here when all three subfolders are set. CreatedDirectory
-            // then receives a blank path, which Path.GetFullPath rejects.
-            serviceCluster.Settings.SharedPersistenceProperties.RootFolder = CreatedDirectory(serviceCluster.Settings.SharedPersistenceProperties.RootFolder);
+            // RootFolder may be blank here when all three subfolders are set. It is then left
+            // blank and only the subfolders are created.
+            serviceCluster.Settings.SharedPersistenceProperties.RootFolder = string.IsNullOrWhiteSpace(serviceCluster.Settings.SharedPersistenceProperties.RootFolder)
+                ? serviceCluster.Settings.SharedPersistenceProperties.RootFolder
+                : CreatedDirectory(serviceCluster.Settings.SharedPersistenceProperties.RootFolder);
             // Stored in a field because GeneratePathFromRoot reads it for the three derived
             // subfolders below.
             _rootFolder = serviceCluster.Settings.SharedPersistenceProperties.RootFolder;
@@ -270,7 +272,7 @@ namespace Repository.Core.Cluster
                 }
             }
 
-            serviceCluster.Settings.SharedPersistenceProperties.RootFolder = CreatedDirectory(rootFolder);
+            serviceCluster.Settings.SharedPersistenceProperties.RootFolder = String.IsNullOrWhiteSpace(rootFolder) ? rootFolder : CreatedDirectory(rootFolder);
 
             serviceCluster.Settings.SharedPersistenceProperties.AppFolder =
                 CreatedDirectory(string.IsNullOrWhiteSpace(serviceCluster.Settings.SharedPersistenceProperties.AppFolder)
@@ -484,10 +486,11 @@ namespace Repository.Core.Cluster
                     // earlier values.
                     using (var xmlReader = XmlReader.Create(FilePath))
                     {
-                        while (xmlReader.Read())
+                        while (!xmlReader.EOF)
                         {
                             if (xmlReader.NodeType != XmlNodeType.Element)
                             {
+                                xmlReader.Read();
                                 continue;
                             }
 
@@ -522,8 +525,8 @@ namespace Repository.Core.Cluster
                 switch (localName)
                 {
                     case "ServiceClusterName":
-                        // ReadInnerXml moves the reader past the element, so the outer Read loop
-                        // continues after it.
+                        // ReadInnerXml moves the reader past the element, so the outer loop
+                        // continues from the next node.
                         _serviceCluster.Name = xmlReader.ReadInnerXml();
                         break;
                     case "DatabaseHost":
@@ -581,6 +584,7 @@ namespace Repository.Core.Cluster
                     // Unknown elements, including container elements, are skipped without failing.
                     default:
                         _log.Debug(string.Format(CultureInfo.InvariantCulture, "Unknown element {0} not read", localName));
+                        xmlReader.Read();
                         break;
                 }
 
