@@ -73,7 +73,7 @@ namespace Repository.Core.ContractResolvers
         /// type, or null when there is none.
         /// </summary>
         private static Type GetModelTypeFromGenericList(Type type) =>
-            type.GetInterfaces()
+            new[] { type }.Concat(type.GetInterfaces())
                 .Where(x => x.IsGenericType && x.GetGenericTypeDefinition() == typeof(System.Collections.Generic.IEnumerable<>))
                 .Select(x => x.GetGenericArguments().FirstOrDefault())
                 .Where(x => x != null)
