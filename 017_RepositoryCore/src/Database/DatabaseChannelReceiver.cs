@@ -38,6 +38,7 @@ namespace Repository.Core.Database
           // The callback given to the connection restarts listening from scratch, so a lost
           // connection gets a new connection and channel.
           Start(reconnectAction);
+          reconnectAction?.Invoke();
         });
         receiverConnection.Open();
         _channel = _connectionFactory.CreateNotificationChannel(receiverConnection, _channelName);

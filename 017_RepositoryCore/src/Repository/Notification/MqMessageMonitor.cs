@@ -72,9 +72,9 @@ namespace Repository.Core.Repository.Notification
         private void ConnectDb()
         {
             var databaseChannelReceiver = _databaseChannelReceiverProvider(_databaseInformation, PG_MESSAGE_ADDED_ALERT_CHANNEL, _systemLog, HandleMessageAdded);
-            // Passing ConnectDb as the restart callback lets the receiver open a fresh connection
-            // through the same path after it drops.
-            databaseChannelReceiver.Start(ConnectDb);
+            // The receiver reopens its own connection and channel after a drop, so no reconnect
+            // action is passed: ConnectDb there would add a second listener on every reconnect.
+            databaseChannelReceiver.Start();
         }
 
         public void RegisterMqMessageAddedEventHandler(EventHandler<MqMessageAddedEventArgs> handler, params Parameters[] parameters)
