@@ -99,7 +99,7 @@ namespace Repository.Core.Database
             {
                 try
                 {
-                    return State != ConnectionState.Open && !Ping();
+                    return State == ConnectionState.Open && Ping();
                 }
                 catch (Exception)
                 {
