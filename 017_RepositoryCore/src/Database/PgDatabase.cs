@@ -367,6 +367,7 @@ namespace Repository.Core.Database
 				catch
 				{
 					command?.Dispose();
+					throw;
 				}
 
 				return command;
