@@ -20,7 +20,7 @@ namespace Repository.Core.Database
 		const string QUERY_UPDATE_DUPLICATED_RECORDS = @"UPDATE @tableName 
 			SET @firstKeyField = @firstKeyField || '-' || @idField::varchar 
 			WHERE ""ID"" IN (SELECT ""ID""
-			FROM (SELECT ""ID"", row_number() OVER() rnum
+			FROM (SELECT ""ID"", row_number() OVER(PARTITION BY @keyFieldList) rnum
 			FROM (SELECT ""ID"", @keyFieldList, ""ModifiedDate""
 			FROM @tableName
 			WHERE (@keyFieldList) IN (SELECT @keyFieldList FROM @tableName GROUP BY @keyFieldList HAVING COUNT(*)>1)) x) y
