@@ -32,7 +32,7 @@ namespace Repository.Core.Database.QuerySupport
 
 		/// <summary>
 		/// Keeps the first row of each duplicated key group and appends "-" plus the row ID to the
-		/// first key field of the others, making the keys distinct; row_number() OVER() has no
+		/// first key field of the others, making the keys distinct; the row numbering has no
 		/// ordering, so which row is kept is not fixed.
 		/// </summary>
 		private const string QUERY_UPDATE_DUPLICATED_RECORDS = @"
@@ -41,7 +41,7 @@ namespace Repository.Core.Database.QuerySupport
 			WHERE ""ID"" IN (
 				SELECT ""ID""
 				FROM (
-					SELECT ""ID"", row_number() OVER() rnum
+					SELECT ""ID"", row_number() OVER(PARTITION BY @keyFieldList) rnum
 					FROM (
 						SELECT ""ID"", @keyFieldList, ""ModifiedDate""
 						FROM @tableName
