@@ -94,9 +94,9 @@ namespace Repository.Core.Engine
             }
             else
             {
-                // TraceValue is dereferenced here without the null check used for the trace
-                // header, so a user context reaching this line needs a non-null TraceValue.
-                location.AsDirectConnectionAsync(user.UserDirectory, user.UserId, userContext.ProxySession, userContext.TraceValue.Proxy).Wait();
+                // TraceValue is checked for null here as for the trace header; a null TraceValue
+                // passes the default proxy value.
+                location.AsDirectConnectionAsync(user.UserDirectory, user.UserId, userContext.ProxySession, userContext.TraceValue != null ? userContext.TraceValue.Proxy : default).Wait();
             }
 
             return location;
