@@ -74,16 +74,15 @@ namespace Repository.Core.Engine.Logging
                     var numberOfColumnsForThisFacility = buffer[++bufferIndex];
 
                     facilityStr = _logPackageStringParser.ReadStringEnsureBuffer(stream, ref buffer, ref bufferIndex, ref numBytes, LogPackageSizeLength.OneByte, bufferSize, "Facility in config package");
-                    var facility = MapToFacilityEnum(facilityStr);
-
                     var columnMapping = new List<string>();
 
                     for (var j = 0; j < numberOfColumnsForThisFacility; j++)
                     {
-                        var col = _logPackageStringParser.ReadStringEnsureBuffer(stream, ref buffer, ref bufferIndex, ref numBytes, LogPackageSizeLength.OneByte, bufferSize, "Column of facility " + facility.ToString());
+                        var col = _logPackageStringParser.ReadStringEnsureBuffer(stream, ref buffer, ref bufferIndex, ref numBytes, LogPackageSizeLength.OneByte, bufferSize, "Column of facility " + facilityStr);
                         columnMapping.Add(col);
                     }
 
+                    var facility = MapToFacilityEnum(facilityStr);
                     facilityColumnMappings.Add(facility, columnMapping);
                 }
                 catch (Exception e)
