@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
@@ -37,22 +38,23 @@ namespace Repository.Core.Engine.Logging
 
             byteIndex += lengthLength - 1;
 
-            var contentStr = new StringBuilder();
+            // The bytes are decoded once at the end, so a character split across two reads stays whole.
+            var content = new List<byte>();
 
             for (var i = 0; i < numberOfBytesToRead; )
             {
-                if (!EnsureBufferedBytes(serverStream, ref buffer, ref byteIndex, ref numBytes, numberOfBytesToRead, bufferSize))
+                if (!EnsureBufferedBytes(serverStream, ref buffer, ref byteIndex, ref numBytes, 1, bufferSize))
                 {
                     throw new LogPackageProtocolException("No data when trying to read from stream. " + errorMessage);
                 }
 
-                var count = Math.Min(numberOfBytesToRead - i, (buffer.Count() - byteIndex - 1));
-                contentStr.Append(Encoding.UTF8.GetString(buffer, ++byteIndex, count));
+                var count = Math.Min(numberOfBytesToRead - i, (numBytes - byteIndex - 1));
+                content.AddRange(new ArraySegment<byte>(buffer, ++byteIndex, count));
                 i = i + count;
 
-                byteIndex += numberOfBytesToRead - 1;
+                byteIndex += count - 1;
             }
-            return contentStr.ToString();
+            return Encoding.UTF8.GetString(content.ToArray());
         }
 
         private static int GetLength(LogPackageSizeLength sizeLength)
