@@ -154,7 +154,17 @@ namespace Repository.Core.Engine.Logging
 
             serverStream.BeginWaitForConnection(asyncResult =>
             {
-                serverStream.EndWaitForConnection(asyncResult);
+                try
+                {
+                    serverStream.EndWaitForConnection(asyncResult);
+                }
+                catch (Exception e)
+                {
+                    Log.Error("LogPipeServer failed to complete connection", e);
+                    serverStream.Dispose();
+                    ListenForNewEngine(token);
+                    return;
+                }
                 var task = HandleEngineLogs(serverStream, token);
             }, this);
         }
