@@ -70,6 +70,7 @@ namespace Repository.Core.Licensing.LicenseServer
             });
 
             _cancellationTokenSource = new CancellationTokenSource();
+            var token = _cancellationTokenSource.Token;
 
             // The loop runs a pass first and then waits, so messages queued before start are
             // handled without needing an event.
@@ -77,12 +78,12 @@ namespace Repository.Core.Licensing.LicenseServer
             {
                 // Stop cancels this token and sets the event, so a pending wait returns and the
                 // loop exits.
-                while (!_cancellationTokenSource.Token.IsCancellationRequested)
+                while (!token.IsCancellationRequested)
                 {
-                    ProcessMessages();
+                    ProcessMessages(token);
                     await Wait();
                 }
-            }, _cancellationTokenSource.Token);
+            }, token);
         }
 
         public void Stop()
@@ -112,11 +113,9 @@ namespace Repository.Core.Licensing.LicenseServer
 
         private bool ChangeState(MonitorState from, MonitorState to)
         {
-            // A single atomic compare-and-swap. Success means the state now equals the target,
-            // which also holds when it was already the target.
-            Interlocked.CompareExchange(ref _currentState, (int)to, (int)from);
-
-            return _currentState == (int)to;
+            // A single atomic compare-and-swap. Success means this call moved the state from the
+            // expected value to the target.
+            return Interlocked.CompareExchange(ref _currentState, (int)to, (int)from) == (int)from;
         }
 
         private void OnMqMessageAdded(object sender, MqMessageAddedEventArgs e)
@@ -124,13 +123,13 @@ namespace Repository.Core.Licensing.LicenseServer
             _event.Set();
         }
 
-        private void ProcessMessages()
+        private void ProcessMessages(CancellationToken token)
         {
             _workScope.Work<ILicenseServiceMqMessageHandler>(messageHandler =>
             {
                 // Blocks this thread on the handler result. A true result means more may be
                 // pending, so the event is set to run again without waiting.
-                if (messageHandler.ProcessMessages(_mqTopics, _cancellationTokenSource.Token).Result)
+                if (messageHandler.ProcessMessages(_mqTopics, token).Result)
                 {
                     _event.Set();
                 }
