@@ -104,8 +104,8 @@ namespace Repository.Core.Logging
 
         /// <summary>
         /// The steps run in order: copy, register, delete. Only files whose copy succeeded are
-        /// deleted. A failed database insert is logged inside AddLogsToDb and does not stop the
-        /// deletes, so a copied file can be deleted without a database entry.
+        /// deleted. A failed database insert is logged inside AddLogsToDb and rolls back the
+        /// registration, and then no rolled file is deleted, so the files stay for the next scan.
         /// </summary>
         public Dictionary<string, Guid> CopyToArchiveRepository(params string[] newRolledLogFiles)
         {
@@ -119,7 +119,10 @@ namespace Repository.Core.Logging
             var fileNamesAndReferenceIds = AddLogsToDb(newArchivedLogFiles.Select(ConvertToFileReference).ToDictionary(kvp => kvp.Key, kvp => kvp.Value));
 
             _logger.Debug(() => string.Format(CultureInfo.InvariantCulture, "Removing rolled log files '{0}' ({1})", fileNamesAndReferenceIds.AsCommaSeparatedString(), newRolledLogFiles.AsCommaSeparatedString()));
-            RemoveRolledLogFiles(successfullyArchivedLogFiles);
+            if (fileNamesAndReferenceIds.Count == newArchivedLogFiles.Count())
+            {
+                RemoveRolledLogFiles(successfullyArchivedLogFiles);
+            }
 
             return fileNamesAndReferenceIds;
         }
@@ -238,25 +241,35 @@ namespace Repository.Core.Logging
         private Dictionary<string, Guid> AddLogsToDb(Dictionary<string, FileReference> logs)
         {
             var fileNamesAndReferenceIds = new Dictionary<string, Guid>();
-            // All inserts share one transaction. An exception is caught inside the transaction
-            // delegate, so ids added before the failure still stay in the returned map.
-            _repository.RunWithElevatedOrNoSecurityInTransaction(
-                () =>
-                {
-                    try
+            // All inserts share one transaction. An exception is logged and passed on so the
+            // transaction is rolled back, and the returned map is then empty.
+            try
+            {
+                _repository.RunWithElevatedOrNoSecurityInTransaction(
+                    () =>
                     {
-                        var fileReferenceRepository = _repository.Factory.GetModelRepository<FileReference>();
-                        foreach (var log in logs)
+                        try
                         {
-                            var referenceId = AddLogfile(log.Value, fileReferenceRepository);
-                            fileNamesAndReferenceIds.Add(log.Key, referenceId);
+                            var fileReferenceRepository = _repository.Factory.GetModelRepository<FileReference>();
+                            foreach (var log in logs)
+                            {
+                                var referenceId = AddLogfile(log.Value, fileReferenceRepository);
+                                fileNamesAndReferenceIds.Add(log.Key, referenceId);
+                            }
                         }
-                    }
-                    catch (Exception e)
-                    {
-                        _logger.Warn("Failed to add loggs to database.", e);
-                    }
-                });
+                        catch (Exception e)
+                        {
+                            _logger.Warn("Failed to add loggs to database.", e);
+                            fileNamesAndReferenceIds.Clear();
+                            throw;
+                        }
+                    });
+            }
+            catch (Exception)
+            {
+                // The transaction was not committed, so none of the ids are stored.
+                fileNamesAndReferenceIds.Clear();
+            }
             return fileNamesAndReferenceIds;
         }
 
