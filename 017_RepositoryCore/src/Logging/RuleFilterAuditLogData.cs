@@ -34,7 +34,7 @@ namespace Repository.Core.Logging
                 this[RULE] = string.Join(",", rules.Select(r => r.Rule));
                 // Resource filters are joined with "+,+" rather than a plain comma.
                 this[RESOURCE_FILTER] = string.Join("+,+", rules.Select(r => r.ResourceFilter));
-                this[NAME] = String.Join(",", rules.Select(r => r.ResourceFilter));
+                this[NAME] = String.Join(",", rules.Select(r => r.Name));
                 this[RESOURCETYPE] = resourceType.Name;
                 // Context is logged as the raw number in invariant culture, not as an enum name.
                 this[CONTEXT] = context.ToString(CultureInfo.InvariantCulture);
