@@ -43,10 +43,12 @@ namespace Repository.Core.Maintenance.ExecutionResults
         {
             _workScope.WorkElevated<IExecutionResultRepository, ITransactionRepository>((executionResultRepository, transactionRepository) =>
             {
+                var allTasksDone = true;
                 foreach (var taskId in _taskIds)
                 {
-                    // A task locked by another instance is skipped, and this instance is then
-                    // marked complete.
+                    // A task locked by another instance is skipped, and counts as done for this
+                    // instance.
+                    var taskDone = false;
                     if (_executionResultMaintenanceTracker.TryTakeLock(this, taskId))
                     {
                         try
@@ -58,23 +60,27 @@ namespace Repository.Core.Maintenance.ExecutionResults
                             }
                             else
                             {
-                                // Nothing more to delete ends the work; the lock is then released
-                                // in finally.
-                                IsComplete = true;
+                                // Nothing more to delete ends the work for this task; the lock is
+                                // then released in finally.
+                                taskDone = true;
                             }
                         }
                         catch (Exception exception)
                         {
                             _log.Warn($"Exception encountered when deleting ExecutionResults for Task: {taskId}".AsInvariant(), exception);
                             // We don't want to continue trying if there is an error
-                            IsComplete = true;
+                            taskDone = true;
                         }
                         finally
                         {
                             // We should only release the lock when we are done with the work, which may have span multiple executions of the background work
-                            if (IsComplete)
+                            if (taskDone)
                             {
                                 _executionResultMaintenanceTracker.ReleaseLock(taskId);
+                            }
+                            else
+                            {
+                                allTasksDone = false;
                             }
                         }
                     }
@@ -84,6 +90,8 @@ namespace Repository.Core.Maintenance.ExecutionResults
                         IsComplete = true;
                     }
                 }
+
+                IsComplete = allTasksDone;
             });
         }
 
