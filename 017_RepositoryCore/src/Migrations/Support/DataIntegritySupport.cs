@@ -139,13 +139,13 @@ namespace Repository.Core.Migrations.Support
             }
             else
             {
-                var foreignKeyPropertyMap = map.PropertyMaps[relation.RelatedByPropertyName];
+                var foreignKeyPropertyMap = map.PropertyMaps.ContainsKey(relation.RelatedByPropertyName) ? map.PropertyMaps[relation.RelatedByPropertyName] : null;
                 if (map.PropertyMaps.ContainsKey(relation.RelatedByPropertyName))
                 {
                     similarForeignKeys = existingForeignKeys[UnquoteTableOrFieldName(foreignKeyPropertyMap.PgTableName)].Where(
                         fk => fk.ForeignTableName == UnquoteTableOrFieldName(relatedMap.PgTableName)).ToList();
                 }
-                if (!relation.IsSingle)
+                if (!relation.IsSingle && foreignKeyPropertyMap != null)
                 {
                     // For non-single relations, the property's table is also searched for keys
                     // that point back at this type's table.
