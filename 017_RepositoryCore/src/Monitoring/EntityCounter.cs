@@ -21,7 +21,7 @@ namespace Repository.Core.Monitoring
         private readonly IEntityPerformanceCounterPool _performanceCounterPool;
 
         private readonly BlockingCollection<ChangeInfo> _entityChangeQueue;
-        private readonly CancellationTokenSource _shutdownTokenSource;
+        private CancellationTokenSource _shutdownTokenSource;
         private readonly ManualResetEvent _shutdownCompletedEvent;
         private readonly ManualResetEvent _counterReadyEvent;
 
@@ -92,6 +92,10 @@ namespace Repository.Core.Monitoring
             if (_workerThread != null) return;
             if (!_nodeInfo.InTestMode) return;
             _logger.Info("Starting entity counter..");
+
+            if (_shutdownTokenSource.IsCancellationRequested)
+                _shutdownTokenSource = new CancellationTokenSource();
+            _shutdownCompletedEvent.Reset();
 
             // Registered before the worker starts, so changes arriving while existing entities are
             // counted wait in the queue until live mode.
