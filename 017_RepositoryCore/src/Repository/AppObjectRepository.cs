@@ -121,7 +121,8 @@ namespace Repository.Core.Repository
 		}
 
         /// <summary>
-        /// The skipDraftCleanup flag lets a cascade delete skip the source and draft relinking.
+        /// The skipDraftCleanup flag lets a cascade delete skip the source and draft relinking and
+        /// the audit entry, which the cascade delete writes itself.
         /// </summary>
         private void InternalExecuteDelete(IEnumerable<AppObject> items, bool skipDraftCleanup = false)
         {
@@ -137,7 +138,8 @@ namespace Repository.Core.Repository
                     {
 						// The app ID falls back to "0" when the object has no app, so the message
 						// is still built.
-						_logMaster.AddAuditActivityLogging(LogManager, GetType(), _userContext, item.ID.ToString(), item.Name, "/qrs/appobjectdelete", UseCase.DeleteAppOject, 0, "Success", $"Object of type '{item.ObjectType}' in app with id '{item.App?.ID.ToString() ?? "0"}' was deleted by '{_userContext.CurrentRealUser().UserName()}'", null);
+						if (!skipDraftCleanup)
+							_logMaster.AddAuditActivityLogging(LogManager, GetType(), _userContext, item.ID.ToString(), item.Name, "/qrs/appobjectdelete", UseCase.DeleteAppOject, 0, "Success", $"Object of type '{item.ObjectType}' in app with id '{item.App?.ID.ToString() ?? "0"}' was deleted by '{_userContext.CurrentRealUser().UserName()}'", null);
 
                         if (!skipDraftCleanup)
                         {
