@@ -238,9 +238,12 @@ namespace Repository.Core.Repository
 
         private void HandlePublishProperties(App app, App persistedApp, IEnumerable<RepositoryObjectPair<App>> itemPairs)
         {
-            if (IsSettingStream(app, persistedApp) && !_userContext.UserActions.IsAnySet(UserActions.PublishApp))
+            if (IsSettingStream(app, persistedApp))
             {
-                throw new SecurityException(() => QRS.repository_core_repository_apprepository_update_publish_forbidden);
+                if (!_userContext.UserActions.IsAnySet(UserActions.PublishApp))
+                    throw new SecurityException(() => QRS.repository_core_repository_apprepository_update_publish_forbidden);
+
+                app.PublishTime = DateTime.UtcNow;
             }
 
             // Unpublishing clears TargetAppId on other apps that point at this one, excluding apps
