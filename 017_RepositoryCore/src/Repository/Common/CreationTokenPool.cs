@@ -13,6 +13,7 @@ namespace Repository.Core.Repository.Common
         private readonly ConcurrentStack<AutoResetEvent> _waiters;
         private readonly IQSLog _logger;
         private readonly Timer _timer;
+        private readonly object _sync = new object();
         private bool _disposed;
 
         public CreationTokenPool(IQSLogManager logManager)
@@ -72,10 +73,26 @@ namespace Repository.Core.Repository.Common
 
             // Lazy makes sure only one CreationToken, and so one waiter, is built per id even when
             // GetOrAdd runs its factory on several threads at once.
-            var item = _tokens.GetOrAdd(id, x => new Lazy<CreationToken>(() => new CreationToken(x, ObtainWaiter())));
-            // Returns true when the token was free or already held by this transaction, and false
-            // after blocking until another holder released it.
-            return item.Value.Acquire(transactionID);
+            Lazy<CreationToken> item;
+            lock (_sync)
+            {
+                item = _tokens.GetOrAdd(id, x => new Lazy<CreationToken>(() => new CreationToken(x, ObtainWaiter())));
+                item.Value.Pending++;
+            }
+
+            try
+            {
+                // Returns true when the token was free or already held by this transaction, and false
+                // after blocking until another holder released it.
+                return item.Value.Acquire(transactionID);
+            }
+            finally
+            {
+                lock (_sync)
+                {
+                    item.Value.Pending--;
+                }
+            }
         }
 
         public void ReleaseToken(Guid id, Guid transactionID)
@@ -129,19 +146,22 @@ namespace Repository.Core.Repository.Common
             var releaseTimeout = now - _releaseTimeout;
             foreach (var id in _tokens.Keys)
             {
-                if (_tokens.TryGetValue(id, out var item))
+                lock (_sync)
                 {
-                    // Only tokens released more than one clean interval ago are removed. A held
-                    // token keeps ReleaseTime at MaxValue, so it is never dropped here.
-                    if (item.Value.ReleaseTime < releaseTimeout && _tokens.TryRemove(id, out item))
+                    if (_tokens.TryGetValue(id, out var item))
                     {
-                        // The removed token is not disposed, so its event goes back to the pool
-                        // for reuse.
-                        ReturnWaiter(item.Value.Waiter);
-                    }
-                    else if (item.Value.AcquireTime < acquireTimeout)
-                    {
-                        item.Value.ForceRelease();
+                        // Only tokens released more than one clean interval ago are removed. A held
+                        // token keeps ReleaseTime at MaxValue, so it is never dropped here.
+                        if (item.Value.Pending == 0 && item.Value.ReleaseTime < releaseTimeout && _tokens.TryRemove(id, out item))
+                        {
+                            // The removed token is not disposed, so its event goes back to the pool
+                            // for reuse.
+                            ReturnWaiter(item.Value.Waiter);
+                        }
+                        else if (item.Value.AcquireTime < acquireTimeout)
+                        {
+                            item.Value.ForceRelease();
+                        }
                     }
                 }
             }
@@ -165,6 +185,7 @@ namespace Repository.Core.Repository.Common
             private bool _disposed;
 
             public AutoResetEvent Waiter { get; private set; }
+            public int Pending { get; set; }
             public DateTime AcquireTime { get; private set; }
             public DateTime ReleaseTime { get; private set; }
 
