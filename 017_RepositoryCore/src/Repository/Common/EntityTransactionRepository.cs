@@ -821,8 +821,21 @@ internal class EntityTransactionRepository : ITransactionRepository
             var dbChildSingleItem = (IPersistableObject) dbItemEntry.Reference(childSingleProperty.Name).CurrentValue;
             var childSingleItem = (IPersistableObject) itemEntry.Reference(childSingleProperty.Name).CurrentValue;
 
-            // Both sides of a single child are passed as they are, so a child present on only one
-            // side reaches UpdateEntities with a null.
+            // A child present on only one side is deleted or added; a pair is updated recursively.
+            if (dbChildSingleItem == null || childSingleItem == null)
+            {
+                if (dbChildSingleItem != null)
+                {
+                    context.Entry(dbChildSingleItem).State = EntityState.Deleted;
+                }
+                else if (childSingleItem != null)
+                {
+                    itemAction(childSingleItem);
+                    ReloadEntities(context, childSingleItem);
+                    dbItemEntry.Reference(childSingleProperty.Name).CurrentValue = childSingleItem;
+                }
+                continue;
+            }
             UpdateEntities(context, dbChildSingleItem, childSingleItem, itemAction);
         }
 
@@ -864,7 +877,7 @@ internal class EntityTransactionRepository : ITransactionRepository
         var joinedChildItems = dbChildItems.FullOuterJoin(childItems.Cast<T>(), x => x.ID, y => y.ID).ToList();
         foreach (var deletedItem in joinedChildItems.Where(x => x.Right == null).Select(x => x.Left))
         {
-            context.Entry(deletedItem).State = EntityState.Modified;
+            context.Entry(deletedItem).State = EntityState.Deleted;
             dbChildItems.Remove(deletedItem);
         }
 
