@@ -285,7 +285,7 @@ namespace Repository.Core.Repository.Common
                             foreach (var obj in array)
                             {
                                 object converted;
-                                Converter.TryConvertValue(obj.ToString(), propInfo.PropertyType, out converted);
+                                Converter.TryConvertValue(obj.ToString(), destinationArray, out converted);
                                 da.SetValue(converted, i++);
                             }
 
