@@ -245,7 +245,10 @@ namespace Repository.Core.Repository.Common
                 {
                     // This pauses only when a debugger is attached. The exception is still
                     // rethrown after it is logged.
-                    Debugger.Break();
+                    if (Debugger.IsAttached)
+                    {
+                        Debugger.Break();
+                    }
                     var s = string.Format(CultureInfo.InvariantCulture, "Fatal: TableRepository: BuildTable: {0}", e.Message);
                     _systemLog.Error(s);
                     throw;
