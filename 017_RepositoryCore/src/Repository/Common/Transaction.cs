@@ -224,6 +224,20 @@ namespace Repository.Core.Repository.Common
             }
         }
 
+        private void AddInsertManyOperation<T>(IEnumerable<T> items, bool ignoreRefs, bool ignoreInsertItemModifier) where T : class, IPersistableObject, ICopyable<T>
+        {
+            if (items.Any())
+            {
+                Action<IPersistableObject> inserModifer = InsertItemModification;
+                if (ignoreInsertItemModifier)
+                {
+                    inserModifer = o => { if (CreatedAndModifiedDateSet(o)) InsertItemModification(o); };
+                }
+
+                AddTransactionItem<T>(_transactionRepository.CreateInsertManyItems(items, inserModifer, ignoreRefs));
+            }
+        }
+
         private void AddUpdateOperation<T>(T item, T persistedItem) where T : class, IPersistableObject, ICopyable<T>
         {
             AddTransactionItem<T>(_transactionRepository.CreateUpdateItem(item, persistedItem, UpdateItemModification));
@@ -520,7 +534,7 @@ namespace Repository.Core.Repository.Common
                 }
             }
 
-            Queue(() => AddInsertManyOperation(items, ignoreRefs));
+            Queue(() => AddInsertManyOperation(items, ignoreRefs, ignoreInsertItemModifier));
 
             return true;
         }
