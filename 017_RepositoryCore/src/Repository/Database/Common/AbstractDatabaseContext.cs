@@ -344,7 +344,7 @@ namespace Repository.Core.Repository.Database.Common
                 {
                     output[i] = repositoryObject.ID;
                 }
-                else if (values[i] is IList && typeof(IRepositoryObject).IsAssignableFrom(values[i].GetType().GetGenericArguments()[0]))
+                else if (values[i] is IList && typeof(IRepositoryObject).IsAssignableFrom(values[i].GetType().GetGenericArguments().FirstOrDefault()))
                 {
                     IList list = values[i] as IList;
                     if (list.Count == 0)
