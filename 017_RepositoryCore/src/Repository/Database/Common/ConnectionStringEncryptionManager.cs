@@ -26,7 +26,7 @@ namespace Repository.Core.Repository.Database.Common
                 string ConnectionStringValue = string.Empty;
                 for (int i = 0; i < section.ConnectionStrings.Count; i++)
                 {
-                    if (section.ConnectionStrings[i].ConnectionString.Contains("Database=QSR"))
+                    if (string.Equals(section.ConnectionStrings[i].Name, s, StringComparison.OrdinalIgnoreCase))
                     {
                         ConnectionStringValue = section.ConnectionStrings[i].ConnectionString;
                         break;
