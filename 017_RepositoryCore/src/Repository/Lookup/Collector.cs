@@ -47,7 +47,7 @@ namespace Repository.Core.Repository.Lookup
 
             // Null when the pair resolves through a property getter; the cache ignores the
             // repository on that path.
-            var repository = this.GetRelatedModelRepository(modelType, itemType);
+            var repository = this.GetRelatedModelRepository(itemType, modelType);
             // Security is off only while the lookup is set up; a lazily evaluated result may be
             // enumerated after the scope has ended.
             using (_privileges.DisableSecurity())
@@ -57,8 +57,8 @@ namespace Repository.Core.Repository.Lookup
         }
 
         /// <summary>
-        /// Same lookup as Find, but the repository check uses the pair in the opposite order, so
-        /// the repository comes from the item's own type.
+        /// Same lookup as Find, with the repository check made for the same source and sought
+        /// pair.
         /// </summary>
         public IEnumerable<IRepositoryObject> FindReverse(Type modelType, IRepositoryObject sourceItem)
         {
