@@ -89,7 +89,8 @@ namespace Repository.Core.Repository
             IEnumerable<MimeType> updatedItems = null;
             TransactionUtility.RunInTransaction(() =>
             {
-                foreach (var itemPair in itemPairs)
+                // Items without an Extensions list keep their stored extension rows.
+                foreach (var itemPair in itemPairs.Where(x => x.Item.Extensions != null))
                 {
                     // Names from the new list are matched against the stored ones. Names found
                     // only in the new list are added, names found only in the store are deleted,
