@@ -139,7 +139,10 @@ namespace Repository.Core.Repository.Notification
             }
 
             // The first registration starts the count at 1, and each later one adds 1.
-            _listenedTypes.AddOrUpdate(type, 1, (t, cnt) => cnt + 1);
+            lock (_listenedTypeLock)
+            {
+                _listenedTypes.AddOrUpdate(type, 1, (t, cnt) => cnt + 1);
+            }
             _syncLog.Debug($"Successfully registered listener on Entity Type {type.Name}");
             TraceLog(() => $"Registered type {type.Name} (now {(_listenedTypes.TryGetValue(type, out var listenerCount) ? listenerCount : 0)} listeners); caller: {GetCaller()}");
         }
@@ -152,12 +155,11 @@ namespace Repository.Core.Repository.Notification
             }
 
             // Unregistering a type that was never registered adds it with 0, and the lock block
-            // then removes it. The decrement itself happens outside the lock, so the lock only
-            // covers the check-and-remove.
-            _listenedTypes.AddOrUpdate(type, 0, (t, cnt) => cnt - 1);
-
+            // then removes it. The decrement and the check-and-remove both happen under the lock.
             lock (_listenedTypeLock)
             {
+                _listenedTypes.AddOrUpdate(type, 0, (t, cnt) => cnt - 1);
+
                 if (_listenedTypes.TryGetValue(type, out var listenerCount) && listenerCount <= 0)
                 {
                     _listenedTypes.TryRemove(type, out listenerCount);
