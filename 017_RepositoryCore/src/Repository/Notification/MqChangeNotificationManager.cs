@@ -43,7 +43,7 @@ namespace Repository.Core.Repository.Notification
         {
             if (e.ChangeInfo.EntityType == typeof(MqChangeNotificationRegistration))
             {
-                RefreshListeners();
+                RefreshListenersAsync();
             }
         }
 
