@@ -134,6 +134,7 @@ namespace Repository.Core.Repository
                     //Add item to removed system rule repository if it is a rule that has been modified
                     using (Privileges.DisableSecurity())
                     {
+                        var batch = items.ToList();
                         foreach (var item in items)
                         {
                             // Only seeded rules get a removal record. Custom rules are deleted
@@ -151,7 +152,12 @@ namespace Repository.Core.Repository
                             //to be deleted again, and we will not have a removed rule for it afterwards.
                             //Prevent deletion if this happens, we could argue about which state we would "expect" with the missing removed rule situation
                             //but this is a way to avoid "normal" flow problems.
-                            if (!IsLastRuleWithSameSeedIdAndVersion(item))
+                            if (batch.Last(o => o.SeedId == item.SeedId && o.Version == item.Version).ID != item.ID)
+                            {
+                                continue;
+                            }
+
+                            if (!IsLastRuleWithSameSeedIdAndVersion(item) && HasCopiesOutsideBatch(item, batch))
                             {
                                 continue;
                             }
@@ -283,6 +289,13 @@ namespace Repository.Core.Repository
             }
 
             return !rulesWithSameSeedIdAndVersion.Any();
+        }
+
+        private bool HasCopiesOutsideBatch(SystemRule rule, List<SystemRule> batch)
+        {
+            return GetAll(r => r.ID != rule.ID && r.SeedId == rule.SeedId && r.Version == rule.Version).ToList()
+                .Any(r => batch.All(o => o.ID != r.ID) &&
+                          (!TransactionUtility.IsInTransaction || TransactionUtility.GetItemState<SystemRule>(r.ID) != TransactionItemState.Deleted));
         }
 
         /// <summary>
