@@ -50,8 +50,7 @@ namespace Repository.Core.Repository
         private readonly ILogMaster _logMaster;
         /// <summary>
         /// Static, so one sync flag covers all instances. It is set inside the sync transaction and
-        /// cleared only when that transaction returns without throwing. If the transaction throws,
-        /// the flag stays true.
+        /// cleared when that transaction returns. If the sync throws, the flag is also cleared.
         /// </summary>
         private static bool _isInUserSync;
 
@@ -537,6 +536,10 @@ namespace Repository.Core.Repository
             {
 
                 throw new PersistenceFailedException(() => QRS.repository_core_repository_common_modelrepository_add_failed, ex);
+            }
+            finally
+            {
+                _isInUserSync = false;
             }
         }
 
