@@ -533,7 +533,7 @@ namespace Repository.Core.Resource
                     // caller's privileges.
                     using (privileges.DisableSecurity())
                     {
-                        var affectedMigrationAppStatuses = appStatusRepository.GetAll(x => x.StatusValue == 3 || x.StatusValue == 4);
+                        var affectedMigrationAppStatuses = appStatusRepository.GetAll(x => x.StatusType == (int)StatusTypeEnum.Migration && (x.StatusValue == 3 || x.StatusValue == 4));
                         var propertyChangeList = new List<PropertyChange> { new PropertyChange(typeof(AppStatus).GetProperty("StatusValue"), 0) };
                         appStatusRepository.UpdateMany(affectedMigrationAppStatuses, propertyChangeList);
                     }
