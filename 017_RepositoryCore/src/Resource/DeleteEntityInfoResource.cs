@@ -29,7 +29,7 @@ namespace Repository.Core.Resource
             // Only service accounts and users whose roles contain "RootAdmin" may read the
             // deleted-item log.
             if (!user.IsServiceAccount() && !user.Roles.Contains("RootAdmin"))
-                throw new SecurityException(QRS.repository_core_repository_common_modelrepository_forbidden);
+                throw new Garvovex.Sense.Common.Exceptions.SecurityException(QRS.repository_core_repository_common_modelrepository_forbidden);
             // The type is matched ignoring case, and the registered class's own Name is passed on.
             // A null or unknown type fails validation.
             var modelType = ModelRegistry.RootModelClasses.FirstOrDefault(t => string.Equals(t.Name, type, StringComparison.OrdinalIgnoreCase));
