@@ -118,7 +118,7 @@ namespace Repository.Core.Resource
 
                 foreach (var item in bundle.CompositeEvents)
                 {
-                    if (_userContext.AdditionalInfo != null)
+                    if (_userContext.AdditionalInfo != null && item.ExternalProgramTask != null)
                     {
                         _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = item.ExternalProgramTask.ID.ToString();
                         _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = item.ExternalProgramTask.Name;
@@ -146,7 +146,7 @@ namespace Repository.Core.Resource
         {
                 foreach (var item in bundle.SchemaEvents)
                 {
-                    if (_userContext.AdditionalInfo != null)
+                    if (_userContext.AdditionalInfo != null && item.ExternalProgramTask != null)
                     {
                         _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = item.ExternalProgramTask.ID.ToString();
                         _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = item.ExternalProgramTask.Name;
