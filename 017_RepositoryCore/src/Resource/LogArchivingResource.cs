@@ -57,12 +57,12 @@ namespace Repository.Core.Resource
         [RESTMethodLogging(ManualLogging = true, Service = GarvovexService.Repository)]
         public ArchivedLog ArchiveLog(string file, string logfolder)
         {
-            // Only one file is passed in, so the result is looked up by that same file string.
+            // Only one file is passed in, so the single entry in the result is its archive id.
             var archivedFiles = ArchiveLogFiles(logfolder, new [] { file });
 
             // If archiving failed, archivedFiles is null, because ArchiveLogFiles catches the
             // error and returns null.
-            var fileReference = _fileReferenceRepository.Get(archivedFiles[file]);
+            var fileReference = _fileReferenceRepository.Get(archivedFiles.Values.Single());
 
             return new ArchivedLog
             {
