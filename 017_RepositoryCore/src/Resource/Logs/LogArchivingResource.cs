@@ -46,9 +46,9 @@ namespace Repository.Core.Resource.Logs
         [RESTMethodLogging(ManualLogging = true, Service = GarvovexService.Repository)]
         public Guid ArchiveLogFile(string file, string logrootsubfolder)
         {
-            // The indexer throws unless the returned dictionary has this exact string as a key.
-            // That includes a null result after a swallowed error.
-            return ArchiveLogFiles(logrootsubfolder, new List<string> { file })[file];
+            // The result is keyed by archive location, so its single entry is this file's id.
+            // A null result after a swallowed error throws here.
+            return ArchiveLogFiles(logrootsubfolder, new List<string> { file }).Values.Single();
 
         }
 
