@@ -37,10 +37,10 @@ namespace Repository.Core.Resource
             {
                 if (_userContext.AdditionalInfo != null)
                 {
-                    // The event's own ReloadTask is read before a new event is linked to the task,
-                    // so it must already be set on incoming events.
-                    _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = compositeEvent.ReloadTask.ID.ToString();
-                    _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = compositeEvent.ReloadTask.Name;
+                    // The event's own ReloadTask is read before a new event is linked to the task;
+                    // when it is not set yet, the supplied task is used instead.
+                    _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = (compositeEvent.ReloadTask ?? task)?.ID.ToString();
+                    _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = (compositeEvent.ReloadTask ?? task)?.Name;
                 }
 
                 if (compositeEvent.ID == Guid.Empty)
