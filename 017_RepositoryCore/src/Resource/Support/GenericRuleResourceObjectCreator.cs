@@ -44,6 +44,10 @@ namespace Repository.Core.Resource.Support
             var dynamicTypeIdentifier =
                 GetUniqueDynamicResourceTypeIdentifier(resource, actionsAttributeType, privilegesFilter);
 
+            if (resource.AuthorizationProperties.Values.OfType<ICollection>().Any())
+                throw BackendException.BadRequest(() => "Collections are not supported as authorization properties in dynamic resource type",
+                    null);
+
             // GetOrAdd may run the factory more than once under contention, so two types can be
             // emitted for one key; only the one stored in the map is returned to every caller.
             resourceType = TypeMap.GetOrAdd(dynamicTypeIdentifier,
