@@ -38,7 +38,8 @@ namespace Repository.Core.Resource.Support
                                 var interfaceMethod = FindInterfaceMethod(resourceType, classType, classMethod);
                                 // Later implementations of the same interface method overwrite
                                 // earlier entries rather than merging roles.
-                                _limitedMethods[interfaceMethod] = limitationAttributes.SelectMany(a => a.Roles).ToArray();
+                                if (interfaceMethod != null)
+                                    _limitedMethods[interfaceMethod] = limitationAttributes.SelectMany(a => a.Roles).ToArray();
                             }
                         }
                     }
