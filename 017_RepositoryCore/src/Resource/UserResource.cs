@@ -76,20 +76,24 @@ namespace Repository.Core.Resource
                     // The limit counts across all selected users, not per user; zero or a negative
                     // value means no limit. The break only leaves the inner loop, so each
                     // remaining user's enumeration is still started and ends at once.
-                    if (limit > 0 && count++ >= limit) break;
-
-                    resources.Add(new OwnedResource
+                    var resource = new OwnedResource
                         {
                             Owner = user,
                             ResourceType = ModelRegistry.LookupResourceFullName(_typeResolver.GetType(obj.GetType()), false),
                             Resource = (IGeneratedRepositoryObject)obj,
                             ObjectType = GetObjectType(obj)
-                        });
+                        };
+
+                    if (filterFunc != null && !filterFunc(resource)) continue;
+
+                    if (limit > 0 && count++ >= limit) break;
+
+                    resources.Add(resource);
                 }
             }
 
-            // The filter runs after the limit is applied, so a filtered result can hold fewer than
-            // limit items even when more matches exist.
+            // The filter runs before the limit is applied, so only matching items count toward
+            // the limit.
             return filterFunc != null ? resources.Where(filterFunc).ToList() : resources;
         }
 
