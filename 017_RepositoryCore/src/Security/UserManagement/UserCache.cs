@@ -82,7 +82,7 @@ namespace Repository.Core.Security.UserManagement
         {
             _workScope = workScope;
             _dateTimeProvider = dateTimeProvider;
-            // This is the shared default cache, so Dispose also disposes it for every other user
+            // This is the shared default cache, so Dispose leaves it open for every other user
             // of MemoryCache.Default.
             _cache = MemoryCache.Default;
 
@@ -245,7 +245,10 @@ namespace Repository.Core.Security.UserManagement
 
         public void Dispose()
         {
-            _cache?.Dispose();
+            if (!ReferenceEquals(_cache, MemoryCache.Default))
+            {
+                _cache?.Dispose();
+            }
             _modifiedDateLock?.Dispose();
         }
     }
