@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Repository.Core.Security;
+using Repository.Core.Seeding.Support;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
 
@@ -12,16 +13,19 @@ namespace Repository.Core.Seeding
         private readonly IModelRepository<Extension> _extensionRepository;
         private readonly IModelRepository<FileExtensionWhiteList> _fileExtensionWhiteListRepo;
         private readonly IPrivileges _privileges;
+        private readonly IExtensionSeedingSupport _extensionSeedingSupport;
 
         public ExtensionSeeder(IModelRepository<StaticContentReference> referenceRepository,
                                IModelRepository<Extension> extensionRepository,
                                IModelRepository<FileExtensionWhiteList> fileExtensionWhiteListRepo,
-                               IPrivileges privileges)
+                               IPrivileges privileges,
+                               IExtensionSeedingSupport extensionSeedingSupport)
         {
             _referenceRepository = referenceRepository;
             _extensionRepository = extensionRepository;
             _fileExtensionWhiteListRepo = fileExtensionWhiteListRepo;
             _privileges = privileges;
+            _extensionSeedingSupport = extensionSeedingSupport;
         }
 
         public string Name
@@ -59,24 +63,6 @@ namespace Repository.Core.Seeding
             return seedPerformed;
         }
 
-        /// <summary>
-        /// Copies only the references that are not already File type. File-type references are
-        /// dropped, because every old reference is deleted afterwards.
-        /// </summary>
-        private List<StaticContentReference> ExtensionStaticContentRefsDirToFile(IEnumerable<StaticContentReference> referencesToConvert)
-        {
-            List<StaticContentReference> newReferences = new List<StaticContentReference>();
-            foreach (var refToConvert in referencesToConvert)
-            {
-                if (refToConvert.StaticContentDataType != StaticContentDataTypeEnum.File)
-                {
-                    var newRef = refToConvert.GetScalarCopy(false, false);
-                    newReferences.Add(newRef);
-                }
-            }
-            return newReferences;
-        }
-
         private void ConvertExtensionsStaticContentRefsToFileType()
         {
             using (_privileges.ElevatePrivileges())
@@ -86,7 +72,7 @@ namespace Repository.Core.Seeding
 
                 foreach (var extension in extensions)
                 {
-                    var convertedRefs = ExtensionStaticContentRefsDirToFile(extension.References);
+                    var convertedRefs = _extensionSeedingSupport.ExtensionStaticContentRefsDirToFile(extension.References);
 
                     // The old references are deleted before the copies are added. The copies get
                     // fresh IDs, so the two sets never collide.
