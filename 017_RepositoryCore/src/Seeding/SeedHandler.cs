@@ -168,9 +168,10 @@ namespace Repository.Core.Seeding
 				}
 				catch (Exception ex)
 				{
-					// Seeding errors are logged and swallowed, so startup carries on with a
+					// Seeding errors are logged and rethrown, so startup does not carry on with a
 					// partially seeded database.
 					_systemLog.Error("Error during seeding of database", ex);
+					throw;
 				}
 			}
 		}
