@@ -77,7 +77,7 @@ namespace Repository.Core.ServerNodes
 					// Unlike Start, this reads the local node without a null check, so it assumes
 					// the local node is known by the time a reconnect happens.
 					var roles = serverNodeConfigurationRepository.Get(_systemInformation.LocalNode.ID).Roles.ToList();
-					if (!roles.Any())
+					if (roles.Any())
 					{
 						TriggerRoleActionExecuter(roles.Select(role => role.Definition).ToList());
 					}
