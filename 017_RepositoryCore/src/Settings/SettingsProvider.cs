@@ -240,7 +240,7 @@ namespace Repository.Core.Settings
                                                               x.ServerNodeConfiguration.ID == systemInformation.LocalNode.ID).FirstOrDefault();
 
                         // Create a copy to avoid keeping database repository entities around in this long lived repository.
-                        _service = service.GetCopy();
+                        _service = service != null ? service.GetCopy() : null;
                     });
                 }
             }
