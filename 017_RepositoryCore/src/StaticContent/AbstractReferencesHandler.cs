@@ -215,6 +215,7 @@ namespace Repository.Core.StaticContent
                 addedReference = new StaticContentReference
                 {
                     Size = fileSize,
+                    BlobId = uploadReferenceInfo.UploadReferenceParameters.UploadBlob?.Id ?? Guid.Empty,
                     FileName = uploadReferenceInfo.FileName,
                     DataLocation = uploadReferenceInfo.UploadReferenceParameters.DataLocation,
                     LogicalPath = uploadReferenceInfo.UploadReferenceParameters.LogicalPath,
@@ -366,6 +367,12 @@ namespace Repository.Core.StaticContent
             var destinationPath = uploadReferenceInfo.DataLocationPathOnDisk;
             var destination = uploadReferenceInfo.DataLocationOnDisk;
 
+            // A blob upload has no file to copy; its reference carries the blob id.
+            if (source == null)
+            {
+                return;
+            }
+
             try
             {
                 if (!_fileSystem.DirectoryExists(destinationPath))
@@ -375,7 +382,7 @@ namespace Repository.Core.StaticContent
 
                 // The destination folder is created before the source is checked, so a missing
                 // source can leave an empty folder behind.
-                if (!source!.Exists)
+                if (!source.Exists)
                 {
                     throw new PersistenceFailedException(new LocalizedResource(ErrorMessageFileNotFound, source.Name));
                 }
@@ -393,8 +400,6 @@ namespace Repository.Core.StaticContent
                 throw new PersistenceFailedException(new LocalizedResource(ErrorMessageFileCouldNotBeAdded, source.Name));
             }
 
-            // source is passed on as is, so for a blob upload it is null when it reaches the
-            // request.
             _transactionUtility.QueueFileSystemRequests(FileSystemRequest.UploadFileRequest(source, destinationPath,
                                                                                             destination,
                                                                                             keepSourceFile,
