@@ -250,7 +250,7 @@ namespace Repository.Core.StaticContent
 
             // A missing library folder counts as 0 bytes, so the first upload into a new app is
             // measured against the limit alone.
-            if (totalBytesToAdd + currentSize <= quota.MaxLibrarySize)
+            if (quota.MaxLibrarySize == -1L || totalBytesToAdd + currentSize <= quota.MaxLibrarySize)
             {
                 return;
             }
