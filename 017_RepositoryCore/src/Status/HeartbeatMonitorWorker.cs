@@ -68,7 +68,7 @@ namespace Repository.Core.Status
                     // or the age will be off by the local offset.
                     if (heartbeat.Timestamp.AddMinutes(failoverTimeout) > DateTime.UtcNow)
                     {
-                        return;
+                        continue;
                     }
                 }
 
