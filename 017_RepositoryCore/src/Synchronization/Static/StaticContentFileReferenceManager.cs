@@ -49,6 +49,8 @@ namespace Repository.Core.Synchronization.Static
 
                 if (existing != null)
                 {
+                    if (fileReference.Hash == null) continue;
+
                     existing.Hash = fileReference.Hash;
                     existing.Size = fileReference.Size;
 
