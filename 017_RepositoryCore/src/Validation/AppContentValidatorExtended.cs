@@ -55,7 +55,7 @@ namespace Repository.Core.Validation
             {
                 // Items are compared by list ID, not reference, so a freshly loaded copy of the
                 // same list still passes.
-                if (!entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
+                if (entity.WhiteList == null || !entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
                 {
                     // Cannot modify FileReference.WhiteList 
                     yield return new BrokenRule(entity, "WhiteList", () => QRS.repository_core_validation_appcontentvalidatorextended_cannot_modify_whitelistreference);
