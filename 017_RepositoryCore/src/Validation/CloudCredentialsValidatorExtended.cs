@@ -51,8 +51,8 @@ namespace Repository.Core.Validation
             if (operation == ValidatorPersistenceOperation.Update)
             {
                 var credentialRepository = this._repositoryFactory.GetModelRepository<CloudCredentials>();
-                // The stored record must exist here, and both it and the entity must have a
-                // Stream, because all three are dereferenced below.
+                // The stored record must exist here, because it is dereferenced below. Either
+                // Stream may be null.
                 var cloudCredentials = credentialRepository.GetOrDefault(entity.ID);
                 // Any change to the ID, the key or the URI is rejected. The comparison is
                 // culture-sensitive.
@@ -63,7 +63,7 @@ namespace Repository.Core.Validation
                     yield return new BrokenRule(entity, QRS.repository_core_validation_cloudcredentialsvalidator_not_allowed_to_update_cloudcredentials);
                 }
                 // A credential cannot be moved to another stream.
-                if (cloudCredentials.Stream.ID != entity.Stream.ID)
+                if (cloudCredentials.Stream != null && entity.Stream != null && cloudCredentials.Stream.ID != entity.Stream.ID)
                 {
                     yield return new BrokenRule(entity, QRS.repository_core_validation_cloudcredentialsvalidator_not_allowed_to_change_stream);
                 }
