@@ -47,7 +47,7 @@ namespace Repository.Core.Validation
             if (oldEntity?.WhiteList != null)
             {
                 // Lists are matched by ID; two loaded copies of the same list count as unchanged.
-                if (!entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
+                if (entity.WhiteList == null || !entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
                 {
                     // Cannot update FileReference.WhiteList 
                     yield return new BrokenRule(entity, "WhiteList", () => QRS.repository_core_validation_contentlibraryvalidatorextended_cannot_modify_whitelistreference);
