@@ -45,12 +45,13 @@ namespace Repository.Core.Validation
             if (entity.ValueType != null && entity.ChoiceValues != null)
             {
                 // Maps the value type through the generated type table to a CLR type; an unknown
-                // value type key throws here.
-                var valueType = Type.GetType(CommonGeneratedData.TypeDefinitions[entity.ValueType]);
+                // value type key is left to the base validator.
+                var isKnownType = CommonGeneratedData.TypeDefinitions.TryGetValue(entity.ValueType, out var typeName);
+                var valueType = isKnownType ? Type.GetType(typeName) : null;
 
                 // One broken rule is yielded for all choice values together, not one per failing
                 // value.
-                if (entity.ChoiceValues.Any(choiceValue => !Converter.CanConvertValue(choiceValue, valueType)))
+                if (isKnownType && entity.ChoiceValues.Any(choiceValue => !Converter.CanConvertValue(choiceValue, valueType)))
                 {
                     yield return new BrokenRule(entity, "ChoiceValues",
                         () => QRS.repository_core_validation_custompropertydefinitionvalidator_choice_value_type_invalid);
