@@ -36,6 +36,9 @@ namespace Repository.Core.Validation
                 }
             }
 
+            if (entity.Settings == null)
+                yield break;
+
             // An empty port list breaks the rule, and the duplicate scan below then has nothing to
             // compare.
             if (!entity.Settings.ListenerPorts.Any())
