@@ -47,7 +47,7 @@ namespace Repository.Core.Validation
             if (oldEntity?.WhiteList != null)
             {
                 // The comparison is by list ID, so reloading the same list is not a change.
-                if (!entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
+                if (entity.WhiteList == null || !entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
                 {
                     // Cannot modify FileReference.WhiteList 
                     yield return new BrokenRule(entity, "WhiteList", () => QRS.repository_core_validation_extensionvalidatorextended_cannot_modify_whitelistreference);
