@@ -43,7 +43,7 @@ namespace Repository.Core.Validation
                 var oldEntity = _repositoryFileExtension.GetOrDefault(entity.ID);
                 // Case is ignored, so changing "PDF" to "pdf" is allowed; a missing record or
                 // stored null name skips the rule.
-                if (oldEntity?.Name != null && !entity.Name.Equals(oldEntity.Name, StringComparison.OrdinalIgnoreCase))
+                if (oldEntity?.Name != null && !string.Equals(entity.Name, oldEntity.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     // Cannot modify FileExtension.Name 
                     yield return new BrokenRule(entity, "Name", () => QRS.repository_core_validation_fileextensionvalidatorextended_cannot_modify_extension);
