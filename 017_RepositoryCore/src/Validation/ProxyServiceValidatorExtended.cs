@@ -255,7 +255,7 @@ namespace Repository.Core.Validation
                                   vp,
                                   vpType = vp.GetType()
                               })
-                .Select(a => a.vpType.Namespace != null && a.vpType.Namespace.Equals("System.Data.Entity.VirtualProxies")
+                .Select(a => a.vpType.Namespace != null && a.vpType.Namespace.Equals("System.Data.Entity.DynamicProxies")
                                  ? a.vp
                                  : _repositoryFactory.GetModelRepository<VirtualProxyConfig>().Get(a.vp.ID, false))
                 .ToList();
