@@ -34,7 +34,7 @@ namespace Repository.Core.Validation
             }
 
             // Worker settings end the checks here, so any number of workers may exist.
-            if (entity.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.Worker)
+            if (entity.Settings == null || entity.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.Worker)
             {
                 yield break; // Worker nodes are not checked against other schedulers
             }
