@@ -109,47 +109,6 @@ namespace Repository.Core.Validation
             // both set gives 2, and no task gives 0; both are reported.
             if (setRefCount != 1)
                 yield return new BrokenRule(entity, new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "reloadTask,userSyncTask,externalProgramTask" }));
-        
-            
-            setRefCount = 0;
-            //ReloadTask
-            if (entity.ReloadTask != null && entity.ReloadTask.ID == new Guid())
-                yield return new BrokenRule(entity, "ReloadTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "reloadTask" }));
-
-            if (entity.ReloadTask != null && entity.ReloadTask.ID != new Guid())
-            {
-                setRefCount++;
-                    
-                if (!_repositoryReloadTask.ExistsByID(entity.ReloadTask.ID))
-                    yield return new BrokenRule(entity, "ReloadTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "reloadTask" }));
-            }
-
-            //UserSyncTask
-            if (entity.UserSyncTask != null && entity.UserSyncTask.ID == new Guid())
-                yield return new BrokenRule(entity, "UserSyncTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "userSyncTask" }));
-
-            if (entity.UserSyncTask != null && entity.UserSyncTask.ID != new Guid())
-            {
-                setRefCount++;
-                    
-                if (!_repositoryUserSyncTask.ExistsByID(entity.UserSyncTask.ID))
-                    yield return new BrokenRule(entity, "UserSyncTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "userSyncTask" }));
-            }
-
-            //ExternalProgramTask
-            if (entity.ExternalProgramTask != null && entity.ExternalProgramTask.ID == new Guid())
-                yield return new BrokenRule(entity, "ExternalProgramTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "externalProgramTask" }));
-
-            if (entity.ExternalProgramTask != null && entity.ExternalProgramTask.ID != new Guid())
-            {
-                setRefCount++;
-                    
-                if (!_repositoryExternalProgramTask.ExistsByID(entity.ExternalProgramTask.ID))
-                    yield return new BrokenRule(entity, "ExternalProgramTask", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "externalProgramTask" }));
-            }
-            
-            if (setRefCount != 1)
-                yield return new BrokenRule(entity, new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, new object[] { "reloadTask,userSyncTask,externalProgramTask" }));
         }
 
         public SchemaEventValidator(
