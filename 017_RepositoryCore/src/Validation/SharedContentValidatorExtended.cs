@@ -48,7 +48,7 @@ namespace Repository.Core.Validation
             {
                 // Lists are compared by ID, so a reloaded copy of the same list is not treated as
                 // a change.
-                if (!entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
+                if (entity.WhiteList == null || !entity.WhiteList.ID.Equals(oldEntity.WhiteList.ID))
                 {
                     // Cannot modify FileReference.WhiteList 
                     yield return new BrokenRule(entity, "WhiteList", () => QRS.repository_core_validation_sharedcontentvalidatorextended_cannot_modify_whitelistreference);
