@@ -158,9 +158,9 @@ namespace Repository.Core.Validation
                 {
                     yield return brokenRule12;
                 }
-                // This uses the method as sent, not the resolved one, and throws if the static
-                // directory is null.
-                if (entity.AuthenticationMethod == AuthenticationMethodEnum.HeaderStaticUserDirectory && entity.HeaderAuthenticationStaticUserDirectory.Contains(' '))
+                // This uses the method as sent, not the resolved one, and skips a null static
+                // directory.
+                if (entity.AuthenticationMethod == AuthenticationMethodEnum.HeaderStaticUserDirectory && entity.HeaderAuthenticationStaticUserDirectory != null && entity.HeaderAuthenticationStaticUserDirectory.Contains(' '))
                 {
                     yield return new BrokenRule(entity, "HeaderAuthenticationStaticUserDirectory", new LocalizedResource(() => QRS.repository_core_proxyservice_user_directory_contains_space, new object[]
 					{
@@ -189,9 +189,9 @@ namespace Repository.Core.Validation
                     {
                         yield return new BrokenRule(entity, "SamlAttributeUserId", () => QRS.repository_core_proxyservice_saml_attribute_mandatory_user_id_attribute_missing);
                     }
-                    // The user ID must come from an attribute, not a constant. The test runs even
-                    // when the value is empty, so a null value here would throw.
-                    if (SamlConstants.SAML_ATTRIBUTE_CONSTANT_VALUE_PATTERN.IsMatch(entity.SamlAttributeUserId))
+                    // The user ID must come from an attribute, not a constant. The test is skipped
+                    // when the value is null or empty.
+                    if (!string.IsNullOrEmpty(entity.SamlAttributeUserId) && SamlConstants.SAML_ATTRIBUTE_CONSTANT_VALUE_PATTERN.IsMatch(entity.SamlAttributeUserId))
                     {
                         yield return new BrokenRule(entity, "SamlAttributeUserId", () => QRS.repository_core_proxyservice_saml_attribute_user_id_constant_not_allowed);
                     }
@@ -241,7 +241,7 @@ namespace Repository.Core.Validation
                     {
                         yield return new BrokenRule(entity, "JwtAttributeUserId", () => QRS.repository_core_proxyservice_jwt_attribute_mandatory_user_id_attribute_missing);
                     }
-                    if (SamlConstants.SAML_ATTRIBUTE_CONSTANT_VALUE_PATTERN.IsMatch(entity.JwtAttributeUserId))
+                    if (!string.IsNullOrEmpty(entity.JwtAttributeUserId) && SamlConstants.SAML_ATTRIBUTE_CONSTANT_VALUE_PATTERN.IsMatch(entity.JwtAttributeUserId))
                     {
                         yield return new BrokenRule(entity, "JwtAttributeUserId", () => QRS.repository_core_proxyservice_jwt_attribute_user_id_constant_not_allowed);
                     }
@@ -562,9 +562,9 @@ namespace Repository.Core.Validation
 
         private static void CleanXml(XmlElement samlMetadataXmlDocument)
         {
-            foreach (XmlNode xmlNode in samlMetadataXmlDocument.SelectNodes("//*[local-name()='RoleDescriptor']"))
+            foreach (XmlNode xmlNode in samlMetadataXmlDocument.SelectNodes("//*[local-name()='RoleDescriptor']").Cast<XmlNode>().ToList())
             {
-            	samlMetadataXmlDocument.RemoveChild(xmlNode);
+            	xmlNode.ParentNode.RemoveChild(xmlNode);
             }
         }
 
