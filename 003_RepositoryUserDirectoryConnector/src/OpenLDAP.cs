@@ -286,8 +286,8 @@ namespace Repository.UserDirectoryConnectors.OpenLDAP
             {
                 if (usersToFilterOn.Length > 1)
                     baseFilter += "(|";
-                // Only the user ids are escaped. The admin filter and the attribute names go into
-                // the filter exactly as typed.
+                // Only the user ids are escaped. The admin filter (less its outer parentheses) and
+                // the attribute names go into the filter as typed.
                 baseFilter = usersToFilterOn.Aggregate(baseFilter,
                     (current, userId) => current + $"({(string)NodeAccountName}={EscapeFilterValue(userId)})");
                 if (usersToFilterOn.Length > 1)
@@ -295,14 +295,17 @@ namespace Repository.UserDirectoryConnectors.OpenLDAP
             }
 
             string filter;
+            var queryFilter = (string)Filter;
+            if (queryFilter.StartsWith("(") && queryFilter.EndsWith(")"))
+                queryFilter = queryFilter.Substring(1, queryFilter.Length - 2);
 
-            if (string.IsNullOrWhiteSpace(Filter))
+            if (string.IsNullOrWhiteSpace(queryFilter))
             {
                 filter = baseFilter + typeGroup;
             }
             else
             {
-                filter = $"(&{baseFilter}({(string)Filter})){typeGroup}";
+                filter = $"(&{baseFilter}({queryFilter})){typeGroup}";
             }
 
             if (!string.IsNullOrEmpty(typeGroup))
