@@ -229,7 +229,7 @@ namespace OdbcWrapper
                 // SQLFetch returns 100 (SQL_NO_DATA) after the last row. The bound buffers are
                 // overwritten on every fetch, so each value is copied out as a wide string before
                 // the next one.
-                while (Odbc64InteropWrapper.SQLFetch(stmtHandle) != 100)
+                while (OdbcWrapper64.IsOk((SqlReturnCode)Odbc64InteropWrapper.SQLFetch(stmtHandle)))
                 {
                     schemas.Append(Marshal.PtrToStringUni(Schema));
                     schemas.Append("\n");
@@ -569,7 +569,7 @@ namespace OdbcWrapper
                     throw new Exception("ODBC Wrapper: Unable to execute SQLForeignKeys: " + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                while (Odbc64InteropWrapper.SQLFetch(stmtHandle) != 100)
+                while (OdbcWrapper64.IsOk((SqlReturnCode)Odbc64InteropWrapper.SQLFetch(stmtHandle)))
                 {
                     TableRelationsInfo info = new TableRelationsInfo()
                     {
