@@ -591,10 +591,6 @@ namespace OdbcWrapper
                 {
                     Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
                 }
-                if (envHOk)
-                {
-                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
-                }
 
                 if (dbcConnOk)
                 {
@@ -604,6 +600,11 @@ namespace OdbcWrapper
                 if (dbcHOk)
                 {
                     Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
+                }
+
+                if (envHOk)
+                {
+                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
                 }
 
                 Marshal.FreeHGlobal(PK_TABLE_CAT);
@@ -950,10 +951,6 @@ namespace OdbcWrapper
                 {
                     Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
                 }
-                if (envHOk)
-                {
-                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
-                }
 
                 if (dbcConnOk)
                 {
@@ -963,6 +960,11 @@ namespace OdbcWrapper
                 if (dbcHOk)
                 {
                     Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
+                }
+
+                if (envHOk)
+                {
+                    Odbc64InteropWrapper.SQLFreeEnv(environmentHandle);
                 }
             }
         }
