@@ -114,9 +114,9 @@ namespace Repository.Core.Logging
             var newArchivedLogFiles = PrepareFilesForArchiving(newRolledLogFiles, successfullyArchivedLogFiles);
 
             _logger.Debug(() => string.Format(CultureInfo.InvariantCulture, "Adding logs to Db {0} ({1})", newArchivedLogFiles.AsCommaSeparatedString(), newRolledLogFiles.AsCommaSeparatedString()));
-            // The dictionary is keyed by bare file name. Two archived files with the same name in
-            // different subfolders would make ToDictionary throw.
-            var fileNamesAndReferenceIds = AddLogsToDb(newArchivedLogFiles.Select(ConvertToFileReference).ToDictionary(kvp => kvp.Key, kvp => kvp.Value));
+            // Keys are the archive locations, so files with the same name in different subfolders
+            // stay distinct.
+            var fileNamesAndReferenceIds = AddLogsToDb(newArchivedLogFiles.Select(ConvertToFileReference).ToDictionary(kvp => kvp.Value.Location, kvp => kvp.Value));
 
             _logger.Debug(() => string.Format(CultureInfo.InvariantCulture, "Removing rolled log files '{0}' ({1})", fileNamesAndReferenceIds.AsCommaSeparatedString(), newRolledLogFiles.AsCommaSeparatedString()));
             if (fileNamesAndReferenceIds.Count == newArchivedLogFiles.Count())
