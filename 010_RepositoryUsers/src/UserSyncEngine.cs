@@ -397,9 +397,9 @@ namespace Repository.Users
             var deleteQuery = _udFactory.GetAllUserDirectories();
             var syncQuery = _udFactory.GetValidUserDirectories();
 
-            // ToDictionary throws on two valid directories with the same name, which counts as a
-            // failed planning attempt.
-            var foundUserDirectories = syncQuery.ToDictionary(udc => udc.Value.UserDirectoryName, udc => udc.Key);
+            // Keys ignore case, as job names are upper-cased. ToDictionary throws on two valid
+            // directories with the same name, which counts as a failed planning attempt.
+            var foundUserDirectories = syncQuery.ToDictionary(udc => udc.Value.UserDirectoryName, udc => udc.Key, StringComparer.OrdinalIgnoreCase);
 
             UserJob syncJob = null;
             UserJob deleteJob = null;
