@@ -133,9 +133,7 @@ namespace Repository.Core.Database
             }
             else
             {
-                // This indexer runs before the ContainsKey check below, so a missing property name
-                // throws here rather than being skipped.
-                var propMap = map.PropertyMaps[relation.RelatedByPropertyName];
+                var propMap = map.PropertyMaps.ContainsKey(relation.RelatedByPropertyName) ? map.PropertyMaps[relation.RelatedByPropertyName] : null;
                 if (map.PropertyMaps.ContainsKey(relation.RelatedByPropertyName))
                 {
                     // A table with no foreign keys has no entry in existingForeignKeys, and this
@@ -146,7 +144,7 @@ namespace Repository.Core.Database
 
                 
                 
-                if (!relation.IsSingle)
+                if (!relation.IsSingle && propMap != null)
                 {
                     // collection reference so the actual fk constraint is in the related map
                     constraints.AddRange(existingForeignKeys[DatabaseUtil.Unquote(propMap.PgTableName)].Where(fk =>
