@@ -83,8 +83,8 @@ namespace Repository.Core.Resource
             {
                 if (_userContext.AdditionalInfo != null)
                 {
-                    _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = schemaEvent.ReloadTask.ID.ToString();
-                    _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = schemaEvent.ReloadTask.Name;
+                    _userContext.AdditionalInfo["X-Garvovex-ObjectId"] = (schemaEvent.ReloadTask ?? task)?.ID.ToString();
+                    _userContext.AdditionalInfo["X-Garvovex-ObjectName"] = (schemaEvent.ReloadTask ?? task)?.Name;
                 }
 
                 if (schemaEvent.ID == Guid.Empty)
