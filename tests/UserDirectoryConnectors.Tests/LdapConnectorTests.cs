@@ -93,6 +93,25 @@ namespace UserDirectoryConnectors.Tests
             Assert.Empty(unhandled);
         }
 
+        // A filter entered with its outer parentheses, as filters are usually written, selects the users it names.
+        [Fact]
+        public void SyncWithFilterInParentheses_ReturnsTheMatchingUser()
+        {
+            var generic = Configure(new GenericLDAP(), "User directory name", "EXAMPLE",
+                "Path", $"ldap://127.0.0.1:{_server.Port}/{People}", "User name", LdapServer.Admin, "Password", LdapServer.AdminPassword,
+                "Attribute value of node type identifying a group", "groupOfNames", "Attribute name of account", "uid",
+                "LDAP Filter", "(mail=alice@example.com)");
+            var openLdap = Configure(new Repository.UserDirectoryConnectors.OpenLDAP.OpenLDAP(), "User directory name", "EXAMPLE",
+                "Path", $"ldaps://127.0.0.1:{_server.SslPort}/dc=example,dc=com", "User name", LdapServer.Admin, "Password", LdapServer.AdminPassword,
+                "Attribute value of node type identifying a user", "inetOrgPerson", "Attribute value of node type identifying a group", "groupOfNames",
+                "Attribute name of account", "uid", "LDAP Filter", "(mail=alice@example.com)");
+
+            Assert.True(generic.Setup(Log));
+            Assert.Equal(new[] { "alice" }, generic.SyncUsers().Where(e => e.IsUser).Select(e => e.Account));
+            Assert.True(openLdap.Setup(Log));
+            Assert.Equal(new[] { "alice" }, openLdap.SyncUsers().Where(e => e.IsUser).Select(e => e.Account));
+        }
+
         [Fact]
         public void OpenLDAP_SyncUsers_OverLdaps_ReturnsUsersAndGroups()
         {

@@ -60,6 +60,7 @@ namespace UserDirectoryConnectors.Tests
             Assert.Equal(new[] { "group:staff" }, users["bob"].Attributes.Select(a => a.Type + ":" + a.Id));
             Assert.Empty(users["carol"].Attributes);
             Assert.Equal(new[] { "bob" }, udc.SyncUsers("bob").Select(u => u.Account));
+            Assert.Equal(new[] { "bob" }, udc.SyncUsers("Bob").Select(u => u.Account));
         }
 
         [Fact]
