@@ -54,6 +54,14 @@ namespace OdbcWrapper.Tests
         }
 
         [Fact]
+        public void QueryReturnsNullsAsNull()
+        {
+            var row = Assert.Single(wrapper.ExecuteQuery("SELECT o.id, CAST(NULL AS INTEGER), CAST(NULL AS DATE) FROM shop.orders o WHERE o.id = 10", connectionString, 2));
+
+            Assert.Equal(new object[] { 10, null, null }, row);
+        }
+
+        [Fact]
         public void BadConnectionStringIsReported()
         {
             var error = Assert.Throws<Exception>(() => wrapper.GetDatabaseNames("Driver={No Such Driver};Database=none", "postgresql"));
