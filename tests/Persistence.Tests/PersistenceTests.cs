@@ -109,6 +109,23 @@ namespace Persistence.Tests
             }
         }
 
+        // A user sync that fails (here merging a known user) no longer counts as running afterwards.
+        [Fact]
+        public void FailedUserSyncIsNoLongerRunning()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var users = scope.Resolve<Repository.Domain.Repository.IUserRepository>();
+                var user = Added(scope, new User { UserId = "synced", UserDirectory = "SYNC", Name = "synced" });
+                var stack = new Stack<KeyValuePair<Garvovex.Sense.UserDirectoryConnector.UdcEntity, User>>();
+                stack.Push(new KeyValuePair<Garvovex.Sense.UserDirectoryConnector.UdcEntity, User>(null, new User { UserId = user.UserId, UserDirectory = user.UserDirectory, Name = "synced" }));
+
+                Assert.Throws<InvalidOperationException>(() => users.AddAndSyncMany(stack, (entity, found, connector) => throw new InvalidOperationException("merge failed")));
+                Assert.False(users.IsCurrentlySynchronizingUsers());
+            }
+        }
+
         // Two nodes: a change signalled on one reaches the other's handlers over PostgreSQL NOTIFY.
         [Fact]
         public void ChangeSignalledOnOneNodeArrivesAtTheOther()
@@ -133,6 +150,45 @@ namespace Persistence.Tests
                 Assert.True(received.TryTake(out var arrived, TimeSpan.FromSeconds(20)), "no change arrived");
                 Assert.Equal(change.ChangeID, arrived.ChangeID);
                 Assert.Equal(ChangeType.Update, arrived.ChangeType);
+            }
+        }
+
+        // The server drops the listening connections: the change monitor's listeners come back and tell its subscribers
+        // (which start their caches over), and the message queue's listener comes back once, so a message added after
+        // it reaches its handler once.
+        [Fact]
+        public void DroppedListenersComeBackOnceAndSaySo()
+        {
+            using (var node = PersistenceFixture.CreateNode())
+            {
+                var reconnected = new System.Threading.ManualResetEventSlim();
+                var changes = node.Resolve<IChangeMonitor>();
+                changes.DatabaseReconnect += (s, e) => reconnected.Set();
+                changes.Config();
+                var queue = node.Resolve<IMqMessageMonitor>();
+                queue.Config();
+                var arrived = 0;
+                queue.RegisterMqMessageAddedEventHandler((s, e) => System.Threading.Interlocked.Increment(ref arrived),
+                    new MqMessageMonitor.Parameters { Target = "test", Topics = new[] { "dropped" } });
+                Func<string, object> sql = text =>
+                {
+                    using (var connection = new Devart.Data.PostgreSql.PgSqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["QSMQ"].ConnectionString))
+                    using (var command = new Devart.Data.PostgreSql.PgSqlCommand(text, connection))
+                    {
+                        connection.Open();
+                        return command.ExecuteScalar();
+                    }
+                };
+                const string listening = "SELECT count(*) FROM pg_stat_activity WHERE query = 'LISTEN \"messageadded\"'";
+
+                sql("SELECT count(pg_terminate_backend(pid)) FROM pg_stat_activity WHERE query LIKE 'LISTEN %'");
+
+                Assert.True(reconnected.Wait(TimeSpan.FromSeconds(30)), "no reconnect signalled");
+                for (var i = 0; i < 300 && Convert.ToInt32(sql(listening)) == 0; i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(3000);
+                sql("SELECT pg_notify('messageadded', '{\"target\":\"test\",\"topic\":\"dropped\"}')");
+                System.Threading.Thread.Sleep(3000);
+                Assert.Equal(1, arrived);
             }
         }
 
@@ -319,6 +375,21 @@ namespace Persistence.Tests
             }
         }
 
+        // A stream table counts the stream's apps, which only an app names (app.stream): looked up in the app repository.
+        [Fact]
+        public void RestTableCountsItemsFoundByReverseLookup()
+        {
+            using (var qrs = new RestService(fixture.Container))
+            {
+                qrs.Call(HttpMethod.Post, "stream", "{\"name\":\"counted\"}");
+                var table = qrs.Call(HttpMethod.Post, "stream/table?filter=name%20eq%20'counted'", "{\"type\":\"Stream\",\"columns\":["
+                    + "{\"columnType\":\"Property\",\"definition\":\"name\",\"name\":\"name\"},{\"columnType\":\"Function\",\"definition\":\"Count(App)\",\"name\":\"apps\"}]}");
+
+                Assert.Equal(HttpStatusCode.OK, table.Item1);
+                Assert.Equal(0, (int)JObject.Parse(table.Item2)["rows"].Single()[1]);
+            }
+        }
+
         // A user directory PUT back as GET returns it (GET leaves a setting's secret out) keeps the stored secret: the body's
         // setting with a stored setting's id fills that setting in.
         [Fact]
@@ -336,6 +407,15 @@ namespace Persistence.Tests
                 using (scope.Resolve<IPrivileges>().DisableSecurity())
                     Assert.Equal("s3cret", scope.Resolve<IModelRepository<UserDirectory>>().Get((Guid)directory["id"]).Settings.Single(setting => setting.Secret).SecretValue);
             }
+        }
+
+        // A min or max function column with nothing between its parentheses is refused as an invalid definition.
+        [Fact]
+        public void RestTableRefusesAnEmptyMinFunction()
+        {
+            using (var qrs = new RestService(fixture.Container))
+                Assert.Equal(HttpStatusCode.BadRequest, qrs.Call(HttpMethod.Post, "stream/table",
+                    "{\"type\":\"Stream\",\"columns\":[{\"name\":\"m\",\"columnType\":\"Function\",\"definition\":\"min( )\"}]}").Item1);
         }
 
         // An error that carries only its message (shared content not found) answers that text, not the empty broken rule

@@ -73,5 +73,32 @@ namespace Persistence.Tests
                 Assert.False(Directory.Exists(folder));
             }
         }
+
+        // A quota that limits each file but leaves the library size unlimited (-1) takes a file within the limit.
+        [Fact]
+        public void AppContentWithinTheFileLimitIsTakenWhenTheLibrarySizeIsUnlimited()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var transactions = StaticContentSetUp(scope);
+                var quota = Added(scope, new AppContentQuota { MaxFileSize = 1024, MaxLibrarySize = -1 });
+                try
+                {
+                    var app = Added(scope, new App { Name = "Quota" + Guid.NewGuid().ToString("N") });
+                    var upload = Path.GetTempFileName();
+                    File.WriteAllText(upload, "a");
+
+                    scope.Resolve<IAppContentReferencesHandler>().UploadFile(new UploadFileInfo(upload, "a.txt"), app.ID, false, false);
+
+                    var folder = Path.Combine(scope.Resolve<IRepositoryFolderInformation>().StaticContentRootFolder, "AppContent", app.ID.ToString());
+                    Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
+                }
+                finally
+                {
+                    transactions.RunInTransaction(() => scope.Resolve<IModelRepository<AppContentQuota>>().Delete(quota.ID));
+                }
+            }
+        }
     }
 }
