@@ -139,6 +139,63 @@ namespace Service.Tests
             }
         }
 
+        // Started by the service manager with its database gone, the service stops itself (its start-up asks for the
+        // stop) instead of staying up with nothing started.
+        [Fact]
+        public void ServiceWithoutItsDatabaseStopsItself()
+        {
+            var work = Path.Combine(Path.GetTempPath(), "repository-" + Guid.NewGuid().ToString("N"));
+            ProcessStartInfo start;
+            using (var server = new OdbcWrapper.Tests.PostgresServer())
+                start = Prepare(server, work);
+            try
+            {
+                using (var program = Process.Start(start))
+                try
+                {
+                    var log = Path.Combine(work, "root/Log/Repository/Service.txt");
+                    for (var i = 0; i < 60 && !(File.Exists(log) && File.ReadAllText(log).Contains("stopped by Windows service manager")); i++)
+                        Thread.Sleep(1000);
+                    Assert.Contains("stopped by Windows service manager", File.ReadAllText(log));
+                }
+                finally
+                {
+                    Process.Start("kill", "-TERM " + program.Id).WaitForExit();
+                    program.WaitForExit(60000);
+                }
+            }
+            finally
+            {
+                Directory.Delete(work, true);
+            }
+        }
+
+        // A log file of the repository's log folder archived by its name: the call answers the archive's id and the file
+        // is moved to the archived logs.
+        [Fact]
+        public void LogFileIsArchivedByItsName()
+        {
+            var work = Path.Combine(Path.GetTempPath(), "repository-" + Guid.NewGuid().ToString("N"));
+            using (var server = new OdbcWrapper.Tests.PostgresServer())
+            try
+            {
+                var start = Prepare(server, work);
+                Run(start, work, program =>
+                {
+                    var log = Path.Combine(Directory.CreateDirectory(Path.Combine(work, "root/Log/Repository")).FullName, "rolled.log");
+                    File.WriteAllText(log, "rolled");
+                    var archived = Call(HttpMethod.Post, "https://localhost:4242/qrs/log/archive/Repository", "\"rolled.log\"", program);
+                    Assert.Equal(HttpStatusCode.OK, archived.Item1);
+                    Assert.Matches("^\"[0-9a-f-]{36}\"$", archived.Item2);
+                    Assert.False(File.Exists(log));
+                });
+            }
+            finally
+            {
+                Directory.Delete(work, true);
+            }
+        }
+
         // The program copied into the work folder, pointed at the server, started with the code's own flags for a fresh
         // machine.
         private static ProcessStartInfo Prepare(OdbcWrapper.Tests.PostgresServer server, string work)
