@@ -19,89 +19,89 @@ namespace Repository.Communication.StaticContent
 
             // Each weight starts at -2, meaning "not mentioned"; -1 marks an entry with a
             // malformed parameter, and 0 to 1 are real q-values.
-            double num = -2.0;
-            double num2 = -2.0;
-            double num3 = -2.0;
-            double num4 = -2.0;
-            bool flag;
+            double identityQuality = -2.0;
+            double gzipQuality = -2.0;
+            double deflateQuality = -2.0;
+            double wildcardQuality = -2.0;
+            bool identityAcceptable;
 
-            foreach (var text in acceptEncoding.Split(new[] { ',' }))
+            foreach (var entry in acceptEncoding.Split(new[] { ',' }))
             {
-                var array = text.Split(new[] { ';', '=' });
-                var text2 = array[0].Trim();
-                var num5 = 1.0;
+                var parts = entry.Split(new[] { ';', '=' });
+                var coding = parts[0].Trim();
+                var quality = 1.0;
                 // Any parameter other than a single well-formed "q=value" turns the entry's weight
                 // into -1. For example, "gzip;level=5" yields -1, not 1.
-                if (array.Length > 1 && (array.Length != 3 || !array[1].Trim().Equals("q", StringComparison.Ordinal)
-                                                         || !TryParseQualityValue(array[2], out num5)))
+                if (parts.Length > 1 && (parts.Length != 3 || !parts[1].Trim().Equals("q", StringComparison.Ordinal)
+                                                         || !TryParseQualityValue(parts[2], out quality)))
                 {
-                    num5 = -1.0;
+                    quality = -1.0;
                 }
 
-                if (text2.Equals(ContentCoding.GZip, StringComparison.OrdinalIgnoreCase))
+                if (coding.Equals(ContentCoding.GZip, StringComparison.OrdinalIgnoreCase))
                 {
                     // A coding listed twice keeps its highest weight, so "gzip;q=0, gzip" ends at
                     // 1.
-                    num2 = Math.Max(num2, num5);
+                    gzipQuality = Math.Max(gzipQuality, quality);
                 }
-                else if (text2.Equals(ContentCoding.Deflate, StringComparison.OrdinalIgnoreCase))
+                else if (coding.Equals(ContentCoding.Deflate, StringComparison.OrdinalIgnoreCase))
                 {
-                    num3 = Math.Max(num3, num5);
+                    deflateQuality = Math.Max(deflateQuality, quality);
                 }
-                else if (text2.Equals("*", StringComparison.OrdinalIgnoreCase))
+                else if (coding.Equals("*", StringComparison.OrdinalIgnoreCase))
                 {
-                    num4 = Math.Max(num4, num5);
+                    wildcardQuality = Math.Max(wildcardQuality, quality);
                 }
-                else if (text2.Equals(ContentCoding.Identity, StringComparison.OrdinalIgnoreCase))
+                else if (coding.Equals(ContentCoding.Identity, StringComparison.OrdinalIgnoreCase))
                 {
-                    num = Math.Max(num, num5);
+                    identityQuality = Math.Max(identityQuality, quality);
                 }
             }
 
             // The wildcard only fills codings the header never named (still -2), so "gzip;q=0, *"
             // keeps gzip refused.
-            if (num4 > -1.0)
+            if (wildcardQuality > -1.0)
             {
-                if (num2 < -1.0)
+                if (gzipQuality < -1.0)
                 {
-                    num2 = num4;
+                    gzipQuality = wildcardQuality;
                 }
 
-                if (num3 < -1.0)
+                if (deflateQuality < -1.0)
                 {
-                    num3 = num4;
+                    deflateQuality = wildcardQuality;
                 }
 
-                if (num < -1.0)
+                if (identityQuality < -1.0)
                 {
-                    num = num4;
+                    identityQuality = wildcardQuality;
                 }
             }
 
             // Identity counts as acceptable when its weight is non-zero. An unnamed or malformed
             // identity (-2 or -1) also passes this check.
-            flag = Math.Abs(num) > 0.0;
+            identityAcceptable = Math.Abs(identityQuality) > 0.0;
             
-            if (avoidCompression && flag)
+            if (avoidCompression && identityAcceptable)
             {
                 return ContentCoding.Identity;
             }
 
             // Ties go to gzip, then deflate, before identity. For example, "gzip;q=0.5,
             // deflate;q=0.5" returns gzip.
-            if (num2 > 0.0 && num2 >= num3 && num2 >= num)
+            if (gzipQuality > 0.0 && gzipQuality >= deflateQuality && gzipQuality >= identityQuality)
             {
                 return ContentCoding.GZip;
             }
 
-            if (num3 > 0.0 && num3 >= num)
+            if (deflateQuality > 0.0 && deflateQuality >= identityQuality)
             {
                 return ContentCoding.Deflate;
             }
 
             // Null means no coding is acceptable, as when the header is "identity;q=0" with
             // nothing else usable.
-            return !flag ? null : ContentCoding.Identity;
+            return !identityAcceptable ? null : ContentCoding.Identity;
         }
 
         private static bool TryParseQualityValue(string qValueString, out double qValue)
@@ -112,8 +112,8 @@ namespace Repository.Communication.StaticContent
                 return false;
             }
 
-            var text = qValueString.Trim();
-            var length = text.Length;
+            var trimmed = qValueString.Trim();
+            var length = trimmed.Length;
             // A q-value has at most five characters with the point second, as in "0.123" or
             // "1.000". Forms like "10" or ".5" are rejected.
             if (length == 0 || length > 5)
@@ -121,12 +121,12 @@ namespace Repository.Communication.StaticContent
                 return false;
             }
 
-            if (length > 1 && text[1] != '.')
+            if (length > 1 && trimmed[1] != '.')
             {
                 return false;
             }
 
-            if (!double.TryParse(text, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out qValue))
+            if (!double.TryParse(trimmed, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out qValue))
             {
                 return false;
             }
@@ -155,17 +155,17 @@ namespace Repository.Communication.StaticContent
                 return list;
             }
 
-            foreach (var text in acceptLanguage.Split(new[] { ',' }))
+            foreach (var entry in acceptLanguage.Split(new[] { ',' }))
             {
-                var array = text.Split(new[] { ';', '=' });
-                var text2 = array[0].Trim();
-                if (LanguageIsValid(text2))
+                var parts = entry.Split(new[] { ';', '=' });
+                var languageTag = parts[0].Trim();
+                if (LanguageIsValid(languageTag))
                 {
-                    double num = 1.0;
-                    if ((array.Length <= 1 || (array.Length == 3 && array[1].Trim().Equals("q", StringComparison.Ordinal)
-                                                               && TryParseQualityValue(array[2], out num))))
+                    double quality = 1.0;
+                    if ((parts.Length <= 1 || (parts.Length == 3 && parts[1].Trim().Equals("q", StringComparison.Ordinal)
+                                                               && TryParseQualityValue(parts[2], out quality))))
                     {
-                        list.Add(new Tuple<string, double>(text2, num));
+                        list.Add(new Tuple<string, double>(languageTag, quality));
                     }
                 }
             }
@@ -184,8 +184,8 @@ namespace Repository.Communication.StaticContent
                     return a.Item1.Equals("*", StringComparison.Ordinal) ? -1 : 1;
                 }
 
-                var num2 = a.Item2.CompareTo(b.Item2);
-                return num2 == 0 ? string.CompareOrdinal(a.Item1, b.Item1) : num2;
+                var comparison = a.Item2.CompareTo(b.Item2);
+                return comparison == 0 ? string.CompareOrdinal(a.Item1, b.Item1) : comparison;
             });
             return list;
         }
@@ -201,17 +201,17 @@ namespace Repository.Communication.StaticContent
                 return true;
             }
 
-            var num = 0;
+            var subtagLength = 0;
             foreach (var c in code)
             {
                 if (c == '-')
                 {
-                    if (num == 0 || num > 8)
+                    if (subtagLength == 0 || subtagLength > 8)
                     {
                         return false;
                     }
 
-                    num = 0;
+                    subtagLength = 0;
                 }
                 else
                 {
@@ -220,11 +220,11 @@ namespace Repository.Communication.StaticContent
                         return false;
                     }
 
-                    num++;
+                    subtagLength++;
                 }
             }
 
-            return num != 0 && num <= 8;
+            return subtagLength != 0 && subtagLength <= 8;
         }
     }
 }
