@@ -215,23 +215,23 @@ namespace Repository
 		/// </summary>
 		private void LogVersionInfo()
 		{
-			foreach (Tuple<string, string> item in from x in AppDomain.CurrentDomain.GetAssemblies().Select(delegate(Assembly x)
+			foreach (Tuple<string, string> nameAndVersion in from x in AppDomain.CurrentDomain.GetAssemblies().Select(delegate(Assembly x)
 				{
 					string name = x.GetName().Name;
-					AssemblyInformationalVersionAttribute customAttribute = x.GetCustomAttribute<AssemblyInformationalVersionAttribute>();
-					string item3 = ((customAttribute != null) ? customAttribute.InformationalVersion : null);
-					if (item3 == null)
+					AssemblyInformationalVersionAttribute informationalVersionAttribute = x.GetCustomAttribute<AssemblyInformationalVersionAttribute>();
+					string version = ((informationalVersionAttribute != null) ? informationalVersionAttribute.InformationalVersion : null);
+					if (version == null)
 					{
-						AssemblyVersionAttribute customAttribute2 = x.GetCustomAttribute<AssemblyVersionAttribute>();
-						item3 = ((customAttribute2 != null) ? customAttribute2.Version : null);
+						AssemblyVersionAttribute versionAttribute = x.GetCustomAttribute<AssemblyVersionAttribute>();
+						version = ((versionAttribute != null) ? versionAttribute.Version : null);
 					}
-					return Tuple.Create(name, item3);
+					return Tuple.Create(name, version);
 				}).Where((Tuple<string, string> x) => Regex.IsMatch(x.Item1, "^(Repository.*|Garvovex.*|LDAP|ODBC)"))
 				.Where((Tuple<string, string> x) => !Regex.IsMatch(x.Item1, "Tests?$"))
 				.OrderBy((Tuple<string, string> x) => x.Item1)
 				select x)
 			{
-				_systemLog.Info($"Assembly: {item.Item1}, version: {item.Item2 ?? "<unknown>"}");
+				_systemLog.Info($"Assembly: {nameAndVersion.Item1}, version: {nameAndVersion.Item2 ?? "<unknown>"}");
 			}
 		}
 
@@ -243,7 +243,7 @@ namespace Repository
 		/// </summary>
 		private void AssembleConfiguration(IEnumerable<string> args)
 		{
-			foreach (string[] item in from x in args.Select(delegate(string arg)
+			foreach (string[] nameAndValue in from x in args.Select(delegate(string arg)
 				{
 					if (!Arguments.StripFlagChar(ref arg))
 					{
@@ -254,7 +254,7 @@ namespace Repository
 				select x.Split(new char[1] { '=' }, 2))
 			{
 				// Flag names are matched case-insensitively, but the values are taken as written.
-				switch (item[0].ToLowerInvariant())
+				switch (nameAndValue[0].ToLowerInvariant())
 				{
 				case "standalone":
 					_nodeConfig.CommandLine.RunAsStandalone.Set(true);
@@ -273,10 +273,10 @@ namespace Repository
 					break;
 				case "trace":
 				{
-					TraceLogFacility[] array = item.ParseMultipleArgsToEnum<TraceLogFacility>();
-					if (array.Length != 0)
+					TraceLogFacility[] facilities = nameAndValue.ParseMultipleArgsToEnum<TraceLogFacility>();
+					if (facilities.Length != 0)
 					{
-						_nodeConfig.CommandLine.ActiveTraceLogFacilities.Set(array);
+						_nodeConfig.CommandLine.ActiveTraceLogFacilities.Set(facilities);
 					}
 					break;
 				}
@@ -286,7 +286,7 @@ namespace Repository
 					// whole flag be ignored. For example "-createdb=false" sets false, while
 					// "-createdb=no" leaves the setting unchanged.
 					bool result = true;
-					if (item.Length != 1 && !bool.TryParse(item[1], out result))
+					if (nameAndValue.Length != 1 && !bool.TryParse(nameAndValue[1], out result))
 					{
 						break;
 					}
@@ -298,10 +298,10 @@ namespace Repository
 					break;
 				case "testmode":
 				{
-					TestMode[] array = item.ParseMultipleArgsToEnum<TestMode>();
-					if (array.Length != 0)
+					TestMode[] testModes = nameAndValue.ParseMultipleArgsToEnum<TestMode>();
+					if (testModes.Length != 0)
 					{
-						_nodeConfig.CommandLine.ActiveTestModes.Set(array);
+						_nodeConfig.CommandLine.ActiveTestModes.Set(testModes);
 					}
 					break;
 				}
@@ -314,11 +314,11 @@ namespace Repository
 				case "ruleenginecachelastrule":
 				{
 					// Requires a value that parses as a GUID. Otherwise the flag has no effect.
-					if (item.Length != 2 || !Guid.TryParse(item[1], out var result2))
+					if (nameAndValue.Length != 2 || !Guid.TryParse(nameAndValue[1], out var lastRuleId))
 					{
 						break;
 					}
-					_nodeConfig.CommandLine.RuleEngineCacheLastRule.Set(result2);
+					_nodeConfig.CommandLine.RuleEngineCacheLastRule.Set(lastRuleId);
 					break;
 				}
 				case "ruleengineallowupdatereadonlyrule":
@@ -333,35 +333,35 @@ namespace Repository
 					_nodeConfig.CommandLine.InMemTestMode.Set(true);
 					break;
 				case "webrootpath":
-					if (item.Length == 2 && !string.IsNullOrEmpty(item[1]))
+					if (nameAndValue.Length == 2 && !string.IsNullOrEmpty(nameAndValue[1]))
 					{
-						_nodeConfig.CommandLine.WebRootPath.Set(item[1]);
+						_nodeConfig.CommandLine.WebRootPath.Set(nameAndValue[1]);
 					}
 					break;
 				case "logsetup":
-					if (item.Length == 2 && !string.IsNullOrEmpty(item[1]))
+					if (nameAndValue.Length == 2 && !string.IsNullOrEmpty(nameAndValue[1]))
 					{
-						_nodeConfig.CommandLine.LogCollectionSetup.Set(item[1]);
+						_nodeConfig.CommandLine.LogCollectionSetup.Set(nameAndValue[1]);
 					}
 					break;
 				case "bootstrap":
 					// Bare "-bootstrap" and any unknown value both choose GUI mode. An empty value
 					// ("-bootstrap=") sets nothing.
-					if (item.Length == 1)
+					if (nameAndValue.Length == 1)
 					{
 						_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Default);
 					}
-					else if (item.Length == 2 && !string.IsNullOrEmpty(item[1]))
+					else if (nameAndValue.Length == 2 && !string.IsNullOrEmpty(nameAndValue[1]))
 					{
-						if (string.Equals(item[1], "install", StringComparison.OrdinalIgnoreCase))
+						if (string.Equals(nameAndValue[1], "install", StringComparison.OrdinalIgnoreCase))
 						{
 							_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Install);
 						}
-						else if (string.Equals(item[1], "uninstall", StringComparison.OrdinalIgnoreCase))
+						else if (string.Equals(nameAndValue[1], "uninstall", StringComparison.OrdinalIgnoreCase))
 						{
 							_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Uninstall);
 						}
-						else if (string.Equals(item[1], "logs", StringComparison.OrdinalIgnoreCase))
+						else if (string.Equals(nameAndValue[1], "logs", StringComparison.OrdinalIgnoreCase))
 						{
 							_nodeConfig.CommandLine.Bootstrap.Set(BootstrapMode.Logs);
 						}
@@ -374,7 +374,7 @@ namespace Repository
 				case "enableipv6":
 				{
 					bool result = true;
-					if (item.Length != 1 && !bool.TryParse(item[1], out result))
+					if (nameAndValue.Length != 1 && !bool.TryParse(nameAndValue[1], out result))
 					{
 						break;
 					}
@@ -385,9 +385,9 @@ namespace Repository
 					_nodeConfig.CommandLine.EnableRestoreHostname.Set(true);
 					break;
 				case "customconnectorsfolder":
-					if (item.Length == 2 && !string.IsNullOrEmpty(item[1]))
+					if (nameAndValue.Length == 2 && !string.IsNullOrEmpty(nameAndValue[1]))
 					{
-						_nodeConfig.CommandLine.CustomConnectorsFolder.Set(item[1]);
+						_nodeConfig.CommandLine.CustomConnectorsFolder.Set(nameAndValue[1]);
 					}
 					break;
 				}
@@ -523,9 +523,9 @@ namespace Repository
 			{
 				_bootstrapHandler.Initialize();
 			}
-			foreach (TraceLogFacility item2 in _nodeConfig.CommandLine.ActiveTraceLogFacilities.Value)
+			foreach (TraceLogFacility facility in _nodeConfig.CommandLine.ActiveTraceLogFacilities.Value)
 			{
-				_traceLogger.Activate(item2);
+				_traceLogger.Activate(facility);
 			}
 		}
 
@@ -536,7 +536,7 @@ namespace Repository
 		/// </summary>
 		public void Run(string[] args, Action<int> terminate)
 		{
-			bool flag = true;
+			bool shouldTerminate = true;
 			try
 			{
 				// The events are static, so they are shared by every instance. They are reset at
@@ -556,7 +556,7 @@ namespace Repository
 				Main();
 				// Reached only when Main returns. In bootstrap or standalone mode the process is
 				// terminated with the current exit code.
-				flag = _nodeConfig.IsBootstrapMode || _nodeConfig.CommandLine.RunAsStandalone;
+				shouldTerminate = _nodeConfig.IsBootstrapMode || _nodeConfig.CommandLine.RunAsStandalone;
 			}
 			catch (Exception ex)
 			{
@@ -587,7 +587,7 @@ namespace Repository
 				{
 					Console.WriteLine("Bootstrap mode has terminated. Press ENTER to exit..");
 				}
-				if (flag)
+				if (shouldTerminate)
 				{
 					terminate(Environment.ExitCode);
 				}
@@ -614,15 +614,15 @@ namespace Repository
 		{
 			_workScope.Work(delegate(IDatabaseConnectionFactory databaseConnectionFactory)
 			{
-				foreach (ISenseDatabaseInformation item in _databaseInformation)
+				foreach (ISenseDatabaseInformation database in _databaseInformation)
 				{
-					_systemLog.Info(FormattableString.Invariant($"Waiting up to {_nodeConfig.AppConfig.WaitForDatabaseTimeout.Value.TotalSeconds} seconds for {item.DatabaseName} database to respond.."));
-					ConnectionState connectionState = databaseConnectionFactory.CreateDatabaseConnectionMonitor(item.ConnectionString).WaitForDatabase(_nodeConfig.AppConfig.WaitForDatabaseTimeout.Value);
+					_systemLog.Info(FormattableString.Invariant($"Waiting up to {_nodeConfig.AppConfig.WaitForDatabaseTimeout.Value.TotalSeconds} seconds for {database.DatabaseName} database to respond.."));
+					ConnectionState connectionState = databaseConnectionFactory.CreateDatabaseConnectionMonitor(database.ConnectionString).WaitForDatabase(_nodeConfig.AppConfig.WaitForDatabaseTimeout.Value);
 					if (connectionState != ConnectionState.Open)
 					{
-						throw new Exception($"Expected connection state {ConnectionState.Open} to {item.DatabaseName} database but was {connectionState}");
+						throw new Exception($"Expected connection state {ConnectionState.Open} to {database.DatabaseName} database but was {connectionState}");
 					}
-					_systemLog.Info($"Connected to {item.DatabaseName} database");
+					_systemLog.Info($"Connected to {database.DatabaseName} database");
 				}
 			});
 		}
@@ -640,29 +640,29 @@ namespace Repository
 				action();
 				return;
 			}
-			string result2;
+			string waitMessage;
 			// In the Uninitialized state (set when certificate validation fails) this node does
 			// not try to take the lock. It waits for a node that has certificates to run the
 			// initial configuration.
 			if (_serviceState.ServiceState != RepositoryServiceState.Uninitialized)
 			{
 				// When the lock is taken, this node runs the initial configuration. When it is
-				// not, result names the node holding the lock, or is empty when that node is
+				// not, lockHolder names the node holding the lock, or is empty when that node is
 				// unknown.
-				if (_startupLock.TryTakeLock(out string result))
+				if (_startupLock.TryTakeLock(out string lockHolder))
 				{
 					action();
 					return;
 				}
-				result2 = "Waiting for initial configuration to be run by " + (string.IsNullOrEmpty(result) ? " other node." : (" node installed on " + result));
-				Console.WriteLine(result2);
-				_systemLog.Info(result2);
+				waitMessage = "Waiting for initial configuration to be run by " + (string.IsNullOrEmpty(lockHolder) ? " other node." : (" node installed on " + lockHolder));
+				Console.WriteLine(waitMessage);
+				_systemLog.Info(waitMessage);
 			}
 			else
 			{
-				result2 = "Waiting for initial configuration to be run by a node with certificates.";
-				Console.WriteLine(result2);
-				_systemLog.Info(result2);
+				waitMessage = "Waiting for initial configuration to be run by a node with certificates.";
+				Console.WriteLine(waitMessage);
+				_systemLog.Info(waitMessage);
 			}
 			// The retry is scheduled with CancellationToken.None, so the timer cannot be
 			// cancelled. A pending retry reaches the action through the shutdown check above.
