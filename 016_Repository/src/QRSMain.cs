@@ -247,7 +247,7 @@ namespace Repository
 				{
 					if (!Arguments.StripFlagChar(ref arg))
 					{
-						return (string)null;
+						return null;
 					}
 					return arg;
 				}).Where((string arg) => arg != null)
@@ -775,7 +775,7 @@ namespace Repository
 
 		private void SetupPersistence()
 		{
-			DbConfiguration.SetConfiguration((DbConfiguration)(object)_configurationCache);
+			DbConfiguration.SetConfiguration((DbConfiguration)_configurationCache);
 		}
 
 		private void Core_SetupCompleted(object sender, EventArgs e)
