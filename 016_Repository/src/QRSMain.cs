@@ -107,8 +107,7 @@ namespace Repository
 					return false;
 				}
 				char firstChar = arg[0];
-				bool flag = FLAG_CHARS.Any((char ch) => ch == firstChar);
-				if (flag)
+				if (FLAG_CHARS.Any((char ch) => ch == firstChar))
 				{
 					arg = arg.Substring(1);
 					return true;
