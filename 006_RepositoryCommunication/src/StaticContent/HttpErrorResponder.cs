@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Net;
 using Garvovex.Sense.Common;
 using Garvovex.Sense.Common.Communication;
@@ -66,19 +65,19 @@ namespace Repository.Communication.StaticContent
             switch (statusCode)
             {
                 case HttpStatusCode.NotFound:
-                    return new LocalizedResource((Expression<Func<string>>)(() => QRS.repository_communication_staticcontent_http_reason_phrase_404));
+                    return new LocalizedResource(() => QRS.repository_communication_staticcontent_http_reason_phrase_404);
 
                 case HttpStatusCode.NotAcceptable:
-                    return new LocalizedResource((Expression<Func<string>>)(() => QRS.repository_communication_staticcontent_http_reason_phrase_406));
+                    return new LocalizedResource(() => QRS.repository_communication_staticcontent_http_reason_phrase_406);
 
                 case HttpStatusCode.UnsupportedMediaType:
-                    return new LocalizedResource((Expression<Func<string>>)(() => QRS.repository_communication_staticcontent_http_reason_phrase_415));
+                    return new LocalizedResource(() => QRS.repository_communication_staticcontent_http_reason_phrase_415);
 
                 case HttpStatusCode.InternalServerError:
-                    return new LocalizedResource((Expression<Func<string>>)(() => QRS.repository_communication_staticcontent_http_reason_phrase_500));
+                    return new LocalizedResource(() => QRS.repository_communication_staticcontent_http_reason_phrase_500);
 
                 default:
-                    return new LocalizedResource((Expression<Func<string>>)(() => QRS.repository_communication_staticcontent_http_error_code), ((int)statusCode));
+                    return new LocalizedResource(() => QRS.repository_communication_staticcontent_http_error_code, ((int)statusCode));
             }
         }
     }
