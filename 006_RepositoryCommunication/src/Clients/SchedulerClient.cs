@@ -127,8 +127,7 @@ namespace Repository.Communication.Clients
 
         private static string GetExceptionText(Exception exception)
         {
-            string exceptionText = String.Format(CultureInfo.CurrentCulture, "\n-----\n{0}\n-----", exception);
-            return exceptionText;
+            return String.Format(CultureInfo.CurrentCulture, "\n-----\n{0}\n-----", exception);
         }
         #endregion
 
