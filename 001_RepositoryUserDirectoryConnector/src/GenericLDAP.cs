@@ -488,8 +488,7 @@ namespace Repository.UserDirectoryConnectors.LDAP
                 }
                 // Timeout is required. An empty or non-numeric value throws here.
                 searcher.ClientTimeout = TimeSpan.FromSeconds(int.Parse(SyncTimeoutInSeconds));
-                var results = searcher.FindAll();
-                return results;
+                return searcher.FindAll();
             }
         }
 
