@@ -588,56 +588,56 @@ namespace Repository.Domain.Model
                 throw new Exception("Object not in cache.");
             }
             // parent
-			var parent0 = this._cache.Get<App>(innerObj.AppId);
+			var app = this._cache.Get<App>(innerObj.AppId);
 			// The parent App may be missing from the cache; then there is nothing to keep in step
 			// and the sync quietly goes on.
-			if (parent0 != null)
+			if (app != null)
 			{
 				switch (syncActionType)
 				{
 					case SyncActionType.Add:
-					    parent0.AppContentsIdsAddId(this.ID);
+					    app.AppContentsIdsAddId(this.ID);
 						break;
 					case SyncActionType.Delete:
-					    parent0.AppContentsIdsDeleteId(this.ID);
+					    app.AppContentsIdsDeleteId(this.ID);
 						break;
 				}
 			}
 
             // childs
-            foreach (var child0 in this.innerObj.ReferencesIds)
+            foreach (var referenceId in this.innerObj.ReferencesIds)
             {
                 // 'Cache.Get<>()' may return null if referred object is like deleted or something (maybe due to async issues across many threads):
-                var child0Mutable = this._cache.Get<StaticContentReference>(child0);
+                var reference = this._cache.Get<StaticContentReference>(referenceId);
                 // A referenced item can be gone from the cache while its ID is still listed here,
                 // so it is skipped instead of failing the whole sync.
-                if (child0Mutable == null)
+                if (reference == null)
                 {
                     continue;
                 }
                 switch (syncActionType)
                 {
                     case SyncActionType.Add:
-                        child0Mutable.AppContentsIdsAddId(this.ID);
+                        reference.AppContentsIdsAddId(this.ID);
                         break;
                     case SyncActionType.Delete:
-                        child0Mutable.AppContentsIdsDeleteId(this.ID);
+                        reference.AppContentsIdsDeleteId(this.ID);
                         break;
                 }
             }
 
             // parent
-			var parent1 = this._cache.Get<FileExtensionWhiteList>(innerObj.WhiteListId);
+			var whiteList = this._cache.Get<FileExtensionWhiteList>(innerObj.WhiteListId);
 			// Same rule as the App parent: a white list that is not in the cache is left alone.
-			if (parent1 != null)
+			if (whiteList != null)
 			{
 				switch (syncActionType)
 				{
 					case SyncActionType.Add:
-					    parent1.AppContentsIdsAddId(this.ID);
+					    whiteList.AppContentsIdsAddId(this.ID);
 						break;
 					case SyncActionType.Delete:
-					    parent1.AppContentsIdsDeleteId(this.ID);
+					    whiteList.AppContentsIdsDeleteId(this.ID);
 						break;
 				}
 			}

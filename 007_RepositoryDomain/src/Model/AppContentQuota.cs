@@ -294,27 +294,27 @@ namespace Repository.Domain.Model
         {
             // With a supplied target, standard properties are overwritten only when
             // includeStandardProperties is true; otherwise the target keeps its own ID and dates.
-            var target1 = target ?? new AppContentQuota();
+            var copy = target ?? new AppContentQuota();
             if (includeStandardProperties)
             {
-                target1.ID = ID;
-                target1.CreatedDate = this.CreatedDate;
-                target1.ModifiedDate = this.ModifiedDate;
-                target1.ModifiedByUserName = this.ModifiedByUserName;
+                copy.ID = ID;
+                copy.CreatedDate = this.CreatedDate;
+                copy.ModifiedDate = this.ModifiedDate;
+                copy.ModifiedByUserName = this.ModifiedByUserName;
             }
 
-            target1.MaxFileSize = this.MaxFileSize;
-            target1.MaxLibrarySize = this.MaxLibrarySize;
+            copy.MaxFileSize = this.MaxFileSize;
+            copy.MaxLibrarySize = this.MaxLibrarySize;
 
-            var target2 = target1;
+            var target2 = copy;
 
-            var list3 = childDepth == 0 ? null : this.CustomProperties?.Select(x => x.GetScalarCopy(
+            var customProperties = childDepth == 0 ? null : this.CustomProperties?.Select(x => x.GetScalarCopy(
                 instanceCache,
                 includeStandardProperties, refDepth, childDepth - 1, null)).ToList();
             // CustomProperties on the copy is always replaced, even when childDepth is 0.
-            target2.CustomProperties = list3 ?? new List<CustomPropertyValue>();
+            target2.CustomProperties = customProperties ?? new List<CustomPropertyValue>();
 
-            return target1;
+            return copy;
         }
 
         /// <summary>

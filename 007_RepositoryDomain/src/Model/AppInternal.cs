@@ -607,16 +607,16 @@ namespace Repository.Domain.Model
             }
             
             var thisObj = this;
-            var item3 = _cache.Get<FileReference>(innerObj.FileId);
-            if (item3 != null)
+            var fileReference = _cache.Get<FileReference>(innerObj.FileId);
+            if (fileReference != null)
             {
                 switch (syncActionType)
                 {
                     case SyncActionType.Add:
-                        item3.AppInternalsIdsAddId(thisObj.ID);
+                        fileReference.AppInternalsIdsAddId(thisObj.ID);
                         return;
                     case SyncActionType.Delete:
-                        item3.AppInternalsIdsDeleteId(thisObj.ID);
+                        fileReference.AppInternalsIdsDeleteId(thisObj.ID);
                         break;
                 }
             }

@@ -121,8 +121,8 @@ namespace Repository.Domain.Model
             // id leaves the copy's ProxyService null. ProxyServiceId itself is not carried over.
             if (ProxyServiceId != Guid.Empty)
             {
-                var m1 = this.ProxyService;
-                temp.ProxyService = (m1) != null ? m1.ToMutable() : null;
+                var proxyService = this.ProxyService;
+                temp.ProxyService = (proxyService) != null ? proxyService.ToMutable() : null;
             }
 
             return temp;

@@ -514,13 +514,13 @@ namespace Repository.Domain.Model
 			// themselves are not copied to temp.
 			if (AppId != Guid.Empty)
             {
-                var m1 = this.App;
-                temp.App = (m1) != null ? m1.ToMutable() : null;
+                var app = this.App;
+                temp.App = (app) != null ? app.ToMutable() : null;
             }
 			if (OperationalId != Guid.Empty)
             {
-                var m2 = this.Operational;
-                temp.Operational = (m2) != null ? m2.ToMutable() : null;
+                var operational = this.Operational;
+                temp.Operational = (operational) != null ? operational.ToMutable() : null;
             }
         
 				// As with custom properties, this relies on the constructor creating _tags on the

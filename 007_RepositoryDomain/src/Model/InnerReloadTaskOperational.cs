@@ -167,8 +167,8 @@ namespace Repository.Domain.Model
             // Guid.Empty marks no linked result, so no lookup is made and the copy keeps null.
             if (LastExecutionResultId != Guid.Empty)
             {
-                var m1 = this.LastExecutionResult;
-                temp.LastExecutionResult = (m1) != null ? m1.ToMutable() : null;
+                var lastExecutionResult = this.LastExecutionResult;
+                temp.LastExecutionResult = (lastExecutionResult) != null ? lastExecutionResult.ToMutable() : null;
             }
 
             return temp;

@@ -405,16 +405,16 @@ namespace Repository.Domain.Model
             if (_cache == null)
                 throw new Exception("Object not in cache.");
 
-            var p1 = _cache.Get<OdagServiceSettings>(innerObj.SettingsId);
-            if(p1 != null)
+            var settings = _cache.Get<OdagServiceSettings>(innerObj.SettingsId);
+            if(settings != null)
             {
                 if (syncActionType == SyncActionType.Add)
                 {
-                    p1.OdagServiceIdSetId(ID);
+                    settings.OdagServiceIdSetId(ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
-                    p1.OdagServiceIdSetId(Guid.Empty);
+                    settings.OdagServiceIdSetId(Guid.Empty);
                 }
             }
         }

@@ -1046,32 +1046,32 @@ namespace Repository.Domain.Model
                 throw new Exception("Invalid operation. SyncRelatedCache for ProxyServiceSettings is only for cached objects.");
             }
             if (_cache == null) { throw new Exception("Object not in cache."); }
-            var obj0 = _cache.Get<ProxyServiceSettingsLogVerbosity>(innerObj.LogVerbosityId);
-            if (obj0 != null)
+            var logVerbosity = _cache.Get<ProxyServiceSettingsLogVerbosity>(innerObj.LogVerbosityId);
+            if (logVerbosity != null)
             {
                 if (syncActionType == SyncActionType.Add)
                 {
-                    obj0.ProxyServiceSettingsIdSetId(ID);
+                    logVerbosity.ProxyServiceSettingsIdSetId(ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
                     // On delete the log verbosity's back link is set to the empty GUID rather than
                     // removed.
-                    obj0.ProxyServiceSettingsIdSetId(Guid.Empty);
+                    logVerbosity.ProxyServiceSettingsIdSetId(Guid.Empty);
                 }
             }
-            foreach (var obj1Id in innerObj.VirtualProxiesIds)
+            foreach (var virtualProxyId in innerObj.VirtualProxiesIds)
             {
-                var obj1 = _cache.Get<VirtualProxyConfig>(obj1Id);
-                if (obj1 != null)
+                var virtualProxy = _cache.Get<VirtualProxyConfig>(virtualProxyId);
+                if (virtualProxy != null)
                 {
                     if (syncActionType == SyncActionType.Add)
                     {
-                        obj1.ProxyServiceSettingssIdsAddId(ID);
+                        virtualProxy.ProxyServiceSettingssIdsAddId(ID);
                     }
                     else if (syncActionType == SyncActionType.Delete)
                     {
-                        obj1.ProxyServiceSettingssIdsDeleteId(ID);
+                        virtualProxy.ProxyServiceSettingssIdsDeleteId(ID);
                     }
                 }
             }

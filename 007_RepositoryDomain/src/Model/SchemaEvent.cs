@@ -791,53 +791,53 @@ namespace Repository.Domain.Model
             }
             // An ID that was never set, or an entity that is missing from the cache, returns null
             // here and is skipped.
-            var entity0 = _cache.Get<SchemaEventOperational>(innerObj.OperationalId);
-            if (entity0 != null)
+            var operational = _cache.Get<SchemaEventOperational>(innerObj.OperationalId);
+            if (operational != null)
             {
                 // Sync action types other than Add and Delete leave the reverse lists unchanged.
                 if (syncActionType == SyncActionType.Add)
                 {
-                    entity0.SchemaEventsIdsAddId(this.ID);
+                    operational.SchemaEventsIdsAddId(this.ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
-                    entity0.SchemaEventsIdsDeleteId(this.ID);
+                    operational.SchemaEventsIdsDeleteId(this.ID);
                 }
             }
-            var entity1 = _cache.Get<ReloadTask>(innerObj.ReloadTaskId);
-            if (entity1 != null)
+            var reloadTask = _cache.Get<ReloadTask>(innerObj.ReloadTaskId);
+            if (reloadTask != null)
             {
                 if (syncActionType == SyncActionType.Add)
                 {
-                    entity1.SchemaEventsIdsAddId(this.ID);
+                    reloadTask.SchemaEventsIdsAddId(this.ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
-                    entity1.SchemaEventsIdsDeleteId(this.ID);
+                    reloadTask.SchemaEventsIdsDeleteId(this.ID);
                 }
             }
-            var entity2 = _cache.Get<UserSyncTask>(innerObj.UserSyncTaskId);
-            if (entity2 != null)
+            var userSyncTask = _cache.Get<UserSyncTask>(innerObj.UserSyncTaskId);
+            if (userSyncTask != null)
             {
                 if (syncActionType == SyncActionType.Add)
                 {
-                    entity2.SchemaEventsIdsAddId(this.ID);
+                    userSyncTask.SchemaEventsIdsAddId(this.ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
-                    entity2.SchemaEventsIdsDeleteId(this.ID);
+                    userSyncTask.SchemaEventsIdsDeleteId(this.ID);
                 }
             }
-            var entity3 = _cache.Get<ExternalProgramTask>(innerObj.ExternalProgramTaskId);
-            if (entity3 != null)
+            var externalProgramTask = _cache.Get<ExternalProgramTask>(innerObj.ExternalProgramTaskId);
+            if (externalProgramTask != null)
             {
                 if (syncActionType == SyncActionType.Add)
                 {
-                    entity3.SchemaEventsIdsAddId(this.ID);
+                    externalProgramTask.SchemaEventsIdsAddId(this.ID);
                 }
                 else if (syncActionType == SyncActionType.Delete)
                 {
-                    entity3.SchemaEventsIdsDeleteId(this.ID);
+                    externalProgramTask.SchemaEventsIdsDeleteId(this.ID);
                 }
             }
         }

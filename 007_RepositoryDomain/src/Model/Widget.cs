@@ -1244,30 +1244,30 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			var object2 = obj as Widget;
-			if (object2 != null && base.Equals(object2))
+			var other = obj as Widget;
+			if (other != null && base.Equals(other))
 			{
-				if (this.Name == null ? object2.Name == null : this.Name.Equals(object2.Name))
+				if (this.Name == null ? other.Name == null : this.Name.Equals(other.Name))
 				{
-					if (this.Description == null ? object2.Description == null : this.Description.Equals(object2.Description))
+					if (this.Description == null ? other.Description == null : this.Description.Equals(other.Description))
 					{
-						if (this.Version == null ? object2.Version == null : this.Version.Equals(object2.Version))
+						if (this.Version == null ? other.Version == null : this.Version.Equals(other.Version))
 						{
-							if (this.Author == null ? object2.Author == null : this.Author.Equals(object2.Author))
+							if (this.Author == null ? other.Author == null : this.Author.Equals(other.Author))
 							{
-								if (this.Contact == null ? object2.Contact == null : this.Contact.Equals(object2.Contact))
+								if (this.Contact == null ? other.Contact == null : this.Contact.Equals(other.Contact))
 								{
-									if (this.Contributors == null ? object2.Contributors == null : this.Contributors.Equals(object2.Contributors))
+									if (this.Contributors == null ? other.Contributors == null : this.Contributors.Equals(other.Contributors))
 									{
-										if (this.Predecessor == null ? object2.Predecessor == null : this.Predecessor.Equals(object2.Predecessor))
+										if (this.Predecessor == null ? other.Predecessor == null : this.Predecessor.Equals(other.Predecessor))
 										{
-											if (this.ExternalId == null ? object2.ExternalId == null : this.ExternalId.Equals(object2.ExternalId))
+											if (this.ExternalId == null ? other.ExternalId == null : this.ExternalId.Equals(other.ExternalId))
 											{
-												if (this.Image == null ? object2.Image == null : this.Image.Equals(object2.Image))
+												if (this.Image == null ? other.Image == null : this.Image.Equals(other.Image))
 												{
-													if (this.Released.Equals(object2.Released))
+													if (this.Released.Equals(other.Released))
 													{
-														if (this.MetaData == null ? object2.MetaData == null : this.MetaData.Equals(object2.MetaData))													
+														if (this.MetaData == null ? other.MetaData == null : this.MetaData.Equals(other.MetaData))													
 														{
 														    return true;
 														}
