@@ -456,17 +456,17 @@ namespace Repository.Domain.Model
         }
         public override IDictionary<string, string> GetPropertyValues()
 		{
-			var list = new Dictionary<string, string>();
-			list.Add("ID", this.ID.ToString());
+			var dictionary = new Dictionary<string, string>();
+			dictionary.Add("ID", this.ID.ToString());
 			// A fixed, culture-independent date format with microseconds, for example 2020-03-04
 			// 05:06:07.123456 becomes 20200304T050607.123456.
-			list.Add("CreatedDate", this.CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
-			list.Add("ModifiedDate", this.ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("CreatedDate", this.CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("ModifiedDate", this.ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
 			// Null strings are listed as empty, so every key is always present.
-			list.Add("ModifiedByUserName", this.ModifiedByUserName == null ? String.Empty : this.ModifiedByUserName);
-			list.Add("Name", this.Name == null ? String.Empty : this.Name);
-			list.Add("Value", this.Value == null ? String.Empty : this.Value);
-			return list;
+			dictionary.Add("ModifiedByUserName", this.ModifiedByUserName == null ? String.Empty : this.ModifiedByUserName);
+			dictionary.Add("Name", this.Name == null ? String.Empty : this.Name);
+			dictionary.Add("Value", this.Value == null ? String.Empty : this.Value);
+			return dictionary;
 		}
         public override Guid GetSingleReferenceID(string referenceName)
         {

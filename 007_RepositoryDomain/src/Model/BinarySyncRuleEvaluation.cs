@@ -376,16 +376,16 @@ namespace Repository.Domain.Model
         }
         public override IDictionary<string, string> GetPropertyValues()
 		{
-			var list = new Dictionary<string, string>();
-			list.Add("ID", this.ID.ToString());
+			var dictionary = new Dictionary<string, string>();
+			dictionary.Add("ID", this.ID.ToString());
 			// Culture-independent format with microseconds, for example 20200304T050607.123456.
 			// The boolean is listed as "True" or "False".
-			list.Add("CreatedDate", this.CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
-			list.Add("ModifiedDate", this.ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
-			list.Add("ModifiedByUserName", this.ModifiedByUserName == null ? String.Empty : this.ModifiedByUserName);
-			list.Add("EntityID", this.EntityID.ToString());
-			list.Add("IsSyncAllowed", this.IsSyncAllowed.ToString());
-			return list;
+			dictionary.Add("CreatedDate", this.CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("ModifiedDate", this.ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("ModifiedByUserName", this.ModifiedByUserName == null ? String.Empty : this.ModifiedByUserName);
+			dictionary.Add("EntityID", this.EntityID.ToString());
+			dictionary.Add("IsSyncAllowed", this.IsSyncAllowed.ToString());
+			return dictionary;
 		}
         
         public override Guid GetSingleReferenceID(string referenceName)

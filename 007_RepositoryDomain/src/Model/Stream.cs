@@ -470,17 +470,17 @@ namespace Repository.Domain.Model {
 
 		public override System.Collections.Generic.IDictionary<string, string> GetPropertyValues()
 		{
-			var list = new System.Collections.Generic.Dictionary<string, string>();
-			list.Add("ID", ID.ToString());
+			var dictionary = new System.Collections.Generic.Dictionary<string, string>();
+			dictionary.Add("ID", ID.ToString());
 			// Fixed-format stamps make dates compare as strings; SQLMinValue renders as
 			// 17530101T000000.000000.
-			list.Add("CreatedDate", CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
-			list.Add("ModifiedDate", ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
-			list.Add("ModifiedByUserName", ModifiedByUserName ?? string.Empty);
-			list.Add("Name", Name ?? string.Empty);
+			dictionary.Add("CreatedDate", CreatedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("ModifiedDate", ModifiedDate.ToString("yyyyMMddTHHmmss.ffffff"));
+			dictionary.Add("ModifiedByUserName", ModifiedByUserName ?? string.Empty);
+			dictionary.Add("Name", Name ?? string.Empty);
 			// A missing owner yields an empty string, keeping the key present in every result.
-			list.Add("Owner.ID", Owner != null ? Owner.ID.ToString() : string.Empty);
-			return list;
+			dictionary.Add("Owner.ID", Owner != null ? Owner.ID.ToString() : string.Empty);
+			return dictionary;
 		}
 
 		public override System.Guid GetSingleReferenceID(string referenceName)
