@@ -586,7 +586,7 @@ namespace Repository.Domain.Model
             Published = false;
             Tags = new System.Collections.Generic.List<Tag>();
             Description = @"";
-            FileSize = ((long) 0);
+            FileSize = 0;
             LastReloadTime = DateTimeUtilities.SQLMinValue;
             Thumbnail = @"";
             SavedInProductVersion = @"";

@@ -685,7 +685,7 @@ namespace Repository.Domain.Model
         /// </summary>
         public AppObject(IRepositoryObject repositoryObject) : this(false)
         {
-            Copy((object)repositoryObject, (object)this);
+            Copy(repositoryObject, this);
         }
 
         /// <summary>

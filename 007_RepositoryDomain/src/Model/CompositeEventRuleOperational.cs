@@ -380,7 +380,7 @@ namespace Repository.Domain.Model
         {
 			// Hash uses the same fields as Equals, so equal objects always hash alike. Both terms
 			// are multiplied by the same 397.
-			return (base.GetHashCode()^((int)TimeStamp.GetHashCode() * 397)^((int)CurrentState.GetHashCode() * 397));
+			return (base.GetHashCode()^(TimeStamp.GetHashCode() * 397)^(CurrentState.GetHashCode() * 397));
 		}
 
 		public bool Validate(IValidator<CompositeEventRuleOperational> validator, ValidatorPersistenceOperation operation, out IEnumerable<IBrokenRule> brokenRules)

@@ -135,7 +135,7 @@ namespace Repository.Domain.Model
             { 
                 if (innerObj == null) innerObj = new InnerEngineService();
                 if (innerObj.Immutable) innerObj = innerObj.ToMutable();
-                innerObj.ModifiedByUserName = (string)value; 
+                innerObj.ModifiedByUserName = value; 
             }
         }  
 

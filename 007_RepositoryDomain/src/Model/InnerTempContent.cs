@@ -278,7 +278,7 @@ namespace Repository.Domain.Model
             _staticContentDataType = StaticContentDataTypeEnum.File;
             _logicalPath = "";
             _externalPath = "";
-            _serveOptions = (long)0;
+            _serveOptions = 0;
         }
 
         /// <summary>

@@ -198,7 +198,7 @@ namespace Repository.Domain.Model
             }
         }
         
-        [Required, InCondensedAttribute, DataMember(Name = "taskSessionTimeout"), DefaultValue((int)1440)]
+        [Required, InCondensedAttribute, DataMember(Name = "taskSessionTimeout"), DefaultValue(1440)]
         public virtual Int32 TaskSessionTimeout
         {
             get { return innerObj.TaskSessionTimeout; }
@@ -210,7 +210,7 @@ namespace Repository.Domain.Model
             }
         }
         
-        [Required, InCondensedAttribute, DataMember(Name = "maxRetries"), DefaultValue((int)0)]
+        [Required, InCondensedAttribute, DataMember(Name = "maxRetries"), DefaultValue(0)]
         public virtual Int32 MaxRetries
         {
             get { return innerObj.MaxRetries; }
@@ -333,8 +333,8 @@ namespace Repository.Domain.Model
 	        this.IsPartialReload = false; 
 	        this.Name = ""; 
 	        this.Enabled = true; 
-	        this.TaskSessionTimeout = (int)1440; 
-	        this.MaxRetries = (int)0; 
+	        this.TaskSessionTimeout = 1440; 
+	        this.MaxRetries = 0; 
 	        Tags = new List<Tag>();
 	        CompositeEvents = new List<CompositeEvent>();
 	        CompositeEventRules = new List<CompositeEventRule>();

@@ -400,7 +400,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public RepositoryServiceSettingsLogVerbosity(IRepositoryObject repositoryObject) : this(false)
 		{
-			base.Copy((object)repositoryObject, (object)this);
+			base.Copy(repositoryObject, this);
 		}
 
 		/// <summary>

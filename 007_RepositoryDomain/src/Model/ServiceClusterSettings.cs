@@ -657,8 +657,8 @@ namespace Repository.Domain.Model
       // fields are used.
       return base.GetHashCode()
       ^ PersistenceMode.GetHashCode() * 397
-      ^ (int)DataCollection.GetHashCode() * 397
-      ^ (int)TasksImpersonation.GetHashCode() * 397;
+      ^ DataCollection.GetHashCode() * 397
+      ^ TasksImpersonation.GetHashCode() * 397;
     }
     #endregion
 

@@ -244,7 +244,7 @@ namespace Repository.Domain.Model
     /// </summary>
     public TableDefinitionListColumn(IRepositoryObject repositoryObject): this(false)
     {
-      this.Copy((object) repositoryObject, (object) this);
+      this.Copy(repositoryObject, this);
     }
 
     /// <summary>

@@ -146,7 +146,7 @@ namespace Repository.Domain.Model
                     innerObj = innerObj.ToMutable();
                 }
 
-                innerObj.ModifiedByUserName = (string)value;
+                innerObj.ModifiedByUserName = value;
             }
         }
         public void CustomPropertiesIdsAddId(Guid id)
@@ -264,7 +264,7 @@ namespace Repository.Domain.Model
                     innerObj = innerObj.ToMutable();
                 }
 
-                innerObj.Name = (string)value;
+                innerObj.Name = value;
             }
         }
         [IsOptional]
@@ -338,7 +338,7 @@ namespace Repository.Domain.Model
                     innerObj = innerObj.ToMutable();
                 }
 
-                innerObj.TaskSessionTimeout = (int)value;
+                innerObj.TaskSessionTimeout = value;
             }
         }
         [Required]
@@ -363,7 +363,7 @@ namespace Repository.Domain.Model
                     innerObj = innerObj.ToMutable();
                 }
 
-                innerObj.MaxRetries = (int)value;
+                innerObj.MaxRetries = value;
             }
         }
         public void TagsIdsAddId(Guid id)
