@@ -306,13 +306,11 @@ namespace Repository.Domain.Model
             copy.MaxFileSize = this.MaxFileSize;
             copy.MaxLibrarySize = this.MaxLibrarySize;
 
-            var target2 = copy;
-
             var customProperties = childDepth == 0 ? null : this.CustomProperties?.Select(x => x.GetScalarCopy(
                 instanceCache,
                 includeStandardProperties, refDepth, childDepth - 1, null)).ToList();
             // CustomProperties on the copy is always replaced, even when childDepth is 0.
-            target2.CustomProperties = customProperties ?? new List<CustomPropertyValue>();
+            copy.CustomProperties = customProperties ?? new List<CustomPropertyValue>();
 
             return copy;
         }

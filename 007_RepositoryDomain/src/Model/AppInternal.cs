@@ -606,17 +606,16 @@ namespace Repository.Domain.Model
                 throw new Exception("Object not in cache.");
             }
             
-            var thisObj = this;
             var fileReference = _cache.Get<FileReference>(innerObj.FileId);
             if (fileReference != null)
             {
                 switch (syncActionType)
                 {
                     case SyncActionType.Add:
-                        fileReference.AppInternalsIdsAddId(thisObj.ID);
+                        fileReference.AppInternalsIdsAddId(ID);
                         return;
                     case SyncActionType.Delete:
-                        fileReference.AppInternalsIdsDeleteId(thisObj.ID);
+                        fileReference.AppInternalsIdsDeleteId(ID);
                         break;
                 }
             }
