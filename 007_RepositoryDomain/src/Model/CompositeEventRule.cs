@@ -605,8 +605,7 @@ namespace Repository.Domain.Model
 
 		public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{			
-			var entityList = new List<Tuple<Type, Guid>>();
-			return entityList;
+			return new List<Tuple<Type, Guid>>();
 		}
 
 		#endregion

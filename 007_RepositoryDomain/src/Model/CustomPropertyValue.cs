@@ -1304,8 +1304,7 @@ namespace Repository.Domain.Model
 			// The new wrapper shares the cached inner object instead of copying it. The sharing is
 			// safe to mutate through because every property setter first swaps in a mutable copy
 			// when Immutable is set, so the cached snapshot itself is left unchanged.
-			CustomPropertyValue mutableCopy = new CustomPropertyValue { innerObj = this.innerObj };
-			return mutableCopy;
+			return new CustomPropertyValue { innerObj = this.innerObj };
 		}
 
 		/// <summary>

@@ -424,8 +424,7 @@ namespace Repository.Domain.Model
     }
     public override System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>> GetSecurityRelatedEntities()
     {
-      var result = new System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>>();
-      return result;
+      return new System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>>();
     }
     public override System.Collections.Generic.IDictionary<string, string> GetPropertyValues()
     {

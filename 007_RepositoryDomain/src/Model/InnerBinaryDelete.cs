@@ -227,8 +227,7 @@ namespace Repository.Domain.Model
                     lock (this.PropertiesIds)
                     {
 
-                        List<BinaryDeleteProperty> p = _cache.Get<BinaryDeleteProperty>(PropertiesIds);
-                        return p;
+                        return _cache.Get<BinaryDeleteProperty>(PropertiesIds);
                     }
                 }
                 else

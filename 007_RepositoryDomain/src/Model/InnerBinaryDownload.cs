@@ -375,8 +375,7 @@ namespace Repository.Domain.Model
                     lock (this.PropertiesIds)
                     {
 
-                        List<BinaryDownloadProperty> p = _cache.Get<BinaryDownloadProperty>(PropertiesIds);
-                        return p;
+                        return _cache.Get<BinaryDownloadProperty>(PropertiesIds);
                     }
                 }
                 else

@@ -225,8 +225,7 @@ namespace Repository.Domain.Model
                     lock (this.CompositeRulesIds)
                     {
 
-                        List<CompositeEventRule> p = _cache.Get<CompositeEventRule>(CompositeRulesIds);
-                        return p;
+                        return _cache.Get<CompositeEventRule>(CompositeRulesIds);
                     }
                 }
                 else

@@ -236,8 +236,7 @@ namespace Repository.Domain.Model {
         /// Always returns a new empty list; this record adds no entities to security checks.
         /// </summary>
         public override System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>> GetSecurityRelatedEntities() {
-            var ret = new System.Collections.Generic.List<Tuple<Type, Guid>>();
-            return ret;
+            return new System.Collections.Generic.List<Tuple<Type, Guid>>();
         }
     }
 }

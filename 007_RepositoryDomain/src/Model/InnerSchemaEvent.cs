@@ -295,16 +295,14 @@ namespace Repository.Domain.Model {
                 return this;
             // An empty foreign key gives null without touching the cache. A cache miss also gives
             // null, because of the ?. operator. Privileges are carried over by reference.
-            var ret = new InnerSchemaEvent() {_cache = _cache,ID=ID,CreatedDate=CreatedDate,ModifiedDate=ModifiedDate,ModifiedByUserName=ModifiedByUserName,TimeZone=TimeZone,DaylightSavingTime=DaylightSavingTime,StartDate=StartDate,ExpirationDate=ExpirationDate,SchemaFilterDescription=SchemaFilterDescription,IncrementDescription=IncrementDescription,IncrementOption=IncrementOption,Operational=OperationalId==Guid.Empty?null:this.Operational?.ToMutable(),Name=Name,Enabled=Enabled,EventType=EventType,ReloadTask=ReloadTaskId==Guid.Empty?null:this.ReloadTask?.ToMutable(),UserSyncTask=UserSyncTaskId==Guid.Empty?null:this.UserSyncTask?.ToMutable(),ExternalProgramTask=ExternalProgramTaskId==Guid.Empty?null:this.ExternalProgramTask?.ToMutable(),Privileges=this.Privileges,Immutable=false};
-            return ret;
+            return new InnerSchemaEvent() {_cache = _cache,ID=ID,CreatedDate=CreatedDate,ModifiedDate=ModifiedDate,ModifiedByUserName=ModifiedByUserName,TimeZone=TimeZone,DaylightSavingTime=DaylightSavingTime,StartDate=StartDate,ExpirationDate=ExpirationDate,SchemaFilterDescription=SchemaFilterDescription,IncrementDescription=IncrementDescription,IncrementOption=IncrementOption,Operational=OperationalId==Guid.Empty?null:this.Operational?.ToMutable(),Name=Name,Enabled=Enabled,EventType=EventType,ReloadTask=ReloadTaskId==Guid.Empty?null:this.ReloadTask?.ToMutable(),UserSyncTask=UserSyncTaskId==Guid.Empty?null:this.UserSyncTask?.ToMutable(),ExternalProgramTask=ExternalProgramTaskId==Guid.Empty?null:this.ExternalProgramTask?.ToMutable(),Privileges=this.Privileges,Immutable=false};
         }
         public override System.Guid GetRelatedObjectID(string propertyName) {
             
             return System.Guid.Empty;
         }
         public override System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>> GetSecurityRelatedEntities() {
-            var ret = new System.Collections.Generic.List<Tuple<Type, Guid>>();
-            return ret;
+            return new System.Collections.Generic.List<Tuple<Type, Guid>>();
         }
     }
 }

@@ -170,8 +170,7 @@ namespace Repository.Domain.Model {
             return System.Guid.Empty;
         }
         public override System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>> GetSecurityRelatedEntities() {
-            var ret = new System.Collections.Generic.List<Tuple<Type, Guid>>();
-            return ret;
+            return new System.Collections.Generic.List<Tuple<Type, Guid>>();
         }
     }
 }

@@ -266,8 +266,7 @@ public class InnerServiceClusterSettings : AbstractRepositoryObject
  #region Related Entities for Security
  public override System.Collections.Generic.List<System.Tuple<System.Type, System.Guid>> GetSecurityRelatedEntities()
  {
-   var result = new List<Tuple<Type,Guid>>();
-   return result;
+   return new List<Tuple<Type,Guid>>();
  }
  #endregion
 }

@@ -463,8 +463,7 @@ namespace Repository.Domain.Model
 
 		public override System.Collections.Generic.List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{
-			var securityRelated = new List<Tuple<Type, Guid>>();
-			return securityRelated;
+			return new List<Tuple<Type, Guid>>();
 		}
 
 		#region Helper methods for collections

@@ -1406,8 +1406,7 @@ namespace Repository.Domain.Model
         /// </summary>
         public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
         {
-            var relatedEntities = new List<Tuple<Type, Guid>>();
-            return relatedEntities;
+            return new List<Tuple<Type, Guid>>();
         }
     }
 }

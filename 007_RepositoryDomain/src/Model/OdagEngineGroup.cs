@@ -386,8 +386,7 @@ OdagEngineGroupStatus = OdagEngineGroupStatusEnum.active;
 
             // The mutable result gets its own inner copy, so edits to it do not reach the instance
             // held in the cache.
-            var result = new OdagEngineGroup { innerObj = innerObj.ToMutable() };
-            return result;
+            return new OdagEngineGroup { innerObj = innerObj.ToMutable() };
         }
 
         public OdagEngineGroup GetCopyFromCache()

@@ -1007,8 +1007,7 @@ namespace Repository.Domain.Model
 
             // The inner object is converted back to mutable and wrapped in a new outer instance;
             // the cached instance itself stays read-only.
-            var copy = new ProxyServiceSettings() { innerObj = innerObj.ToMutable() };
-            return copy;
+            return new ProxyServiceSettings() { innerObj = innerObj.ToMutable() };
         }
 
         /// <summary>

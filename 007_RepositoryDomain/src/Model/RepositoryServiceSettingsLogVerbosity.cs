@@ -638,8 +638,7 @@ namespace Repository.Domain.Model
         /// </summary>
         public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
         {
-            var entities = new List<Tuple<Type, Guid>>();
-            return entities;
+            return new List<Tuple<Type, Guid>>();
         }
 		
         public override IDictionary<string, string> GetPropertyValues()

@@ -885,8 +885,7 @@ namespace Repository.Domain.Model
 
         public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
         {
-            var result = new List<Tuple<Type, Guid>>();
-            return result;
+            return new List<Tuple<Type, Guid>>();
         }
 
         public override IDictionary<string, string> GetPropertyValues()

@@ -485,8 +485,7 @@ namespace Repository.Domain.Model
 		/// <returns>This objects security containers</returns>
 		public override List<Tuple<System.Type, Guid>> GetSecurityRelatedEntities()
 		{
-			List<Tuple<System.Type, Guid>> retValue = new List<Tuple<System.Type, Guid>> { };
-			return retValue;
+			return new List<Tuple<System.Type, Guid>> { };
 		}
 
 		/// <summary>

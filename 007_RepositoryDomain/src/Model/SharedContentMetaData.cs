@@ -304,8 +304,7 @@ namespace Repository.Domain.Model
 		{
 			// Unlike the scalar copy, this copy keeps the same SharedContent reference and does
 			// not clone it. The result is always mutable.
-			var retVal = new SharedContentMetaData { ID = ID, CreatedDate = CreatedDate, ModifiedDate = ModifiedDate, ModifiedByUserName = ModifiedByUserName, Key = Key, Value = Value, SharedContent = this.SharedContent };
-			return retVal;
+			return new SharedContentMetaData { ID = ID, CreatedDate = CreatedDate, ModifiedDate = ModifiedDate, ModifiedByUserName = ModifiedByUserName, Key = Key, Value = Value, SharedContent = this.SharedContent };
 		}
 		
 		/// <summary>

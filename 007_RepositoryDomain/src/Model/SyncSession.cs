@@ -396,8 +396,7 @@ namespace Repository.Domain.Model
 
 		public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{
-			List<Tuple<Type, Guid>> securityRelatedEntities = new List<Tuple<Type, Guid>>();
-			return securityRelatedEntities;
+			return new List<Tuple<Type, Guid>>();
 		}
 
 		public override IDictionary<string, string> GetPropertyValues()

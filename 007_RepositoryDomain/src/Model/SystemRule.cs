@@ -658,8 +658,7 @@ namespace Repository.Domain.Model
 
         public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
         {
-            var entities = new List<Tuple<Type, Guid>>();
-            return entities;
+            return new List<Tuple<Type, Guid>>();
         }
         /// <summary>
         /// Gets the values of all scalar properties on this object.

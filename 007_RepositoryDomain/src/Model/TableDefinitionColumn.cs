@@ -523,8 +523,7 @@ namespace Repository.Domain.Model
 		public override Guid GetRelatedObjectID(string propertyName)
 		{
 			// There are no related-object properties, so every name gives Guid.Empty.
-			var relatedObjectId = Guid.Empty;
-			return relatedObjectId;
+			return Guid.Empty;
 		}
 
 		/// <summary>
@@ -533,8 +532,7 @@ namespace Repository.Domain.Model
 		/// <returns>All RepositoryObjects required for security permission check</returns>
 		public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{
-			var relatedEntityList = new List<Tuple<Type, Guid>>();
-			return relatedEntityList;
+			return new List<Tuple<Type, Guid>>();
 		}
 		
 		/// <summary>
@@ -574,8 +572,7 @@ namespace Repository.Domain.Model
 		public override Guid GetSingleReferenceID(string referenceName)
 		{
 			// There are no references, so every name gives Guid.Empty.
-			var referenceId = Guid.Empty;
-			return referenceId;
+			return Guid.Empty;
 		}
 		
 

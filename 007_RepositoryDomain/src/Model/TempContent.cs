@@ -665,8 +665,7 @@ namespace Repository.Domain.Model
 		{
 			// Shares the same inner object rather than copying it; this is harmless only while
 			// that inner object stays immutable, since setters then copy before writing.
-			TempContent tempContent = new TempContent { innerObj = innerObj };
-			return tempContent;
+			return new TempContent { innerObj = innerObj };
 		}
 
 

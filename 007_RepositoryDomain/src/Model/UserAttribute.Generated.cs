@@ -470,8 +470,7 @@ namespace Repository.Domain.Model
 			return this;
 			// The new wrapper gets a mutable copy of the inner object; the cached instance is left
 			// as is.
-			UserAttribute result = new UserAttribute(){innerObj = innerObj.ToMutable()};
-			return result;
+			return new UserAttribute(){innerObj = innerObj.ToMutable()};
         }
 
         /// <summary>
@@ -482,8 +481,7 @@ namespace Repository.Domain.Model
         {
 			// Shares the same inner object, not a copy, so the result stays immutable when the
 			// source is and sees the same cache link.
-			UserAttribute result = new UserAttribute(){innerObj = innerObj};
-			return result;
+			return new UserAttribute(){innerObj = innerObj};
         }
 
 

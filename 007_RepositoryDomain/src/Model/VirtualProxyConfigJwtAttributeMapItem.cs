@@ -524,8 +524,7 @@ namespace Repository.Domain.Model
 		/// </summary>
 		public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{
-			List<Tuple<Type, Guid>> retList = new List<Tuple<Type, Guid>>();
-			return retList;
+			return new List<Tuple<Type, Guid>>();
 		}
 
 		/// <summary>

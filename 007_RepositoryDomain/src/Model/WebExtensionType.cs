@@ -407,8 +407,7 @@ namespace Repository.Domain.Model
 
 		public override List<Tuple<Type, Guid>> GetSecurityRelatedEntities()
 		{
-			var retObj = new List<Tuple<Type, Guid>>();
-			return retObj;
+			return new List<Tuple<Type, Guid>>();
 		}
 
 		public override IDictionary<string, string> GetPropertyValues()
