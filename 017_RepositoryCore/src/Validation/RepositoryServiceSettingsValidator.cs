@@ -47,25 +47,25 @@ namespace Repository.Core.Validation
 			if (entity.ExternalCertificate != null)
 			{
 				_validatorExternalCertificate.ValidatePersistence(entity.ExternalCertificate, operation, out var brokenRules);
-				foreach (IBrokenRule item in brokenRules)
+				foreach (IBrokenRule brokenRule in brokenRules)
 				{
-					yield return item;
+					yield return brokenRule;
 				}
 			}
 			if (entity.Synchronization != null)
 			{
-				_validatorSynchronization.ValidatePersistence(entity.Synchronization, operation, out var brokenRules2);
-				foreach (IBrokenRule item2 in brokenRules2)
+				_validatorSynchronization.ValidatePersistence(entity.Synchronization, operation, out var synchronizationRules);
+				foreach (IBrokenRule brokenRule in synchronizationRules)
 				{
-					yield return item2;
+					yield return brokenRule;
 				}
 			}
 			if (entity.CleaningAgent != null)
 			{
-				_validatorCleaningAgent.ValidatePersistence(entity.CleaningAgent, operation, out var brokenRules3);
-				foreach (IBrokenRule item3 in brokenRules3)
+				_validatorCleaningAgent.ValidatePersistence(entity.CleaningAgent, operation, out var cleaningAgentRules);
+				foreach (IBrokenRule brokenRule in cleaningAgentRules)
 				{
-					yield return item3;
+					yield return brokenRule;
 				}
 			}
 			// This inverted guard ends the sequence when LogVerbosity is missing. It must stay the
@@ -74,10 +74,10 @@ namespace Repository.Core.Validation
 			{
 				yield break;
 			}
-			_validatorLogVerbosity.ValidatePersistence(entity.LogVerbosity, operation, out var brokenRules4);
-			foreach (IBrokenRule item4 in brokenRules4)
+			_validatorLogVerbosity.ValidatePersistence(entity.LogVerbosity, operation, out var logVerbosityRules);
+			foreach (IBrokenRule brokenRule in logVerbosityRules)
 			{
-				yield return item4;
+				yield return brokenRule;
 			}
 		}
 

@@ -46,27 +46,27 @@ namespace Repository.Core.Validation
 			foreach (CustomPropertyValue customProperty in entity.CustomProperties)
 			{
 				_validatorCustomProperties.ValidatePersistence(customProperty, operation, out var brokenRules);
-				foreach (IBrokenRule item in brokenRules)
+				foreach (IBrokenRule brokenRule in brokenRules)
 				{
-					yield return item;
+					yield return brokenRule;
 				}
 			}
 			// Nested settings are validated only when present; a null value was already reported
 			// above.
 			if (entity.Settings != null)
 			{
-				_validatorSettings.ValidatePersistence(entity.Settings, operation, out var brokenRules2);
-				foreach (IBrokenRule item2 in brokenRules2)
+				_validatorSettings.ValidatePersistence(entity.Settings, operation, out var settingsRules);
+				foreach (IBrokenRule brokenRule in settingsRules)
 				{
-					yield return item2;
+					yield return brokenRule;
 				}
 			}
 			// This runs after the per-value checks, so rules from the whole-entity custom property
 			// check come last.
 			IEnumerable<IBrokenRule> enumerable = _customPropertiesValidator.ValidateCustomProperties(entity);
-			foreach (IBrokenRule item3 in enumerable)
+			foreach (IBrokenRule brokenRule in enumerable)
 			{
-				yield return item3;
+				yield return brokenRule;
 			}
 		}
 

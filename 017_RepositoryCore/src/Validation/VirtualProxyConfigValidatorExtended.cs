@@ -99,13 +99,13 @@ namespace Repository.Core.Validation
             }
             if (entity.SessionCookieHeaderName != null)
             {
-                BrokenRule brokenRule3;
+                BrokenRule duplicateCookieRule;
                 // Session cookie names are compared after lowercasing, so "X-Garvovex-Session" and
                 // "x-garvovex-session" clash. This throws if a sibling proxy's name is null, because
                 // the lambda lowercases every sibling, not just this entity.
-                if (this.CheckDuplicateSetting(entity, (VirtualProxyConfig vp) => vp.SessionCookieHeaderName.ToLowerInvariant(), () => QRS.repository_core_proxyservice_nonunique_sessioncookieheadername, out brokenRule3))
+                if (this.CheckDuplicateSetting(entity, (VirtualProxyConfig vp) => vp.SessionCookieHeaderName.ToLowerInvariant(), () => QRS.repository_core_proxyservice_nonunique_sessioncookieheadername, out duplicateCookieRule))
                 {
-                    yield return brokenRule3;
+                    yield return duplicateCookieRule;
                 }
             }
             // A null prefix stops the remaining prefix checks, because each of them calls methods
@@ -125,20 +125,20 @@ namespace Repository.Core.Validation
                 {
                     yield return new BrokenRule(entity, "Prefix", () => QRS.repository_core_proxyservice_prefix_uppercase);
                 }
-                BrokenRule brokenRule3;
+                BrokenRule prefixRule;
                 // Prefixes are compared exactly. That is enough because the check above already
                 // rejects any prefix with uppercase letters.
-                if (this.CheckDuplicateSetting(entity, (VirtualProxyConfig vp) => vp.Prefix, () => QRS.repository_core_proxyservice_nonunique_virtualproxyprefix, out brokenRule3))
+                if (this.CheckDuplicateSetting(entity, (VirtualProxyConfig vp) => vp.Prefix, () => QRS.repository_core_proxyservice_nonunique_virtualproxyprefix, out prefixRule))
                 {
-                    yield return brokenRule3;
+                    yield return prefixRule;
                 }
-                if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.Prefix, new Func<string, bool>(VirtualProxyConfigValidatorExtended.IsVirtualProxyPrefixReserved), () => QRS.repository_core_proxyservice_whitelistword_virtualproxyprefix, out brokenRule3))
+                if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.Prefix, new Func<string, bool>(VirtualProxyConfigValidatorExtended.IsVirtualProxyPrefixReserved), () => QRS.repository_core_proxyservice_whitelistword_virtualproxyprefix, out prefixRule))
                 {
-                    yield return brokenRule3;
+                    yield return prefixRule;
                 }
-                if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.Prefix, (string p) => !VirtualProxyConfigValidatorExtended.IsVirtualProxyPrefixValidInUrl(p), () => QRS.repository_core_proxyservice_badformat_virtualproxyprefix, out brokenRule3))
+                if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.Prefix, (string p) => !VirtualProxyConfigValidatorExtended.IsVirtualProxyPrefixValidInUrl(p), () => QRS.repository_core_proxyservice_badformat_virtualproxyprefix, out prefixRule))
                 {
-                    yield return brokenRule3;
+                    yield return prefixRule;
                 }
             }
             // The stored entity is loaded only for updates. On create it stays null, and
@@ -146,17 +146,17 @@ namespace Repository.Core.Validation
             VirtualProxyConfig persistedEntity = (operation == ValidatorPersistenceOperation.Update) ? _repositoryFactory.GetModelRepository<VirtualProxyConfig>().GetOrDefault(entity.ID) : null;
             if (IsAuthenticationMethodBackwardCompatible(entity, persistedEntity))
             {
-                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderStaticUserDirectory && (string.IsNullOrWhiteSpace(vp.HeaderAuthenticationHeaderName) || string.IsNullOrWhiteSpace(vp.HeaderAuthenticationStaticUserDirectory)), () => QRS.repository_core_proxyservice_allowheaderauth_missingheader, out var brokenRule10))
+                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderStaticUserDirectory && (string.IsNullOrWhiteSpace(vp.HeaderAuthenticationHeaderName) || string.IsNullOrWhiteSpace(vp.HeaderAuthenticationStaticUserDirectory)), () => QRS.repository_core_proxyservice_allowheaderauth_missingheader, out var staticHeaderRule))
                 {
-                    yield return brokenRule10;
+                    yield return staticHeaderRule;
                 }
-                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderDynamicUserDirectory && (string.IsNullOrWhiteSpace(vp.HeaderAuthenticationHeaderName) || string.IsNullOrWhiteSpace(vp.HeaderAuthenticationDynamicUserDirectory)), () => QRS.repository_core_proxyservice_allowheaderauth_missingheader, out var brokenRule11))
+                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderDynamicUserDirectory && (string.IsNullOrWhiteSpace(vp.HeaderAuthenticationHeaderName) || string.IsNullOrWhiteSpace(vp.HeaderAuthenticationDynamicUserDirectory)), () => QRS.repository_core_proxyservice_allowheaderauth_missingheader, out var dynamicHeaderRule))
                 {
-                    yield return brokenRule11;
+                    yield return dynamicHeaderRule;
                 }
-                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderDynamicUserDirectory && !VirtualProxyConfigValidatorExtended.IsValidDynamicHeaderUserDirectory(vp.HeaderAuthenticationDynamicUserDirectory), () => QRS.repository_core_proxyservice_headerauth_malformeduserdirectorypattern, out var brokenRule12))
+                if (CheckSettingConsistency(entity, persistedEntity, (VirtualProxyConfig vp, VirtualProxyConfig persistedVp) => GetAuthenticationMethod(vp, persistedVp) == AuthenticationMethodEnum.HeaderDynamicUserDirectory && !VirtualProxyConfigValidatorExtended.IsValidDynamicHeaderUserDirectory(vp.HeaderAuthenticationDynamicUserDirectory), () => QRS.repository_core_proxyservice_headerauth_malformeduserdirectorypattern, out var dynamicDirectoryPatternRule))
                 {
-                    yield return brokenRule12;
+                    yield return dynamicDirectoryPatternRule;
                 }
                 // This uses the method as sent, not the resolved one, and skips a null static
                 // directory.
@@ -218,9 +218,9 @@ namespace Repository.Core.Validation
 							}));
                         }
                     }
-                    if (this.CheckSamlSigningAlgorithmAgainstProxySettings(entity, () => QRS.repository_core_validation_saml_sha256_no_ssl_thumbprint, out BrokenRule brokenRule3))
+                    if (this.CheckSamlSigningAlgorithmAgainstProxySettings(entity, () => QRS.repository_core_validation_saml_sha256_no_ssl_thumbprint, out BrokenRule signingAlgorithmRule))
                     {
-                        yield return brokenRule3;
+                        yield return signingAlgorithmRule;
                     }
                     using (IEnumerator<IBrokenRule> enumerator = this.ValidateSamlAttributes(entity.SamlAttributeMap).GetEnumerator())
                     {
@@ -285,21 +285,21 @@ namespace Repository.Core.Validation
             {
                 yield return new BrokenRule(entity, () => QRS.repository_core_proxyservice_authenticationmethod_incompatible);
             }
-            if (VirtualProxyConfigValidatorExtended.CheckDefaultVirtualProxy(entity, out BrokenRule brokenRule17))
+            if (VirtualProxyConfigValidatorExtended.CheckDefaultVirtualProxy(entity, out BrokenRule settingRule))
             {
-                yield return brokenRule17;
+                yield return settingRule;
             }
             // A device pattern that is not a valid .NET regex is rejected. A null pattern makes
             // the Regex constructor throw, which is also reported as invalid.
-            if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.WindowsAuthenticationEnabledDevicePattern, (string pattern) => !VirtualProxyConfigValidatorExtended.ValidRegexPattern(pattern), () => QRS.repository_core_proxyservice_malformedwindowsauthenticationpattern, out brokenRule17))
+            if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.WindowsAuthenticationEnabledDevicePattern, (string pattern) => !VirtualProxyConfigValidatorExtended.ValidRegexPattern(pattern), () => QRS.repository_core_proxyservice_malformedwindowsauthenticationpattern, out settingRule))
             {
-                yield return brokenRule17;
+                yield return settingRule;
             }
             // Only HttpHeaderParserException counts as malformed headers. Any other exception from
             // the parser is passed up to the caller.
-            if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.AdditionalResponseHeaders, (string headersString) => !this.ValidHttpHeaders(headersString), () => QRS.repository_core_proxyservice_malformedresponseheaders, out brokenRule17))
+            if (VirtualProxyConfigValidatorExtended.CheckSetting(entity, entity.AdditionalResponseHeaders, (string headersString) => !this.ValidHttpHeaders(headersString), () => QRS.repository_core_proxyservice_malformedresponseheaders, out settingRule))
             {
-                yield return brokenRule17;
+                yield return settingRule;
             }
             yield break;
         }
@@ -391,9 +391,9 @@ namespace Repository.Core.Validation
                         }
                         if (idpEntityDescriptor.EncryptionCertificates.Count > 0)
                         {
-                            foreach (X509Certificate2 cert2 in idpEntityDescriptor.EncryptionCertificates)
+                            foreach (X509Certificate2 encryptionCertificate in idpEntityDescriptor.EncryptionCertificates)
                             {
-                                if (!this.IsValidCertificate(cert2))
+                                if (!this.IsValidCertificate(encryptionCertificate))
                                 {
                                     yield return new BrokenRule(entity, () => QRS.repository_core_validation_saml_invalid_encrypting_certificate);
                                 }
