@@ -125,13 +125,13 @@ namespace Repository.Core.Certificates
         /// <summary>A key goes under the export's password as the .pfx files do (in the clear when it is empty).</summary>
         private static string Pem(object item, string password = "")
         {
-            using (var text = new StringWriter())
+            using (var writer = new StringWriter())
             {
                 if (password.Length == 0)
-                    new PemWriter(text).WriteObject(item);
+                    new PemWriter(writer).WriteObject(item);
                 else
-                    new PemWriter(text).WriteObject(item, "AES-256-CBC", password.ToCharArray(), new SecureRandom());
-                return text.ToString();
+                    new PemWriter(writer).WriteObject(item, "AES-256-CBC", password.ToCharArray(), new SecureRandom());
+                return writer.ToString();
             }
         }
     }
