@@ -80,7 +80,7 @@ namespace Repository.Core.Repository
 					{
 						// Logged with the caller's context and rethrown, so no partial batch goes
 						// on to the add.
-						_log.Error((ILogData)new QrsApplicationLogData((string)null, (Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), (object)QRS.repository_core_repository_compositeeventrepository_preadd_failed, ex);
+						_log.Error(new QrsApplicationLogData(null, UserContext), QRS.repository_core_repository_compositeeventrepository_preadd_failed, ex);
 						throw;
 					}
 				}
@@ -106,7 +106,7 @@ namespace Repository.Core.Repository
 				if (itemPair.Item.Operational == null)
 				{
 					itemPair.Item.Operational = itemPair.PersistedItem.Operational;
-					_log.InfoFormat((ILogData)new QrsLogData((Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), "Composite event with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", (object)((AbstractRepositoryObject)itemPair.Item).ID);
+					_log.InfoFormat(new QrsLogData(UserContext), "Composite event with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", ((AbstractRepositoryObject)itemPair.Item).ID);
 				}
 			}
 			return true;
@@ -157,7 +157,7 @@ namespace Repository.Core.Repository
 				{
 					// The persistence error is rethrown with a localized message tagged
 					// CompositeEvent, with the cause kept as the inner exception.
-					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete), (object)EventTypeEnum.Composite), (Exception)ex, (object)null);
+					throw new PersistenceFailedException(new LocalizedResource(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete, EventTypeEnum.Composite), ex, null);
 				}
 			}));
 		}

@@ -78,7 +78,7 @@ namespace Repository.Core.Repository
 					{
 						// The failure is logged with the caller's context, then rethrown
 						// unchanged, so one bad item aborts the whole add.
-						_log.Error((ILogData)new QrsApplicationLogData((string)null, (Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), (object)QRS.repository_core_repository_compositeeventrulerepository_preadd_failed, ex);
+						_log.Error(new QrsApplicationLogData(null, UserContext), QRS.repository_core_repository_compositeeventrulerepository_preadd_failed, ex);
 						throw;
 					}
 				}
@@ -101,7 +101,7 @@ namespace Repository.Core.Repository
 				if (itemPair.Item.Operational == null)
 				{
 					itemPair.Item.Operational = itemPair.PersistedItem.Operational;
-					_log.InfoFormat((ILogData)new QrsLogData((Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), "Composite event rule with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", (object)((AbstractRepositoryObject)itemPair.Item).ID);
+					_log.InfoFormat(new QrsLogData(UserContext), "Composite event rule with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", ((AbstractRepositoryObject)itemPair.Item).ID);
 				}
 			}
 			return true;
@@ -127,7 +127,7 @@ namespace Repository.Core.Repository
 				{
 					// The persistence error is wrapped with a localized composite-event message,
 					// and the original stays as the inner exception.
-					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_compositeeventrulerepository_failed_in_override_execute_delete), (object)EventTypeEnum.Composite), (Exception)ex, (object)null);
+					throw new PersistenceFailedException(new LocalizedResource(() => QRS.repository_core_repository_compositeeventrulerepository_failed_in_override_execute_delete, EventTypeEnum.Composite), ex, null);
 				}
 			}));
 		}

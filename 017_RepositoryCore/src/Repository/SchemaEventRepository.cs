@@ -76,7 +76,7 @@ namespace Repository.Core.Repository
 					{
 						// The failure is logged and rethrown, so the add stops before anything is
 						// saved.
-						_log.Error((ILogData)new QrsApplicationLogData((string)null, (Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), (object)QRS.repository_core_repository_schemaeventrepository_preadd_failed, ex);
+						_log.Error(new QrsApplicationLogData(null, UserContext), QRS.repository_core_repository_schemaeventrepository_preadd_failed, ex);
 						throw;
 					}
 				}
@@ -96,7 +96,7 @@ namespace Repository.Core.Repository
 				if (itemPair.Item.Operational == null)
 				{
 					itemPair.Item.Operational = itemPair.PersistedItem.Operational;
-					_log.InfoFormat((ILogData)new QrsLogData((Garvovex.Sense.Common.Communication.REST.Server.ICallContext)UserContext), "Schema event with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", (object)((AbstractRepositoryObject)itemPair.Item).ID);
+					_log.InfoFormat(new QrsLogData(UserContext), "Schema event with id '{0}' is updated with operational property set to null. Reusing operational reference from persisted item.", ((AbstractRepositoryObject)itemPair.Item).ID);
 				}
 			}
 			return true;
@@ -119,7 +119,7 @@ namespace Repository.Core.Repository
 				{
 					// The persistence error is wrapped with a localized message tagged Schema, and
 					// the original is kept as the inner exception.
-					throw new PersistenceFailedException(new LocalizedResource((System.Linq.Expressions.Expression<Func<string>>)(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete), (object)EventTypeEnum.Schema), (Exception)ex, (object)null);
+					throw new PersistenceFailedException(new LocalizedResource(() => QRS.repository_core_repository_eventrepository_failed_in_override_execute_delete, EventTypeEnum.Schema), ex, null);
 				}
 			}));
 		}

@@ -87,7 +87,7 @@ namespace Repository.Core.Repository
 			this._tempContentHelper.TryDeleteTempContentFiles(tempContents);
 			// One audit entry per deleted item, written after rows and files are handled.
 			foreach (TempContent tempContent in tempContents)
-				this._auditLog.Info((ILogData)new AuditLogData(AuditLogData.UserAction.Delete, (Garvovex.Sense.Common.Communication.REST.Server.ICallContext)this.UserContext, tempContent.ID), (object)"Temporary content was deleted.");
+				this._auditLog.Info(new AuditLogData(AuditLogData.UserAction.Delete, this.UserContext, tempContent.ID), "Temporary content was deleted.");
 		}
 
 		/// <summary>
