@@ -71,7 +71,7 @@ namespace Repository.Core.Repository
                 _logMaster.AddAuditActivityLogging(
                     LogManager,
                     GetType(),
-                    (ICallContext)_userContext,
+                    _userContext,
                     item.ID.ToString(),
                     item.Name,
                     "/qrs/streamadd",
@@ -125,7 +125,7 @@ namespace Repository.Core.Repository
                     () => string.Format(CultureInfo.InvariantCulture, "Stream '{0}' deleted", item.Name));
                 _logMaster.AddAuditActivityLogging(LogManager,
                     GetType(),
-                    (ICallContext)_userContext,
+                    _userContext,
                     item.ID.ToString(),
                     item.Name,
                     "/qrs/streamdelete",

@@ -103,7 +103,7 @@ namespace Repository.Core.Repository
                     }
                 }
                 
-                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext)_userContext, SecurityClass.System, string.Empty, id.ToString(), logItem.Name, "/qrs/addsystemrule", UseCase.SystemRuleAdd, 0, "Success", 
+                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), _userContext, SecurityClass.System, string.Empty, id.ToString(), logItem.Name, "/qrs/addsystemrule", UseCase.SystemRuleAdd, 0, "Success", 
                     string.Format(CultureInfo.InvariantCulture, "System rule with id '{0}' and rule \"{1}\" added by '{2}'", id, GetRuleLogText(logItem), _userContext.CurrentRealUser().UserName()), null, false);
 
                 AuditLog.Info(new AuditLogData(AuditLogData.UserAction.Add, UserContext, id), 
@@ -178,7 +178,7 @@ namespace Repository.Core.Repository
                 // Audit logging
                 foreach (var rule in items)
                 {
-                    _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext)_userContext, SecurityClass.System, string.Empty, rule.ID.ToString(), rule.Name, "/qrs/deletesystemrule", UseCase.SystemRuleDelete, 0, "Success", 
+                    _logMaster.AddAuditSecurityLogging(LogManager, GetType(), _userContext, SecurityClass.System, string.Empty, rule.ID.ToString(), rule.Name, "/qrs/deletesystemrule", UseCase.SystemRuleDelete, 0, "Success", 
                         string.Format(CultureInfo.InvariantCulture, "System rule with id '{0}' in category '{1}' and rule \"{2}\" deleted by '{3}'", rule.ID, rule.Category, GetRuleLogText(rule), _userContext.CurrentRealUser().UserName()), null, false);
 
                     AuditLog.Info(new AuditLogData(AuditLogData.UserAction.Delete, UserContext, rule.ID),
@@ -199,7 +199,7 @@ namespace Repository.Core.Repository
 
             foreach (var item in sourceItems)
             {
-                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext)_userContext, SecurityClass.System, string.Empty, item.ID.ToString(), null, "/qrs/deletesystemrulebytype", UseCase.SystemRuleDelete, 0, "Success", 
+                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), _userContext, SecurityClass.System, string.Empty, item.ID.ToString(), null, "/qrs/deletesystemrulebytype", UseCase.SystemRuleDelete, 0, "Success", 
                     string.Format(CultureInfo.InvariantCulture, "System rule with id '{0}'related to type \"{1}\" deleted by '{2}", item.ID, relatedType, _userContext.CurrentRealUser().UserName()), null, false);
                 
                 AuditLog.Info(new AuditLogData(AuditLogData.UserAction.Delete, UserContext, item.ID),
@@ -248,7 +248,7 @@ namespace Repository.Core.Repository
             {
                 //The intent of this line instead of just getting item.ID is to prevent nasty edge cases where the ID could have been changed by a development
                 var persistedItem = itemPairs.Select(pair => pair.PersistedItem).FirstOrDefault(pi => pi.ID == item.ID);
-                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), (ICallContext)_userContext, SecurityClass.System, string.Empty, item.ID.ToString(), item.Name, null,
+                _logMaster.AddAuditSecurityLogging(LogManager, GetType(), _userContext, SecurityClass.System, string.Empty, item.ID.ToString(), item.Name, null,
                     UseCase.SystemRuleUpdate, 0, "Success", 
                     string.Format(CultureInfo.InvariantCulture, "System rule with id '{0}' updated from \"{1}\" to \"{2}\" by '{3}'", item.ID, GetRuleLogText(persistedItem), GetRuleLogText(item), _userContext.CurrentRealUser().UserName()), null, false);
 

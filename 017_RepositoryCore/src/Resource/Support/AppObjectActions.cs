@@ -62,7 +62,7 @@ namespace Repository.Core.Resource.Support
             // Falls back to the object type when the name is null or empty, so the audit entry
             // always carries a label.
             var objectname = !string.IsNullOrEmpty(appObject.Name) ? appObject.Name : appObject.ObjectType;
-            _logMaster.AddAuditActivityLogging(_logManager, this.GetType(), (ICallContext)_userContext, appObject.ID.ToString(), objectname,"/qrs/publishappobject", UseCase.PublishAppObject, 0, "Success", String.Format(CultureInfo.InvariantCulture, "Object of type '{0}' was published in stream with id '{1}' by '{2}'", appObject.ObjectType, appObject.App.Stream.ID, _userContext.CurrentRealUser().UserName()), null);
+            _logMaster.AddAuditActivityLogging(_logManager, this.GetType(), _userContext, appObject.ID.ToString(), objectname,"/qrs/publishappobject", UseCase.PublishAppObject, 0, "Success", String.Format(CultureInfo.InvariantCulture, "Object of type '{0}' was published in stream with id '{1}' by '{2}'", appObject.ObjectType, appObject.App.Stream.ID, _userContext.CurrentRealUser().UserName()), null);
             return appObjects.FirstOrDefault();
         }
 

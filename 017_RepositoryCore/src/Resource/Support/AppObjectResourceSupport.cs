@@ -126,7 +126,7 @@ namespace Repository.Core.Resource.Support
                         appObject = this._appObjectRepository.Update(appObject);
                     }
                 });
-            _logMaster.AddAuditActivityLogging(_logManager, this.GetType(), (ICallContext)this._userContext, appObject.ID.ToString(), appObject.Name, "/qrs/{id}/unpublish", UseCase.UnpublishAppObject, 0, "Success", String.Format(CultureInfo.InvariantCulture, "AppOject id '{0}' and AppObject name '{1}' was unpublished by user '{2}'", appObject.ID, appObject.Name, this._userContext.CurrentRealUser().UserName()), null);
+            _logMaster.AddAuditActivityLogging(_logManager, this.GetType(), this._userContext, appObject.ID.ToString(), appObject.Name, "/qrs/{id}/unpublish", UseCase.UnpublishAppObject, 0, "Success", String.Format(CultureInfo.InvariantCulture, "AppOject id '{0}' and AppObject name '{1}' was unpublished by user '{2}'", appObject.ID, appObject.Name, this._userContext.CurrentRealUser().UserName()), null);
             _auditLog.Info(new AuditLogData(_userContext), () => string.Format(CultureInfo.InvariantCulture, "AppObject '{0}' was unpublished by user '{1}''", id, _userContext.CurrentUser().UserName()));
             return appObject;
         }
