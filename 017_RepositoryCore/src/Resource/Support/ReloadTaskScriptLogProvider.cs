@@ -47,7 +47,7 @@ namespace Repository.Core.Resource.Support
             Guid token = Guid.NewGuid();
             // The temp file is named after the new ticket, e.g. "<guid>.log", so concurrent
             // exports never collide.
-            string destination = (System.IO.Path.Combine(System.IO.Path.GetTempPath(), string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}.log", (object)token)));
+            string destination = (System.IO.Path.Combine(System.IO.Path.GetTempPath(), string.Format(CultureInfo.InvariantCulture, "{0}.log", token)));
             string source = _fileDataLocationTranslator.GetScriptLogLocationOnDisk(location);
 
             try
@@ -60,7 +60,7 @@ namespace Repository.Core.Resource.Support
             {
                 throw BackendException.InternalServerError(() => QRS.repository_core_repository_failed_to_copy_file, ex);
             }
-            string fileName = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}", (object)rt.Name);
+            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}", rt.Name);
             // The result of TryAdd is ignored; a fresh GUID key is not expected to already be
             // present.
             _exportTokens.TryAdd(token, new Tuple<Guid, string, string>(userContext.CurrentUser().ID, destination, fileName));
@@ -79,11 +79,11 @@ namespace Repository.Core.Resource.Support
             // appears only in the warning log.
             if (!_exportTokens.TryGetValue(downloadTicketId, out downloadDetails) || downloadDetails.Item1 != currentUser.ID)
             {
-                _log.WarnFormat((ILogData)new QrsLogData((ICallContext)userContext), "Failed to validate download ticket {0} for reload task script log file {1}", (object)downloadTicketId, (object)(downloadDetails != null ? "Unexpected user" : "Ticket not found"));
+                _log.WarnFormat(new QrsLogData(userContext), "Failed to validate download ticket {0} for reload task script log file {1}", downloadTicketId, downloadDetails != null ? "Unexpected user" : "Ticket not found");
                 throw BackendException.NotFound(() => "Invalid token");
             }
 
-            _auditLog.Info((ILogData)new AuditLogData(AuditLogData.UserAction.Export, (ICallContext)userContext, downloadTicketId), () => string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Reload task script log file '{0}' ({0}:{1}) was copied for download by user '{2}' using ticket '{3}'", (object)downloadDetails.Item3, (object)currentUser.UserDirectory, (object)currentUser.UserId, (object)downloadTicketId));
+            _auditLog.Info(new AuditLogData(AuditLogData.UserAction.Export, userContext, downloadTicketId), () => string.Format(CultureInfo.InvariantCulture, "Reload task script log file '{0}' ({0}:{1}) was copied for download by user '{2}' using ticket '{3}'", downloadDetails.Item3, currentUser.UserDirectory, currentUser.UserId, downloadTicketId));
 
             return downloadDetails.Item2;
         }
