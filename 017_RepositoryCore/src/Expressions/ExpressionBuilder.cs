@@ -633,9 +633,9 @@ namespace Repository.Core.Expressions
 						// token for the comparison parser.
 						if (parenthesisStartStack.Count == 0 &&
 							!new[] {"count"}.Any(method =>
-									((string) expr).Take(startPos).Reverse().Take(method.Length).Reverse().SequenceEqual(method)))
+									expr.Take(startPos).Reverse().Take(method.Length).Reverse().SequenceEqual(method)))
 						{
-							var nestedExpression = ParseExpression(parameter, expressions, ((string) expr).Substring(startPos + 1, i - startPos - 1), casing);
+							var nestedExpression = ParseExpression(parameter, expressions, expr.Substring(startPos + 1, i - startPos - 1), casing);
 
 							// The key is "@" plus the dictionary size, and every entry is added
 							// once and never removed, so keys stay unique across nesting levels.
@@ -663,7 +663,7 @@ namespace Repository.Core.Expressions
 
 			// Only top-level and/or tokens remain after the loop, because every parenthesised
 			// group is now an "@n" key.
-			return ParseConditionalExpression(parameter, expressions, SplitConditionalExpression((string) expr).ToList(), casing);
+			return ParseConditionalExpression(parameter, expressions, SplitConditionalExpression(expr).ToList(), casing);
 		}
 
 		private Expression ParseConditionalExpression(ParameterExpression parameter, IDictionary<string, Expression> expressions, IList<string> expressionEntries, CaseComparator casing)

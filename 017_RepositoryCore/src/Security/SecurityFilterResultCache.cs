@@ -315,7 +315,7 @@ namespace Repository.Core.Security
 
         public void InvalidateCache()
         {
-            InvalidateCache((string) null);
+            InvalidateCache(null);
         }
         
         private DateTime ModifiedDate

@@ -32,7 +32,7 @@ namespace Repository.Core.Repository.Helper
             }
 
             // An event with none of the three task references is treated as a server-side fault.
-            throw Garvovex.Sense.Common.Exceptions.BackendException.InternalServerError((Expression<Func<string>>)(() => QRS.repository_core_repository_helper_eventhelper_task_not_found), (Exception)null);
+            throw Garvovex.Sense.Common.Exceptions.BackendException.InternalServerError(() => QRS.repository_core_repository_helper_eventhelper_task_not_found, null);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Repository.Core.Repository.Notification
             EntityCreatedDate = documentToken["entitycreateddate"].ToObject<DateTime>(),
             EntityModifiedDate = documentToken["entitymodifieddate"].ToObject<DateTime>(),
             EntityImpactSecurityAccess = documentToken["entityimpactsecurityaccess"].ToObject<bool>(),
-            EntityPropertyValues = ((JObject)documentToken["entitypropertyvalues"]).ToDictionary<KeyValuePair<string, JToken>, string, object>(x => x.Key, x => (object)x.Value),
+            EntityPropertyValues = ((JObject)documentToken["entitypropertyvalues"]).ToDictionary<KeyValuePair<string, JToken>, string, object>(x => x.Key, x => x.Value),
             OriginatorNodeID = documentToken["originatornodeid"].ToObject<Guid>(),
             OriginatorHostName = documentToken["originatorhostname"].ToObject<string>(),
             OriginatorContextID = documentToken["originatorcontextid"]?.ToObject<string>()

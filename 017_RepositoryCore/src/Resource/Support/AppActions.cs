@@ -111,7 +111,7 @@ namespace Repository.Core.Resource.Support
             }
             catch (PersistenceFailedException exc)
             {
-                throw new PersistenceFailedException(new LocalizedResource(() => QRS.repository_core_repository_apprepository_publish_failed, (object)app.ID), exc);
+                throw new PersistenceFailedException(new LocalizedResource(() => QRS.repository_core_repository_apprepository_publish_failed, app.ID), exc);
             }
             return app;
         }
