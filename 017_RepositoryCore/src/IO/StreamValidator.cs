@@ -66,8 +66,7 @@ namespace Repository.Core.IO
             // The string comparison is ordinal and case-sensitive. A hash in another letter case
             // or encoding than the hasher's output does not match, and a null expected hash never
             // matches a non-null result.
-            bool result = newHash == hash;
-            return result;
+            return newHash == hash;
         }
 
         /// <summary>

@@ -333,8 +333,7 @@ namespace Repository.Core.Resource
 				}
 			}
 
-			List<UserSecurityActions> retVal = output.Select(f => new UserSecurityActions { User = f.Key, ActionCounts = f.Value }).OrderBy(f => f.User.FullName()).ToList();
-			return retVal;
+			return output.Select(f => new UserSecurityActions { User = f.Key, ActionCounts = f.Value }).OrderBy(f => f.User.FullName()).ToList();
 		}
 
 		/// <summary>

@@ -56,8 +56,7 @@ namespace Repository.Core.Resource
 		{
 			// Returns an empty container that serves as a template for Add. Nothing is read or
 			// stored.
-			var result = new ServerNodeCreationContainer();
-			return result;
+			return new ServerNodeCreationContainer();
 		}
 
 		[RESTMethodLogging(AuditActivityLog = true, Service = GarvovexService.Qrs, UseCase = UseCase.ManajeEnginenode)]

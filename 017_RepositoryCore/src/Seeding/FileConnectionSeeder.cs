@@ -49,8 +49,7 @@ namespace Repository.Core.Seeding
             // <APP_ID> placeholder for later substitution per app.
             string path = _fileDataLocationTranslator.GetDataLocationOnDisk(_staticContentFolderUtil.GetAppContentDataLocationFolder(Guid.Empty));
             Guid emptyGuid = Guid.Empty;
-            string newConString = path.Replace(emptyGuid.ToString(), "<APP_ID>");
-            return newConString;
+            return path.Replace(emptyGuid.ToString(), "<APP_ID>");
         }
 
         /// <summary>

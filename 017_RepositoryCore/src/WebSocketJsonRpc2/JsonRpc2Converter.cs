@@ -47,8 +47,7 @@ namespace Repository.Core.WebSocketJsonRpc2
 
         private string SerializeErrorResponse(JsonRpc2ErrorResponse errorResponse)
         {
-            var message = ContentTypeSerializers.JSON.Serialize(errorResponse);
-            return message;
+            return ContentTypeSerializers.JSON.Serialize(errorResponse);
         }
 
         private JsonRpc2ErrorResponse CreateJsonErrorResponse(long code, string message, JsonRpc2Request jsonRpc2Request)

@@ -136,8 +136,7 @@ namespace Repository.Core.Engine.IO
                 EncodeString(engineObjectId),
                 EncodeString(hash));
             var response = ExecuteCommand(EngineFileSupport.Operation.GetObjectInfo, messageBody);
-            var objectInfo = new EngineObjectInfo(DecodeLong(response));
-            return objectInfo;
+            return new EngineObjectInfo(DecodeLong(response));
         }
 
         public void DeleteObject(Guid appId, Guid qrsId, string engineObjectId, string hash)
