@@ -63,8 +63,7 @@ namespace Repository.Core.Validation
 			}
 			// This runs after the per-value checks, so rules from the whole-entity custom property
 			// check come last.
-			IEnumerable<IBrokenRule> enumerable = _customPropertiesValidator.ValidateCustomProperties(entity);
-			foreach (IBrokenRule brokenRule in enumerable)
+			foreach (IBrokenRule brokenRule in _customPropertiesValidator.ValidateCustomProperties(entity))
 			{
 				yield return brokenRule;
 			}

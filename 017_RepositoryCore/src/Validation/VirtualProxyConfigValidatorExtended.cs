@@ -181,8 +181,7 @@ namespace Repository.Core.Validation
                     {
                         while (enumerator.MoveNext())
                         {
-                            IBrokenRule result = enumerator.Current;
-                            yield return result;
+                            yield return enumerator.Current;
                         }
                     }
                     if (string.IsNullOrEmpty(entity.SamlAttributeUserId))
@@ -226,8 +225,7 @@ namespace Repository.Core.Validation
                     {
                         while (enumerator.MoveNext())
                         {
-                            IBrokenRule result = enumerator.Current;
-                            yield return result;
+                            yield return enumerator.Current;
                         }
                     }
                 }
@@ -270,8 +268,7 @@ namespace Repository.Core.Validation
                     {
                         while (enumerator.MoveNext())
                         {
-                            IBrokenRule result = enumerator.Current;
-                            yield return result;
+                            yield return enumerator.Current;
                         }
                     }
                 }
