@@ -20,12 +20,12 @@ namespace Repository.Core.Logging
 
         #region Log data properties
 
-        /// <remarks>Adjust columns order to correspond with QSOM-101 configuration</remarks>
+        /// <remarks>Adjust columns order to correspond with the audit log configuration</remarks>
 
         private const string USER_ACTION = "Action";
         /// <summary>
         /// The order in _additionalAuditColumns below sets the column order, so it has to follow
-        /// the configuration the remark refers to.
+        /// the audit log configuration.
         /// </summary>
         private const string ACTIVE_USER_DIRECTORY = "ActiveUserDirectory";
         private const string ACTIVE_USER_ID = "ActiveUserId";
@@ -60,7 +60,7 @@ namespace Repository.Core.Logging
         }
 
         /// <summary>
-        /// Creates new data formatted per QSOM-101 specification. Note that only
+        /// Creates new data with the audit log columns. Note that only
         /// ActiveUserDirectory and ActiveUserId columns are set
         /// </summary>
         public AuditLogData(string userDir, string userId, string proxySessionId = null) :
