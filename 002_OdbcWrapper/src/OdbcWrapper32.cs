@@ -107,7 +107,7 @@ namespace OdbcWrapper
             {
                 // == Allocate environment handle == vvvvv
 
-                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLAllocHandle((short)HandleType.Env, 0, out environmentHandle);
+                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLAllocHandle((short)HandleType.Env, SqlConstants.SQL_NULL_HANDLE, out environmentHandle);
                 if (IsOk(ret))
                 {
                     environmentHandleAllocated = true;
@@ -117,9 +117,9 @@ namespace OdbcWrapper
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_allocate_environment_handle__ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                // Attribute 200 is SQL_ATTR_ODBC_VERSION and 3 requests ODBC 3 behaviour. ODBC
+                // Setting SQL_ATTR_ODBC_VERSION to SQL_OV_ODBC3 requests ODBC 3 behaviour. ODBC
                 // requires this before a connection handle is allocated from the environment.
-                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLSetEnvAttr(environmentHandle, 200, new System.IntPtr(3), 0);
+                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLSetEnvAttr(environmentHandle, SqlConstants.SQL_ATTR_ODBC_VERSION, new System.IntPtr(SqlConstants.SQL_OV_ODBC3), 0);
                 if (!IsOk(ret))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_set_ODBC_version__ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
@@ -138,9 +138,9 @@ namespace OdbcWrapper
                 }
 
                 short stringLengthPtr;
-                // The zero window handle and final argument 0 (no prompt) mean the driver never
+                // The zero window handle and SQL_DRIVER_NOPROMPT mean the driver never
                 // shows a dialog. A connection string it cannot complete fails instead.
-                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLDriverConnect(dbcHandle, System.IntPtr.Zero, connectionString, (short)connectionString.Length, tempString, 1024, out stringLengthPtr, 0);
+                ret = (SqlReturnCode)Odbc32InteropWrapper.SQLDriverConnect(dbcHandle, System.IntPtr.Zero, connectionString, (short)connectionString.Length, tempString, 1024, out stringLengthPtr, SqlConstants.SQL_DRIVER_NOPROMPT);
                 if (IsOk(ret))
                 {
                     dbcConnected = true;

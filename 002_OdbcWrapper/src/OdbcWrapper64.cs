@@ -112,9 +112,7 @@ namespace OdbcWrapper
             try
             {
                 //Allocate an environment handle
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(1, IntPtr.Zero, out environmentHandle);
-                // Handle type 1 is SQL_HANDLE_ENV, and the later calls use 2 for the connection
-                // and 3 for the statement.
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Env, IntPtr.Zero, out environmentHandle);
                 if (OdbcWrapper64.IsOk(sqlReturn))
                 {
                     envHOk = true;
@@ -125,14 +123,14 @@ namespace OdbcWrapper
                 }
 
                 //We want ODBC 3 support
-                sqlReturn = (SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, 200, new IntPtr(3), 0);
+                sqlReturn = (SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, SqlConstants.SQL_ATTR_ODBC_VERSION, new IntPtr(SqlConstants.SQL_OV_ODBC3), 0);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_set_ODBC_version__ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
                 //Allocate a connection handle
-                sqlReturn = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle(2, environmentHandle, out dbcHandle);
+                sqlReturn = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Dbc, environmentHandle, out dbcHandle);
                 if (OdbcWrapper64.IsOk(sqlReturn))
                 {
                     dbcHOk = true;
@@ -154,7 +152,7 @@ namespace OdbcWrapper
                 }
                 
                 //Allocate a statement handle
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(3, dbcHandle, out stmtHandle);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Stmt, dbcHandle, out stmtHandle);
                 if (OdbcWrapper64.IsOk(sqlReturn))
                 {
                     stmtHOk = true;
@@ -176,31 +174,31 @@ namespace OdbcWrapper
                 }
 
                 //Bind columns in statement handle to retrieve results of SQLTables
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 1, -8, Catalog, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 1, SqlConstants.SQL_WCHAR, Catalog, 2560, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__1___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 2, -8, Schema, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 2, SqlConstants.SQL_WCHAR, Schema, 2560, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__2___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 3, -8, Table, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 3, SqlConstants.SQL_WCHAR, Table, 2560, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__3___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 4, -8, Type, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 4, SqlConstants.SQL_WCHAR, Type, 2560, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__4___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 5, -8, Remarks, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 5, SqlConstants.SQL_WCHAR, Remarks, 2560, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__5___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
@@ -213,10 +211,10 @@ namespace OdbcWrapper
                 switch (metadataType)
                 {
                     case OdbcMetadataType.DatabaseList:
-                        sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLTables(stmtHandle, @"%", -3, "", -3, "", -3, "", -3);
+                        sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLTables(stmtHandle, @"%", (short)NullableParamaters.NullTerminated, "", (short)NullableParamaters.NullTerminated, "", (short)NullableParamaters.NullTerminated, "", (short)NullableParamaters.NullTerminated);
                         break;
                     case OdbcMetadataType.SchemaList:
-                        sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLTables(stmtHandle, "", -3, "%", -3, "", -3, "", -3);
+                        sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLTables(stmtHandle, "", (short)NullableParamaters.NullTerminated, "%", (short)NullableParamaters.NullTerminated, "", (short)NullableParamaters.NullTerminated, "", (short)NullableParamaters.NullTerminated);
                         break;
                     default:
                         throw new ArgumentException(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_Unsupported_metadata_type);
@@ -245,10 +243,10 @@ namespace OdbcWrapper
             }
             finally
             {
-                // SQLFreeStmt option 0 is SQL_CLOSE, which closes the open cursor.
+                // SQL_CLOSE closes the open cursor.
                 if (stmtHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
+                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, (short)FreeStmtOption.SqlClose);
                 }
 
                 if (dbcConnOk)
@@ -258,7 +256,7 @@ namespace OdbcWrapper
 
                 if (dbcHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Dbc, dbcHandle);
                 }
 
                 if (envHOk)
@@ -303,9 +301,9 @@ namespace OdbcWrapper
             {
                 attemptsLeft--;
                 // The driver writes the completed connection string back into a buffer of at most
-                // 4096 chars. The final 0 is SQL_DRIVER_NOPROMPT and the window handle is zero, so
-                // no dialog is shown.
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLDriverConnect(dbcHandle, IntPtr.Zero, connectionString, (short)connectionString.Length, completedConnString, (short)completedConnString.Capacity, out ccBufferLenOut, 0);
+                // 4096 chars. With SQL_DRIVER_NOPROMPT and a zero window handle, no dialog is
+                // shown.
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLDriverConnect(dbcHandle, IntPtr.Zero, connectionString, (short)connectionString.Length, completedConnString, (short)completedConnString.Capacity, out ccBufferLenOut, SqlConstants.SQL_DRIVER_NOPROMPT);
 
                 if (attemptsLeft > 0 && !OdbcWrapper64.IsOk(returnCode))
                 {
@@ -460,7 +458,7 @@ namespace OdbcWrapper
             try
             {
                 //Allocate an environment handle
-                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(1, IntPtr.Zero, out environmentHandle)))
+                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Env, IntPtr.Zero, out environmentHandle)))
                 {
                     envHOk = true;
                 }
@@ -470,13 +468,13 @@ namespace OdbcWrapper
                 }
 
                 //We want ODBC 3 support
-                if (!OdbcWrapper64.IsOk((SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, 200, new IntPtr(3), 0)))
+                if (!OdbcWrapper64.IsOk((SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, SqlConstants.SQL_ATTR_ODBC_VERSION, new IntPtr(SqlConstants.SQL_OV_ODBC3), 0)))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_set_ODBC_version__ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
                 //Allocate a connection handle
-                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(2, environmentHandle, out dbcHandle)))
+                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Dbc, environmentHandle, out dbcHandle)))
                 {
                     dbcHOk = true;
                 }
@@ -496,7 +494,7 @@ namespace OdbcWrapper
                 }
 
                 //Allocate a statement handle
-                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(3, dbcHandle, out stmtHandle))) {
+                if (OdbcWrapper64.IsOk((SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Stmt, dbcHandle, out stmtHandle))) {
                     stmtHOk = true;
                 } else {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_allocate_SQL_statement_handle__ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
@@ -509,14 +507,14 @@ namespace OdbcWrapper
                 // foreign-key table's catalog, schema and name, and 8 is its column. The buffers
                 // are SQL_C_WCHAR (-8) of 2560 bytes each, holding at most 1279 characters plus
                 // the terminator.
-                SqlBindInternal(stmtHandle, PK_TABLE_CAT, -8, MAX_LENGTH, 1, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_TABLE_SCHEM, -8, MAX_LENGTH, 2, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_TABLE_NAME, -8, MAX_LENGTH, 3, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_COLUMN_NAME, -8, MAX_LENGTH, 4, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_CAT, -8, MAX_LENGTH, 5, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_SCHEM, -8, MAX_LENGTH, 6, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_NAME, -8, MAX_LENGTH, 7, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_COLUMN_NAME, -8, MAX_LENGTH, 8, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, PK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 1, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, PK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 2, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, PK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 3, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, PK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 4, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, FK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 5, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, FK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 6, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, FK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 7, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, FK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 8, environmentHandle, dbcHandle);
 
                 string fk_catalog = null;
                 string fk_schema = null;
@@ -535,22 +533,22 @@ namespace OdbcWrapper
                 if (getDependent)
                 {
                     fk_catalog = catalog;
-                    fk_CatalogBufferLength = -3;
+                    fk_CatalogBufferLength = (int)NullableParamaters.NullTerminated;
                     fk_schema = owner;
-                    fk_SchemaBufferLength = -3;
+                    fk_SchemaBufferLength = (int)NullableParamaters.NullTerminated;
                     fk_table = tableName;
-                    fk_TableBufferLength = -3;
+                    fk_TableBufferLength = (int)NullableParamaters.NullTerminated;
                 }
                 else
                 {
                     pk_catalog = catalog;
-                    pk_CatalogBufferLength = -3;
+                    pk_CatalogBufferLength = (int)NullableParamaters.NullTerminated;
                     pk_schema = owner;
-                    pk_SchemaBufferLength = -3;
+                    pk_SchemaBufferLength = (int)NullableParamaters.NullTerminated;
                     pk_table = tableName;
-                    pk_TableBufferLength = -3;
+                    pk_TableBufferLength = (int)NullableParamaters.NullTerminated;
                 }
-                // -3 is SQL_NTS, marking the given names as null-terminated.
+                // SQL_NTS marks the given names as null-terminated.
                 SqlReturnCode foreignKeySqlReturn = (SqlReturnCode)Odbc64InteropWrapper.SQLForeignKeys(stmtHandle,
                     fk_catalog,
                     fk_CatalogBufferLength,
@@ -589,7 +587,7 @@ namespace OdbcWrapper
             {
                 if (stmtHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
+                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, (short)FreeStmtOption.SqlClose);
                 }
 
                 if (dbcConnOk)
@@ -599,7 +597,7 @@ namespace OdbcWrapper
 
                 if (dbcHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Dbc, dbcHandle);
                 }
 
                 if (envHOk)
@@ -667,7 +665,7 @@ namespace OdbcWrapper
             try
             {
                 //Allocate an environment handle
-                SqlReturnCode returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle(1, IntPtr.Zero, out environmentHandle);
+                SqlReturnCode returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Env, IntPtr.Zero, out environmentHandle);
                 if (OdbcWrapper64.IsOk(returnCode)) {
                     envHOk = true;
                 }
@@ -676,13 +674,13 @@ namespace OdbcWrapper
                 }
                 
                 //We want ODBC 3 support
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, 200, 3, 0);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetEnvAttr(environmentHandle, SqlConstants.SQL_ATTR_ODBC_VERSION, SqlConstants.SQL_OV_ODBC3, 0);
                 if (!OdbcWrapper64.IsOk(returnCode)) {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__1___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
                 
                 //Allocate a connection handle
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle(2, environmentHandle, out dbcHandle);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Dbc, environmentHandle, out dbcHandle);
                 if (OdbcWrapper64.IsOk(returnCode))
                 {
                     dbcHOk = true;
@@ -702,7 +700,7 @@ namespace OdbcWrapper
                 }
 
                 //Allocate a statement handle
-                returnCode = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle(3, dbcHandle, out stmtHandle);
+                returnCode = (SqlReturnCode) Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Stmt, dbcHandle, out stmtHandle);
                 if (OdbcWrapper64.IsOk(returnCode))
                 {
                     stmtHOk = true;
@@ -727,14 +725,14 @@ namespace OdbcWrapper
                 //http://msdn.microsoft.com/en-us/library/ms711521(v=VS.85).aspx
 
                 // Set the SQL_ATTR_ROW_BIND_TYPE statement attribute to use column-wise binding.
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_BIND_TYPE, 0u, -6);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_BIND_TYPE, SqlConstants.SQL_BIND_BY_COLUMN, SqlConstants.SQL_IS_INTEGER);
                 if (!OdbcWrapper64.IsOk(returnCode))
                 {
                     throw new Exception("Error setting sql bind type" + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
                 // Specify the number of elements in each structure array.
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_ARRAY_SIZE, rowSetSize, -6);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_ARRAY_SIZE, rowSetSize, SqlConstants.SQL_IS_INTEGER);
                 if (!OdbcWrapper64.IsOk(returnCode))
                 {
                     throw new Exception("Error setting row size" + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
@@ -746,12 +744,12 @@ namespace OdbcWrapper
                 // writes it on every fetch.
                 rowStatusArray = AllocatePinnedMemory(int_rowStatusArray, allocatedObjects);
 
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_STATUS_PTR, rowStatusArray, -4);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROW_STATUS_PTR, rowStatusArray, SqlConstants.SQL_IS_POINTER);
                 // A long is boxed here, so this pins a separate 8-byte cell for
                 // SQL_ATTR_ROWS_FETCHED_PTR. Reassigning rowCount later does not touch this cell.
                 rowsFetchedArray = AllocatePinnedMemory(0L, allocatedObjects);
 
-                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROWS_FETCHED_PTR, rowsFetchedArray, -4);
+                returnCode = (SqlReturnCode)Odbc64InteropWrapper.SQLSetStmtAttr(stmtHandle, (int)StatementAttribute.SQL_ATTR_ROWS_FETCHED_PTR, rowsFetchedArray, SqlConstants.SQL_IS_POINTER);
             
                 // All rowset attributes are set before execution. Binding comes after
                 // SQLNumResultCols because the column count and types are only known once the
@@ -822,7 +820,7 @@ namespace OdbcWrapper
 
                    
                     // Bind output columns in result set
-                    ushort targetType = 1; // SQL_C_CHAR
+                    ushort targetType = SqlConstants.SQL_C_CHAR;
                     // Binding is column-wise: each column gets one buffer of rowSetSize
                     // consecutive elements, and elementLength is the byte stride between rows.
                     // Text columns are bound as SQL_C_CHAR into a char[2560, rowSetSize], which
@@ -840,7 +838,7 @@ namespace OdbcWrapper
                         // These are 4-byte SQL_C_LONG elements, so row i sits at byte offset i *
                         // 4; with rowSetSize 50 the buffer is 200 bytes.
                         elementLength = 4;
-                        targetType = 4;// SQL_C_LONG
+                        targetType = SqlConstants.SQL_C_LONG;
                     }
                     else if (type == SqlDataTypes.SQL_DECIMAL)
                     {
@@ -949,7 +947,7 @@ namespace OdbcWrapper
 
                 if (stmtHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, 0);
+                    Odbc64InteropWrapper.SQLFreeStmt(stmtHandle, (short)FreeStmtOption.SqlClose);
                 }
 
                 if (dbcConnOk)
@@ -959,7 +957,7 @@ namespace OdbcWrapper
 
                 if (dbcHOk)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(2, dbcHandle);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Dbc, dbcHandle);
                 }
 
                 if (envHOk)
