@@ -44,7 +44,7 @@ namespace Garvovex.Connectors.Odbc.Services
         {
             var connectionString = ((OdbcConnectorSourceConnection)connection).OdbcConnectionString;
             return tableInfoCache.Get(string.Join("\n", connectionString, database, owner), () =>
-                Catalog(connectionString, stmt => Odbc64InteropWrapper.SQLTables(stmt, database, -3, owner, -3, "%", -3, "TABLE,VIEW", -3), 3)
+                Catalog(connectionString, stmt => Odbc64InteropWrapper.SQLTables(stmt, database, (short)NullableParamaters.NullTerminated, owner, (short)NullableParamaters.NullTerminated, "%", (short)NullableParamaters.NullTerminated, "TABLE,VIEW", (short)NullableParamaters.NullTerminated), 3)
                     .Select(row => row[0]).ToList());
         }
 
@@ -52,7 +52,7 @@ namespace Garvovex.Connectors.Odbc.Services
         {
             var connectionString = ((OdbcConnectorSourceConnection)connection).OdbcConnectionString;
             return tableInfoCache.Get(string.Join("\n", connectionString, database, owner, table), () =>
-                Catalog(connectionString, stmt => Odbc64InteropWrapper.SQLColumns(stmt, database, -3, owner, -3, table, -3, "%", -3), 4, 5)
+                Catalog(connectionString, stmt => Odbc64InteropWrapper.SQLColumns(stmt, database, (short)NullableParamaters.NullTerminated, owner, (short)NullableParamaters.NullTerminated, table, (short)NullableParamaters.NullTerminated, "%", (short)NullableParamaters.NullTerminated), 4, 5)
                     .Select(row => new SourceField { Name = row[0], Type = dataTypeMetadataService.GetFieldType(int.Parse(row[1])) }).ToList());
         }
 
@@ -69,20 +69,20 @@ namespace Garvovex.Connectors.Odbc.Services
             bool connected = false;
             try
             {
-                Check(Odbc64InteropWrapper.SQLAllocHandle(1, IntPtr.Zero, out env), "allocate environment handle", env, dbc, stmt);
-                Check(Odbc64InteropWrapper.SQLSetEnvAttr(env, 200, new IntPtr(3), 0), "set ODBC version", env, dbc, stmt);
-                Check(Odbc64InteropWrapper.SQLAllocHandle(2, env, out dbc), "allocate DBC handle", env, dbc, stmt);
-                Check(Odbc64InteropWrapper.SQLDriverConnect(dbc, IntPtr.Zero, connectionString, (short)connectionString.Length, new StringBuilder(1024), 1024, out short length, 0), "connect to ODBC data source", env, dbc, stmt);
+                Check(Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Env, IntPtr.Zero, out env), "allocate environment handle", env, dbc, stmt);
+                Check(Odbc64InteropWrapper.SQLSetEnvAttr(env, SqlConstants.SQL_ATTR_ODBC_VERSION, new IntPtr(SqlConstants.SQL_OV_ODBC3), 0), "set ODBC version", env, dbc, stmt);
+                Check(Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Dbc, env, out dbc), "allocate DBC handle", env, dbc, stmt);
+                Check(Odbc64InteropWrapper.SQLDriverConnect(dbc, IntPtr.Zero, connectionString, (short)connectionString.Length, new StringBuilder(1024), 1024, out short length, SqlConstants.SQL_DRIVER_NOPROMPT), "connect to ODBC data source", env, dbc, stmt);
                 connected = true;
-                Check(Odbc64InteropWrapper.SQLAllocHandle(3, dbc, out stmt), "allocate SQL statement handle", env, dbc, stmt);
+                Check(Odbc64InteropWrapper.SQLAllocHandle((short)HandleType.Stmt, dbc, out stmt), "allocate SQL statement handle", env, dbc, stmt);
                 Check(catalogFunction(stmt), "read the catalog", env, dbc, stmt);
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    Check(Odbc64InteropWrapper.SQLBindCol(stmt, columns[i], -8, new HandleRef(null, buffers[i]), MaxLength, indicators[i]), "bind SQL column (" + columns[i] + ")", env, dbc, stmt);
+                    Check(Odbc64InteropWrapper.SQLBindCol(stmt, columns[i], SqlConstants.SQL_WCHAR, new HandleRef(null, buffers[i]), MaxLength, indicators[i]), "bind SQL column (" + columns[i] + ")", env, dbc, stmt);
                 }
 
                 short ret;
-                while ((ret = Odbc64InteropWrapper.SQLFetch(stmt)) == 0 || ret == 1)
+                while ((ret = Odbc64InteropWrapper.SQLFetch(stmt)) == (short)SqlReturnCode.SqlSuccess || ret == (short)SqlReturnCode.SqlSuccessWithInfo)
                 {
                     rows.Add(columns.Select((c, i) => Marshal.ReadInt64(indicators[i]) == -1 ? null : Marshal.PtrToStringUni(buffers[i])).ToArray());
                 }
@@ -91,7 +91,7 @@ namespace Garvovex.Connectors.Odbc.Services
             {
                 if (stmt != IntPtr.Zero)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(3, stmt);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Stmt, stmt);
                 }
 
                 if (connected)
@@ -101,12 +101,12 @@ namespace Garvovex.Connectors.Odbc.Services
 
                 if (dbc != IntPtr.Zero)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(2, dbc);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Dbc, dbc);
                 }
 
                 if (env != IntPtr.Zero)
                 {
-                    Odbc64InteropWrapper.SQLFreeHandle(1, env);
+                    Odbc64InteropWrapper.SQLFreeHandle((short)HandleType.Env, env);
                 }
 
                 buffers.Concat(indicators).ToList().ForEach(Marshal.FreeHGlobal);
@@ -117,7 +117,7 @@ namespace Garvovex.Connectors.Odbc.Services
 
         private static void Check(short ret, string step, IntPtr env, IntPtr dbc, IntPtr stmt)
         {
-            if (ret != 0 && ret != 1)
+            if (ret != (short)SqlReturnCode.SqlSuccess && ret != (short)SqlReturnCode.SqlSuccessWithInfo)
             {
                 var message = new StringBuilder(1024);
                 Odbc32InteropWrapper.SQLError(env, dbc, stmt, new StringBuilder(6), out int nativeError, message, 1024, out short length);
