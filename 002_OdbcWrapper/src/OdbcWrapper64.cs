@@ -174,31 +174,31 @@ namespace OdbcWrapper
                 }
 
                 //Bind columns in statement handle to retrieve results of SQLTables
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 1, SqlConstants.SQL_WCHAR, Catalog, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 1, SqlConstants.SQL_WCHAR, Catalog, MAX_LENGTH, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__1___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 2, SqlConstants.SQL_WCHAR, Schema, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 2, SqlConstants.SQL_WCHAR, Schema, MAX_LENGTH, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__2___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 3, SqlConstants.SQL_WCHAR, Table, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 3, SqlConstants.SQL_WCHAR, Table, MAX_LENGTH, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__3___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 4, SqlConstants.SQL_WCHAR, Type, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 4, SqlConstants.SQL_WCHAR, Type, MAX_LENGTH, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__4___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
                 }
 
-                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 5, SqlConstants.SQL_WCHAR, Remarks, 2560, out indicator);
+                sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, 5, SqlConstants.SQL_WCHAR, Remarks, MAX_LENGTH, out indicator);
                 if (!OdbcWrapper64.IsOk(sqlReturn))
                 {
                     throw new Exception(LocalizableResources.OdbcWrapper32_GetDatabaseInfo_ODBC_Wrapper__Unable_to_bind_SQL_column__5___ + GetSqlError(environmentHandle, dbcHandle, stmtHandle));
