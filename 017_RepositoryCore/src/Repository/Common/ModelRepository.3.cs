@@ -39,7 +39,7 @@ namespace Repository.Core.Repository.Common
             {
                 throw new ValidationFailedException(new[]
                 {
-                    new BrokenRule((ISchemaPathObject) new T(),
+                    new BrokenRule(new T(),
                         () => QRS.repository_core_repository_common_modelrepository_deleteby_property_name_missing)
                 });
             }
@@ -50,7 +50,7 @@ namespace Repository.Core.Repository.Common
             {
                 throw new ValidationFailedException(new[]
                 {
-                    new BrokenRule((ISchemaPathObject) new T(),
+                    new BrokenRule(new T(),
                         () => QRS.repository_core_repository_common_modelrepository_deleteby_id_missing)
                 });
             }
@@ -126,7 +126,7 @@ namespace Repository.Core.Repository.Common
             {
                 throw new ValidationFailedException(new[]
                 {
-                    new BrokenRule((ISchemaPathObject) new T(),
+                    new BrokenRule(new T(),
                         () => QRS.repository_core_repository_common_modelrepository_delete_id_zero)
                 });
             }
@@ -211,7 +211,7 @@ namespace Repository.Core.Repository.Common
 
                 if (item.ID == Guid.Empty)
                 {
-                    BrokenRule brokenRule = new BrokenRule((ISchemaPathObject) new T(), () => QRS.repository_core_repository_common_modelrepository_delete_id_zero);
+                    BrokenRule brokenRule = new BrokenRule(new T(), () => QRS.repository_core_repository_common_modelrepository_delete_id_zero);
 
                     if (throwExceptionForNonExistingItem)
                     {
