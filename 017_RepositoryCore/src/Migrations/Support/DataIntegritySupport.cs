@@ -31,7 +31,7 @@ namespace Repository.Core.Migrations.Support
         }
 
         /// <summary>
-        /// Deletes entities marked as SoftDeleted. Should be earlier than PS-749 where Deleted was repurposed for SoftDelete
+        /// Deletes entities marked as SoftDeleted. Should be earlier than the migration where Deleted was repurposed for SoftDelete
         /// </summary>
         public void CleanSoftDeletedRecords()
         {
