@@ -39,10 +39,10 @@ namespace Repository.Core.Database
             var migrationList = DbGetMigrationIdList();
 
             // Migration ids start with a timestamp, so an ordinal comparison orders them in time.
-            // Cleanup runs only when the newest applied migration is older than PS983; an empty
+            // Cleanup runs only when the newest applied migration is older than RF_All_Deleted_SyncDate; an empty
             // history skips it.
             if (migrationList.Any() &&
-                string.Compare(migrationList.Max(), PS983_MIGRATION_ID, StringComparison.OrdinalIgnoreCase) < 0)
+                string.Compare(migrationList.Max(), RF_ALL_DELETED_SYNCDATE_MIGRATION_ID, StringComparison.OrdinalIgnoreCase) < 0)
             {
                 DbCleanSoftDeletedRecords();
             }
@@ -547,7 +547,7 @@ namespace Repository.Core.Database
         /// Migration id of the schema change that triggers soft-deleted row cleanup. Compared as an
         /// ordinal string against applied ids.
         /// </summary>
-        private const string PS983_MIGRATION_ID = "201706260920273_RF_All_Deleted_SyncDate";
+        private const string RF_ALL_DELETED_SYNCDATE_MIGRATION_ID = "201706260920273_RF_All_Deleted_SyncDate";
         private const string MIGRATION_STEP_PRE = "PreMigration";
         private const string MIGRATION_STEP_POST = "PostMigration";
         private const string MIGRATION_STATUS_SUCCEED = "SUCCEED";

@@ -17,7 +17,7 @@ namespace Repository.Core.Migrations.Support
     /// </summary>
     internal class DataIntegritySupport : PgQuerySupport, IDataIntegritySupport
     {
-        private const string PS983_MIGRATION_ID = "201706260920273_RF_All_Deleted_SyncDate";
+        private const string RF_ALL_DELETED_SYNCDATE_MIGRATION_ID = "201706260920273_RF_All_Deleted_SyncDate";
         private const string MIGRATION_STEP_PRE = "PreMigration";
         private const string MIGRATION_STEP_POST = "PostMigration";
         private const string MIGRATION_STATUS_SUCCEED = "SUCCEED";
@@ -38,10 +38,10 @@ namespace Repository.Core.Migrations.Support
             _logger.Info("Start data integrity check");
 
             var migrationIds = DbGetMigrationIdList();
-            // Cleanup runs only when the newest applied migration sorts before PS983_MIGRATION_ID.
+            // Cleanup runs only when the newest applied migration sorts before RF_ALL_DELETED_SYNCDATE_MIGRATION_ID.
             // For example, "201705..." runs it, while "201706260920273..." or anything later skips
             // it. An empty history skips it as well.
-            if (migrationIds.Any() && string.Compare(migrationIds.Max(), PS983_MIGRATION_ID, StringComparison.OrdinalIgnoreCase) < 0)
+            if (migrationIds.Any() && string.Compare(migrationIds.Max(), RF_ALL_DELETED_SYNCDATE_MIGRATION_ID, StringComparison.OrdinalIgnoreCase) < 0)
             {
                 DbCleanSoftDeletedRecords();
             }
