@@ -94,7 +94,7 @@ namespace Repository.Core.Resource
 
             // The filter runs before the limit is applied, so only matching items count toward
             // the limit.
-            return filterFunc != null ? resources.Where(filterFunc).ToList() : resources;
+            return resources;
         }
 
         [NodeLimitation(DefinitionEnum.Central)]
