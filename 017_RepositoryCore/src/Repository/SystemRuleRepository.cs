@@ -157,7 +157,7 @@ namespace Repository.Core.Repository
                                 continue;
                             }
 
-                            if (!IsLastRuleWithSameSeedIdAndVersion(item) && HasCopiesOutsideBatch(item, batch))
+                            if (!IsLastRuleWithSameSeedIdAndVersion(item, batch))
                             {
                                 continue;
                             }
@@ -275,13 +275,13 @@ namespace Repository.Core.Repository
         }
 
         /// <summary>
-        /// Counts other rules with the same SeedId and Version. Inside a transaction, rules already
-        /// marked Deleted are excluded, so when a batch deletes two copies, only the last copy
-        /// processed writes a removal record.
+        /// Counts other rules with the same SeedId and Version that the batch being deleted does not
+        /// hold. Inside a transaction, rules already marked Deleted are excluded as well.
         /// </summary>
-        private bool IsLastRuleWithSameSeedIdAndVersion(SystemRule rule)
+        private bool IsLastRuleWithSameSeedIdAndVersion(SystemRule rule, List<SystemRule> batch)
         {
-            var rulesWithSameSeedIdAndVersion = GetAll(r => r.ID != rule.ID && r.SeedId == rule.SeedId && r.Version == rule.Version);
+            var rulesWithSameSeedIdAndVersion = GetAll(r => r.ID != rule.ID && r.SeedId == rule.SeedId && r.Version == rule.Version)
+                .Where(r => batch.All(o => o.ID != r.ID));
 
             if (TransactionUtility.IsInTransaction)
             {
@@ -289,13 +289,6 @@ namespace Repository.Core.Repository
             }
 
             return !rulesWithSameSeedIdAndVersion.Any();
-        }
-
-        private bool HasCopiesOutsideBatch(SystemRule rule, List<SystemRule> batch)
-        {
-            return GetAll(r => r.ID != rule.ID && r.SeedId == rule.SeedId && r.Version == rule.Version).ToList()
-                .Any(r => batch.All(o => o.ID != r.ID) &&
-                          (!TransactionUtility.IsInTransaction || TransactionUtility.GetItemState<SystemRule>(r.ID) != TransactionItemState.Deleted));
         }
 
         /// <summary>
