@@ -194,7 +194,8 @@ namespace Repository.Users
                     // A directory set to sync only logged-in users still gets an entry when it has
                     // no known users. The empty entry makes SaveUsers skip the fetch instead of
                     // pulling everyone.
-                    udcToOldUsers.Add(udc, udToAllOldUsers.ContainsKey(udc.Trim().ToUpperInvariant()) ? udToAllOldUsers[udc.Trim().ToUpperInvariant()].Keys : new List<string>());
+                    var udName = udc.Trim().ToUpperInvariant();
+                    udcToOldUsers.Add(udc, udToAllOldUsers.ContainsKey(udName) ? udToAllOldUsers[udName].Keys : new List<string>());
                 }
             }
             else
