@@ -260,7 +260,6 @@ namespace Repository.Core.Logging
                         catch (Exception e)
                         {
                             _logger.Warn("Failed to add loggs to database.", e);
-                            fileNamesAndReferenceIds.Clear();
                             throw;
                         }
                     });
