@@ -153,12 +153,29 @@ namespace Persistence.Tests
             }
         }
 
-        // The server drops the listening connections: the change monitor's listeners come back and tell its subscribers
-        // (which start their caches over), and the message queue's listener comes back once, so a message added after
-        // it reaches its handler once.
+        // The server drops the node's listening connections: the change monitor's listeners come back and tell its
+        // subscribers (which start their caches over), and the message queue's listener comes back once, so a message
+        // added after it reaches its handler once. The listeners of other nodes (the fixture's, other tests') stay.
         [Fact]
         public void DroppedListenersComeBackOnceAndSaySo()
         {
+            Func<string, object, object> sql = (text, value) =>
+            {
+                using (var connection = new Devart.Data.PostgreSql.PgSqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["QSMQ"].ConnectionString))
+                using (var command = new Devart.Data.PostgreSql.PgSqlCommand(text, connection))
+                {
+                    if (value != null)
+                    {
+                        var parameter = command.CreateParameter();
+                        parameter.ParameterName = "value";
+                        parameter.Value = value;
+                        command.Parameters.Add(parameter);
+                    }
+                    connection.Open();
+                    return command.ExecuteScalar();
+                }
+            };
+            var others = sql("SELECT coalesce(array_agg(pid), '{}') FROM pg_stat_activity WHERE query LIKE 'LISTEN %'", null);
             using (var node = PersistenceFixture.CreateNode())
             {
                 var reconnected = new System.Threading.ManualResetEventSlim();
@@ -170,23 +187,14 @@ namespace Persistence.Tests
                 var arrived = 0;
                 queue.RegisterMqMessageAddedEventHandler((s, e) => System.Threading.Interlocked.Increment(ref arrived),
                     new MqMessageMonitor.Parameters { Target = "test", Topics = new[] { "dropped" } });
-                Func<string, object> sql = text =>
-                {
-                    using (var connection = new Devart.Data.PostgreSql.PgSqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["QSMQ"].ConnectionString))
-                    using (var command = new Devart.Data.PostgreSql.PgSqlCommand(text, connection))
-                    {
-                        connection.Open();
-                        return command.ExecuteScalar();
-                    }
-                };
-                const string listening = "SELECT count(*) FROM pg_stat_activity WHERE query = 'LISTEN \"messageadded\"'";
+                const string listening = "SELECT count(*) FROM pg_stat_activity WHERE query = 'LISTEN \"messageadded\"' AND pid <> ALL(@value)";
 
-                sql("SELECT count(pg_terminate_backend(pid)) FROM pg_stat_activity WHERE query LIKE 'LISTEN %'");
+                sql("SELECT count(pg_terminate_backend(pid)) FROM pg_stat_activity WHERE query LIKE 'LISTEN %' AND pid <> ALL(@value)", others);
 
                 Assert.True(reconnected.Wait(TimeSpan.FromSeconds(30)), "no reconnect signalled");
-                for (var i = 0; i < 300 && Convert.ToInt32(sql(listening)) == 0; i++) System.Threading.Thread.Sleep(100);
+                for (var i = 0; i < 300 && Convert.ToInt32(sql(listening, others)) == 0; i++) System.Threading.Thread.Sleep(100);
                 System.Threading.Thread.Sleep(3000);
-                sql("SELECT pg_notify('messageadded', '{\"target\":\"test\",\"topic\":\"dropped\"}')");
+                sql("SELECT pg_notify('messageadded', '{\"target\":\"test\",\"topic\":\"dropped\"}')", null);
                 System.Threading.Thread.Sleep(3000);
                 Assert.Equal(1, arrived);
             }
