@@ -51,6 +51,8 @@ namespace Service.Tests
                     using (var zip = Ionic.Zip.ZipFile.Read(Directory.GetFiles(work, "LogCollector_1.zip", SearchOption.AllDirectories).Single()))
                         Assert.Contains("node/Repository/System/x.log", zip.EntryFileNames);
                     Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "https://localhost:4242/qrs/cache", null, program).Item1);
+                    // The bootstrap run's case number lets no REST caller past the role check.
+                    Assert.Contains("root admin role", Call(HttpMethod.Get, "https://localhost:4242/qrs/logexport?caseNumber=%3C%23%25bootstrap%23%3E&start=2000-01-01T00:00:00&end=2100-01-01T00:00:00", null, program, user: "UserDirectory=TEST; UserId=joe").Item2);
 
                     // The websocket server on 4239 answers JSON-RPC through the repository's message handler.
                     using (var socket = new ClientWebSocket())

@@ -102,10 +102,11 @@ namespace Repository.Core.Resource
         private readonly ILogExportCollectors _logExportCollectors;
         private readonly IQSLog _systemLog;
         private readonly IAccessTypeInfoResource _accessTypeInfoResource;
+        private readonly INodeConfig _nodeConfig;
         private List<string> exportLog;
         private string _runPath;
 
-        public LogExportResource(Garvovex.Sense.Common.Communication.REST.Client.IBaseRESTClientFactory restClientFactory, IRepositoryFactoryFacade repositoryFactory, ISystemInformation systemInformation, IUserContext userContext, IWorkScope workScope, Garvovex.Sense.Logging.IQSLogManager logManager, IAccessTypeInfoResource accessTypeInfoResource, Support.ILogExportCollectors logExportCollectors)
+        public LogExportResource(Garvovex.Sense.Common.Communication.REST.Client.IBaseRESTClientFactory restClientFactory, IRepositoryFactoryFacade repositoryFactory, ISystemInformation systemInformation, IUserContext userContext, IWorkScope workScope, Garvovex.Sense.Logging.IQSLogManager logManager, IAccessTypeInfoResource accessTypeInfoResource, Support.ILogExportCollectors logExportCollectors, INodeConfig nodeConfig)
         {
             this._restClientFactory = restClientFactory;
             this._repositoryFactory = repositoryFactory;
@@ -115,6 +116,7 @@ namespace Repository.Core.Resource
             this._systemLog = logManager.GetLogger(Facility.Settings, GetType());
             this._accessTypeInfoResource = accessTypeInfoResource;
             this._logExportCollectors = logExportCollectors;
+            this._nodeConfig = nodeConfig;
 
             var srvMainExe = Process.GetCurrentProcess().MainModule?.FileName ?? "";
             var p = srvMainExe.IndexOf(":", StringComparison.CurrentCultureIgnoreCase);
@@ -370,7 +372,7 @@ namespace Repository.Core.Resource
         public string ExportServerLogs(String caseNumber, DateTime start, DateTime end, string options)
         {
             bool isLocalRun = false;
-            if (caseNumber.Equals("<#%bootstrap#>"))
+            if (caseNumber.Equals("<#%bootstrap#>") && _nodeConfig.IsBootstrapMode)
             {
                 caseNumber = "localrun";
                 isLocalRun = true;
