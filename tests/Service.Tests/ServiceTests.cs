@@ -53,6 +53,10 @@ namespace Service.Tests
                     Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "https://localhost:4242/qrs/cache", null, program).Item1);
                     // The bootstrap run's case number lets no REST caller past the role check.
                     Assert.Contains("root admin role", Call(HttpMethod.Get, "https://localhost:4242/qrs/logexport?caseNumber=%3C%23%25bootstrap%23%3E&start=2000-01-01T00:00:00&end=2100-01-01T00:00:00", null, program, user: "UserDirectory=TEST; UserId=joe").Item2);
+                    // The engine's copy into an app is refused to a caller who may duplicate the source but not update the target.
+                    var own = Regex.Match(Call(HttpMethod.Post, "https://localhost:4242/qrs/app", "{\"name\":\"own\"}", program, user: "UserDirectory=TEST; UserId=joe").Item2, "\"id\":\"([^\"]+)\"").Groups[1].Value;
+                    var other = Regex.Match(Call(HttpMethod.Post, "https://localhost:4242/qrs/app", "{\"name\":\"other\"}", program).Item2, "\"id\":\"([^\"]+)\"").Groups[1].Value;
+                    Assert.Equal(HttpStatusCode.Forbidden, Call(HttpMethod.Post, $"https://localhost:4242/qrs/engine/app/{other}/copy?sourceid={own}", "{}", program, user: "UserDirectory=TEST; UserId=joe").Item1);
 
                     // The websocket server on 4239 answers JSON-RPC through the repository's message handler.
                     using (var socket = new ClientWebSocket())

@@ -19,18 +19,21 @@ namespace Repository.Core.Resource
         private readonly IPrivileges _privileges;
         private readonly IEngineAppBulkHelper _engineAppBulkHelper;
         private readonly ISecurityAllowance _securityAllowance;
+        private readonly ISecurityFilter _securityFilter;
 
         public EngineAppResource(IModelRepository<App> appRepository,
             IUserContext userContext,
             IPrivileges privileges,
             IEngineAppBulkHelper engineAppBulkHelper,
-            ISecurityAllowance securityAllowance)
+            ISecurityAllowance securityAllowance,
+            ISecurityFilter securityFilter)
         {
             _appRepository = appRepository;
             _userContext = userContext;
             _privileges = privileges;
             _engineAppBulkHelper = engineAppBulkHelper;
             _securityAllowance = securityAllowance;
+            _securityFilter = securityFilter;
         }
 
         [RESTMethodLogging(Service = GarvovexService.Engine, ManualLogging = true)]
@@ -41,13 +44,18 @@ namespace Repository.Core.Resource
                 throw new SecurityException(() => "Engine API not available for calling service");
             }
 
-            // The duplicate permission is checked against the source app as the caller before
-            // security is switched off for the copy.
+            // The duplicate permission is checked against the source app, and the update permission
+            // against the target app, as the caller before security is switched off for the copy.
             App sourceApp = _appRepository.Get(sourceId);
             _securityAllowance.DuplicateApp(sourceApp);
+            App targetApp = _appRepository.Get(id);
+            if (!_securityFilter.AllowUpdate(targetApp, targetApp))
+            {
+                throw new SecurityException(() => QRS.repository_core_repository_common_modelrepository_forbidden);
+            }
 
-            // The bulk copy runs with security disabled, so the DuplicateApp check above is the
-            // only access gate on this path.
+            // The bulk copy runs with security disabled, so the checks above are the only access
+            // gate on this path.
             using (_privileges.DisableSecurity())
             {
                 return _engineAppBulkHelper.Copy(appChanges, id);
