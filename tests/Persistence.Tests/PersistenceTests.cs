@@ -3,12 +3,15 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data.Entity;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Model;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using Garvovex.Sense.Common.Communication.REST.Configuration;
 using Newtonsoft.Json;
@@ -18,6 +21,8 @@ using Garvovex.Sense.Common.Communication.REST.Server;
 using Repository.Core;
 using Repository.Core.Database;
 using Repository.Core.Exceptions;
+using Repository.Core.Migrations;
+using Repository.Core.Migrations.EntityMigrationSqlGenerators;
 using Repository.Core.Repository.Common;
 using Repository.Core.Repository.Database;
 using Repository.Core.Repository.Database.Common;
@@ -51,6 +56,26 @@ namespace Persistence.Tests
                 var context = (DatabaseContext)scope.Resolve<IDatabaseContext>();
                 Assert.True(context.Database.CompatibleWithModel(throwIfNoMetadata: true));
                 Assert.Equal(0, context.SystemInfoTable.Count());
+            }
+        }
+
+        // Rolling back a migration that renamed link tables: its Down runs on the schema its Up leaves (the model's),
+        // in a transaction that is rolled back.
+        [Theory]
+        [InlineData(typeof(AE_AppContent))]
+        public void MigrationDownRunsOnTheRenamedTables(Type migrationType)
+        {
+            var migration = (DbMigration)Activator.CreateInstance(migrationType);
+            migration.Down();
+            var operations = (IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration);
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            {
+                var database = ((DatabaseContext)scope.Resolve<IDatabaseContext>()).Database;
+                using (database.BeginTransaction())
+                {
+                    foreach (var statement in new RepositoryPgSqlEntityMigrationSqlGenerator().Generate(operations, null))
+                        database.ExecuteSqlCommand(statement.Sql);
+                }
             }
         }
 

@@ -88,12 +88,12 @@ namespace Repository.Core.Migrations
             DropPrimaryKey("dbo.FileReferenceStaticContentReferences");
             DropTable("dbo.StaticContentReferenceAppContents");
             DropTable("dbo.AppContents");
-            AddPrimaryKey("dbo.StaticContentReferenceExtensions", new[] { "StaticContentReference_ID", "Extension_ID" });
-            AddPrimaryKey("dbo.StaticContentReferenceContentLibraries", new[] { "StaticContentReference_ID", "ContentLibrary_ID" });
-            AddPrimaryKey("dbo.StaticContentReferenceFileReferences", new[] { "StaticContentReference_ID", "FileReference_ID" });
             RenameTable(name: "dbo.ExtensionStaticContentReferences", newName: "StaticContentReferenceExtensions");
             RenameTable(name: "dbo.ContentLibraryStaticContentReferences", newName: "StaticContentReferenceContentLibraries");
             RenameTable(name: "dbo.FileReferenceStaticContentReferences", newName: "StaticContentReferenceFileReferences");
+            AddPrimaryKey("dbo.StaticContentReferenceExtensions", new[] { "StaticContentReference_ID", "Extension_ID" });
+            AddPrimaryKey("dbo.StaticContentReferenceContentLibraries", new[] { "StaticContentReference_ID", "ContentLibrary_ID" });
+            AddPrimaryKey("dbo.StaticContentReferenceFileReferences", new[] { "StaticContentReference_ID", "FileReference_ID" });
         }
     }
 }
