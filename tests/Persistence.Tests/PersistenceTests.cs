@@ -63,6 +63,7 @@ namespace Persistence.Tests
         // in a transaction that is rolled back.
         [Theory]
         [InlineData(typeof(AE_AppContent))]
+        [InlineData(typeof(AE_SystemNotification_AF_SystemRule_subcategory))]
         public void MigrationDownRunsOnTheRenamedTables(Type migrationType)
         {
             var migration = (DbMigration)Activator.CreateInstance(migrationType);

@@ -146,16 +146,16 @@ namespace Repository.Core.Migrations
             DropTable("dbo.SystemNotificationUsers");
             DropTable("dbo.ReloadTaskSystemNotifications");
             DropTable("dbo.SystemNotifications");
-            AddPrimaryKey("dbo.ServerNodeConfigurationTags", new[] { "ServerNodeConfiguration_ID", "Tag_ID" });
-            AddPrimaryKey("dbo.SchedulerServiceTags", new[] { "SchedulerService_ID", "Tag_ID" });
-            AddPrimaryKey("dbo.ReloadTaskTags", new[] { "ReloadTask_ID", "Tag_ID" });
-            AddPrimaryKey("dbo.ExternalProgramTaskTags", new[] { "ExternalProgramTask_ID", "Tag_ID" });
-            AddPrimaryKey("dbo.EngineServiceTags", new[] { "EngineService_ID", "Tag_ID" });
             RenameTable(name: "dbo.TagServerNodeConfigurations", newName: "ServerNodeConfigurationTags");
             RenameTable(name: "dbo.TagSchedulerServices", newName: "SchedulerServiceTags");
             RenameTable(name: "dbo.TagReloadTasks", newName: "ReloadTaskTags");
             RenameTable(name: "dbo.TagExternalProgramTasks", newName: "ExternalProgramTaskTags");
             RenameTable(name: "dbo.TagEngineServices", newName: "EngineServiceTags");
+            AddPrimaryKey("dbo.ServerNodeConfigurationTags", new[] { "ServerNodeConfiguration_ID", "Tag_ID" });
+            AddPrimaryKey("dbo.SchedulerServiceTags", new[] { "SchedulerService_ID", "Tag_ID" });
+            AddPrimaryKey("dbo.ReloadTaskTags", new[] { "ReloadTask_ID", "Tag_ID" });
+            AddPrimaryKey("dbo.ExternalProgramTaskTags", new[] { "ExternalProgramTask_ID", "Tag_ID" });
+            AddPrimaryKey("dbo.EngineServiceTags", new[] { "EngineService_ID", "Tag_ID" });
         }
     }
 }
