@@ -41,6 +41,7 @@ namespace Repository.UserDirectoryConnectors.LDAP
         internal UdcSetting NodeMember { get; set; }
         internal UdcSetting NodeMemberOf { get; set; }
         internal UdcSetting NodeType { get; set; }
+        // Queries test this attribute for NodeTypeUser; while unset they test NodeType as configured.
         internal string UserNodeType { get; set; }
         internal UdcSetting NodeTypeGroup { get; set; }
         internal UdcSetting NodeTypeUser { get; set; }
@@ -124,10 +125,6 @@ namespace Repository.UserDirectoryConnectors.LDAP
                                       SettingType.Text,
                                       "objectClass",
                                       true);
-
-            // Stores the text NodeType has now. Later edits to NodeType do not change
-            // UserNodeType.
-            UserNodeType = NodeType;
 
             NodeTypeGroup = new UdcSetting("Attribute value of node type identifying a group",
                                            NodeAttributeCategory,
@@ -345,7 +342,7 @@ namespace Repository.UserDirectoryConnectors.LDAP
                                                                   UserDirectoryName));
             }
 
-            var userTypeExpression = "(" + UserNodeType + "=" + NodeTypeUser + ")";
+            var userTypeExpression = "(" + (UserNodeType ?? NodeType) + "=" + NodeTypeUser + ")";
             var filtering = toFilterOn != null && toFilterOn.Length > 0;
             if (filtering)
             {
@@ -423,7 +420,7 @@ namespace Repository.UserDirectoryConnectors.LDAP
                                                                   UserDirectoryName));
             }
 
-            var userTypeExpression = "(" + UserNodeType + "=" + NodeTypeUser + ")";
+            var userTypeExpression = "(" + (UserNodeType ?? NodeType) + "=" + NodeTypeUser + ")";
             var filtering = usersToFilterOn != null && usersToFilterOn.Length > 0;
             if (filtering)
             {

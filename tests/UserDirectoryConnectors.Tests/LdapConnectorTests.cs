@@ -75,6 +75,19 @@ namespace UserDirectoryConnectors.Tests
             Assert.Equal(new[] { Alice, Bob }, Values(entities[Staff], AttributeType.Member));
         }
 
+        // The user term of the query tests the node type attribute as configured, as the group term does.
+        [Fact]
+        public void GenericLDAP_SyncWithConfiguredNodeTypeAttribute_ReturnsTheMatchingUser()
+        {
+            var udc = Configure(new GenericLDAP(), "User directory name", "EXAMPLE",
+                "Path", $"ldap://127.0.0.1:{_server.Port}/{People}", "User name", LdapServer.Admin, "Password", LdapServer.AdminPassword,
+                "Attribute name of node type", "sn", "Attribute value of node type identifying a user", "Jones",
+                "Attribute name of account", "uid");
+
+            Assert.True(udc.Setup(Log));
+            Assert.Equal(new[] { "bob" }, udc.SyncUsers().Where(e => e.IsUser).Select(e => e.Account));
+        }
+
         // An unparsable filter refuses each sync with the filter error and leaves nothing failing behind: closing the
         // connection of a failed search raced Novell's reader thread (an unhandled ObjectDisposedException there, which
         // ends the service, in a few syncs of a hundred).
