@@ -259,27 +259,27 @@ namespace Repository.Users.Factories
             if(udc == null)
               throw new NullReferenceException("Instantiation of UDC of type " + fullNameOfType + " wasn't successful");
 
-            // Create setting collection of concrete type
-            var udcSettingsOfConcreteType= _settingTools.GetSettingsExternal(userDirectory);
-
-            // Set config info on udc
-            var setUdcSettingValue = udc.GetConfiguration().ToDictionary(udcs => udcs.IdName);
-            // Only settings the connector already declares are copied; unknown IDs are logged and
-            // skipped, never added.
-            foreach (var udcSetting in udcSettingsOfConcreteType)
-            {
-              string setIdName = udcSetting.IdName;
-              if (setUdcSettingValue.ContainsKey(setIdName))
-                setUdcSettingValue[setIdName].Value = udcSetting.Value;
-              else
-                _userSyncLog.WarnFormat("Settings inconsistency; tried to set setting <{0}> that doesn't exist among allowed settings!", setIdName);
-            }
-
-            // Execute setup of udc
             try
             {
-              // A false result and a thrown exception both end up in ex; a false result sets
-              // udName, an exception leaves it null.
+              // Create setting collection of concrete type
+              var udcSettingsOfConcreteType= _settingTools.GetSettingsExternal(userDirectory);
+
+              // Set config info on udc
+              var setUdcSettingValue = udc.GetConfiguration().ToDictionary(udcs => udcs.IdName);
+              // Only settings the connector already declares are copied; unknown IDs are logged and
+              // skipped, never added.
+              foreach (var udcSetting in udcSettingsOfConcreteType)
+              {
+                string setIdName = udcSetting.IdName;
+                if (setUdcSettingValue.ContainsKey(setIdName))
+                  setUdcSettingValue[setIdName].Value = udcSetting.Value;
+                else
+                  _userSyncLog.WarnFormat("Settings inconsistency; tried to set setting <{0}> that doesn't exist among allowed settings!", setIdName);
+              }
+
+              // Execute setup of udc
+              // A false result and a thrown exception (from the settings too) both end up in ex;
+              // a false result sets udName, an exception leaves it null.
               bool setupSuccessful = udc.Setup(UdcLogger);
 
               udName = udc.UserDirectoryName;
