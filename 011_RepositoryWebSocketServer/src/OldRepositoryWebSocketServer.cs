@@ -99,13 +99,10 @@ namespace Repository.WebSocketServer
                 return;
             }
 
-            // The session is registered before SessionEstablished starts its subscriptions, so a
-            // close raised immediately can already find it in the dictionary.
-            repositoryWebSocketSession.SessionEstablished(sessionId);
-
-            // Subscribed after SessionEstablished; a close raised in between would not reach this
-            // handler and the session would stay in the dictionary.
+            // The session is registered and its close handler attached before SessionEstablished
+            // starts its subscriptions, so a close raised immediately finds it and disposes it.
             repositoryWebSocketSession.SessionClosed += WebSocketServer_SessionClosed;
+            repositoryWebSocketSession.SessionEstablished(sessionId);
         }
 
         private void ExceptionReceived(Exception exception)

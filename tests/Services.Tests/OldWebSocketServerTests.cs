@@ -16,6 +16,7 @@ using Repository.Domain.Logging;
 using Repository.WebSocketServer;
 using Repository.WebSocketServer.Interfaces;
 using Repository.WebSocketServer.IoC;
+using ChangeType = Repository.Domain.Model.ChangeType;
 using Xunit;
 
 namespace Services.Tests
@@ -23,7 +24,7 @@ namespace Services.Tests
     /// <summary>
     /// The websocket server the service runs on this machine (4239): only upgrades carrying valid
     /// proxy and user headers become sessions, and a session answers each message through the
-    /// message handler resolved for it.
+    /// message handler resolved for it; a session that closes, even while it starts, is disposed.
     /// </summary>
     public class OldWebSocketServerTests
     {
@@ -35,26 +36,53 @@ namespace Services.Tests
             public void Dispose() { }
         }
 
-        [Fact]
-        public async Task Upgrade_needs_proxy_and_user_headers_and_a_session_answers_messages()
+        /// <summary>Takes a moment to take a session's subscription, as a busy notifier may; tells when it is disposed.</summary>
+        private class SlowNotifier : IRepositoryWebSocketSessionNotifier
+        {
+            public readonly ManualResetEventSlim Disposed = new ManualResetEventSlim();
+            public event EventHandler<string> Notification { add { Thread.Sleep(1000); } remove { } }
+            public Guid RegisterListener(string typeName, Guid id, Guid sessionId, ChangeType changeType, string filter, string propertyName, string conditionFilter) => Guid.NewGuid();
+            public bool UnregisterListener(Guid handle) => true;
+            public void Dispose() => Disposed.Set();
+        }
+
+        private static IContainer Build(IRepositoryWebSocketSessionNotifier notifier)
         {
             var builder = new ContainerBuilder();
             builder.RegisterModule<RepositoryWebSocketServerInjectionModule>();
             builder.RegisterType<WebSocketFactory>().As<IWebSocketFactory>();
             builder.RegisterType<TraceLogger<TraceLogFacility>>().As<ITraceLogger<TraceLogFacility>>();
             builder.RegisterInstance(new Mock<IQSLogManager> { DefaultValue = DefaultValue.Mock }.Object);
-            builder.RegisterInstance(new Mock<IRepositoryWebSocketSessionNotifier>().Object);
+            builder.RegisterInstance(notifier);
             builder.RegisterInstance(new Mock<ICallContextInitializer>().Object);
             builder.RegisterType<CallContext>().As<ICallContext>();
             builder.RegisterType<EchoHandler>().As<IRepositoryWebSocketMessageHandler>();
+            return builder.Build();
+        }
 
-            using (var container = builder.Build())
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static ClientWebSocket Client()
+        {
+            var client = new ClientWebSocket();
+            client.Options.SetRequestHeader("X-Garvovex-ProxyId", Guid.NewGuid().ToString());
+            client.Options.SetRequestHeader("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_repository");
+            return client;
+        }
+
+        [Fact]
+        public async Task Upgrade_needs_proxy_and_user_headers_and_a_session_answers_messages()
+        {
+            using (var container = Build(new Mock<IRepositoryWebSocketSessionNotifier>().Object))
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-
+                var port = FreePort();
                 var server = container.Resolve<IOldRepositoryWebSocketServer>();
                 server.Start(port, false);
                 try
@@ -65,10 +93,8 @@ namespace Services.Tests
                         await Assert.ThrowsAnyAsync<Exception>(() => refused.ConnectAsync(uri, CancellationToken.None));
                     }
 
-                    using (var client = new ClientWebSocket())
+                    using (var client = Client())
                     {
-                        client.Options.SetRequestHeader("X-Garvovex-ProxyId", Guid.NewGuid().ToString());
-                        client.Options.SetRequestHeader("X-Garvovex-User", "UserDirectory=INTERNAL; UserId=sa_repository");
                         await client.ConnectAsync(uri, CancellationToken.None);
                         await client.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("hello")), WebSocketMessageType.Text, true, CancellationToken.None);
 
@@ -76,6 +102,32 @@ namespace Services.Tests
                         var received = await client.ReceiveAsync(new ArraySegment<byte>(buffer), new CancellationTokenSource(10000).Token);
                         Assert.Equal("reply:hello", Encoding.UTF8.GetString(buffer, 0, received.Count));
                     }
+                }
+                finally
+                {
+                    server.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public async Task A_session_the_client_closes_while_it_starts_is_disposed()
+        {
+            var notifier = new SlowNotifier();
+            using (var container = Build(notifier))
+            {
+                var port = FreePort();
+                var server = container.Resolve<IOldRepositoryWebSocketServer>();
+                server.Start(port, false);
+                try
+                {
+                    using (var client = Client())
+                    {
+                        await client.ConnectAsync(new Uri("ws://127.0.0.1:" + port + "/"), CancellationToken.None);
+                        await client.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "bye", CancellationToken.None);
+                    }
+
+                    Assert.True(notifier.Disposed.Wait(10000));
                 }
                 finally
                 {
