@@ -42,7 +42,7 @@ namespace Repository.Core.Security
     /// <summary>
     /// Runs the action in a new child lifetime scope. On success the scope is returned still open
     /// and the caller must dispose it, which also disposes what was resolved. On failure the scope
-    /// is disposed, the exception is swallowed and the already disposed scope is returned.
+    /// is disposed and the exception reaches the caller.
     /// </summary>
     public IDisposable Work<T>(Action<T> action)
     {
@@ -55,6 +55,7 @@ namespace Repository.Core.Security
       catch
       {
         newScope.Dispose();
+        throw;
       }
       return newScope;
     }
@@ -75,6 +76,7 @@ namespace Repository.Core.Security
       catch
       {
         newScope.Dispose();
+        throw;
       }
       return newScope;
     }
@@ -92,6 +94,7 @@ namespace Repository.Core.Security
       catch
       {
         newScope.Dispose();
+        throw;
       }
       return newScope;
     }
@@ -111,6 +114,7 @@ namespace Repository.Core.Security
       catch
       {
         newScope.Dispose();
+        throw;
       }
       return newScope;
     }
