@@ -374,6 +374,23 @@ namespace Persistence.Tests
             }
         }
 
+        // The rule audit export writes each resource type's file once, after its last object, and lists it once.
+        [Fact]
+        public void AuditExportListsEachFileOnce()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                Added(scope, new Tag { Name = "audited" });
+                Added(scope, new Tag { Name = "audited too" });
+
+                var files = scope.Resolve<ISecurityRuleAuditResource>().AuditExport();
+
+                Assert.Single(files, f => Path.GetFileName(f) == "Tag.csv");
+                Assert.Equal(files.Count, files.Distinct().Count());
+            }
+        }
+
         // 017's resources as RestApiConfigurator maps them, called over HTTP: a table definition and a /many item are read
         // whole (columns, a stream's tags), a plain GET list comes back condensed and /full whole.
         [Fact]

@@ -186,15 +186,13 @@ namespace Repository.Core.Resource
 							}
 						}
 					}
+				}
 
-					if (csv.Length > 0)
-					{
-						// After the first write, file holds a full path. Path.Combine returns a
-						// rooted second argument unchanged, so later writes for this type go back
-						// to the same file, each time with the whole buffer so far.
-						file = WriteFile(file, csv.ToString());
-						outputFiles.Add(file);
-					}
+				if (csv.Length > 0)
+				{
+					// Written once, after the last object of this type is in the buffer.
+					file = WriteFile(file, csv.ToString());
+					outputFiles.Add(file);
 				}
 			}
 
