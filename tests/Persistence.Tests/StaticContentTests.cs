@@ -9,6 +9,7 @@ using Repository.Core.Security;
 using Repository.Core.Security.UserManagement;
 using Repository.Core.Seeding;
 using Repository.Core.StaticContent;
+using Repository.Core.StaticContent.Common;
 using Repository.Core.Util;
 using Repository.Domain.Model;
 using Repository.Domain.Repository.Common;
@@ -98,6 +99,20 @@ namespace Persistence.Tests
                 {
                     transactions.RunInTransaction(() => scope.Resolve<IModelRepository<AppContentQuota>>().Delete(quota.ID));
                 }
+            }
+        }
+
+        // A data location under the repository root token is found below the repository folder, not the static content root.
+        [Fact]
+        public void RepositoryRootDataLocationIsBelowTheRepositoryFolder()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                DefaultCluster(scope);
+                var folders = scope.Resolve<IRepositoryFolderInformation>();
+
+                Assert.Equal(Path.Combine(folders.RepositoryFolder, "a.txt"), scope.Resolve<IFileDataLocationTranslator>().GetDataLocationOnDisk(Path.Combine("%RepositoryRoot%", "a.txt")));
             }
         }
     }

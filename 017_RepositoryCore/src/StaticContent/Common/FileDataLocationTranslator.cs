@@ -55,8 +55,7 @@ namespace Repository.Core.StaticContent.Common
 				dataLocation = dataLocation.Replace("%RepositoryRoot%", "")
 										   .TrimStart('\\', Path.DirectorySeparatorChar);
 
-				// %RepositoryRoot% resolves to the same folder as %StaticContentRoot%.
-				return Path.Combine(_repositoryFolderInformation.StaticContentRootFolder, dataLocation);
+				return Path.Combine(_repositoryFolderInformation.RepositoryFolder, dataLocation);
 			}
 			else if (dataLocation.StartsWith(DataLocationTokens.CUSTOM_CONNECTORS_64_ROOT, System.StringComparison.Ordinal))
 			{
