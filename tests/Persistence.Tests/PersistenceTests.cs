@@ -460,6 +460,23 @@ namespace Persistence.Tests
             }
         }
 
+        // A PUT that gives a connection another stored connection's name (its key, in any case) is refused as an index
+        // violation, as a POST of that name is.
+        [Fact]
+        public void RestUpdateToAnotherConnectionsNameIsAnIndexViolation()
+        {
+            using (var qrs = new RestService(fixture.Container))
+            {
+                qrs.Call(HttpMethod.Post, "analyticconnection", "{\"name\":\"sse first\",\"host\":\"localhost\",\"port\":50052}");
+                var id = JObject.Parse(qrs.Call(HttpMethod.Post, "analyticconnection", "{\"name\":\"sse second\",\"host\":\"localhost\",\"port\":50053}").Item2)["id"];
+                var read = JObject.Parse(qrs.Call(HttpMethod.Get, "analyticconnection/" + id).Item2);
+                read["name"] = "SSE First";
+
+                Assert.Equal(Tuple.Create(HttpStatusCode.BadRequest, "[{\"schemaPath\":\"AnalyticConnection\",\"errorText\":\"Index violation.\"}]"),
+                    qrs.Call(HttpMethod.Put, "analyticconnection/" + id, read.ToString()));
+            }
+        }
+
         // A min or max function column with nothing between its parentheses is refused as an invalid definition.
         [Fact]
         public void RestTableRefusesAnEmptyMinFunction()

@@ -17,7 +17,7 @@ namespace Repository.Core.Validation
     internal class AnalyticConnectionValidator : PersistenceValidator<AnalyticConnection>
     {
         /// <summary>
-        /// Used only on create, to look for another stored connection with the same key.
+        /// Used on create and update, to look for another stored connection with the same key.
         /// </summary>
         private readonly IModelRepository<AnalyticConnection> _repositoryAnalyticConnection;
         private readonly IEntityValidator<CustomPropertyValue> _validatorCustomProperties;
@@ -136,9 +136,9 @@ namespace Repository.Core.Validation
                                                                   "requestTimeout"));
             }
 
-            // The duplicate key check runs only on create; an update is not checked here against
-            // other stored connections.
-            if (operation == ValidatorPersistenceOperation.Add &&
+            // The duplicate key check runs on create and on update; the connection's own stored
+            // row is excluded by ID.
+            if ((operation == ValidatorPersistenceOperation.Add || operation == ValidatorPersistenceOperation.Update) &&
                 _repositoryAnalyticConnection.GetAll(entity.GetKeyExpression())
                                     .Any(x => x.ID != entity.ID))
             {
