@@ -477,6 +477,33 @@ namespace Persistence.Tests
             }
         }
 
+        // A PUT that points a link usage at the selection app another usage of its link has (their key) is refused as an
+        // index violation, as a POST of that pair is.
+        [Fact]
+        public void RestUpdateToAnotherLinkUsagesKeyIsAnIndexViolation()
+        {
+            using (var qrs = new RestService(fixture.Container))
+            {
+                App first, second;
+                using (var scope = fixture.Container.BeginLifetimeScope())
+                using (scope.Resolve<IPrivileges>().DisableSecurity())
+                {
+                    StaticContentSetUp(scope);
+                    first = Added(scope, new App { Name = "selection one" });
+                    second = Added(scope, new App { Name = "selection two" });
+                }
+                var link = JObject.Parse(qrs.Call(HttpMethod.Post, "odaglink", "{\"name\":\"usage link\",\"owner\":{\"id\":\"" + first.Owner.ID + "\"}}").Item2)["id"];
+                Func<App, string> usage = app => "{\"link\":{\"id\":\"" + link + "\"},\"selectionApp\":{\"id\":\"" + app.ID + "\"}}";
+                qrs.Call(HttpMethod.Post, "odaglinkusage", usage(first));
+                var id = JObject.Parse(qrs.Call(HttpMethod.Post, "odaglinkusage", usage(second)).Item2)["id"];
+                var read = JObject.Parse(qrs.Call(HttpMethod.Get, "odaglinkusage/" + id).Item2);
+                read["selectionApp"] = new JObject { ["id"] = first.ID };
+
+                Assert.Equal(Tuple.Create(HttpStatusCode.BadRequest, "[{\"schemaPath\":\"OdagLinkUsage\",\"errorText\":\"Index violation.\"}]"),
+                    qrs.Call(HttpMethod.Put, "odaglinkusage/" + id, read.ToString()));
+            }
+        }
+
         // A min or max function column with nothing between its parentheses is refused as an invalid definition.
         [Fact]
         public void RestTableRefusesAnEmptyMinFunction()

@@ -48,9 +48,8 @@ namespace Repository.Core.Validation
             if (entity.SelectionApp != null && entity.SelectionApp.ID != Guid.Empty && !_repositoryApp.ExistsByID(entity.SelectionApp.ID))
                 yield return new BrokenRule(entity, "SelectionApp", new LocalizedResource(() => QRS.repository_core_validation_templates_validator_invalid_value, "selectionApp with NonExisting GuID: " + entity.SelectionApp.ID));
 
-            // The duplicate-key check applies only to inserts. Updates are not tested for key
-            // collisions here.
-            if (operation == ValidatorPersistenceOperation.Add)
+            // The duplicate-key check applies to inserts and updates.
+            if (operation == ValidatorPersistenceOperation.Add || operation == ValidatorPersistenceOperation.Update)
             {
                 // Records sharing this usage's key are collected and any with a different ID count
                 // as a conflict. Excluding the entity's own ID keeps a record that is already
