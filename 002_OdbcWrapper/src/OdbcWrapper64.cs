@@ -507,14 +507,14 @@ namespace OdbcWrapper
                 // foreign-key table's catalog, schema and name, and 8 is its column. The buffers
                 // are SQL_C_WCHAR (-8) of 2560 bytes each, holding at most 1279 characters plus
                 // the terminator.
-                SqlBindInternal(stmtHandle, PK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 1, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 2, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 3, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, PK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 4, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 5, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 6, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 7, environmentHandle, dbcHandle);
-                SqlBindInternal(stmtHandle, FK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 8, environmentHandle, dbcHandle);
+                SqlBindInternal(stmtHandle, PK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 1, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, PK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 2, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, PK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 3, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, PK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 4, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, FK_TABLE_CAT, SqlConstants.SQL_WCHAR, MAX_LENGTH, 5, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, FK_TABLE_SCHEM, SqlConstants.SQL_WCHAR, MAX_LENGTH, 6, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, FK_TABLE_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 7, environmentHandle, dbcHandle, ref indicator);
+                SqlBindInternal(stmtHandle, FK_COLUMN_NAME, SqlConstants.SQL_WCHAR, MAX_LENGTH, 8, environmentHandle, dbcHandle, ref indicator);
 
                 string fk_catalog = null;
                 string fk_schema = null;
@@ -617,9 +617,9 @@ namespace OdbcWrapper
             return relationsInfo;
         }
 
-        private static void SqlBindInternal(IntPtr stmtHandle, IntPtr targetColumn, short columnType, int columnBufferLength, ushort columnNumber, IntPtr environmentHandle, IntPtr dbcHandle)
+        // The driver writes each fetched value's length through indicator, so it is the caller's, alive until the fetches end.
+        private static void SqlBindInternal(IntPtr stmtHandle, IntPtr targetColumn, short columnType, int columnBufferLength, ushort columnNumber, IntPtr environmentHandle, IntPtr dbcHandle, ref IntPtr indicator)
         {
-            IntPtr indicator;
             var sqlReturn = (SqlReturnCode) Odbc64InteropWrapper.SQLBindCol(stmtHandle, columnNumber, columnType, targetColumn, columnBufferLength, out indicator);
             if (!OdbcWrapper64.IsOk(sqlReturn))
             {
