@@ -81,6 +81,44 @@ namespace Persistence.Tests
             }
         }
 
+        // The node given the scheduler master role takes it: from its holder, a master with its worker part as seeded,
+        // which becomes a node; with no holder, as the master.
+        [Fact]
+        public void SchedulerMasterRoleMovesToItsNode()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var schedulers = scope.Resolve<IModelRepository<SchedulerService>>();
+                void SetType(SchedulerService scheduler, SchedulerServiceTypeEnum type)
+                {
+                    scheduler.Settings.SchedulerServiceType = type;
+                    scope.Resolve<ITransactionUtility>().RunInTransaction(() => schedulers.Update(scheduler));
+                }
+                foreach (var other in schedulers.GetAll().ToList())
+                    SetType(other, SchedulerServiceTypeEnum.Node);
+                var cluster = DefaultCluster(scope);
+                SchedulerService SchedulerOn(string name)
+                {
+                    var node = Added(scope, new ServerNodeConfiguration { Name = name, HostName = name + ".test", ServiceCluster = cluster });
+                    var scheduler = scope.Resolve<ICreationHelper>().CreateServiceEntity<SchedulerService>(node);
+                    scheduler.Settings.SchedulerServiceType = SchedulerServiceTypeEnum.Node;
+                    return Added(scope, scheduler);
+                }
+                var transferer = scope.Resolve<Repository.Core.ServerNodes.ISchedulerTypeTransferer>();
+
+                var first = SchedulerOn("firstscheduler");
+                transferer.Transfer(first.ServerNodeConfiguration.ID);
+                Assert.Equal(SchedulerServiceTypeEnum.Master, schedulers.Get(first.ID).Settings.SchedulerServiceType);
+
+                SetType(schedulers.Get(first.ID), SchedulerServiceTypeEnum.MasterAndSlave);
+                var second = SchedulerOn("secondscheduler");
+                transferer.Transfer(second.ServerNodeConfiguration.ID);
+                Assert.Equal(SchedulerServiceTypeEnum.MasterAndSlave, schedulers.Get(second.ID).Settings.SchedulerServiceType);
+                Assert.Equal(SchedulerServiceTypeEnum.Node, schedulers.Get(first.ID).Settings.SchedulerServiceType);
+            }
+        }
+
         // A prefix in upper case is refused; two virtual proxies with one session cookie header can't share a proxy.
         [Fact]
         public void VirtualProxyRulesAreKept()

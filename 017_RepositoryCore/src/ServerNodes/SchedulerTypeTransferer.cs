@@ -43,11 +43,12 @@ namespace Repository.Core.ServerNodes
 				{
 					_transactionUtility.RunInTransaction(() =>
 					{
-						// Only the first master or backup master found is taken; if several exist,
-						// the others keep their role.
+						// Only the first master (with or without its worker part) or backup master
+						// found is taken; if several exist, the others keep their role.
 						var prevSchedulerService = _schedulerServiceRepository.GetAll(service =>
 							service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.BackupMaster ||
-							service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.Master)
+							service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.Master ||
+							service.Settings.SchedulerServiceType == SchedulerServiceTypeEnum.MasterAndSlave)
 							.FirstOrDefault();
 
 						var newSchedulerService = _schedulerServiceRepository.GetAll(service =>
@@ -64,9 +65,8 @@ namespace Repository.Core.ServerNodes
 							return;
 						}
 
-						// With no previous holder, the new node becomes backup master rather than
-						// master.
-						var schedulerNewServiceType = SchedulerServiceTypeEnum.BackupMaster;
+						// With no previous holder, the new node becomes master.
+						var schedulerNewServiceType = SchedulerServiceTypeEnum.Master;
 
 						if (prevSchedulerService != null)
 						{
