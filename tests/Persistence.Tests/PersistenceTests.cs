@@ -391,6 +391,20 @@ namespace Persistence.Tests
             }
         }
 
+        // A rule may name the attributes of a list's members, as of any other reference: a user's attributes' type.
+        [Fact]
+        public void AccessibleAttributesReachIntoListMembers()
+        {
+            using (var scope = fixture.Container.BeginLifetimeScope())
+            using (scope.Resolve<IPrivileges>().DisableSecurity())
+            {
+                var attributes = scope.Resolve<ISecurityRuleResource>().GetAccessibleAttributes("User");
+
+                Assert.Contains("attributes", attributes);
+                Assert.Contains("attributes.attributeType", attributes);
+            }
+        }
+
         // 017's resources as RestApiConfigurator maps them, called over HTTP: a table definition and a /many item are read
         // whole (columns, a stream's tags), a plain GET list comes back condensed and /full whole.
         [Fact]

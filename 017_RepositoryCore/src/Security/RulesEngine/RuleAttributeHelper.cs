@@ -239,7 +239,7 @@ namespace Repository.Core.Security.RulesEngine
                         yield return dataMemberName;
 
                         var propertyType = property.PropertyType;
-                        if (propertyType.IsGenericType && propertyType.IsInstanceOfType(typeof(IEnumerable<>)))
+                        if (propertyType.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(propertyType))
                         {
                             propertyType = propertyType.GetGenericArguments().FirstOrDefault();
 
