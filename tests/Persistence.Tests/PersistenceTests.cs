@@ -405,6 +405,15 @@ namespace Persistence.Tests
             }
         }
 
+        // The log export's about components: an answer that is not a list of components is written as it came.
+        [Fact]
+        public void AboutComponentsThatAreNoListAreKeptAsTheyCame()
+        {
+            var answer = Newtonsoft.Json.Linq.JToken.Parse("{\"version\": \"1.0\"}");
+
+            Assert.Same(answer, fixture.Container.Resolve<Repository.Core.Resource.Support.ILogExportCollectors>().GetAboutComponents(answer));
+        }
+
         // 017's resources as RestApiConfigurator maps them, called over HTTP: a table definition and a /many item are read
         // whole (columns, a stream's tags), a plain GET list comes back condensed and /full whole.
         [Fact]

@@ -33,7 +33,7 @@ namespace Repository.Core.Resource.Support
 
         object GetAboutSystemInfo(object obj);
 
-        List<object> GetAboutComponents(Object senseComponentsJson);
+        object GetAboutComponents(Object senseComponentsJson);
 
         List<object> GetRemoteSystemInfo(string hostName);
 

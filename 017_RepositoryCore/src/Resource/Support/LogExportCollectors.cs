@@ -538,7 +538,7 @@ namespace Repository.Core.Resource.Support
             }
         }
 
-        public List<dynamic> GetAboutComponents(dynamic components)
+        public dynamic GetAboutComponents(dynamic components)
         {
             try
             {
