@@ -237,9 +237,11 @@ namespace Repository.Core.Resource.Support
 
                 // EnableRaisingEvents must be true for this handler to fire. Result, Error and
                 // RunComplete are filled here, so they stay at their defaults until the process
-                // has exited.
+                // has exited; one that ended by itself (its timer still running) has its output
+                // read to the end first.
                 process.Exited += (s, ea) =>
                 {
+                    if (timer.IsRunning) process.WaitForExit();
                     timer.Stop();
 
                     cmdLine.Result = output.ToString();
