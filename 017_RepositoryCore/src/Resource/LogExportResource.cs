@@ -299,35 +299,49 @@ namespace Repository.Core.Resource
             {
                 // about / components
                 var client = _restClientFactory.Create(new Uri("https://" + _systemInformation.HostName + ":9032/"));
+                // Both calls answer through callbacks; the task ends when each has answered, so the
+                // about files are written before the export is zipped.
+                var unanswered = new System.Threading.CountdownEvent(2);
 
                 client.GetAsync("v1/components", response =>
                 {
-                    if (response != null && response.StatusCode == HttpStatusCode.OK && response.GotStream)
+                    try
                     {
-                        var content = JsonConvert.DeserializeObject(new StreamReader(response.ResponseStream).ReadToEnd());
-                        WriteContentToFile(_logExportCollectors.GetAboutComponents(content), zipFolder + "AboutComponents");
+                        if (response != null && response.StatusCode == HttpStatusCode.OK && response.GotStream)
+                        {
+                            var content = JsonConvert.DeserializeObject(new StreamReader(response.ResponseStream).ReadToEnd());
+                            WriteContentToFile(_logExportCollectors.GetAboutComponents(content), zipFolder + "AboutComponents");
 
+                        }
                     }
+                    finally { unanswered.Signal(); }
                 }, (exception =>
                 {
                     _systemLog.Debug("Logcollector : failed to get about.components", exception);
+                    unanswered.Signal();
                 }), null);
 
                 client.GetAsync("v1/systeminfo",
                     response =>
                     {
-                        if (response != null && response.StatusCode == HttpStatusCode.OK && response.GotStream)
+                        try
                         {
-                            var content = JsonConvert.DeserializeObject(new StreamReader(response.ResponseStream).ReadToEnd());
+                            if (response != null && response.StatusCode == HttpStatusCode.OK && response.GotStream)
+                            {
+                                var content = JsonConvert.DeserializeObject(new StreamReader(response.ResponseStream).ReadToEnd());
                             
-                            WriteContentToFile(_logExportCollectors.GetAboutSystemInfo(content), zipFolder + "AboutSystemInfo");
+                                WriteContentToFile(_logExportCollectors.GetAboutSystemInfo(content), zipFolder + "AboutSystemInfo");
+                            }
                         }
+                        finally { unanswered.Signal(); }
                     },
                     exception =>
                     {
                         _systemLog.Debug("Logcollector : failed to get about.systeminfo", exception);
+                        unanswered.Signal();
                     }, null);
 
+                unanswered.Wait();
             });
         }
         private dynamic GetQrsInfo(string zipFolder)
