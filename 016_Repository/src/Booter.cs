@@ -129,8 +129,8 @@ namespace Repository
                     return;
 
                 service.Start(args);
-                // Blocks with no timeout until the service reports Running; a service that never
-                // gets there keeps this loop going.
+                // Blocks with no timeout until the service reports Running; a service that falls
+                // back to Stopped on the way fails the start.
                 WaitForServiceStatus(service, ServiceControllerStatus.Running);
             }
 
@@ -217,6 +217,8 @@ namespace Repository
                 {
                     Thread.Sleep(100);
                     serviceController.Refresh();
+                    if (status == ServiceControllerStatus.Running && serviceController.Status == ServiceControllerStatus.Stopped)
+                        throw new InvalidOperationException("The service stopped before it was running.");
                 }
             }
 
