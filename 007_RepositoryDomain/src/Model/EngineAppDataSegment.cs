@@ -98,13 +98,16 @@ namespace Repository.Domain.Model
 			if (src.qApp != null)
 			{
 				// With an initialized cache, only qApp.qID is used to look up the app. A cache
-				// miss yields an empty App. A hit is taken through ToMutable before it is stored
-				// on dst.
+				// miss builds it from the nested engine data. A hit is taken through ToMutable
+				// before it is stored on dst.
 				if (cache.IsInitialized<EngineAppDataSegment>())
 				{
 					dst.App = cache.Get<App>(src.qApp.qID);
 					if (dst.App == null)
+					{
 						dst.App = new App();
+						EngineApp.From(src.qApp, dst.App, cache);
+					}
 					else
 						dst.App = dst.App.ToMutable();
 				}

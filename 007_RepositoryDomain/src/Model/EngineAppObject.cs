@@ -160,15 +160,15 @@ namespace Repository.Domain.Model
             dst.Description = src.description;
             dst.ObjectType = src.qType;
             // A nested app is resolved in one of two ways. If the cache is initialized, the cached
-            // App is used. If not, a new App is built from the payload.
+            // App is used. If not, or if the cache lacks it, a new App is built from the payload.
             if (src.qApp != null) {
                 // The initialization check is keyed on the EngineAppObject model type, not on App.
                 if (cache.IsInitialized<global::Repository.Domain.Model.EngineAppObject>()) {
                     dst.App = cache.Get<global::Repository.Domain.Model.App>(src.qApp.qID);
                     if (dst.App == null) {
-                        // The app is not in the cache, so a blank App is used. It gets only
-                        // default values because the payload is not copied into it on this path.
+                        // The app is not in the cache, so it is built from the payload.
                         dst.App = new App();
+                        EngineApp.From(src.qApp, dst.App, cache);
                     } else {
                         // ToMutable is called so that later changes affect that copy and not the
                         // cached instance.

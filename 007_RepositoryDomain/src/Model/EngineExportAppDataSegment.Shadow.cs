@@ -63,12 +63,15 @@ namespace Repository.Domain.Model {
 			dst.Name = src.title;
 			
 		    // With qApp present and a cache initialized for this shape, the App is resolved by
-		    // qApp.qID and replaced by its ToMutable form, or is a new App() when not found;
-		    // otherwise one is built from the embedded EngineApp. An absent qApp clears dst.App.
+		    // qApp.qID and replaced by its ToMutable form; when it is not found there, or without
+		    // that cache, one is built from the embedded EngineApp. An absent qApp clears dst.App.
 		    if (src.qApp != null) {
                 if (cache.IsInitialized<EngineExportAppDataSegment>()) {
                     dst.App = cache.Get<App>(src.qApp.qID);
-                    if (dst.App == null) dst.App = new App();
+                    if (dst.App == null) {
+                        dst.App = new App();
+                        EngineApp.From(src.qApp, dst.App, cache);
+                    }
                     else dst.App = dst.App.ToMutable();
                 }
                 else {

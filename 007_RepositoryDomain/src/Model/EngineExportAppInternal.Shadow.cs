@@ -68,12 +68,15 @@ namespace Repository.Domain.Model {
 			dst.Name = src.title;
 			
 		    // When a cache for this shape is initialized, the App comes from it by qApp.qID,
-		    // swapped for its ToMutable form, or is a new App() if missing; otherwise the embedded
-		    // EngineApp is copied into a new App. A null qApp clears dst.App.
+		    // swapped for its ToMutable form; if it is missing there, or without that cache, the
+		    // embedded EngineApp is copied into a new App. A null qApp clears dst.App.
 		    if (src.qApp != null) {
                 if (cache.IsInitialized<EngineExportAppInternal>()) {
                     dst.App = cache.Get<App>(src.qApp.qID);
-                    if (dst.App == null) dst.App = new App();
+                    if (dst.App == null) {
+                        dst.App = new App();
+                        EngineApp.From(src.qApp, dst.App, cache);
+                    }
                     else dst.App = dst.App.ToMutable();
                 }
                 else {

@@ -67,12 +67,15 @@ namespace Repository.Domain.Model {
 			dst.ObjectType = src.qType;
 			
 		    // If this shape's cache is initialized, the App is looked up by qApp.qID and swapped
-		    // for its ToMutable form, or is a new App() when absent; otherwise one is built from
-		    // the embedded EngineApp. A null qApp clears dst.App.
+		    // for its ToMutable form; when absent, or without that cache, one is built from the
+		    // embedded EngineApp. A null qApp clears dst.App.
 		    if (src.qApp != null) {
                 if (cache.IsInitialized<EngineExportAppObject>()) {
                     dst.App = cache.Get<App>(src.qApp.qID);
-                    if (dst.App == null) dst.App = new App();
+                    if (dst.App == null) {
+                        dst.App = new App();
+                        EngineApp.From(src.qApp, dst.App, cache);
+                    }
                     else dst.App = dst.App.ToMutable();
                 }
                 else {
