@@ -76,7 +76,7 @@ namespace Repository
 
         public void RunCore(string[] args)
         {
-            _qrsMain?.Run(args);
+            _qrsMain?.Run(args, exitCode => Environment.Exit(exitCode));
         }
 
         public void StopCore(string reason)
