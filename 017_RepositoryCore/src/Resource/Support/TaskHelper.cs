@@ -61,12 +61,12 @@ namespace Repository.Core.Resource.Support
                         ((ReloadTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<ReloadTaskOperational>().Update(((ReloadTask)task).Operational, false, 4294967295L);
                         break;
-                    case TaskTypeEnum.ExternalProgramTask:
+                    case TaskTypeEnum.ExternalProgram:
                         if (((ExternalProgramTask)task).Operational == null) { return; }
                         ((ExternalProgramTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<ExternalProgramTaskOperational>().Update(((ExternalProgramTask)task).Operational, false, 4294967295L);
                         break;
-                    case TaskTypeEnum.UserSyncTask:
+                    case TaskTypeEnum.UserSync:
                         if (((UserSyncTask)task).Operational == null) { return; }
                         ((UserSyncTask)task).Operational.NextExecution = updatedNextExecution;
                         _repositoryFactory.GetModelRepository<UserSyncTaskOperational>().Update(((UserSyncTask)task).Operational, false, 4294967295L);
